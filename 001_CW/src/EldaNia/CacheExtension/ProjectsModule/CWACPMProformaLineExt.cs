@@ -1,0 +1,25 @@
+using AdvancedCommission.Common.DAC.Interfaces;
+using System;
+using PX.Data;
+using PX.Data.BQL;
+using PX.Objects.PM;
+using AdvancedCommission.Common.Utils;
+
+namespace AdvancedCommission.PM.CacheExtensions
+{
+	public sealed class CWACPMProformaLineExt : PXCacheExtension<PMProformaLine>, IActualCost
+	{
+		public static bool IsActive()
+		{
+			return TALMETIAProjectModuleHelper.CanActivExtension();
+		}
+
+		#region UsrTALMETIAActualCost
+		[PXDBDecimal()]
+		[PXDefault(TypeCode.Decimal, "0.0", PersistingCheck = PXPersistingCheck.Nothing)]
+		[PXUIField(DisplayName = "Actual Cost", Visibility = PXUIVisibility.Visible)]
+		public decimal? UsrTALMETIAActualCost { get; set; }
+		public abstract class usrTALMETIAActualCost : BqlType<IBqlDecimal, decimal>.Field<usrTALMETIAActualCost> { }
+		#endregion
+	}
+}

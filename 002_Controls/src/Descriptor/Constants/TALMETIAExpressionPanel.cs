@@ -1,0 +1,10 @@
+using System.Text.RegularExpressions;
+using PX.Common;
+
+namespace ObleTra.Descriptor.Constants
+{
+    public class TALMETIAExpressionPanel
+    {
+        public static readonly Regex FieldRegex = new Regex(@"(\w+)(?:\.)(\w+\.\w+)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+    }
+}
