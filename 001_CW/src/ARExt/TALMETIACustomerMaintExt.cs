@@ -2,9 +2,7 @@ using System.Collections.Generic;
 namespace AdvancedCommission.AR.GraphExtensions
 {
     using System.Linq;
-    using AdvancedCommission.CW.BLC;
     using AdvancedCommission.CW.DAC;
-    using AdvancedCommission.CW.DAC.BQL;
     using AdvancedCommission.CW.Validators.Interfaces;
     using PX.Common;
     using PX.Data;
@@ -14,7 +12,6 @@ namespace AdvancedCommission.AR.GraphExtensions
     using PX.Objects.CR;
     using PX.Objects.EP;
     using SO;
-    using Utility;
 
     /// <summary>
     /// Amend Customer record to include Commission Split recording.

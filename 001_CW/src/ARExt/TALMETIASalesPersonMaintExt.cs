@@ -4,20 +4,17 @@ namespace AdvancedCommission.AR.GraphExtensions
 {
     using System.Linq;
     using CacheExtensions;
-    using CW.BLC;
-    using CW.BLC.Interfaces;
     using CW.DAC;
-    using CW.DAC.BQL;
     using DAC;
     using PX.Common;
     using PX.Data;
+    using PX.Data.BQL.Fluent;
     using PX.Objects.AR;
     using PX.Objects.CR;
     using PX.Objects.EP;
     using PX.Objects.FS;
     using PX.Objects.IN;
     using PX.Objects.SO;
-    using Utility;
 
     /// <summary>
     /// Sales Person Maintenance screen to include Employee ID and Draw Account

@@ -2,8 +2,11 @@ using PX.Web.UI;
 
 namespace ObleTra.Controls
 {
-    public class ExpressionControl
+    public partial class ExpressionControl
     {
+        // Sample field settings in the Table.Field.Caption form; kept apart so they do not redefine the control's properties.
+        public class Samples
+        {
         public readonly string Parameters = 
             "PXDATECALC1.FromDate,PXDATECALC1.Days,PXDATECALC1.ToDate,PXDATECALC1.Format,PXDATECALC1.Config,PXDATECALC1.Operation,PXDATECALC1.FirstDate,PXDATECALC1.SecondDate,PXDATECALC1.Level,PXDATECALC1.FirstLevel,PXDATECALC1.SecondLevel,PXDATECALC2.FromDate,PXDATECALC2.Days,PXDATECALC2.ToDate,PXDATECALC2.Format,PXDATECALC2.Config,PXDATECALC2.Operation,PXDATECALC2.FirstDate,PXDATECALC2.SecondDate,PXDATECALC2.Level,PXDATECALC2.FirstLevel,PXDATECALC2.SecondLevel";
 
@@ -40,5 +43,6 @@ namespace ObleTra.Controls
 
         public string ProjectTaskFields { get; } =
                 "ProjectTask.StartDate.StartDate,ProjectTask.SubID.RevenueID,ProjectTask.SubID.RetainageReceivableID,ProjectTask.SubID.AccountingID,ProjectTask.SubID.ProjectID,ProjectTask.SubID.CompanyID";
+        }
     }
 }

@@ -12,7 +12,6 @@ using PX.Objects.GL.DAC;
 using PX.Objects.PR;
 
 using AdvancedCommission.CW.Descriptor.Attributes;
-using AdvancedCommission.CW.Descriptor.Constants;
 
 namespace AdvancedCommission.CW.DAC
 {

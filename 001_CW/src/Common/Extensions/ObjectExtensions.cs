@@ -15,6 +15,9 @@ namespace AdvancedCommission.Common.Extensions
             return value == null ? default(T) : (T)value;
         }
 
+        public static object GetPropertyValue(this object entity, string propertyName)
+            => entity.GetType().GetProperty(propertyName)?.GetValue(entity, null);
+
         public static void SetPropertyValue(this object entity, string propertyName, object value)
         {
             var propInfo = entity.GetType().GetProperty(propertyName);

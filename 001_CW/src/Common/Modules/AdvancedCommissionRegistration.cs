@@ -12,7 +12,6 @@ using AdvancedCommission.Common.Initializers.Interfaces;
 using AdvancedCommission.Expressions.Retrievals.Factories;
 using AdvancedCommission.Expressions.Retrievals.Interfaces;
 using AdvancedCommission.Expressions.Retrievals;
-using AdvancedCommission.Expressions.Interfaces;
 using AdvancedCommission.CW.Factories;
 using AdvancedCommission.CW.Factories.Interfaces;
 using AdvancedCommission.CW.Processors.Interfaces;

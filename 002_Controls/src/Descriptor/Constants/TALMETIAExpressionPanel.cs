@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using PX.Common;
 
-namespace ObleTra.Descriptor.Constants
+namespace ObleTra.Descriptor.PanelConstants
 {
     public class TALMETIAExpressionPanel
     {

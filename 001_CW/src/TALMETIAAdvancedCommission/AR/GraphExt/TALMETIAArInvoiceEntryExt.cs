@@ -1,10 +1,8 @@
 using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.CR.CacheExtensions;
-using AdvancedCommission.CT.CacheExtensions;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Validators;
 using AdvancedCommission.CW.Validators.Interfaces;
-using AdvancedCommission.CR.Dac;
 using PX.Data;
 using PX.Data.BQL;
 using PX.Data.BQL.Fluent;
@@ -16,7 +14,6 @@ using PX.Objects.PM;
 using PX.Objects.SO;
 using AdvancedCommission.SO.CacheExtensions;
 using static AdvancedCommission.Common.Extensions.CacheExtensions;
-using static AdvancedCommission.Common.Constants.CommonConstants;
 using static AdvancedCommission.Common.Utils.TALMETIACommissionSplitHelper;
 using PX.Objects.Common;
 using AdvancedCommission.PM.CacheExtensions;

@@ -24,7 +24,7 @@ namespace ObleTra.Controls
     /// To show control in acumatica screen embed ExpressionControl and set in the 'Parameters' option all required fields.
     /// </remarks>
     [ToolboxData(Constants.ToolboxData)]
-    public class ExpressionControl : PXResPanelEditor
+    public partial class ExpressionControl : PXResPanelEditor
     {
         /// <summary>
         /// Panel name with all required fields.

@@ -160,7 +160,7 @@ namespace AdvancedCommission.CW.Graphs
         /// <param name="commissions"></param>
         private static void ProccessCommissionGroup(PXGraph graph, APSetup apSetup, IGrouping<int?, TALMETIACommission> group, List<TALMETIACommission> commissions)
         {
-            var salesRepRow = SalesPerson.PK.Find(graph, group.Key);
+            var salesRepRow = PX.Objects.AR.SalesPerson.PK.Find(graph, group.Key);
             if (salesRepRow == null)
                 return;
 

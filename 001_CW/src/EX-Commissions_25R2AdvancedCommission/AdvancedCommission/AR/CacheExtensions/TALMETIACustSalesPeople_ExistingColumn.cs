@@ -1,7 +1,7 @@
 using PX.Data;
 using PX.Objects.AR;
 
-namespace AdvancedCommission.AdvancedCommission.AR.CacheExtensions
+namespace AdvancedCommission.AR.CacheExtensions
 {
 	[PXNonInstantiatedExtension]
 	public sealed class TALMETIACustSalesPeople_ExistingColumn : PXCacheExtension<CustSalesPeople>

@@ -94,7 +94,7 @@ namespace AdvancedCommission.CW.Processors
             return rule != null ? GetRuleValue(rule, valueResult) : GetDynamicValue(valueResult);
         }
         protected TALMETIACommission CreateCommission(TALMETIASalesPersonCommissionPlan sales, TALMETIACommissionRule rule,
-            decimal? value, ARTran tran, SOLine soLine = null, TALMETIACommissionSplit split = null)
+            decimal? value, ARTran tran = null, SOLine soLine = null, TALMETIACommissionSplit split = null)
         {
             if (tran == null && soLine != null)
                 tran = GetTransaction(soLine);

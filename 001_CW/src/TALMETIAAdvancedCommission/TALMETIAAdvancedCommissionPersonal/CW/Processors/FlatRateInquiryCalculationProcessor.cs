@@ -1,9 +1,9 @@
 using AdvancedCommission.AR.DAC;
 using AdvancedCommission.CW.DAC;
-using AdvancedCommission.CW.Extensions;
 using AdvancedCommission.CW.Repositories.Interfaces;
 using AdvancedCommission.CW.Validators.Interfaces;
 using PX.Data;
+using PX.Data.Maintenance.GI;
 using PX.Data.BQL.Fluent;
 using System;
 using System.Collections.Generic;

@@ -28,6 +28,14 @@ namespace AdvancedCommission.CW.Graphs
         public PXSelect<TALMETIACommission> Commissions;
         public PXSelect<TALMETIACommissionPlanBucket> CommissionPlanBuckets;
         public PXSelect<TALMETIACommissionPlanBucketDetail> CommissionPlanBucketsDetails;
+        public PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>>> ArInvoicesByDocType;
+        public PXSelect<ARTran, Where<ARTran.refNbr, Equal<Required<ARTran.refNbr>>, And<ARTran.lineNbr, Equal<Required<ARTran.lineNbr>>>>> ArTransactionByDocType;
+        public PXSelect<ARTran, Where<ARTran.sOOrderNbr, Equal<Required<ARTran.sOOrderNbr>>, And<ARTran.sOOrderType, Equal<Required<ARTran.sOOrderType>>, And<ARTran.sOOrderLineNbr, Equal<Required<ARTran.sOOrderLineNbr>>>>>> ArTransaction;
+        public PXSelect<ARAdjust, Where<ARAdjust.adjdDocType, Equal<Required<ARAdjust.adjdDocType>>, And<ARAdjust.adjdRefNbr, Equal<Required<ARAdjust.adjdRefNbr>>>>> CWAdvancedComissionAdjust;
+        public PXSelect<PX.Objects.PM.PMTask, Where<PX.Objects.PM.PMTask.taskID, Equal<Required<PX.Objects.PM.PMTask.taskID>>>> CWAdvancedComissionTasks;
+        public PXSelect<PX.Objects.PM.PMProject, Where<PX.Objects.PM.PMProject.contractID, Equal<Required<PX.Objects.PM.PMProject.contractID>>>> CWAdvancedComissionProjects;
+        public PXSelect<PX.Objects.SO.SOLine, Where<PX.Objects.SO.SOLine.noteID, Equal<Required<PX.Objects.SO.SOLine.noteID>>>> SalesOrderLinesByNoteId;
+        public PXSelect<PX.Data.Maintenance.GI.GIResult, Where<PX.Data.Maintenance.GI.GIResult.designID, Equal<Required<PX.Data.Maintenance.GI.GIResult.designID>>, And<PX.Data.Maintenance.GI.GIResult.lineNbr, Equal<Required<PX.Data.Maintenance.GI.GIResult.lineNbr>>>>> GiResultsTable;
 
         [PXDBString(6, IsUnicode = true, InputMask = ">aaaaaa")]
         [PXMergeAttributes(Method = MergeMethod.Append)]

@@ -174,7 +174,7 @@ namespace AdvancedCommission.CW.Processors
 
 		private IEnumerable<ARTran> GetTransactionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
 		{
-			return PXSelectJoin<ARInvoice, 
+			return new PXSelectJoin<ARInvoice, 
 					InnerJoin<ARTran, 
 						On<ARTran.refNbr, Equal<ARInvoice.refNbr>, And<ARTran.tranType, Equal<ARInvoice.docType>>>, 
 					InnerJoin<TALMETIACommissionSplit, 

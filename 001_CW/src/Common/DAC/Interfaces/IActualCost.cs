@@ -1,0 +1,7 @@
+namespace AdvancedCommission.Common.DAC.Interfaces
+{
+	public interface IActualCost
+	{
+		decimal? UsrTALMETIAActualCost { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace AdvancedCommission.Common.Initializers.Interfaces
+{
+	public interface IRolesInitializer
+	{
+		void CreateRoleIfRequired(string rolename, string description, bool commissionAdmin);
+	}
+}

@@ -1,0 +1,7 @@
+namespace AdvancedCommission.Common.Initializers.Interfaces
+{
+	public interface ISchedulerInitializer
+	{
+		void InsertCommissionSchedulerIfRequired();
+	}
+}

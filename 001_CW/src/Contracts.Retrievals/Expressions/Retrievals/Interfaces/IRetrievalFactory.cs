@@ -1,0 +1,11 @@
+using System;
+
+namespace AdvancedCommission.Expressions.Retrievals.Interfaces
+{
+	public interface IRetrievalFactory
+	{
+		IRetrieval GetRetrieval(CommissionObjectType type);
+
+		IRetrieval GetRetrieval(Type type);
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using PX.Data;
+
+namespace AdvancedCommission.CW.Validators.Interfaces
+{
+	public interface IDefaultDocumentSplitInitializer
+	{
+		void InitDefaultDocumentSplitInitializer(PXGraph graph, Type primaryViewType, string primaryViewName, string defaultDocumentSplitsViewName, string customerLocationFieldName);
+
+		void InitCustomerLocationFieldUpdatedHandler();
+
+		void InitSplitTypeFieldDefaultingdHandler();
+
+		void InitSplitLocationIDFieldDefaultingdHandler();
+
+		void InitSplitRowPersistingdHandler();
+	}
+}

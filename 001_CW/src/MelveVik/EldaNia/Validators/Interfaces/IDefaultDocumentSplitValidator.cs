@@ -1,0 +1,17 @@
+using System;
+using PX.Data;
+using AdvancedCommission.CW.DAC;
+
+namespace AdvancedCommission.CW.Validators.Interfaces
+{
+	public interface IDefaultDocumentSplitValidator
+	{
+		void InitDefaultDocumentSplitValidator(PXGraph graph, Type primaryViewType, string defaultDocumentSplitsViewName, TALMETIACommissionSetup commissionSetup);
+
+		void CheckDefaultCommissionSplits(bool throwExeptionForMultiplePrimary = false);
+
+		bool ValidateDefaultCommissionSplits(TALMETIADefaultDocumentCommissionSplit[] splits, PXCache cache);
+
+		bool IsTransactionInsertAllowed();
+	}
+}

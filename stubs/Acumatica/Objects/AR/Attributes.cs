@@ -1,0 +1,52 @@
+// Stand-in for Acumatica: AR field attributes CustomerAttribute and SalesPersonAttribute (integer id fields with a selector).
+
+using System;
+using PX.Data;
+
+namespace PX.Objects.AR
+{
+	/// <summary>Customer id field (BAccountID of a Customer).</summary>
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
+	public class CustomerAttribute : PXDBIntAttribute
+	{
+		public CustomerAttribute()
+			: this(typeof(Search<Customer.bAccountID>))
+		{
+		}
+
+		public CustomerAttribute(Type search)
+		{
+			SearchType = search;
+		}
+
+		/// <summary>The BQL search that lists the allowed customers.</summary>
+		public Type SearchType { get; }
+
+		public string DisplayName { get; set; } = "Customer";
+
+		public Type DescriptionField { get; set; }
+
+		public PXUIVisibility Visibility { get; set; }
+
+		public bool Filterable { get; set; }
+	}
+
+	/// <summary>Salesperson id field (SalesPersonID of a SalesPerson).</summary>
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
+	public class SalesPersonAttribute : PXDBIntAttribute
+	{
+		public SalesPersonAttribute()
+		{
+			SearchType = typeof(Search<SalesPerson.salesPersonID>);
+		}
+
+		/// <summary>The BQL search that lists the allowed salespersons.</summary>
+		public Type SearchType { get; }
+
+		public string DisplayName { get; set; } = "Salesperson ID";
+
+		public Type DescriptionField { get; set; }
+
+		public PXUIVisibility Visibility { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Acumatica: the Contacts screen (ContactMaint), named by the package through an alias.
+using PX.Data;
+
+namespace PX.Objects.CR
+{
+	/// <summary>The Contacts screen. The package only names it.</summary>
+	public class ContactMaint : PXGraph<ContactMaint>
+	{
+	}
+}

@@ -1,0 +1,148 @@
+// Stand-in for Acumatica: AutoNumberAttribute, numbering a document key from a Numbering sequence.
+using System;
+using System.Linq;
+using PX.Data;
+
+namespace PX.Objects.CS
+{
+	/// <summary>
+	/// Gives a new document its number from the numbering sequence named by a setup field or search
+	/// (<see cref="NumberingSetupField"/>), using the range (NumberingSequence) valid on the date in
+	/// <see cref="DateField"/>. A new row shows the numbering's new-number symbol until it is saved; on save the
+	/// range's last number is advanced by its step and given to the row. A manual numbering keeps the typed key.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
+	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
+	{
+		public AutoNumberAttribute(Type numberingSetupField, Type dateField)
+		{
+			NumberingSetupField = numberingSetupField;
+			DateField = dateField;
+		}
+
+		/// <summary>The BQL field or search giving the numbering id.</summary>
+		public Type NumberingSetupField { get; }
+
+		/// <summary>The field holding the document date.</summary>
+		public Type DateField { get; }
+
+		/// <summary>The symbol shown as the key of a new document before it is numbered.</summary>
+		public static string GetNewNumberSymbol<TField>(PXCache cache, object row)
+			where TField : IBqlField
+		{
+			AutoNumberAttribute attribute = cache.GetAttributes<TField>(row).OfType<AutoNumberAttribute>().FirstOrDefault();
+			if (attribute == null)
+			{
+				return null;
+			}
+			return attribute.GetNumbering(cache, row)?.NewSymbol;
+		}
+
+		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
+		{
+			Numbering numbering = GetNumbering(sender, e.Row);
+			if (numbering != null && numbering.UserNumbering != true && numbering.NewSymbol != null)
+			{
+				e.NewValue = numbering.NewSymbol;
+			}
+		}
+
+		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
+		{
+			if (e.Operation != PXDBOperation.Insert || e.Row == null)
+			{
+				return;
+			}
+			string numberingID = GetNumberingID(sender, e.Row);
+			Numbering numbering = FindNumbering(sender.Graph, numberingID);
+			string current = sender.GetValue(e.Row, _FieldName) as string;
+			if (numbering == null)
+			{
+				if (string.IsNullOrWhiteSpace(current))
+				{
+					throw new PXException(string.Format("The numbering sequence '{0}' cannot be found.", numberingID));
+				}
+				return;
+			}
+			if (numbering.UserNumbering == true)
+			{
+				return;
+			}
+			if (!string.IsNullOrWhiteSpace(current) && current != numbering.NewSymbol)
+			{
+				return;
+			}
+			sender.SetValue(e.Row, _FieldName, TakeNextNumber(numbering.NumberingID, GetDate(sender, e.Row)));
+		}
+
+		/// <summary>The numbering named by the setup field for the row, or null.</summary>
+		protected Numbering GetNumbering(PXCache sender, object row)
+		{
+			return FindNumbering(sender.Graph, GetNumberingID(sender, row));
+		}
+
+		private string GetNumberingID(PXCache sender, object row)
+		{
+			return PXDefaultSource.GetValue(sender, row, NumberingSetupField) as string;
+		}
+
+		private static Numbering FindNumbering(PXGraph graph, string numberingID)
+		{
+			if (numberingID == null)
+			{
+				return null;
+			}
+			return graph.Select<Numbering>().FirstOrDefault(n => n.NumberingID == numberingID);
+		}
+
+		private DateTime? GetDate(PXCache sender, object row)
+		{
+			return DateField == null ? null : PXDefaultSource.GetValue(sender, row, DateField) as DateTime?;
+		}
+
+		/// <summary>Advances the range valid on the date and returns its new last number.</summary>
+		private static string TakeNextNumber(string numberingID, DateTime? date)
+		{
+			PXGraph graph = PXGraph.CreateInstance<PXGraph>();
+			NumberingSequence sequence = graph.Select<NumberingSequence>()
+				.Where(s => s.NumberingID == numberingID && (date == null || s.StartDate == null || s.StartDate <= date))
+				.OrderByDescending(s => s.StartDate ?? DateTime.MinValue)
+				.FirstOrDefault();
+			if (sequence == null)
+			{
+				throw new PXException(string.Format("The numbering sequence '{0}' has no range valid on {1:d}.", numberingID, date));
+			}
+			string next = Increment(sequence.LastNbr ?? sequence.StartNbr, sequence.NbrStep ?? 1);
+			if (next == null || (!string.IsNullOrEmpty(sequence.EndNbr) && next.Length == sequence.EndNbr.Length
+				&& string.CompareOrdinal(next, sequence.EndNbr) > 0))
+			{
+				throw new PXException(string.Format("The numbering sequence '{0}' has run out of numbers.", numberingID));
+			}
+			sequence.LastNbr = next;
+			graph.Caches[typeof(NumberingSequence)].Update(sequence);
+			graph.Persist();
+			return next;
+		}
+
+		/// <summary>Adds step to the trailing digits of the number, keeping its prefix and width; null on overflow.</summary>
+		private static string Increment(string number, int step)
+		{
+			if (string.IsNullOrEmpty(number))
+			{
+				return null;
+			}
+			int start = number.Length;
+			while (start > 0 && char.IsDigit(number[start - 1]))
+			{
+				start--;
+			}
+			string digits = number.Substring(start);
+			if (digits.Length == 0)
+			{
+				return null;
+			}
+			string value = (decimal.Parse(digits) + step).ToString().PadLeft(digits.Length, '0');
+			return value.Length > digits.Length ? null : number.Substring(0, start) + value;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Acumatica: the Reason Codes screen (ReasonCodeMaint).
+using PX.Data;
+
+namespace PX.Objects.CS
+{
+	/// <summary>The Reason Codes screen.</summary>
+	public class ReasonCodeMaint : PXGraph<ReasonCodeMaint, ReasonCode>
+	{
+		public PXSelect<ReasonCode> reasoncode;
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Acumatica: the Project Tasks screen (ProjectTaskEntry).
+using PX.Data;
+
+namespace PX.Objects.PM
+{
+	/// <summary>The Project Tasks screen.</summary>
+	public class ProjectTaskEntry : PXGraph<ProjectTaskEntry, PMTask>
+	{
+		public PXSelect<PMTask> Task;
+	}
+}

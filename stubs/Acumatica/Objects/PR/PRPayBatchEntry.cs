@@ -1,0 +1,17 @@
+// Stand-in for Acumatica: the Payroll Batches screen (PRPayBatchEntry).
+using PX.Data;
+
+namespace PX.Objects.PR
+{
+	/// <summary>The Payroll Batches screen: a batch, its employees and their earnings.</summary>
+	public class PRPayBatchEntry : PXGraph<PRPayBatchEntry, PRBatch>
+	{
+		public PXSelect<PRBatch> Document;
+
+		public PXSelect<PRBatchEmployeeExt,
+			Where<PRBatchEmployeeExt.batchNbr, Equal<Current<PRBatch.batchNbr>>>> Transactions;
+
+		public PXSelect<PREarningDetail,
+			Where<PREarningDetail.batchNbr, Equal<Current<PRBatch.batchNbr>>>> EarningDetails;
+	}
+}

@@ -1,0 +1,173 @@
+// Stand-in for Acumatica: PXDefaultAttribute, PXUnboundDefaultAttribute and PXDBDefaultAttribute (field defaults and persisting checks).
+using System;
+using System.Globalization;
+using System.Linq;
+
+namespace PX.Data
+{
+	/// <summary>
+	/// Gives a field its default value on FieldDefaulting: a constant, the current value of a field (a BQL field, possibly
+	/// of a cache extension) or the value a BQL search returns. On RowPersisting (insert and update) it refuses an empty
+	/// value unless PersistingCheck is Nothing.
+	/// </summary>
+	public class PXDefaultAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
+	{
+		protected object _Constant;
+		protected Type _SourceType;
+		protected PXPersistingCheck _PersistingCheck = PXPersistingCheck.Null;
+
+		public PXDefaultAttribute()
+		{
+		}
+
+		public PXDefaultAttribute(object converted)
+		{
+			_Constant = converted;
+		}
+
+		public PXDefaultAttribute(TypeCode converter, string value)
+		{
+			_Constant = value == null ? null : Convert.ChangeType(value, converter, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>The source: a BQL field (its current value), a BQL search or a constant class.</summary>
+		public PXDefaultAttribute(Type sourceType)
+		{
+			_SourceType = sourceType;
+		}
+
+		public PXPersistingCheck PersistingCheck
+		{
+			get { return _PersistingCheck; }
+			set { _PersistingCheck = value; }
+		}
+
+		public object Constant
+		{
+			get { return _Constant; }
+		}
+
+		public Type SourceType
+		{
+			get { return _SourceType; }
+		}
+
+		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
+		{
+			if (_SourceType == null)
+			{
+				if (_Constant != null)
+				{
+					e.NewValue = _Constant;
+				}
+				return;
+			}
+			object value = PXDefaultSource.GetValue(sender, e.Row, _SourceType);
+			if (value != null)
+			{
+				e.NewValue = value;
+			}
+		}
+
+		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
+		{
+			if (_PersistingCheck == PXPersistingCheck.Nothing || e.Operation == PXDBOperation.Delete || e.Operation == PXDBOperation.Select)
+			{
+				return;
+			}
+			PXDefaultSource.CheckNotEmpty(sender, e.Row, _FieldName, _PersistingCheck);
+		}
+
+		/// <summary>Changes the persisting check of the field for the row (for the whole cache when data is null).</summary>
+		public static void SetPersistingCheck<Field>(PXCache cache, object data, PXPersistingCheck check)
+			where Field : IBqlField
+		{
+			SetPersistingCheck(cache, typeof(Field).Name, data, check);
+		}
+
+		public static void SetPersistingCheck(PXCache cache, string name, object data, PXPersistingCheck check)
+		{
+			foreach (PXDefaultAttribute attribute in cache.GetAttributes(data, name).OfType<PXDefaultAttribute>())
+			{
+				attribute.PersistingCheck = check;
+			}
+		}
+	}
+
+	/// <summary>PXDefault for unbound fields: also fills the default into rows read from the database.</summary>
+	public class PXUnboundDefaultAttribute : PXDefaultAttribute, IPXRowSelectingSubscriber
+	{
+		public PXUnboundDefaultAttribute()
+		{
+		}
+
+		public PXUnboundDefaultAttribute(object converted)
+			: base(converted)
+		{
+		}
+
+		public PXUnboundDefaultAttribute(TypeCode converter, string value)
+			: base(converter, value)
+		{
+		}
+
+		public PXUnboundDefaultAttribute(Type sourceType)
+			: base(sourceType)
+		{
+		}
+
+		public virtual void RowSelecting(PXCache sender, PXRowSelectingEventArgs e)
+		{
+			if (e.Row == null || sender.GetValue(e.Row, _FieldName) != null)
+			{
+				return;
+			}
+			object value = _SourceType == null ? _Constant : PXDefaultSource.GetValue(sender, e.Row, _SourceType);
+			if (value != null)
+			{
+				sender.SetValue(e.Row, _FieldName, value);
+			}
+		}
+	}
+
+	/// <summary>Defaults a child's field from the current parent row's field (e.g. the parent's key) and checks it on persist.</summary>
+	public class PXDBDefaultAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
+	{
+		protected Type _SourceType;
+		protected PXPersistingCheck _PersistingCheck = PXPersistingCheck.Null;
+
+		public PXDBDefaultAttribute(Type sourceType)
+		{
+			_SourceType = sourceType;
+		}
+
+		public Type SourceType
+		{
+			get { return _SourceType; }
+		}
+
+		public PXPersistingCheck PersistingCheck
+		{
+			get { return _PersistingCheck; }
+			set { _PersistingCheck = value; }
+		}
+
+		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
+		{
+			object value = PXDefaultSource.GetValue(sender, e.Row, _SourceType);
+			if (value != null)
+			{
+				e.NewValue = value;
+			}
+		}
+
+		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
+		{
+			if (_PersistingCheck == PXPersistingCheck.Nothing || e.Operation == PXDBOperation.Delete || e.Operation == PXDBOperation.Select)
+			{
+				return;
+			}
+			PXDefaultSource.CheckNotEmpty(sender, e.Row, _FieldName, _PersistingCheck);
+		}
+	}
+}

@@ -1,0 +1,217 @@
+// Stand-in for Acumatica: PXUIFieldAttribute (field and action UI state: display name, enabled, visible, required, errors).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PX.Data
+{
+	/// <summary>
+	/// Keeps the UI state of a field. The state lives on the attribute: the cache-level copy for the whole cache
+	/// (static setters called with a null row) or the row's own copy (setters called with a row), as the cache's
+	/// GetAttributes(row, name) returns them. Errors and warnings of the field are kept by the cache.
+	/// </summary>
+	public class PXUIFieldAttribute : PXEventSubscriberAttribute, IPXInterfaceField, IPXExceptionHandlingSubscriber, IPXFieldSelectingSubscriber
+	{
+		protected string _DisplayName;
+		protected bool _Enabled = true;
+		protected bool _Visible = true;
+		protected PXUIVisibility _Visibility = PXUIVisibility.Visible;
+		protected bool _Required;
+		protected PXCacheRights _MapEnableRights = PXCacheRights.Update;
+		protected PXCacheRights _MapViewRights = PXCacheRights.Select;
+
+		/// <summary>The label; the field name when not given.</summary>
+		public string DisplayName
+		{
+			get { return _DisplayName ?? _FieldName; }
+			set { _DisplayName = value; }
+		}
+
+		public bool Enabled
+		{
+			get { return _Enabled; }
+			set { _Enabled = value; }
+		}
+
+		public bool Visible
+		{
+			get { return _Visible; }
+			set { _Visible = value; }
+		}
+
+		public PXUIVisibility Visibility
+		{
+			get { return _Visibility; }
+			set { _Visibility = value; }
+		}
+
+		public bool Required
+		{
+			get { return _Required; }
+			set { _Required = value; }
+		}
+
+		public PXCacheRights MapEnableRights
+		{
+			get { return _MapEnableRights; }
+			set { _MapEnableRights = value; }
+		}
+
+		public PXCacheRights MapViewRights
+		{
+			get { return _MapViewRights; }
+			set { _MapViewRights = value; }
+		}
+
+		/// <summary>
+		/// A PXSetPropertyException raised on the field is handled by the UI (shown on the field, stored by the cache),
+		/// so it is not thrown further; a null exception clears the field's error.
+		/// </summary>
+		public virtual void ExceptionHandling(PXCache sender, PXExceptionHandlingEventArgs e)
+		{
+			if (e.Exception is PXSetPropertyException)
+			{
+				e.Cancel = true;
+			}
+		}
+
+		/// <summary>
+		/// Puts the field's UI state (display name, enabled, visible, visibility, required, the cache's error of the row) into
+		/// the field state when a state is asked for (the return value is already a PXFieldState, or IsAltered is set).
+		/// </summary>
+		public virtual void FieldSelecting(PXCache sender, PXFieldSelectingEventArgs e)
+		{
+			if (!(e.ReturnValue is PXFieldState) && !e.IsAltered)
+			{
+				return;
+			}
+			PXSetPropertyException error = e.Row == null ? null : sender.GetException(e.Row, _FieldName);
+			e.ReturnState = PXFieldState.CreateInstance(e.ReturnState, null, null, null, _Required ? 1 : (int?)null, null, null, null,
+				_FieldName, null, DisplayName, error?.Message, error?.ErrorLevel ?? PXErrorLevel.Undefined,
+				_Enabled, _Visible, null, _Visibility, null, null, null);
+		}
+
+		#region Static helpers
+
+		protected static string NameOf<Field>()
+			where Field : IBqlField
+		{
+			return typeof(Field).Name;
+		}
+
+		/// <summary>The PXUIField attributes of one field, or of every field when name is null, for the row (or the cache when data is null).</summary>
+		protected static IEnumerable<PXUIFieldAttribute> Attributes(PXCache cache, object data, string name)
+		{
+			if (name != null)
+			{
+				return cache.GetAttributes(data, name).OfType<PXUIFieldAttribute>().ToList();
+			}
+			List<PXUIFieldAttribute> attributes = new List<PXUIFieldAttribute>();
+			foreach (string field in cache.Fields)
+			{
+				attributes.AddRange(cache.GetAttributes(data, field).OfType<PXUIFieldAttribute>());
+			}
+			return attributes;
+		}
+
+		public static void SetEnabled<Field>(PXCache cache, object data, bool isEnabled)
+			where Field : IBqlField
+		{
+			SetEnabled(cache, data, NameOf<Field>(), isEnabled);
+		}
+
+		public static void SetEnabled(PXCache cache, object data, string name, bool isEnabled)
+		{
+			foreach (PXUIFieldAttribute attribute in Attributes(cache, data, name))
+			{
+				attribute.Enabled = isEnabled;
+			}
+		}
+
+		/// <summary>Enables or disables every field of the row (of the cache when data is null).</summary>
+		public static void SetEnabled(PXCache cache, object data, bool isEnabled)
+		{
+			SetEnabled(cache, data, null, isEnabled);
+		}
+
+		/// <summary>Enables or disables one field for the whole cache.</summary>
+		public static void SetEnabled(PXCache cache, string name, bool isEnabled)
+		{
+			SetEnabled(cache, null, name, isEnabled);
+		}
+
+		public static void SetVisible<Field>(PXCache cache, object data, bool isVisible)
+			where Field : IBqlField
+		{
+			SetVisible(cache, data, NameOf<Field>(), isVisible);
+		}
+
+		public static void SetVisible(PXCache cache, object data, string name, bool isVisible)
+		{
+			foreach (PXUIFieldAttribute attribute in Attributes(cache, data, name))
+			{
+				attribute.Visible = isVisible;
+			}
+		}
+
+		public static void SetRequired<Field>(PXCache cache, bool required)
+			where Field : IBqlField
+		{
+			SetRequired(cache, NameOf<Field>(), required);
+		}
+
+		public static void SetRequired(PXCache cache, string name, bool required)
+		{
+			foreach (PXUIFieldAttribute attribute in Attributes(cache, null, name))
+			{
+				attribute.Required = required;
+			}
+		}
+
+		public static void SetDisplayName<Field>(PXCache cache, string displayName)
+			where Field : IBqlField
+		{
+			SetDisplayName(cache, NameOf<Field>(), displayName);
+		}
+
+		public static void SetDisplayName(PXCache cache, string name, string displayName)
+		{
+			foreach (PXUIFieldAttribute attribute in Attributes(cache, null, name))
+			{
+				attribute.DisplayName = displayName;
+			}
+		}
+
+		/// <summary>Sets (or with a null error clears) an error on the field of the row; the cache stores it.</summary>
+		public static void SetError<Field>(PXCache cache, object data, string error)
+			where Field : IBqlField
+		{
+			SetError(cache, data, NameOf<Field>(), error, null);
+		}
+
+		public static void SetError<Field>(PXCache cache, object data, string error, string errorValue)
+			where Field : IBqlField
+		{
+			SetError(cache, data, NameOf<Field>(), error, errorValue);
+		}
+
+		public static void SetError(PXCache cache, object data, string name, string error, string errorValue)
+		{
+			cache.RaiseExceptionHandling(name, data, errorValue, error == null ? null : new PXSetPropertyException(error, PXErrorLevel.Error));
+		}
+
+		/// <summary>Sets (or with a null warning clears) a warning on the field of the row; the cache stores it.</summary>
+		public static void SetWarning<Field>(PXCache cache, object data, string warning)
+			where Field : IBqlField
+		{
+			SetWarning(cache, data, NameOf<Field>(), warning);
+		}
+
+		public static void SetWarning(PXCache cache, object data, string name, string warning)
+		{
+			cache.RaiseExceptionHandling(name, data, null, warning == null ? null : new PXSetPropertyException(warning, PXErrorLevel.Warning));
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,331 @@
+// Stand-in for Acumatica: PXAction<T>, the standard actions (Save, Cancel, Insert, Delete, navigation, copy-paste) and PXAdapter.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace PX.Data
+{
+	public delegate IEnumerable PXButtonDelegate(PXAdapter adapter);
+
+	/// <summary>What an action handler receives: the view it acts on and the menu item pressed.</summary>
+	public class PXAdapter
+	{
+		public PXAdapter(PXView view)
+		{
+			View = view;
+		}
+
+		public PXView View { get; }
+
+		/// <summary>The command of the menu item pressed, if any.</summary>
+		public string Menu { get; set; }
+
+		public Dictionary<string, object> Arguments { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+		public bool MassProcess { get; set; }
+		public bool ImportFlag { get; set; }
+		public bool ExternalCall { get; set; }
+		public int StartRow { get; set; }
+		public int MaximumRows { get; set; }
+		public object[] Parameters { get; set; }
+		public object[] Searches { get; set; }
+		public string[] SortColumns { get; set; }
+
+		/// <summary>The records the action works on: the view's current record.</summary>
+		public IEnumerable Get()
+		{
+			List<object> list = new List<object>();
+			object current = View?.Cache.Current;
+			if (current != null)
+				list.Add(current);
+			return list;
+		}
+
+		public IEnumerable<T> Get<T>() where T : class => Get().Cast<object>().Select(o => PXResult.Unwrap<T>(o)).Where(o => o != null).ToList();
+	}
+
+	/// <summary>An item of an action's drop-down menu.</summary>
+	public class ButtonMenu
+	{
+		public ButtonMenu(string command, string text, int imageIndex)
+		{
+			Command = command;
+			Text = text;
+			ImageIndex = imageIndex;
+		}
+
+		public string Command { get; set; }
+		public string Text { get; set; }
+		public int ImageIndex { get; set; }
+		public string ImageKey { get; set; }
+		public string ImageSet { get; set; }
+		public bool Enabled { get; set; } = true;
+		public bool Visible { get; set; } = true;
+	}
+
+	public abstract class PXAction
+	{
+		protected PXAction(PXGraph graph, string name)
+		{
+			Graph = graph;
+			Name = name;
+		}
+
+		public PXGraph Graph { get; internal set; }
+		public string Name { get; internal set; }
+		public string Caption { get; set; }
+		public string Tooltip { get; set; }
+		public bool Enabled { get; set; } = true;
+		public bool Visible { get; set; } = true;
+		public List<PXAction> MenuActions { get; } = new List<PXAction>();
+		public List<ButtonMenu> Menus { get; } = new List<ButtonMenu>();
+		public bool MenuAutoOpen { get; set; }
+
+		public void SetEnabled(bool enabled) => Enabled = enabled;
+		public void SetVisible(bool visible) => Visible = visible;
+		public void SetCaption(string caption) => Caption = caption;
+		public void SetTooltip(string tooltip) => Tooltip = tooltip;
+		public bool GetEnabled() => Enabled;
+		public bool GetVisible() => Visible;
+
+		public void AddMenuAction(PXAction action) => MenuActions.Add(action);
+
+		public void AddMenuAction(PXAction action, string insertAfter, bool insertBefore) => MenuActions.Add(action);
+
+		public abstract Type GetRowType();
+
+		/// <summary>The view the action works on: the primary view of the graph or the first view of the action's DAC.</summary>
+		internal PXView ActionView()
+		{
+			Type t = GetRowType();
+			if (Graph.PrimaryView != null && Graph.Views.ContainsKey(Graph.PrimaryView) && Graph.Views[Graph.PrimaryView].GetItemType() == t)
+				return Graph.Views[Graph.PrimaryView];
+			foreach (PXView v in Graph.Views.Values)
+				if (v.GetItemType() == t)
+					return v;
+			return new PXView(Graph, false, BqlCommand.CreateInstance(typeof(Select<>), t));
+		}
+
+		public IEnumerable Press()
+		{
+			return Press(new PXAdapter(ActionView()));
+		}
+
+		public abstract IEnumerable Press(PXAdapter adapter);
+	}
+
+	public class PXAction<TNode> : PXAction
+		where TNode : class, new()
+	{
+		private Delegate _handler;
+
+		public PXAction(PXGraph graph, string name)
+			: base(graph, name)
+		{
+		}
+
+		public PXAction(PXGraph graph, Delegate handler)
+			: base(graph, handler?.Method.Name)
+		{
+			_handler = handler;
+		}
+
+		public PXAction(PXGraph graph, string name, Delegate handler)
+			: base(graph, name)
+		{
+			_handler = handler;
+		}
+
+		internal Delegate Handler_ => _handler;
+
+		internal void SetHandler(Delegate handler) => _handler = handler;
+
+		public override Type GetRowType() => typeof(TNode);
+
+		public override IEnumerable Press(PXAdapter adapter)
+		{
+			if (!(_handler is Delegate h))
+				return adapter.Get();
+			MethodInfo m = h.Method;
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = ps.Length == 1 && ps[0].ParameterType == typeof(PXAdapter) ? new object[] { adapter } : new object[0];
+			object result = PXOverrideInvoker.Invoke(Graph, m.Name, args, a =>
+			{
+				try
+				{
+					return h.DynamicInvoke(a);
+				}
+				catch (TargetInvocationException ex) when (ex.InnerException != null)
+				{
+					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+					throw;
+				}
+			});
+			IEnumerable rows = result as IEnumerable ?? adapter.Get();
+			List<object> list = rows.Cast<object>().ToList();
+			return list;
+		}
+	}
+
+	/// <summary>Save: persists the graph.</summary>
+	public class PXSave<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		public PXSave(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			Graph.Persist();
+			return adapter.Get();
+		}
+	}
+
+	/// <summary>Cancel: drops the graph's changes and re-reads the current record.</summary>
+	public class PXCancel<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		public PXCancel(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			PXCache cache = Graph.Caches[typeof(TNode)];
+			object current = cache.Current;
+			Graph.Clear();
+			if (current != null)
+			{
+				PXDbRow r = PXDatabase.Find(typeof(TNode), current, cache.Keys);
+				if (r != null)
+					cache.Current = cache.MergeSelected(PXDatabase.Materialize(typeof(TNode), r));
+			}
+			return adapter.Get();
+		}
+	}
+
+	/// <summary>Insert: clears the graph and inserts a new primary record.</summary>
+	public class PXInsert<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		public PXInsert(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			Graph.Clear();
+			Graph.Caches[typeof(TNode)].Insert();
+			return adapter.Get();
+		}
+	}
+
+	/// <summary>Delete: deletes the current primary record and saves.</summary>
+	public class PXDelete<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		public PXDelete(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			PXCache cache = Graph.Caches[typeof(TNode)];
+			if (cache.Current != null)
+			{
+				cache.Delete(cache.Current);
+				Graph.Persist();
+			}
+			return adapter.Get();
+		}
+	}
+
+	/// <summary>Navigation actions: move the primary view's current record.</summary>
+	public abstract class PXNavigationAction<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		protected PXNavigationAction(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		internal abstract int Target(int currentIndex, int count);
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			List<object> rows = adapter.View.SelectMulti().Select(r => (object)PXResult.Unwrap<TNode>(r)).Where(r => r != null).ToList();
+			if (rows.Count == 0)
+				return adapter.Get();
+			PXCache cache = Graph.Caches[typeof(TNode)];
+			int index = cache.Current == null ? -1 : rows.FindIndex(r => cache.ObjectsEqual(r, cache.Current));
+			int target = Math.Max(0, Math.Min(rows.Count - 1, Target(index, rows.Count)));
+			cache.Current = rows[target];
+			return adapter.Get();
+		}
+	}
+
+	public class PXFirst<TNode> : PXNavigationAction<TNode>
+		where TNode : class, new()
+	{
+		public PXFirst(PXGraph graph, string name) : base(graph, name) { }
+
+		internal override int Target(int currentIndex, int count) => 0;
+	}
+
+	public class PXPrevious<TNode> : PXNavigationAction<TNode>
+		where TNode : class, new()
+	{
+		public PXPrevious(PXGraph graph, string name) : base(graph, name) { }
+
+		internal override int Target(int currentIndex, int count) => currentIndex < 0 ? count - 1 : currentIndex - 1;
+	}
+
+	public class PXNext<TNode> : PXNavigationAction<TNode>
+		where TNode : class, new()
+	{
+		public PXNext(PXGraph graph, string name) : base(graph, name) { }
+
+		internal override int Target(int currentIndex, int count) => currentIndex + 1;
+	}
+
+	public class PXLast<TNode> : PXNavigationAction<TNode>
+		where TNode : class, new()
+	{
+		public PXLast(PXGraph graph, string name) : base(graph, name) { }
+
+		internal override int Target(int currentIndex, int count) => count - 1;
+	}
+
+	/// <summary>Copy-paste of the current record: a menu with Copy and Paste; the package overrides Handler.</summary>
+	public class PXCopyPasteAction<TNode> : PXAction<TNode>
+		where TNode : class, new()
+	{
+		protected ButtonMenu bmCopy = new ButtonMenu("Copy", "Copy", -1);
+		protected ButtonMenu bmPaste = new ButtonMenu("Paste", "Paste", -1);
+
+		public PXCopyPasteAction(PXGraph graph, string name)
+			: base(graph, name)
+		{
+			Menus.Add(bmCopy);
+			Menus.Add(bmPaste);
+			SetHandler(new PXButtonDelegate(Handler));
+		}
+
+		protected virtual IEnumerable Handler(PXAdapter adapter)
+		{
+			return adapter.Get();
+		}
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for Acumatica: PXBuildManager (System.Web.Compilation), whose SortExtensions hook orders graph extensions.
+using System;
+using System.Collections.Generic;
+
+namespace System.Web.Compilation
+{
+	public static class PXBuildManager
+	{
+		/// <summary>Handlers that reorder the graph extensions the engine is about to create.</summary>
+		public static event Action<List<Type>> SortExtensions;
+
+		public static bool HasSortExtensions => SortExtensions != null;
+
+		internal static void RaiseSortExtensions(List<Type> extensions)
+		{
+			SortExtensions?.Invoke(extensions);
+		}
+	}
+}

@@ -1,0 +1,229 @@
+// Stand-in for Acumatica: PXGraph, the business logic container (views, caches, actions, events, extensions).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace PX.Data
+{
+	public enum PXClearOption
+	{
+		PreserveData,
+		PreserveTimeStamp,
+		PreserveQueries,
+		ClearAll,
+		ClearQueriesOnly
+	}
+
+	public partial class PXGraph
+	{
+		internal readonly List<PXGraphExtension> _extensions = new List<PXGraphExtension>();
+		internal readonly PXEventRegistry _events;
+		private bool _initialized;
+
+		public PXGraph()
+		{
+			Caches = new PXCacheCollection(this);
+			Views = new PXViewCollection(this);
+			Actions = new PXActionCollection(this);
+			_events = new PXEventRegistry(this);
+			FieldDefaulting = new FieldEventCollection<PXFieldDefaulting>(this, PXEventKind.FieldDefaulting);
+			FieldUpdating = new FieldEventCollection<PXFieldUpdating>(this, PXEventKind.FieldUpdating);
+			FieldVerifying = new FieldEventCollection<PXFieldVerifying>(this, PXEventKind.FieldVerifying);
+			FieldUpdated = new FieldEventCollection<PXFieldUpdated>(this, PXEventKind.FieldUpdated);
+			FieldSelecting = new FieldEventCollection<PXFieldSelecting>(this, PXEventKind.FieldSelecting);
+			ExceptionHandling = new FieldEventCollection<PXExceptionHandling>(this, PXEventKind.ExceptionHandling);
+			RowSelecting = new RowEventCollection<PXRowSelecting>(this, PXEventKind.RowSelecting);
+			RowSelected = new RowEventCollection<PXRowSelected>(this, PXEventKind.RowSelected);
+			RowInserting = new RowEventCollection<PXRowInserting>(this, PXEventKind.RowInserting);
+			RowInserted = new RowEventCollection<PXRowInserted>(this, PXEventKind.RowInserted);
+			RowUpdating = new RowEventCollection<PXRowUpdating>(this, PXEventKind.RowUpdating);
+			RowUpdated = new RowEventCollection<PXRowUpdated>(this, PXEventKind.RowUpdated);
+			RowDeleting = new RowEventCollection<PXRowDeleting>(this, PXEventKind.RowDeleting);
+			RowDeleted = new RowEventCollection<PXRowDeleted>(this, PXEventKind.RowDeleted);
+			RowPersisting = new RowEventCollection<PXRowPersisting>(this, PXEventKind.RowPersisting);
+			RowPersisted = new RowEventCollection<PXRowPersisted>(this, PXEventKind.RowPersisted);
+			PXGraphBuilder.Build(this);
+		}
+
+		public PXCacheCollection Caches { get; }
+		public PXViewCollection Views { get; }
+		public PXActionCollection Actions { get; }
+
+		public FieldEventCollection<PXFieldDefaulting> FieldDefaulting { get; }
+		public FieldEventCollection<PXFieldUpdating> FieldUpdating { get; }
+		public FieldEventCollection<PXFieldVerifying> FieldVerifying { get; }
+		public FieldEventCollection<PXFieldUpdated> FieldUpdated { get; }
+		public FieldEventCollection<PXFieldSelecting> FieldSelecting { get; }
+		public FieldEventCollection<PXExceptionHandling> ExceptionHandling { get; }
+		public RowEventCollection<PXRowSelecting> RowSelecting { get; }
+		public RowEventCollection<PXRowSelected> RowSelected { get; }
+		public RowEventCollection<PXRowInserting> RowInserting { get; }
+		public RowEventCollection<PXRowInserted> RowInserted { get; }
+		public RowEventCollection<PXRowUpdating> RowUpdating { get; }
+		public RowEventCollection<PXRowUpdated> RowUpdated { get; }
+		public RowEventCollection<PXRowDeleting> RowDeleting { get; }
+		public RowEventCollection<PXRowDeleted> RowDeleted { get; }
+		public RowEventCollection<PXRowPersisting> RowPersisting { get; }
+		public RowEventCollection<PXRowPersisted> RowPersisted { get; }
+
+		/// <summary>The session's access info (user, business date, branch, screen); the host sets it.</summary>
+		public AccessInfo Accessinfo => PXAccessInfoHolder.Current;
+
+		public bool IsImport { get; set; }
+		public bool IsExport { get; set; }
+		public bool IsMobile { get; set; }
+		public bool IsContractBasedAPI { get; set; }
+		public bool IsCopyPasteContext { get; set; }
+		public bool UnattendedMode { get; set; }
+
+		public virtual bool IsDirty => Caches.Values.Any(c => c.IsDirty && !c.NonPersistent);
+
+		public string PrimaryView { get; set; }
+
+		public virtual Type PrimaryItemType => PrimaryView != null && Views.ContainsKey(PrimaryView) ? Views[PrimaryView].GetItemType() : null;
+
+		public static TGraph CreateInstance<TGraph>() where TGraph : PXGraph, new()
+		{
+			return (TGraph)CreateInstance(typeof(TGraph));
+		}
+
+		public static PXGraph CreateInstance(Type graphType)
+		{
+			PXGraph graph;
+			try
+			{
+				graph = (PXGraph)Activator.CreateInstance(graphType, true);
+			}
+			catch (TargetInvocationException ex) when (ex.InnerException != null)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+				throw;
+			}
+			graph.FinishInitialization();
+			return graph;
+		}
+
+		internal void FinishInitialization()
+		{
+			if (_initialized)
+				return;
+			_initialized = true;
+			PXHost.InjectDependencies(this);
+			foreach (PXGraphExtension ext in _extensions)
+				PXHost.InjectDependencies(ext);
+			foreach (PXGraphExtension ext in _extensions)
+				ext.Initialize();
+		}
+
+		public virtual void Persist()
+		{
+			PXOverrideInvoker.Invoke(this, "Persist", new object[0], args =>
+			{
+				PersistCore();
+				return null;
+			});
+		}
+
+		private void PersistCore()
+		{
+			List<PXCache> caches = Caches.Values.Where(c => c.IsDirty && !c.NonPersistent).ToList();
+			if (caches.Count == 0)
+				return;
+			List<PXCache> ordered = PXGraphBuilder.OrderForPersist(caches);
+			using (PXTransactionScope ts = new PXTransactionScope())
+			{
+				try
+				{
+					foreach (PXCache cache in ordered)
+						cache.Persist(PXDBOperation.Insert);
+					foreach (PXCache cache in ordered)
+						cache.Persist(PXDBOperation.Update);
+					for (int i = ordered.Count - 1; i >= 0; i--)
+						ordered[i].Persist(PXDBOperation.Delete);
+					ts.Complete();
+				}
+				catch (Exception ex)
+				{
+					foreach (PXCache cache in ordered)
+						cache.RaisePersistedAll(PXTranStatus.Aborted, ex);
+					throw;
+				}
+			}
+			foreach (PXCache cache in ordered)
+				cache.RaisePersistedAll(PXTranStatus.Completed, null);
+			foreach (PXCache cache in ordered)
+				cache.Persisted(false);
+			foreach (PXView view in Views.Values)
+				view.RequestRefresh();
+		}
+
+		/// <summary>Saves the rows of one cache with the given operation.</summary>
+		public virtual void Persist(Type cacheType, PXDBOperation operation)
+		{
+			PXCache cache = Caches[cacheType];
+			cache.Persist(operation);
+			cache.RaisePersistedAll(PXTranStatus.Completed, null);
+			cache.Persisted(false);
+		}
+
+		public virtual void Clear()
+		{
+			Clear(PXClearOption.ClearAll);
+		}
+
+		public virtual void Clear(PXClearOption option)
+		{
+			foreach (PXCache cache in Caches.Values)
+			{
+				cache.Clear();
+				cache.ClearQueryCache();
+			}
+			foreach (PXView view in Views.Values)
+				view.Clear();
+		}
+
+		public virtual void Unload()
+		{
+		}
+
+		/// <summary>All rows of the DAC as this graph sees them, for LINQ.</summary>
+		public IQueryable<T> Select<T>() where T : class, new()
+		{
+			PXView view = new PXView(this, true, BqlCommand.CreateInstance(typeof(Select<>), typeof(T)));
+			return view.SelectMulti().Select(r => PXResult.Unwrap<T>(r)).ToList().AsQueryable();
+		}
+
+		public TExtension GetExtension<TExtension>() where TExtension : PXGraphExtension
+		{
+			return _extensions.OfType<TExtension>().FirstOrDefault();
+		}
+
+		public TExtension FindImplementation<TExtension>() where TExtension : class
+		{
+			if (this is TExtension self)
+				return self;
+			return _extensions.OfType<TExtension>().FirstOrDefault();
+		}
+
+		public IEnumerable<PXGraphExtension> GetExtensions() => _extensions;
+
+		public PXCache GetPrimaryCache() => PrimaryItemType != null ? Caches[PrimaryItemType] : null;
+
+		public virtual void Load()
+		{
+		}
+
+		internal void AddExtension(PXGraphExtension ext) => _extensions.Add(ext);
+
+		/// <summary>
+		/// Runs a graph method through the [PXOverride] methods of the graph's extensions: a stand-in graph calls it from
+		/// its overridable methods, e.g. <c>return (ARTran)InvokeOverridable(nameof(InsertTransaction), a => InsertTransactionCore(...), tran, subCD, note, files);</c>
+		/// </summary>
+		protected internal object InvokeOverridable(string methodName, Func<object[], object> baseImpl, params object[] args)
+		{
+			return PXOverrideInvoker.Invoke(this, methodName, args, baseImpl);
+		}
+	}
+}

@@ -1,0 +1,370 @@
+// Stand-in for Acumatica: the formula expression parser (a recursive-descent parser over the formula tokens).
+using System;
+using System.Collections.Generic;
+using PX.Reports.Parser;
+
+namespace PX.Common.Parser
+{
+	/// <summary>
+	/// Parses a formula: numbers, 'strings', [Table.Field] and bare names, @Parameters, True/False/Null,
+	/// + - * / % Mod &amp;, = == &lt;&gt; != &lt; &gt; &lt;= &gt;=, And Or Not (&amp;&amp; || !), parentheses and function calls.
+	/// Names are created through <see cref="CreateNameNode"/> and checked by <see cref="ValidateName"/>.
+	/// </summary>
+	public abstract class ExpressionParser
+	{
+		private readonly string text;
+		private ParserContext parserContext;
+		private List<Token> tokens;
+		private int position;
+		private ExpressionNode currentCall;
+
+		protected ExpressionParser(string text)
+		{
+			this.text = text;
+		}
+
+		/// <summary>The formula text.</summary>
+		public string Text
+		{
+			get { return text; }
+		}
+
+		/// <summary>The context of this parser, created on first use by <see cref="CreateContext"/>.</summary>
+		protected ParserContext Context
+		{
+			get
+			{
+				if (parserContext == null)
+				{
+					parserContext = CreateContext();
+				}
+				return parserContext;
+			}
+		}
+
+		protected virtual ParserContext CreateContext()
+		{
+			return new ExpressionContext();
+		}
+
+		/// <summary>Creates the node of a name; <paramref name="tokenString"/> is the name without its outer brackets.</summary>
+		protected virtual NameNode CreateNameNode(ExpressionNode node, string tokenString)
+		{
+			return new NameNode(node, tokenString, Context);
+		}
+
+		/// <summary>Checks a name; throws <see cref="ParserException"/> when it is not allowed. The base parser allows every name.</summary>
+		protected virtual void ValidateName(NameNode node, string tokenString)
+		{
+		}
+
+		/// <summary>Whether a function name is an aggregate. The base language has no aggregates.</summary>
+		protected virtual bool IsAggregate(string nodeName)
+		{
+			return false;
+		}
+
+		protected virtual ExpressionNode CreateAggregateNode(string name, ExpressionNode argument)
+		{
+			return new ReportAggregateNode(name, argument, Context);
+		}
+
+		/// <summary>Parses the whole text into a tree; throws <see cref="ParserException"/> on any error.</summary>
+		public ExpressionNode Parse()
+		{
+			if (string.IsNullOrWhiteSpace(text))
+			{
+				throw new ParserException("The expression is empty.");
+			}
+			tokens = Tokenizer.Tokenize(text);
+			position = 0;
+			currentCall = null;
+			ExpressionNode result = ParseOr();
+			if (Current.Kind != TokenKind.End)
+			{
+				throw Unexpected(Current);
+			}
+			return result;
+		}
+
+		#region Grammar
+
+		private Token Current
+		{
+			get { return tokens[position]; }
+		}
+
+		private Token Next()
+		{
+			Token token = tokens[position];
+			if (token.Kind != TokenKind.End)
+			{
+				position++;
+			}
+			return token;
+		}
+
+		private static ParserException Unexpected(Token token)
+		{
+			if (token.Kind == TokenKind.End)
+			{
+				return new ParserException("Unexpected end of the expression.");
+			}
+			return new ParserException(string.Format("Unexpected '{0}' at position {1}.", token.Text, token.Position + 1));
+		}
+
+		private ExpressionNode ParseOr()
+		{
+			ExpressionNode left = ParseAnd();
+			while (Current.IsWord("Or") || Current.IsOperator("||"))
+			{
+				Next();
+				left = new BinaryNode(BinaryOperator.Or, left, ParseAnd(), Context);
+			}
+			return left;
+		}
+
+		private ExpressionNode ParseAnd()
+		{
+			ExpressionNode left = ParseNot();
+			while (Current.IsWord("And") || Current.IsOperator("&&"))
+			{
+				Next();
+				left = new BinaryNode(BinaryOperator.And, left, ParseNot(), Context);
+			}
+			return left;
+		}
+
+		private ExpressionNode ParseNot()
+		{
+			if (Current.IsWord("Not") || Current.IsOperator("!"))
+			{
+				Next();
+				return new UnaryNode(UnaryOperator.Not, ParseNot(), Context);
+			}
+			return ParseComparison();
+		}
+
+		private ExpressionNode ParseComparison()
+		{
+			ExpressionNode left = ParseAdditive();
+			while (true)
+			{
+				BinaryOperator op;
+				Token token = Current;
+				if (token.IsOperator("=") || token.IsOperator("=="))
+				{
+					op = BinaryOperator.Equal;
+				}
+				else if (token.IsOperator("<>") || token.IsOperator("!="))
+				{
+					op = BinaryOperator.NotEqual;
+				}
+				else if (token.IsOperator("<"))
+				{
+					op = BinaryOperator.Less;
+				}
+				else if (token.IsOperator("<="))
+				{
+					op = BinaryOperator.LessOrEqual;
+				}
+				else if (token.IsOperator(">"))
+				{
+					op = BinaryOperator.Greater;
+				}
+				else if (token.IsOperator(">="))
+				{
+					op = BinaryOperator.GreaterOrEqual;
+				}
+				else
+				{
+					return left;
+				}
+				Next();
+				left = new BinaryNode(op, left, ParseAdditive(), Context);
+			}
+		}
+
+		private ExpressionNode ParseAdditive()
+		{
+			ExpressionNode left = ParseMultiplicative();
+			while (true)
+			{
+				BinaryOperator op;
+				if (Current.IsOperator("+"))
+				{
+					op = BinaryOperator.Add;
+				}
+				else if (Current.IsOperator("-"))
+				{
+					op = BinaryOperator.Subtract;
+				}
+				else if (Current.IsOperator("&"))
+				{
+					op = BinaryOperator.Concat;
+				}
+				else
+				{
+					return left;
+				}
+				Next();
+				left = new BinaryNode(op, left, ParseMultiplicative(), Context);
+			}
+		}
+
+		private ExpressionNode ParseMultiplicative()
+		{
+			ExpressionNode left = ParseUnary();
+			while (true)
+			{
+				BinaryOperator op;
+				if (Current.IsOperator("*"))
+				{
+					op = BinaryOperator.Multiply;
+				}
+				else if (Current.IsOperator("/"))
+				{
+					op = BinaryOperator.Divide;
+				}
+				else if (Current.IsOperator("%") || Current.IsWord("Mod"))
+				{
+					op = BinaryOperator.Modulo;
+				}
+				else
+				{
+					return left;
+				}
+				Next();
+				left = new BinaryNode(op, left, ParseUnary(), Context);
+			}
+		}
+
+		private ExpressionNode ParseUnary()
+		{
+			if (Current.IsOperator("-"))
+			{
+				Next();
+				return new UnaryNode(UnaryOperator.Negate, ParseUnary(), Context);
+			}
+			if (Current.IsOperator("+"))
+			{
+				Next();
+				return ParseUnary();
+			}
+			return ParsePrimary();
+		}
+
+		private ExpressionNode ParsePrimary()
+		{
+			Token token = Next();
+			switch (token.Kind)
+			{
+				case TokenKind.Number:
+				case TokenKind.String:
+					return new ConstantNode(token.Value, Context);
+				case TokenKind.LeftParen:
+					{
+						ExpressionNode inner = ParseOr();
+						Expect(TokenKind.RightParen, ")");
+						return inner;
+					}
+				case TokenKind.Name:
+					return MakeName(token.Text);
+				case TokenKind.Identifier:
+					if (Current.Kind == TokenKind.LeftParen)
+					{
+						return ParseCall(token);
+					}
+					if (token.IsWord("True"))
+					{
+						return new ConstantNode(true, Context);
+					}
+					if (token.IsWord("False"))
+					{
+						return new ConstantNode(false, Context);
+					}
+					if (token.IsWord("Null") || token.IsWord("Nothing"))
+					{
+						return new ConstantNode(null, Context);
+					}
+					if (IsKeyword(token.Text))
+					{
+						throw Unexpected(token);
+					}
+					return MakeName(token.Text);
+				default:
+					throw Unexpected(token);
+			}
+		}
+
+		private static bool IsKeyword(string word)
+		{
+			return string.Equals(word, "And", StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(word, "Or", StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(word, "Not", StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(word, "Mod", StringComparison.OrdinalIgnoreCase);
+		}
+
+		private ExpressionNode MakeName(string name)
+		{
+			NameNode node = CreateNameNode(currentCall, name);
+			ValidateName(node, name);
+			return node;
+		}
+
+		private ExpressionNode ParseCall(Token nameToken)
+		{
+			string name = nameToken.Text;
+			bool aggregate = IsAggregate(name);
+			if (!aggregate && !Context.IsFunction(name))
+			{
+				throw new ParserException(string.Format("The function '{0}' at position {1} is not known.", name, nameToken.Position + 1));
+			}
+			var call = new FunctionNode(name, Context);
+			ExpressionNode outerCall = currentCall;
+			currentCall = call;
+			var arguments = new List<ExpressionNode>();
+			Expect(TokenKind.LeftParen, "(");
+			if (Current.Kind != TokenKind.RightParen)
+			{
+				arguments.Add(ParseOr());
+				while (Current.Kind == TokenKind.Comma)
+				{
+					Next();
+					arguments.Add(ParseOr());
+				}
+			}
+			Expect(TokenKind.RightParen, ")");
+			currentCall = outerCall;
+			if (aggregate)
+			{
+				if (arguments.Count == 1)
+				{
+					return CreateAggregateNode(name, arguments[0]);
+				}
+				if (!Context.IsFunction(name))
+				{
+					throw new ParserException(string.Format("The aggregate '{0}' at position {1} takes one argument.", name, nameToken.Position + 1));
+				}
+			}
+			call.Arguments = arguments.ToArray();
+			return call;
+		}
+
+		private void Expect(TokenKind kind, string text)
+		{
+			Token token = Current;
+			if (token.Kind != kind)
+			{
+				if (token.Kind == TokenKind.End)
+				{
+					throw new ParserException(string.Format("'{0}' is expected at the end of the expression.", text));
+				}
+				throw new ParserException(string.Format("'{0}' is expected at position {1}, found '{2}'.", text, token.Position + 1, token.Text));
+			}
+			Next();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for Acumatica: PX.Web.UI page controls (panels, buttons, labels, editors, tree and list) used by the formula panel.
+using System;
+using System.Web.UI.WebControls;
+
+namespace PX.Web.UI
+{
+	/// <summary>Marks a control property that the client script can read.</summary>
+	[AttributeUsage(AttributeTargets.Property)]
+	public class ScriptBrowsableAttribute : Attribute
+	{
+	}
+
+	public class PXPanel : Panel
+	{
+	}
+
+	public class PXSmartPanel : Panel
+	{
+		public string Caption { get; set; }
+	}
+
+	public class PXLayoutRule : WebControl
+	{
+		public bool? StartColumn { get; set; }
+		public bool? StartRow { get; set; }
+		public bool? Merge { get; set; }
+		public string LabelsWidth { get; set; }
+		public string ControlSize { get; set; }
+	}
+
+	public class PXButton : Button
+	{
+		public string DialogResult { get; set; }
+	}
+
+	public class PXLabel : Label
+	{
+	}
+
+	public class PXTextEdit : TextBox
+	{
+		/// <summary>The edited value (the control's text).</summary>
+		public object Value
+		{
+			get { return Text; }
+			set { Text = value?.ToString(); }
+		}
+	}
+
+	public class PXTreeView : TreeView
+	{
+	}
+
+	public class PXListBox : ListBox
+	{
+	}
+
+	/// <summary>Image keys of the main sprite.</summary>
+	public static class Sprite
+	{
+		public static class Main
+		{
+			public const string AddNew = "main@AddNew";
+		}
+	}
+}
