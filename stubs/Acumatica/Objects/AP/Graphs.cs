@@ -4,7 +4,6 @@ using PX.Data;
 
 namespace PX.Objects.AP
 {
-	/// <summary>Bills and Adjustments (AP301000).</summary>
 	public class APInvoiceEntry : PXGraph<APInvoiceEntry, APInvoice>
 	{
 		public PXSelect<APInvoice> Document;

@@ -13,7 +13,6 @@ namespace PX.Objects.AP
 			SearchType = typeof(Search<Vendor.bAccountID>);
 		}
 
-		/// <summary>The BQL search that lists the allowed vendors.</summary>
 		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Vendor";

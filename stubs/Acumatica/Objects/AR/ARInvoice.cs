@@ -60,7 +60,6 @@ namespace PX.Objects.AR
 		public new abstract class refNbr : PX.Data.BQL.BqlString.Field<refNbr> { }
 	}
 
-	/// <summary>An AR document as listed on the Release AR Documents screen.</summary>
 	[Serializable]
 	public class BalancedARDocument : ARRegister
 	{

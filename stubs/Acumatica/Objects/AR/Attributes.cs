@@ -5,7 +5,6 @@ using PX.Data;
 
 namespace PX.Objects.AR
 {
-	/// <summary>Customer id field (BAccountID of a Customer).</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
 	public class CustomerAttribute : PXDBIntAttribute
 	{
@@ -19,7 +18,6 @@ namespace PX.Objects.AR
 			SearchType = search;
 		}
 
-		/// <summary>The BQL search that lists the allowed customers.</summary>
 		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Customer";
@@ -31,7 +29,6 @@ namespace PX.Objects.AR
 		public bool Filterable { get; set; }
 	}
 
-	/// <summary>Salesperson id field (SalesPersonID of a SalesPerson).</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
 	public class SalesPersonAttribute : PXDBIntAttribute
 	{
@@ -40,7 +37,6 @@ namespace PX.Objects.AR
 			SearchType = typeof(Search<SalesPerson.salesPersonID>);
 		}
 
-		/// <summary>The BQL search that lists the allowed salespersons.</summary>
 		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Salesperson ID";

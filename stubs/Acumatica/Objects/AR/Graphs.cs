@@ -8,7 +8,6 @@ using PX.Objects.GL;
 
 namespace PX.Objects.AR
 {
-	/// <summary>Invoices and Memos (AR301000).</summary>
 	public class ARInvoiceEntry : PXGraph<ARInvoiceEntry, ARInvoice>
 	{
 		public PXSelect<ARInvoice> Document;
@@ -30,13 +29,11 @@ namespace PX.Objects.AR
 			throw new NotSupportedException();
 		}
 
-		/// <summary>Hook called for each document before it is released.</summary>
 		public virtual void OnBeforeRelease(ARRegister doc)
 		{
 		}
 	}
 
-	/// <summary>Payments and Applications (AR302000).</summary>
 	public class ARPaymentEntry : PXGraph<ARPaymentEntry, ARPayment>
 	{
 		public PXSelect<ARPayment> Document;
@@ -51,32 +48,27 @@ namespace PX.Objects.AR
 		}
 	}
 
-	/// <summary>Release AR Documents (AR501000).</summary>
 	public class ARDocumentRelease : PXGraph<ARDocumentRelease>
 	{
 		public delegate void ARMassProcessDelegate(ARRegister ardoc, bool isAborted);
 
 		public PXProcessing<BalancedARDocument> ARDocumentList;
 
-		/// <summary>Releases the documents; <paramref name="onsuccess"/> is called for each released document.</summary>
 		public static void ReleaseDoc(List<ARRegister> list, bool isMassProcess, List<Batch> externalPostList, ARMassProcessDelegate onsuccess)
 		{
 			throw new NotSupportedException();
 		}
 	}
 
-	/// <summary>The graph that releases one AR document.</summary>
 	public class ARReleaseProcess : PXGraph<ARReleaseProcess>
 	{
 	}
 
-	/// <summary>Customers (AR303000).</summary>
 	public class CustomerMaint : PXGraph<CustomerMaint, Customer>
 	{
 		public PXSelect<Customer> BAccount;
 	}
 
-	/// <summary>Salespersons (AR205000).</summary>
 	public class SalesPersonMaint : PXGraph<SalesPersonMaint, SalesPerson>
 	{
 		public PXSelect<SalesPerson> Salesperson;

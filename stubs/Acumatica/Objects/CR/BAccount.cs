@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CR
 {
-	/// <summary>A business account. Customers, vendors and employees are BAccount rows.</summary>
 	[Serializable]
 	[PXCacheName("Business Account")]
 	public class BAccount : PXBqlTable, IBqlTable
@@ -52,7 +51,6 @@ namespace PX.Objects.CR
 		#endregion
 	}
 
-	/// <summary>A business account read through another name (a BAccount row).</summary>
 	[Serializable]
 	[PXCacheName("Business Account")]
 	public class BAccountR : BAccount

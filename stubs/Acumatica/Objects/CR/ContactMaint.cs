@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Objects.CR
 {
-	/// <summary>The Contacts screen. The package only names it.</summary>
 	public class ContactMaint : PXGraph<ContactMaint>
 	{
 	}

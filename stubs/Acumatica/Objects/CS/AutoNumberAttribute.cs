@@ -5,12 +5,6 @@ using PX.Data;
 
 namespace PX.Objects.CS
 {
-	/// <summary>
-	/// Gives a new document its number from the numbering sequence named by a setup field or search
-	/// (<see cref="NumberingSetupField"/>), using the range (NumberingSequence) valid on the date in
-	/// <see cref="DateField"/>. A new row shows the numbering's new-number symbol until it is saved; on save the
-	/// range's last number is advanced by its step and given to the row. A manual numbering keeps the typed key.
-	/// </summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
 	{
@@ -20,13 +14,10 @@ namespace PX.Objects.CS
 			DateField = dateField;
 		}
 
-		/// <summary>The BQL field or search giving the numbering id.</summary>
 		public Type NumberingSetupField { get; }
 
-		/// <summary>The field holding the document date.</summary>
 		public Type DateField { get; }
 
-		/// <summary>The symbol shown as the key of a new document before it is numbered.</summary>
 		public static string GetNewNumberSymbol<TField>(PXCache cache, object row)
 			where TField : IBqlField
 		{
@@ -75,7 +66,6 @@ namespace PX.Objects.CS
 			sender.SetValue(e.Row, _FieldName, TakeNextNumber(numbering.NumberingID, GetDate(sender, e.Row)));
 		}
 
-		/// <summary>The numbering named by the setup field for the row, or null.</summary>
 		protected Numbering GetNumbering(PXCache sender, object row)
 		{
 			return FindNumbering(sender.Graph, GetNumberingID(sender, row));
@@ -100,7 +90,6 @@ namespace PX.Objects.CS
 			return DateField == null ? null : PXDefaultSource.GetValue(sender, row, DateField) as DateTime?;
 		}
 
-		/// <summary>Advances the range valid on the date and returns its new last number.</summary>
 		private static string TakeNextNumber(string numberingID, DateTime? date)
 		{
 			PXGraph graph = PXGraph.CreateInstance<PXGraph>();
@@ -124,7 +113,6 @@ namespace PX.Objects.CS
 			return next;
 		}
 
-		/// <summary>Adds step to the trailing digits of the number, keeping its prefix and width; null on overflow.</summary>
 		private static string Increment(string number, int step)
 		{
 			if (string.IsNullOrEmpty(number))

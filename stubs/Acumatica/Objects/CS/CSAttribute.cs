@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CS
 {
-	/// <summary>A user-defined attribute.</summary>
 	[Serializable]
 	[PXCacheName("Attribute")]
 	public class CSAttribute : PXBqlTable, IBqlTable
@@ -34,7 +33,6 @@ namespace PX.Objects.CS
 		#endregion
 	}
 
-	/// <summary>The value of an attribute for one record (the record's note id).</summary>
 	[Serializable]
 	[PXCacheName("Attribute Value")]
 	public class CSAnswers : PXBqlTable, IBqlTable

@@ -4,6 +4,5 @@ using PX.Data.BQL;
 // The package writes `using PX.Objects.CS.FeaturesSet;` and names the switches directly, so FeaturesSet is a namespace here.
 namespace PX.Objects.CS.FeaturesSet
 {
-	/// <summary>The Projects feature.</summary>
 	public abstract class projectModule : BqlBool.Field<projectModule> { }
 }

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CS
 {
-	/// <summary>A numbering sequence: the header that documents name in their setup.</summary>
 	[Serializable]
 	[PXCacheName("Numbering Sequence")]
 	public class Numbering : PXBqlTable, IBqlTable
@@ -41,7 +40,6 @@ namespace PX.Objects.CS
 		#endregion
 	}
 
-	/// <summary>A range of numbers of a numbering sequence, valid from a start date.</summary>
 	[Serializable]
 	[PXCacheName("Numbering Sequence Detail")]
 	public class NumberingSequence : PXBqlTable, IBqlTable

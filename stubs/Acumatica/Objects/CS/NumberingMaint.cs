@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Objects.CS
 {
-	/// <summary>The Numbering Sequences screen: a numbering and its ranges.</summary>
 	public class NumberingMaint : PXGraph<NumberingMaint, Numbering>
 	{
 		public PXSelect<Numbering> Header;

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CS
 {
-	/// <summary>A reason code, with the accounts it posts to.</summary>
 	[Serializable]
 	[PXCacheName("Reason Code")]
 	public class ReasonCode : PXBqlTable, IBqlTable
@@ -92,7 +91,6 @@ namespace PX.Objects.CS
 		#endregion
 	}
 
-	/// <summary>What a reason code is used for.</summary>
 	public static class ReasonCodeUsages
 	{
 		public const string Sales = "S";
@@ -100,7 +98,6 @@ namespace PX.Objects.CS
 		public const string Receipt = "R";
 		public const string Adjustment = "A";
 
-		/// <summary>The list of usages; the package appends its own two.</summary>
 		public class ListAttribute : PXStringListAttribute
 		{
 			public ListAttribute()

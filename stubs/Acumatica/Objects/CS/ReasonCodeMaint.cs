@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Objects.CS
 {
-	/// <summary>The Reason Codes screen.</summary>
 	public class ReasonCodeMaint : PXGraph<ReasonCodeMaint, ReasonCode>
 	{
 		public PXSelect<ReasonCode> reasoncode;

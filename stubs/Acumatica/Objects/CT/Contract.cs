@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CT
 {
-	/// <summary>A contract or a project (BaseType "C" or "P").</summary>
 	[Serializable]
 	[PXCacheName("Contract")]
 	public class Contract : PXBqlTable, IBqlTable

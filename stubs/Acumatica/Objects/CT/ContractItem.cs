@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.CT
 {
-	/// <summary>A contract item: what a contract line bills.</summary>
 	[Serializable]
 	[PXCacheName("Contract Item")]
 	public class ContractItem : PXBqlTable, IBqlTable
@@ -38,7 +37,6 @@ namespace PX.Objects.CT
 		#endregion
 	}
 
-	/// <summary>A line of a contract.</summary>
 	[Serializable]
 	[PXCacheName("Contract Detail")]
 	public class ContractDetail : PXBqlTable, IBqlTable

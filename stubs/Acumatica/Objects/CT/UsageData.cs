@@ -2,7 +2,6 @@
 
 namespace PX.Objects.CT
 {
-	/// <summary>A contract usage line being billed (not a table row).</summary>
 	public class UsageData
 	{
 		public int? InventoryID { get; set; }

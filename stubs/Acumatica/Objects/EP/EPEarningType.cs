@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.EP
 {
-	/// <summary>An earning type (code) of payroll earnings.</summary>
 	[Serializable]
 	[PXCacheName("Earning Type")]
 	public class EPEarningType : PXBqlTable, IBqlTable

@@ -6,7 +6,6 @@ using PX.Objects.CR;
 
 namespace PX.Objects.EP
 {
-	/// <summary>An employee. It is stored as a BAccount row.</summary>
 	[Serializable]
 	[PXCacheName("Employee")]
 	public class EPEmployee : BAccount

@@ -4,7 +4,6 @@ using PX.Data;
 
 namespace PX.Objects.GL
 {
-	/// <summary>Journal Transactions (GL301000).</summary>
 	public class JournalEntry : PXGraph<JournalEntry, Batch>
 	{
 		public PXSelect<Batch,

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.IN
 {
-	/// <summary>A stock or non-stock item.</summary>
 	[Serializable]
 	[PXCacheName("Inventory Item")]
 	public class InventoryItem : PXBqlTable, IBqlTable
@@ -88,7 +87,6 @@ namespace PX.Objects.IN
 		#endregion
 	}
 
-	/// <summary>An item class: settings shared by items.</summary>
 	[Serializable]
 	[PXCacheName("Item Class")]
 	public class INItemClass : PXBqlTable, IBqlTable

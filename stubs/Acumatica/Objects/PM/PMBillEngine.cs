@@ -5,13 +5,11 @@ using PX.Objects.AR;
 
 namespace PX.Objects.PM
 {
-	/// <summary>Runs project billing: fills pro forma invoices and AR invoices.</summary>
 	public class PMBillEngine : PXGraph<PMBillEngine>
 	{
 		private ARInvoiceEntry invoiceEntry;
 		private ProformaEntry proformaEntry;
 
-		/// <summary>The AR invoice screen the billing run fills.</summary>
 		public ARInvoiceEntry InvoiceEntry
 		{
 			get
@@ -24,7 +22,6 @@ namespace PX.Objects.PM
 			}
 		}
 
-		/// <summary>The pro forma invoice screen the billing run fills.</summary>
 		public ProformaEntry ProformaEntry
 		{
 			get
@@ -37,7 +34,6 @@ namespace PX.Objects.PM
 			}
 		}
 
-		/// <summary>Adds a billed line to the AR invoice. (The stand-in keeps no notes or files on lines.)</summary>
 		public virtual ARTran InsertTransaction(ARTran tran, string subCD, string note, Guid[] files)
 		{
 			return (ARTran)InvokeOverridable(nameof(InsertTransaction),
@@ -45,10 +41,6 @@ namespace PX.Objects.PM
 				tran, subCD, note, files);
 		}
 
-		/// <summary>
-		/// Adds a billed line (a progress or a time and material line) to the pro forma invoice of the project.
-		/// (The stand-in keeps no notes or files on lines.)
-		/// </summary>
 		public virtual PMProformaLine InsertTransaction(PMProject project, PMProformaLine tran, string subCD, string note, Guid[] files)
 		{
 			return (PMProformaLine)InvokeOverridable(nameof(InsertTransaction),

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.PM
 {
-	/// <summary>A pro forma invoice of a project.</summary>
 	[Serializable]
 	[PXCacheName("Pro Forma Invoice")]
 	public class PMProforma : PXBqlTable, IBqlTable
@@ -31,7 +30,6 @@ namespace PX.Objects.PM
 		#endregion
 	}
 
-	/// <summary>A line of a pro forma invoice.</summary>
 	[Serializable]
 	[PXCacheName("Pro Forma Line")]
 	public class PMProformaLine : PXBqlTable, IBqlTable
@@ -118,14 +116,12 @@ namespace PX.Objects.PM
 		#endregion
 	}
 
-	/// <summary>A progress billing line of a pro forma invoice (a PMProformaLine row).</summary>
 	[Serializable]
 	[PXCacheName("Pro Forma Progress Line")]
 	public class PMProformaProgressLine : PMProformaLine
 	{
 	}
 
-	/// <summary>A time and material line of a pro forma invoice (a PMProformaLine row).</summary>
 	[Serializable]
 	[PXCacheName("Pro Forma Transaction Line")]
 	public class PMProformaTransactLine : PMProformaLine

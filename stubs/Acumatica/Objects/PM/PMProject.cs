@@ -6,7 +6,6 @@ using PX.Objects.CT;
 
 namespace PX.Objects.PM
 {
-	/// <summary>A project. It is stored as a Contract row.</summary>
 	[Serializable]
 	[PXCacheName("Project")]
 	public class PMProject : Contract

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.PM
 {
-	/// <summary>An item billed on every billing run of a project task.</summary>
 	[Serializable]
 	[PXCacheName("Recurring Item")]
 	public class PMRecurringItem : PXBqlTable, IBqlTable

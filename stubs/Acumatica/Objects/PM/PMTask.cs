@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.PM
 {
-	/// <summary>A task of a project.</summary>
 	[Serializable]
 	[PXCacheName("Project Task")]
 	public class PMTask : PXBqlTable, IBqlTable

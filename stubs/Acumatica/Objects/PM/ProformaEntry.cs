@@ -4,7 +4,6 @@ using PX.Objects.AR;
 
 namespace PX.Objects.PM
 {
-	/// <summary>The Pro Forma Invoices screen.</summary>
 	public class ProformaEntry : PXGraph<ProformaEntry, PMProforma>
 	{
 		public PXSelect<PMProforma> Document;
@@ -15,10 +14,6 @@ namespace PX.Objects.PM
 		public PXSelect<PMProformaTransactLine,
 			Where<PMProformaTransactLine.refNbr, Equal<Current<PMProforma.refNbr>>>> TransactionLines;
 
-		/// <summary>
-		/// Adds the AR invoice line for a pro forma line when the pro forma is released (mult is 1, or -1 for a
-		/// credit memo) and keeps the AR line number on the pro forma line.
-		/// </summary>
 		public virtual ARTran InsertTransaction(ARInvoiceEntry invoiceEntry, PMProformaLine line, int mult)
 		{
 			return (ARTran)InvokeOverridable(nameof(InsertTransaction),

@@ -4,14 +4,12 @@ using PX.Data;
 
 namespace PX.Objects.PM
 {
-	/// <summary>A field holding a project id (PMProject.contractID).</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class ProjectAttribute : PXDBIntAttribute
 	{
 		public string DisplayName { get; set; }
 	}
 
-	/// <summary>A field holding a task id (PMTask.taskID) of the project in another field.</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class ProjectTaskAttribute : PXDBIntAttribute
 	{
@@ -20,7 +18,6 @@ namespace PX.Objects.PM
 			ProjectField = projectField;
 		}
 
-		/// <summary>The field holding the task's project.</summary>
 		public Type ProjectField { get; }
 
 		public string DisplayName { get; set; }

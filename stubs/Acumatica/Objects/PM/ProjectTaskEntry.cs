@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Objects.PM
 {
-	/// <summary>The Project Tasks screen.</summary>
 	public class ProjectTaskEntry : PXGraph<ProjectTaskEntry, PMTask>
 	{
 		public PXSelect<PMTask> Task;

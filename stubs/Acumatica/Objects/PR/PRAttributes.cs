@@ -5,7 +5,6 @@ using PX.Objects.EP;
 
 namespace PX.Objects.PR
 {
-	/// <summary>A field holding a payroll employee (EPEmployee.bAccountID).</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class EmployeeAttribute : PXDBIntAttribute
 	{
@@ -14,13 +13,11 @@ namespace PX.Objects.PR
 			OnlyActive = onlyActive;
 		}
 
-		/// <summary>Whether only active employees are offered.</summary>
 		public bool OnlyActive { get; }
 
 		public string DisplayName { get; set; }
 	}
 
-	/// <summary>A selector of earning type codes (EPEarningType.typeCD).</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class PREarningTypeSelectorAttribute : PXSelectorAttribute
 	{
@@ -35,11 +32,9 @@ namespace PX.Objects.PR
 			Restriction = restriction;
 		}
 
-		/// <summary>An extra condition on the listed codes (none when null).</summary>
 		public Type Restriction { get; }
 	}
 
-	/// <summary>A field holding a pay period id of the pay group in another field.</summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
 	public class PRPayGroupPeriodIDAttribute : PXStringAttribute
 	{

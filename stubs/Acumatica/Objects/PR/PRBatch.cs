@@ -6,7 +6,6 @@ using PX.Objects.CS;
 
 namespace PX.Objects.PR
 {
-	/// <summary>The payroll preferences: the numbering of payroll batches.</summary>
 	[Serializable]
 	[PXCacheName("Payroll Preferences")]
 	public class PRSetup : PXBqlTable, IBqlTable
@@ -19,7 +18,6 @@ namespace PX.Objects.PR
 		#endregion
 	}
 
-	/// <summary>A payroll batch.</summary>
 	[Serializable]
 	[PXCacheName("Payroll Batch")]
 	public class PRBatch : PXBqlTable, IBqlTable
@@ -78,7 +76,6 @@ namespace PX.Objects.PR
 		#endregion
 	}
 
-	/// <summary>An employee paid by a payroll batch.</summary>
 	[Serializable]
 	[PXCacheName("Payroll Batch Employee")]
 	public class PRBatchEmployee : PXBqlTable, IBqlTable
@@ -100,7 +97,6 @@ namespace PX.Objects.PR
 		#endregion
 	}
 
-	/// <summary>The employee line of the Payroll Batches screen (a PRBatchEmployee row).</summary>
 	[Serializable]
 	[PXCacheName("Payroll Batch Employee")]
 	public class PRBatchEmployeeExt : PRBatchEmployee
@@ -109,7 +105,6 @@ namespace PX.Objects.PR
 		public new abstract class employeeID : BqlInt.Field<employeeID> { }
 	}
 
-	/// <summary>An earning line of a payroll batch.</summary>
 	[Serializable]
 	[PXCacheName("Earning Detail")]
 	public class PREarningDetail : PXBqlTable, IBqlTable
@@ -172,7 +167,6 @@ namespace PX.Objects.PR
 		#endregion
 	}
 
-	/// <summary>A pay group: employees paid on the same schedule.</summary>
 	[Serializable]
 	[PXCacheName("Pay Group")]
 	public class PRPayGroup : PXBqlTable, IBqlTable

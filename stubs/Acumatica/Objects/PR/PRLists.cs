@@ -4,7 +4,6 @@ using PX.Data.BQL;
 
 namespace PX.Objects.PR
 {
-	/// <summary>The kinds of payroll batch.</summary>
 	public static class PayrollType
 	{
 		public const string Regular = "REG";
@@ -19,7 +18,6 @@ namespace PX.Objects.PR
 		}
 	}
 
-	/// <summary>The statuses of a payroll batch.</summary>
 	public static class BatchStatus
 	{
 		public const string Open = "O";

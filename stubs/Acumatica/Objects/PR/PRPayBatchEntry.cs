@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Objects.PR
 {
-	/// <summary>The Payroll Batches screen: a batch, its employees and their earnings.</summary>
 	public class PRPayBatchEntry : PXGraph<PRPayBatchEntry, PRBatch>
 	{
 		public PXSelect<PRBatch> Document;

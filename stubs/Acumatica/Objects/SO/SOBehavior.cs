@@ -4,16 +4,12 @@ namespace PX.Objects.SO
 {
 	public static class SOBehavior
 	{
-		/// <summary>Sales Order.</summary>
 		public const string SO = "SO";
 
-		/// <summary>Invoice.</summary>
 		public const string IN = "IN";
 
-		/// <summary>Credit Memo.</summary>
 		public const string CM = "CM";
 
-		/// <summary>Transfer.</summary>
 		public const string TR = "TR";
 	}
 }

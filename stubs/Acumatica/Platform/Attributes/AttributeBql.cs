@@ -7,7 +7,6 @@ namespace PX.Data
 {
 	internal static class AttributeBql
 	{
-		/// <summary>Select&lt;table, Where&lt;f1, Equal&lt;Required&lt;f1&gt;&gt;, And&lt;f2, …&gt;&gt;&gt;: the rows whose fields equal the parameters, in order.</summary>
 		internal static BqlCommand SelectWhereEqual(Type table, Type[] fields)
 		{
 			Type where = null;
@@ -31,10 +30,6 @@ namespace PX.Data
 			return (BqlCommand)Activator.CreateInstance(select);
 		}
 
-		/// <summary>
-		/// The field pairs of a parent select <c>Select&lt;Parent, Where&lt;Parent.a, Equal&lt;Current&lt;Child.b&gt;&gt;, And&lt;…&gt;&gt;&gt;</c>:
-		/// (parent field, child field) for each condition.
-		/// </summary>
 		internal static List<KeyValuePair<Type, Type>> ParentFieldPairs(Type selectParent)
 		{
 			if (!selectParent.IsGenericType || selectParent.GetGenericTypeDefinition() != typeof(Select<,>))
@@ -76,17 +71,11 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>The item of the table in a select's result (a PXResult or the row itself).</summary>
 		internal static object Item(object result, Type table)
 		{
 			return result is PXResult tuple ? tuple[table] : result;
 		}
 
-		/// <summary>
-		/// A subquery for the outer row: the searched field of the first row of the search's table (the graph's rows merged
-		/// over the database) meeting its conditions, where fields of the outer row's
-		/// table read the outer row. Joins, sorting and aggregates are not supported.
-		/// </summary>
 		internal static object Scalar(PXGraph graph, object outerRow, Type search)
 		{
 			BqlCommand command = (BqlCommand)Activator.CreateInstance(search);
@@ -108,14 +97,12 @@ namespace PX.Data
 			return null;
 		}
 
-		/// <summary>Whether the row meets a BQL condition (Where&lt;…&gt;) on its own fields and the graph's current rows.</summary>
 		internal static bool Verify(PXCache cache, object row, Type condition)
 		{
 			IBqlConditionNode node = new BqlBuilder().Condition(condition);
 			return node.Verify(new RowContext(cache.Graph, row));
 		}
 
-		/// <summary>Context of a condition on one row: the row for its table, current rows of the graph, no parameters.</summary>
 		private sealed class RowContext : BqlContext
 		{
 			private readonly PXGraph _graph;
@@ -150,7 +137,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Context of a subquery: the inner row for its table, the outer row for the outer table, no parameters.</summary>
 		private sealed class ScalarContext : BqlContext
 		{
 			private readonly PXGraph _graph;

@@ -3,14 +3,12 @@ using System;
 
 namespace PX.Data
 {
-	/// <summary>How the attributes on a CacheAttached handler combine with the field's attributes (default: replace them).</summary>
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
 	public class PXMergeAttributesAttribute : Attribute
 	{
 		public MergeMethod Method { get; set; } = MergeMethod.Replace;
 	}
 
-	/// <summary>Sets a property of the field's attribute of the given type.</summary>
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property, AllowMultiple = true)]
 	public class PXCustomizeBaseAttributeAttribute : Attribute
 	{
@@ -41,7 +39,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Removes the field's attributes of the given type (and of its subclasses).</summary>
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property, AllowMultiple = true)]
 	public class PXRemoveBaseAttributeAttribute : Attribute
 	{

@@ -65,7 +65,6 @@ namespace PX.Data
 		DisplayMode
 	}
 
-	/// <summary>How the attributes of a CacheAttached handler combine with the field's existing attributes.</summary>
 	public enum MergeMethod
 	{
 		Replace,
@@ -73,7 +72,6 @@ namespace PX.Data
 		Merge
 	}
 
-	/// <summary>Level of an attribute instance: declared on the DAC type, copied for a cache, or copied for one row.</summary>
 	public enum PXAttributeLevel
 	{
 		Type,

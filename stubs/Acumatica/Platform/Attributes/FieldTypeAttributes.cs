@@ -3,29 +3,24 @@ using System;
 
 namespace PX.Data
 {
-	/// <summary>Base of the attributes of fields stored in the database table of the DAC.</summary>
 	public class PXDBFieldAttribute : PXEventSubscriberAttribute
 	{
 		protected bool _IsKey;
 
-		/// <summary>The field is (part of) the key of the table.</summary>
 		public virtual bool IsKey
 		{
 			get { return _IsKey; }
 			set { _IsKey = value; }
 		}
 
-		/// <summary>The .NET type of the field's values.</summary>
 		public virtual Type DataType
 		{
 			get { throw new NotSupportedException(); }
 		}
 	}
 
-	/// <summary>Base of the attributes of unbound fields (not stored in the table).</summary>
 	public class PXFieldAttribute : PXEventSubscriberAttribute
 	{
-		/// <summary>The .NET type of the field's values.</summary>
 		public virtual Type DataType
 		{
 			get { throw new NotSupportedException(); }
@@ -45,7 +40,6 @@ namespace PX.Data
 			_Length = length;
 		}
 
-		/// <summary>Maximum length; -1 when not limited.</summary>
 		public int Length
 		{
 			get { return _Length; }
@@ -74,7 +68,6 @@ namespace PX.Data
 			_Length = length;
 		}
 
-		/// <summary>Maximum length; -1 when not limited.</summary>
 		public int Length
 		{
 			get { return _Length; }
@@ -135,7 +128,6 @@ namespace PX.Data
 			_Precision = precision;
 		}
 
-		/// <summary>Number of decimal places; null when not given.</summary>
 		public int? Precision
 		{
 			get { return _Precision; }
@@ -160,7 +152,6 @@ namespace PX.Data
 			_Precision = precision;
 		}
 
-		/// <summary>Number of decimal places; null when not given.</summary>
 		public int? Precision
 		{
 			get { return _Precision; }
@@ -188,7 +179,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A Guid field; with defaulting, a new Guid is its default value.</summary>
 	public class PXDBGuidAttribute : PXDBFieldAttribute, IPXFieldDefaultingSubscriber
 	{
 		protected bool _WithDefaulting;
@@ -216,7 +206,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>An identity field: the database assigns its value when the row is inserted.</summary>
 	public class PXDBIdentityAttribute : PXDBFieldAttribute
 	{
 		public override Type DataType
@@ -225,7 +214,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The row version of a table (byte[]), changed by the database on every write.</summary>
 	public class PXDBTimestampAttribute : PXDBFieldAttribute
 	{
 		public override Type DataType
@@ -234,7 +222,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The note id of a row: a new Guid is given to a row inserted without one.</summary>
 	public class PXNoteAttribute : PXDBGuidAttribute, IPXRowInsertingSubscriber
 	{
 		public virtual void RowInserting(PXCache sender, PXRowInsertingEventArgs e)
@@ -246,10 +233,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>
-	/// Base of the audit fields: on RowPersisting the field takes the session's value (user, screen, time) when the row is
-	/// inserted (Created… fields) or inserted and updated (LastModified… fields).
-	/// </summary>
 	public abstract class PXDBAuditFieldAttribute : PXDBFieldAttribute, IPXRowPersistingSubscriber
 	{
 		protected abstract bool OnUpdate { get; }
@@ -264,14 +247,12 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>The screen id of the session without dots (AR.30.10.00 → AR301000).</summary>
 		protected static string ScreenID(PXGraph graph)
 		{
 			return graph.Accessinfo?.ScreenID?.Replace(".", "");
 		}
 	}
 
-	/// <summary>The user who created the row.</summary>
 	public class PXDBCreatedByIDAttribute : PXDBAuditFieldAttribute
 	{
 		public override Type DataType
@@ -290,7 +271,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The screen the row was created on.</summary>
 	public class PXDBCreatedByScreenIDAttribute : PXDBAuditFieldAttribute
 	{
 		public override Type DataType
@@ -309,7 +289,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>When the row was created.</summary>
 	public class PXDBCreatedDateTimeAttribute : PXDBAuditFieldAttribute
 	{
 		public override Type DataType
@@ -328,7 +307,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The user who last changed the row.</summary>
 	public class PXDBLastModifiedByIDAttribute : PXDBAuditFieldAttribute
 	{
 		public PXUIVisibility Visibility { get; set; } = PXUIVisibility.Visible;
@@ -349,7 +327,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The screen the row was last changed on.</summary>
 	public class PXDBLastModifiedByScreenIDAttribute : PXDBAuditFieldAttribute
 	{
 		public override Type DataType
@@ -368,7 +345,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>When the row was last changed.</summary>
 	public class PXDBLastModifiedDateTimeAttribute : PXDBAuditFieldAttribute
 	{
 		public override Type DataType
@@ -387,10 +363,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>
-	/// A read-only field whose value is a subquery: the searched field of the first row the BQL search returns, its
-	/// conditions reading the selected row's own fields. Computed when the row is read (RowSelecting).
-	/// </summary>
 	public class PXDBScalarAttribute : PXEventSubscriberAttribute, IPXRowSelectingSubscriber
 	{
 		protected Type _Search;

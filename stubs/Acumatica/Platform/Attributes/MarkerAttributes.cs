@@ -3,7 +3,6 @@ using System;
 
 namespace PX.Data
 {
-	/// <summary>The user-friendly name of a DAC.</summary>
 	[AttributeUsage(AttributeTargets.Class)]
 	public class PXCacheNameAttribute : Attribute
 	{
@@ -25,24 +24,20 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Hides a DAC, view or field from the UI and the API.</summary>
 	public class PXHiddenAttribute : Attribute
 	{
 	}
 
-	/// <summary>A DAC that has no database table (on a DAC or on a view whose rows are virtual).</summary>
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Field | AttributeTargets.Property)]
 	public class PXVirtualDACAttribute : Attribute
 	{
 	}
 
-	/// <summary>A cache or graph extension the platform does not create by itself.</summary>
 	[AttributeUsage(AttributeTargets.Class)]
 	public class PXNonInstantiatedExtensionAttribute : Attribute
 	{
 	}
 
-	/// <summary>The graph (screen) that edits rows of the DAC.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class PXPrimaryGraphAttribute : Attribute
 	{
@@ -59,22 +54,18 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Marks a field as describing the row.</summary>
 	public class PXFieldDescriptionAttribute : Attribute
 	{
 	}
 
-	/// <summary>Excludes a view from the copy and paste of a document.</summary>
 	public class PXCopyPasteHiddenViewAttribute : Attribute
 	{
 	}
 
-	/// <summary>Makes the view check its Current row.</summary>
 	public class PXCheckCurrentAttribute : Attribute
 	{
 	}
 
-	/// <summary>Lets the user filter a view's grid, optionally on the given DACs' fields.</summary>
 	public class PXFilterableAttribute : Attribute
 	{
 		protected Type[] _Tables;
@@ -90,7 +81,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Lets the user import rows into a view from a file; primaryTable is the screen's primary DAC.</summary>
 	public class PXImportAttribute : Attribute
 	{
 		protected Type _PrimaryTable;
@@ -106,7 +96,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The button of an action: image, tooltip and special kind.</summary>
 	public class PXButtonAttribute : PXEventSubscriberAttribute
 	{
 		public string ImageKey { get; set; }
@@ -116,13 +105,11 @@ namespace PX.Data
 		public PXSpecialButtonType SpecialType { get; set; }
 	}
 
-	/// <summary>A graph extension method that overrides the base graph's method of the same name and signature.</summary>
 	[AttributeUsage(AttributeTargets.Method)]
 	public class PXOverrideAttribute : Attribute
 	{
 	}
 
-	/// <summary>A property the host fills from the dependency container when it creates the graph or extension.</summary>
 	[AttributeUsage(AttributeTargets.Property)]
 	public class InjectDependencyAttribute : Attribute
 	{

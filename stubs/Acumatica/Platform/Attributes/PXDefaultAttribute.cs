@@ -5,11 +5,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// Gives a field its default value on FieldDefaulting: a constant, the current value of a field (a BQL field, possibly
-	/// of a cache extension) or the value a BQL search returns. On RowPersisting (insert and update) it refuses an empty
-	/// value unless PersistingCheck is Nothing.
-	/// </summary>
 	public class PXDefaultAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
 	{
 		protected object _Constant;
@@ -30,7 +25,6 @@ namespace PX.Data
 			_Constant = value == null ? null : Convert.ChangeType(value, converter, CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>The source: a BQL field (its current value), a BQL search or a constant class.</summary>
 		public PXDefaultAttribute(Type sourceType)
 		{
 			_SourceType = sourceType;
@@ -78,7 +72,6 @@ namespace PX.Data
 			PXDefaultSource.CheckNotEmpty(sender, e.Row, _FieldName, _PersistingCheck);
 		}
 
-		/// <summary>Changes the persisting check of the field for the row (for the whole cache when data is null).</summary>
 		public static void SetPersistingCheck<Field>(PXCache cache, object data, PXPersistingCheck check)
 			where Field : IBqlField
 		{
@@ -94,7 +87,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>PXDefault for unbound fields: also fills the default into rows read from the database.</summary>
 	public class PXUnboundDefaultAttribute : PXDefaultAttribute, IPXRowSelectingSubscriber
 	{
 		public PXUnboundDefaultAttribute()
@@ -130,7 +122,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Defaults a child's field from the current parent row's field (e.g. the parent's key) and checks it on persist.</summary>
 	public class PXDBDefaultAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
 	{
 		protected Type _SourceType;

@@ -6,17 +6,11 @@ namespace PX.Data
 {
 	internal static class PXDefaultSource
 	{
-		/// <summary>The DAC a BQL field belongs to: its declaring DAC, or the extended DAC for a cache extension's field.</summary>
 		internal static Type GetTable(Type field)
 		{
 			return PXDacInfo.DacOfField(field);
 		}
 
-		/// <summary>
-		/// The value of a default's source for the row: a BQL field (the row's own value when the field is of the row's
-		/// table, else the value in the Current row of the field's cache), a BQL search (the searched field of the first row
-		/// it returns, with the row as its current row), or a BQL operand (a constant, Current&lt;&gt;, Field.FromCurrent).
-		/// </summary>
 		internal static object GetValue(PXCache sender, object row, Type source)
 		{
 			if (typeof(IBqlField).IsAssignableFrom(source))
@@ -41,7 +35,6 @@ namespace PX.Data
 			throw new NotSupportedException("The default source " + source.FullName + " is not supported.");
 		}
 
-		/// <summary>The searched field's value in the first row the search returns, the row being its current row.</summary>
 		internal static object Search(PXGraph graph, object row, Type search)
 		{
 			BqlCommand command = (BqlCommand)Activator.CreateInstance(search);
@@ -61,7 +54,6 @@ namespace PX.Data
 			return item == null ? null : graph.Caches[table].GetValue(item, field.Name);
 		}
 
-		/// <summary>The value of the field in the Current row of its table's cache in the graph.</summary>
 		internal static object GetCurrentValue(PXGraph graph, Type field)
 		{
 			PXCache cache = graph.Caches[GetTable(field)];
@@ -69,7 +61,6 @@ namespace PX.Data
 			return current == null ? null : cache.GetValue(current, field.Name);
 		}
 
-		/// <summary>Raises the "cannot be empty" error on the field and throws PXRowPersistingException when the value is empty.</summary>
 		internal static void CheckNotEmpty(PXCache sender, object row, string fieldName, PXPersistingCheck check)
 		{
 			object value = sender.GetValue(row, fieldName);
@@ -86,7 +77,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Context of an operand default: no tuple, no parameters; current values from the row or the graph's caches.</summary>
 		private sealed class DefaultContext : BqlContext
 		{
 			private readonly PXGraph _graph;

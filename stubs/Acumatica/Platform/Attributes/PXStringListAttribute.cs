@@ -35,7 +35,6 @@ namespace PX.Data
 			get { return _AllowedLabels; }
 		}
 
-		/// <summary>Replaces the list of the field for the row (for the whole cache when data is null).</summary>
 		public static void SetList<Field>(PXCache cache, object data, string[] allowedValues, string[] allowedLabels)
 			where Field : IBqlField
 		{
@@ -55,7 +54,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>The label of the field's value in the row; the value itself when it is not in the list.</summary>
 		public static string GetLocalizedLabel<Field>(PXCache cache, object row)
 			where Field : IBqlField
 		{

@@ -5,11 +5,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// Keeps the UI state of a field. The state lives on the attribute: the cache-level copy for the whole cache
-	/// (static setters called with a null row) or the row's own copy (setters called with a row), as the cache's
-	/// GetAttributes(row, name) returns them. Errors and warnings of the field are kept by the cache.
-	/// </summary>
 	public class PXUIFieldAttribute : PXEventSubscriberAttribute, IPXInterfaceField, IPXExceptionHandlingSubscriber, IPXFieldSelectingSubscriber
 	{
 		protected string _DisplayName;
@@ -20,7 +15,6 @@ namespace PX.Data
 		protected PXCacheRights _MapEnableRights = PXCacheRights.Update;
 		protected PXCacheRights _MapViewRights = PXCacheRights.Select;
 
-		/// <summary>The label; the field name when not given.</summary>
 		public string DisplayName
 		{
 			get { return _DisplayName ?? _FieldName; }
@@ -63,10 +57,6 @@ namespace PX.Data
 			set { _MapViewRights = value; }
 		}
 
-		/// <summary>
-		/// A PXSetPropertyException raised on the field is handled by the UI (shown on the field, stored by the cache),
-		/// so it is not thrown further; a null exception clears the field's error.
-		/// </summary>
 		public virtual void ExceptionHandling(PXCache sender, PXExceptionHandlingEventArgs e)
 		{
 			if (e.Exception is PXSetPropertyException)
@@ -75,10 +65,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>
-		/// Puts the field's UI state (display name, enabled, visible, visibility, required, the cache's error of the row) into
-		/// the field state when a state is asked for (the return value is already a PXFieldState, or IsAltered is set).
-		/// </summary>
 		public virtual void FieldSelecting(PXCache sender, PXFieldSelectingEventArgs e)
 		{
 			if (!(e.ReturnValue is PXFieldState) && !e.IsAltered)
@@ -99,7 +85,6 @@ namespace PX.Data
 			return typeof(Field).Name;
 		}
 
-		/// <summary>The PXUIField attributes of one field, or of every field when name is null, for the row (or the cache when data is null).</summary>
 		protected static IEnumerable<PXUIFieldAttribute> Attributes(PXCache cache, object data, string name)
 		{
 			if (name != null)
@@ -128,13 +113,11 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Enables or disables every field of the row (of the cache when data is null).</summary>
 		public static void SetEnabled(PXCache cache, object data, bool isEnabled)
 		{
 			SetEnabled(cache, data, null, isEnabled);
 		}
 
-		/// <summary>Enables or disables one field for the whole cache.</summary>
 		public static void SetEnabled(PXCache cache, string name, bool isEnabled)
 		{
 			SetEnabled(cache, null, name, isEnabled);
@@ -182,7 +165,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Sets (or with a null error clears) an error on the field of the row; the cache stores it.</summary>
 		public static void SetError<Field>(PXCache cache, object data, string error)
 			where Field : IBqlField
 		{
@@ -200,7 +182,6 @@ namespace PX.Data
 			cache.RaiseExceptionHandling(name, data, errorValue, error == null ? null : new PXSetPropertyException(error, PXErrorLevel.Error));
 		}
 
-		/// <summary>Sets (or with a null warning clears) a warning on the field of the row; the cache stores it.</summary>
 		public static void SetWarning<Field>(PXCache cache, object data, string warning)
 			where Field : IBqlField
 		{

@@ -4,20 +4,17 @@ using System.Linq;
 
 namespace PX.Data.ReferentialIntegrity.Attributes
 {
-	/// <summary>The primary key of a table. A DAC declares <c>class PK : PrimaryKeyOf&lt;Dac&gt;.By&lt;key fields&gt;</c> and finds rows with FindBy.</summary>
 	public static class PrimaryKeyOf<Table>
 		where Table : class, IBqlTable, new()
 	{
 		public class By<KeyField1>
 			where KeyField1 : IBqlField
 		{
-			/// <summary>The row of the table with the key value (from the graph's cache or the database), or null.</summary>
 			public static Table FindBy(PXGraph graph, object key1)
 			{
 				return PrimaryKeyFinder.Find<Table>(graph, new[] { typeof(KeyField1) }, new[] { key1 });
 			}
 
-			/// <summary>A foreign key of Child whose fields refer to this primary key.</summary>
 			public class ForeignKeyOf<Child>
 				where Child : class, IBqlTable
 			{
@@ -83,7 +80,6 @@ namespace PX.Data.ReferentialIntegrity.Attributes
 		}
 	}
 
-	/// <summary>A relation between a child's fields and a parent's key fields.</summary>
 	public interface IForeignKey
 	{
 		Type ParentTable { get; }
@@ -92,7 +88,6 @@ namespace PX.Data.ReferentialIntegrity.Attributes
 		Type[] ChildFields { get; }
 	}
 
-	/// <summary>A relation written from the child's side: <c>Field&lt;child field&gt;.IsRelatedTo&lt;parent field&gt;</c>.</summary>
 	public static class Field<ChildField>
 		where ChildField : IBqlField
 	{
@@ -102,7 +97,6 @@ namespace PX.Data.ReferentialIntegrity.Attributes
 		}
 	}
 
-	/// <summary>The field refers to a parent row through a foreign key (or a Field&lt;&gt;.IsRelatedTo&lt;&gt; relation).</summary>
 	public class PXForeignReferenceAttribute : PXEventSubscriberAttribute
 	{
 		protected Type _ForeignKey;
@@ -120,10 +114,6 @@ namespace PX.Data.ReferentialIntegrity.Attributes
 
 	internal static class PrimaryKeyFinder
 	{
-		/// <summary>
-		/// The row of the table whose key fields have the given values, read through a view of the graph (so the rows
-		/// inserted, updated and deleted in its cache count), or null; null as well when a key value is null.
-		/// </summary>
 		internal static Table Find<Table>(PXGraph graph, Type[] keyFields, object[] keys)
 			where Table : class, IBqlTable, new()
 		{

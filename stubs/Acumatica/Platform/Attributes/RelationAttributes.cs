@@ -5,11 +5,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// Links a child row to its parent row: SelectParent is a BQL select of the parent table with conditions
-	/// <c>Parent.field = Current&lt;Child.field&gt;</c>. Deleting a parent row in the graph deletes its children in the
-	/// child cache (a graph RowDeleted handler registered when the child cache is attached).
-	/// </summary>
 	public class PXParentAttribute : PXEventSubscriberAttribute
 	{
 		protected Type _SelectParent;
@@ -24,7 +19,6 @@ namespace PX.Data
 			get { return _SelectParent; }
 		}
 
-		/// <summary>The parent table: the first type argument of the select.</summary>
 		public Type ParentType
 		{
 			get
@@ -33,7 +27,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Registers on the graph the cascade: when a parent row is deleted, its children in this cache are deleted.</summary>
 		public override void CacheAttached(PXCache sender)
 		{
 			base.CacheAttached(sender);
@@ -43,7 +36,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>The parent row of the child row (from the graph's caches or the database), or null.</summary>
 		public virtual object SelectParentRow(PXCache childCache, object child)
 		{
 			BqlCommand select = (BqlCommand)Activator.CreateInstance(_SelectParent);
@@ -51,7 +43,6 @@ namespace PX.Data
 			return result == null ? null : AttributeBql.Item(result, ParentType);
 		}
 
-		/// <summary>The child rows of the parent row in the child cache (its rows merged over the database).</summary>
 		public virtual List<object> SelectChildren(PXCache childCache, object parent)
 		{
 			List<KeyValuePair<Type, Type>> pairs = AttributeBql.ParentFieldPairs(_SelectParent);
@@ -68,7 +59,6 @@ namespace PX.Data
 				.ToList();
 		}
 
-		/// <summary>Deletes the children of the deleted parent row from the child cache.</summary>
 		public virtual void DeleteChildren(PXCache childCache, object parent)
 		{
 			foreach (object child in SelectChildren(childCache, parent))
@@ -78,12 +68,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>
-	/// Computes the field from a formula when the fields it reads change (a graph FieldUpdated handler on them), when the
-	/// field is defaulted and, for an unbound field, when the row is read. Formulas: a field (its value),
-	/// Default&lt;field&gt; (the field is defaulted again when that field changes) and Selector&lt;key field, foreign field&gt;
-	/// (the foreign field of the row the key field's selector points to).
-	/// </summary>
 	public class PXFormulaAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowSelectingSubscriber
 	{
 		protected Type _Formula;
@@ -113,7 +97,6 @@ namespace PX.Data
 			get { return _Formula != null && typeof(IBqlField).IsAssignableFrom(_Formula); }
 		}
 
-		/// <summary>The fields the formula reads.</summary>
 		protected Type[] Dependencies
 		{
 			get
@@ -143,7 +126,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Sets the field of the row from the formula.</summary>
 		public virtual void Recalculate(PXCache sender, object row)
 		{
 			if (row == null)
@@ -158,7 +140,6 @@ namespace PX.Data
 			sender.SetValueExt(row, _FieldName, Calculate(sender, row));
 		}
 
-		/// <summary>The value of the formula for the row (not for Default&lt;&gt;, which only triggers defaulting).</summary>
 		public virtual object Calculate(PXCache sender, object row)
 		{
 			if (IsField)
@@ -173,7 +154,6 @@ namespace PX.Data
 			throw new NotSupportedException("The formula " + _Formula.FullName + " is not supported.");
 		}
 
-		/// <summary>The foreign field of the row the key field's selector search returns for the key value (the row as current).</summary>
 		protected static object SelectorValue(PXCache sender, object row, Type keyField, Type foreignField)
 		{
 			object key = sender.GetValue(row, keyField.Name);
@@ -233,7 +213,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Enables the field of a row in the UI when the BQL condition is true for the row (on RowSelected).</summary>
 	public class PXUIEnabledAttribute : PXEventSubscriberAttribute, IPXRowSelectedSubscriber
 	{
 		protected Type _Condition;
@@ -257,7 +236,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Shows the field of a row in the UI when the BQL condition is true for the row (on RowSelected).</summary>
 	public class PXUIVisibleAttribute : PXEventSubscriberAttribute, IPXRowSelectedSubscriber
 	{
 		protected Type _Condition;

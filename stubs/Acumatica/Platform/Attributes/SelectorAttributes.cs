@@ -5,19 +5,11 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// A lookup: the field's value is the search field of a row the BQL search (or Search&lt;field&gt;) returns. With a
-	/// SubstituteKey the field shows that key instead (GetValueExt/GetStateExt give it) and takes it when set through
-	/// SetValueExt (converted to the stored value; an unknown key raises "cannot be found"). A value that is not among the
-	/// rows of the search (the row being its current row) is refused on FieldVerifying, except a new key of the search's
-	/// own table.
-	/// </summary>
 	public class PXSelectorAttribute : PXEventSubscriberAttribute, IPXFieldSelectingSubscriber, IPXFieldUpdatingSubscriber, IPXFieldVerifyingSubscriber
 	{
 		protected Type _Type;
 		protected Type[] _FieldList;
 
-		/// <summary>type: a BQL search (Search&lt;…&gt;, SearchFor, SelectFrom…SearchFor) or a BQL field (meaning Search&lt;field&gt;).</summary>
 		public PXSelectorAttribute(Type type)
 			: this(type, new Type[0])
 		{
@@ -29,19 +21,16 @@ namespace PX.Data
 			_FieldList = fieldList ?? new Type[0];
 		}
 
-		/// <summary>The search (or field) given to the constructor.</summary>
 		public Type Type
 		{
 			get { return _Type; }
 		}
 
-		/// <summary>The columns shown in the lookup.</summary>
 		public Type[] FieldList
 		{
 			get { return _FieldList; }
 		}
 
-		/// <summary>The field shown and typed instead of the stored one (e.g. a CD for an ID).</summary>
 		public Type SubstituteKey { get; set; }
 
 		public Type DescriptionField { get; set; }
@@ -52,7 +41,6 @@ namespace PX.Data
 
 		public bool CacheGlobal { get; set; }
 
-		/// <summary>The field whose value is stored: the searched field of the search, or the field given.</summary>
 		public Type SearchField
 		{
 			get { return PXSubstitution.SearchField(_Type); }
@@ -80,7 +68,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A lookup over a segmented key (dimension): stores the search field, shows and takes the substitute key.</summary>
 	public class PXDimensionSelectorAttribute : PXEventSubscriberAttribute, IPXFieldSelectingSubscriber, IPXFieldUpdatingSubscriber, IPXFieldVerifyingSubscriber
 	{
 		protected string _Dimension;
@@ -133,10 +120,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>
-	/// Restricts the rows of the field's selector to those meeting a BQL condition: a value whose selector row does not
-	/// meet it is refused on FieldVerifying with the message, formatted with the given fields of that row.
-	/// </summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = true)]
 	public class PXRestrictorAttribute : PXEventSubscriberAttribute, IPXFieldVerifyingSubscriber
 	{
@@ -208,7 +191,6 @@ namespace PX.Data
 
 namespace PX.Data
 {
-	/// <summary>Substitute keys of selectors: stored value ⇄ shown key, looked up in the searched table.</summary>
 	internal static class PXSubstitution
 	{
 		internal static Type SearchField(Type type)
@@ -228,7 +210,6 @@ namespace PX.Data
 			throw new NotSupportedException("The selector type " + type.FullName + " is not supported.");
 		}
 
-		/// <summary>The row of the searched table whose field has the value, or null.</summary>
 		private static object Find(PXGraph graph, Type field, object value)
 		{
 			Type table = PXDacInfo.DacOfField(field);
@@ -237,7 +218,6 @@ namespace PX.Data
 			return result == null ? null : AttributeBql.Item(result, table);
 		}
 
-		/// <summary>Replaces the stored value (or the value of the state) with the substitute key of its row.</summary>
 		internal static void ToSubstitute(PXCache sender, PXFieldSelectingEventArgs e, Type searchField, Type substituteKey)
 		{
 			PXFieldState state = e.ReturnValue as PXFieldState;
@@ -262,10 +242,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>
-		/// Refuses a value that is not the searched field of a row of the search (the row being its current row). A key
-		/// field of the search's own table (a new record's key) is not checked.
-		/// </summary>
 		internal static void Verify(PXCache sender, PXFieldVerifyingEventArgs e, Type type, Type searchField, string fieldName)
 		{
 			if (e.NewValue == null || e.Row == null)
@@ -293,7 +269,6 @@ namespace PX.Data
 			return FindResult(graph, view, row, searchField, value) != null;
 		}
 
-		/// <summary>The first result of the view (the row being its current row) whose searched field has the value, or null.</summary>
 		internal static object FindResult(PXGraph graph, PXView view, object row, Type searchField, object value)
 		{
 			Type table = PXDacInfo.DacOfField(searchField);
@@ -309,7 +284,6 @@ namespace PX.Data
 			return null;
 		}
 
-		/// <summary>Replaces a substitute key given as text with the stored value of its row; an unknown key is refused.</summary>
 		internal static void FromSubstitute(PXCache sender, PXFieldUpdatingEventArgs e, Type searchField, Type substituteKey, string fieldName)
 		{
 			if (!(e.NewValue is string key) || searchField == substituteKey)

@@ -81,7 +81,6 @@ namespace PX.Data
 		void ExceptionHandling(PXCache sender, PXExceptionHandlingEventArgs e);
 	}
 
-	/// <summary>The UI state of a field (implemented by PXUIFieldAttribute).</summary>
 	public interface IPXInterfaceField
 	{
 		string DisplayName { get; set; }

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 
 namespace PX.Data
 {
-	/// <summary>A BQL statement. Its description (tables, joins, where, order, parameters) is built from its type.</summary>
 	public abstract partial class BqlCommand : IBqlCreator
 	{
-		/// <summary>Fills the description of the statement; parameters are numbered by the builder in text order.</summary>
 		internal virtual void Describe(BqlQuery query, BqlBuilder builder)
 		{
 			IBqlCommandNode node = this as IBqlCommandNode;
@@ -16,7 +14,6 @@ namespace PX.Data
 			node.Describe(query, builder);
 		}
 
-		/// <summary>The description of the statement, with its parameter nodes numbered in text order.</summary>
 		internal BqlQuery GetQuery()
 		{
 			BqlBuilder builder = new BqlBuilder();
@@ -26,13 +23,11 @@ namespace PX.Data
 			return query;
 		}
 
-		/// <summary>The main table and the joined tables, in order.</summary>
 		public virtual Type[] GetTables()
 		{
 			return GetQuery().Tables;
 		}
 
-		/// <summary>A new statement with the condition added to the WHERE clause with AND.</summary>
 		public BqlCommand WhereAnd<TWhere>()
 		{
 			return WhereAnd(typeof(TWhere));
@@ -43,7 +38,6 @@ namespace PX.Data
 			return new BqlExtendedCommand(this, where, false);
 		}
 
-		/// <summary>A new statement with the condition added to the WHERE clause with OR.</summary>
 		public BqlCommand WhereOr<TWhere>()
 		{
 			return WhereOr(typeof(TWhere));
@@ -54,19 +48,16 @@ namespace PX.Data
 			return new BqlExtendedCommand(this, where, true);
 		}
 
-		/// <summary>The DAC that holds the field (the extended DAC for a cache extension's field).</summary>
 		public static Type GetItemType(Type field)
 		{
 			return BqlFieldInfo.GetTable(field);
 		}
 
-		/// <summary>Builds a statement from types in prefix order: each generic type definition takes the next types as its arguments.</summary>
 		public static BqlCommand CreateInstance(params Type[] types)
 		{
 			return (BqlCommand)Activator.CreateInstance(Compose(types));
 		}
 
-		/// <summary>Builds one type from types in prefix order: each generic type definition takes the next types as its arguments.</summary>
 		public static Type Compose(params Type[] types)
 		{
 			int position = 0;
@@ -90,7 +81,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A statement with conditions added by WhereAnd/WhereOr.</summary>
 	internal sealed class BqlExtendedCommand : BqlCommand
 	{
 		public BqlExtendedCommand(BqlCommand source, Type where, bool isOr)

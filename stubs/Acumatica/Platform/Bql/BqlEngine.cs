@@ -10,29 +10,19 @@ using System.Text.RegularExpressions;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// What a BQL node needs from the engine that runs it: the rows of the joined tuple being checked,
-	/// the statement's parameters, the graph's current rows. The view engine subclasses it.
-	/// </summary>
 	internal abstract class BqlContext
 	{
-		/// <summary>The row of the given table in the tuple being checked (null for an unmatched left join).</summary>
 		public abstract object GetRow(Type table);
 
-		/// <summary>The value of a field of a row (extension fields included).</summary>
 		public virtual object ReadField(object row, Type field)
 		{
 			return BqlFieldInfo.ReadProperty(row, field);
 		}
 
-		/// <summary>The parameter at the given position; false when the caller passed none there.</summary>
 		public abstract bool TryGetParameter(int index, out object value);
 
-		/// <summary>The field's value in its cache's Current row; with <paramref name="withDefault"/> the field's
-		/// default when there is no current row (Current), else null (Current2).</summary>
 		public abstract object GetCurrentValue(Type field, bool withDefault);
 
-		/// <summary>The value of a field in the tuple being checked.</summary>
 		public virtual object GetFieldValue(Type field)
 		{
 			object row = GetRow(BqlFieldInfo.GetTable(field));
@@ -40,76 +30,62 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Anything the tree builder can create from a BQL type.</summary>
 	internal interface IBqlNode
 	{
-		/// <summary>Creates the child nodes from the generic arguments, in the order of the statement's text.</summary>
 		void Build(BqlBuilder builder);
 	}
 
-	/// <summary>An operand: field, constant, parameter, current value.</summary>
 	internal interface IBqlValueNode : IBqlNode
 	{
 		object GetValue(BqlContext context);
 	}
 
-	/// <summary>A condition.</summary>
 	internal interface IBqlConditionNode : IBqlNode
 	{
 		bool Verify(BqlContext context);
 	}
 
-	/// <summary>A condition made of terms joined by And/Or (SQL precedence: And binds tighter than Or).</summary>
 	internal interface IBqlTermSource : IBqlConditionNode
 	{
 		void AppendTerms(List<BqlTerm> terms);
 	}
 
-	/// <summary>The comparison part of a classic condition: compares the operand on its left.</summary>
 	internal interface IBqlComparisonNode : IBqlNode
 	{
 		bool Compare(object left, BqlContext context);
 	}
 
-	/// <summary>The And/Or continuation of a classic condition.</summary>
 	internal interface IBqlTailNode : IBqlNode
 	{
 		void AppendTerms(List<BqlTerm> terms);
 	}
 
-	/// <summary>A parameter: takes the value passed at its position.</summary>
 	internal interface IBqlParameterNode : IBqlValueNode
 	{
 		int Index { get; set; }
-		/// <summary>The field the parameter is declared for (Required&lt;F&gt;), else null.</summary>
 		Type Field { get; }
 	}
 
-	/// <summary>A join clause (classic or fluent): adds its joins in order.</summary>
 	internal interface IBqlJoinNode : IBqlNode
 	{
 		void AppendJoins(List<BqlJoinInfo> joins);
 	}
 
-	/// <summary>A sort clause: adds its columns in order.</summary>
 	internal interface IBqlSortNode : IBqlNode
 	{
 		void AppendSorts(List<BqlSortInfo> sorts);
 	}
 
-	/// <summary>An aggregate clause: adds its functions in order.</summary>
 	internal interface IBqlAggregateNode : IBqlNode
 	{
 		void AppendAggregates(List<BqlAggregateInfo> functions);
 	}
 
-	/// <summary>A command: fills the description of the query.</summary>
 	internal interface IBqlCommandNode
 	{
 		void Describe(BqlQuery query, BqlBuilder builder);
 	}
 
-	/// <summary>A fluent type array (TypeArrayOf&lt;T&gt;.Empty / Append): lists its element types in order.</summary>
 	internal interface IBqlTypeArray
 	{
 		void AppendTypes(List<Type> types);
@@ -128,7 +104,6 @@ namespace PX.Data
 	{
 		public BqlJoinKind Kind;
 		public Type Table;
-		/// <summary>The join condition; null for a cross join.</summary>
 		public IBqlConditionNode On;
 	}
 
@@ -151,7 +126,6 @@ namespace PX.Data
 	internal sealed class BqlAggregateInfo
 	{
 		public BqlAggregateKind Kind;
-		/// <summary>The field; null for Count.</summary>
 		public Type Field;
 	}
 
@@ -167,7 +141,6 @@ namespace PX.Data
 		public IBqlConditionNode Condition;
 	}
 
-	/// <summary>The description of a select or search statement, built from its type.</summary>
 	internal sealed class BqlQuery
 	{
 		public Type Table;
@@ -175,11 +148,9 @@ namespace PX.Data
 		public IBqlConditionNode Where;
 		public readonly List<BqlSortInfo> OrderBy = new List<BqlSortInfo>();
 		public readonly List<BqlAggregateInfo> Aggregates = new List<BqlAggregateInfo>();
-		/// <summary>The searched field of Search*/SearchFor, else null.</summary>
 		public Type SearchField;
 		public List<IBqlParameterNode> Parameters = new List<IBqlParameterNode>();
 
-		/// <summary>The main table and the joined tables, in order.</summary>
 		public Type[] Tables
 		{
 			get
@@ -193,7 +164,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Adds a condition to the WHERE clause (WhereAnd / WhereOr).</summary>
 		public void AddWhere(IBqlConditionNode condition, bool isOr)
 		{
 			if (Where == null)
@@ -208,7 +178,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Creates the node tree of a BQL type and numbers its parameters in the order of the text.</summary>
 	internal sealed class BqlBuilder
 	{
 		public readonly List<IBqlParameterNode> Parameters = new List<IBqlParameterNode>();
@@ -264,7 +233,6 @@ namespace PX.Data
 			return Create<IBqlTailNode>(type);
 		}
 
-		/// <summary>Describes a command type (Select*, Search*, SelectFrom...).</summary>
 		public static BqlQuery Describe(Type commandType)
 		{
 			BqlBuilder builder = new BqlBuilder();
@@ -278,7 +246,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A field operand: the field's value in the tuple being checked.</summary>
 	internal sealed class BqlFieldNode : IBqlValueNode
 	{
 		public BqlFieldNode(Type field)
@@ -298,7 +265,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A classic operand followed by its comparison (the "F, Equal&lt;X&gt;" of Where&lt;F, Equal&lt;X&gt;&gt;).</summary>
 	internal sealed class BqlComparisonTerm : IBqlConditionNode
 	{
 		public BqlComparisonTerm(IBqlValueNode operand, IBqlComparisonNode comparison)
@@ -320,7 +286,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Terms joined by And/Or.</summary>
 	internal sealed class BqlTermsNode : IBqlTermSource
 	{
 		public BqlTermsNode(List<BqlTerm> terms)
@@ -347,7 +312,6 @@ namespace PX.Data
 
 	internal static class BqlLogic
 	{
-		/// <summary>Evaluates terms joined by And/Or as SQL does: And binds tighter than Or.</summary>
 		public static bool Evaluate(List<BqlTerm> terms, BqlContext context)
 		{
 			bool product = true;
@@ -366,11 +330,8 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Comparison of values as the database does it.</summary>
 	internal static class BqlValues
 	{
-		/// <summary>Compares two values; null when either is null (SQL: unknown).
-		/// Strings compare case-insensitively, ignoring trailing spaces; numbers of any type compare by value.</summary>
 		public static int? Compare(object left, object right)
 		{
 			if (left == null || right == null || left is DBNull || right is DBNull)
@@ -402,7 +363,6 @@ namespace PX.Data
 			return Compare(left, right) == 0;
 		}
 
-		/// <summary>True when the value equals the item or, for a list (array, List...), one of its items.</summary>
 		public static bool IsIn(object value, object list)
 		{
 			if (value == null || list == null)
@@ -418,7 +378,6 @@ namespace PX.Data
 			return false;
 		}
 
-		/// <summary>SQL LIKE: % any run of characters, _ one character, case-insensitive.</summary>
 		public static bool IsLike(object value, object pattern)
 		{
 			if (value == null || pattern == null)
@@ -455,10 +414,8 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Where a BQL field lives: its DAC (the extended DAC for an extension's field) and its property.</summary>
 	internal static class BqlFieldInfo
 	{
-		/// <summary>The class that declares the field: the DAC or the cache extension.</summary>
 		public static Type GetDeclaringType(Type field)
 		{
 			if (field.DeclaringType == null)
@@ -466,7 +423,6 @@ namespace PX.Data
 			return field.DeclaringType;
 		}
 
-		/// <summary>The DAC whose rows hold the field: the declaring DAC, or the DAC an extension extends.</summary>
 		public static Type GetTable(Type field)
 		{
 			Type declaring = GetDeclaringType(field);
@@ -474,14 +430,12 @@ namespace PX.Data
 			return extended ?? declaring;
 		}
 
-		/// <summary>The cache extension that declares the field, or null for a DAC's own field.</summary>
 		public static Type GetExtension(Type field)
 		{
 			Type declaring = GetDeclaringType(field);
 			return GetExtendedTable(declaring) != null ? declaring : null;
 		}
 
-		/// <summary>For a cache extension class, the DAC it extends (the last argument of PXCacheExtension&lt;...&gt;); else null.</summary>
 		public static Type GetExtendedTable(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
@@ -495,7 +449,6 @@ namespace PX.Data
 			return null;
 		}
 
-		/// <summary>The property of the declaring class named like the field (case-insensitive).</summary>
 		public static PropertyInfo GetProperty(Type field)
 		{
 			Type declaring = GetDeclaringType(field);
@@ -506,7 +459,6 @@ namespace PX.Data
 			return property;
 		}
 
-		/// <summary>Reads a DAC's own field from a row by reflection (extension fields need the engine's extension objects).</summary>
 		public static object ReadProperty(object row, Type field)
 		{
 			if (row == null)
@@ -516,7 +468,6 @@ namespace PX.Data
 			return GetProperty(field).GetValue(row, null);
 		}
 
-		/// <summary>Finds, among the tables of a tuple, the one that holds the field: the same DAC first, then a derived or a base DAC.</summary>
 		public static Type FindTable(Type field, IEnumerable<Type> tables)
 		{
 			Type table = GetTable(field);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace PX.Data.BQL
 {
-	/// <summary>Base of the fluent conditions: they chain with .And&lt;&gt; and .Or&lt;&gt; (SQL precedence: And before Or).</summary>
 	public abstract class BqlChainableConditionBase<TSelf> : IBqlWhere, IBqlUnary, IBqlTermSource
 	{
 		internal abstract void BuildCondition(BqlBuilder builder);
@@ -42,7 +41,6 @@ namespace PX.Data.BQL
 			terms.Add(new BqlTerm(isOr, builder.Condition(next)));
 		}
 
-		/// <summary>This condition AND the next one.</summary>
 		public sealed class And<TNext> : BqlChainableConditionBase<And<TNext>>
 		{
 			private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -63,7 +61,6 @@ namespace PX.Data.BQL
 			}
 		}
 
-		/// <summary>This condition OR the next one.</summary>
 		public sealed class Or<TNext> : BqlChainableConditionBase<Or<TNext>>
 		{
 			private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -85,7 +82,6 @@ namespace PX.Data.BQL
 		}
 	}
 
-	/// <summary>Base of the fluent comparisons of two operands.</summary>
 	public abstract class BqlFluentComparison<TSelf, TLeft, TRight> : BqlChainableConditionBase<TSelf>
 	{
 		private IBqlValueNode _left;
@@ -105,7 +101,6 @@ namespace PX.Data.BQL
 		internal abstract bool Check(object left, object right);
 	}
 
-	/// <summary>Base of the fluent checks of one operand (IsNull, IsNotNull).</summary>
 	public abstract class BqlFluentCheck<TSelf, TOperand> : BqlChainableConditionBase<TSelf>
 	{
 		private IBqlValueNode _operand;
@@ -123,7 +118,6 @@ namespace PX.Data.BQL
 		internal abstract bool Check(object value);
 	}
 
-	/// <summary>A typed operand (field, constant): the fluent conditions are its nested classes.</summary>
 	public abstract class BqlOperand<TSelf, TBqlType> : IBqlOperand
 	{
 		public sealed class IsEqual<TOperand> : BqlFluentComparison<IsEqual<TOperand>, TSelf, TOperand>
@@ -175,7 +169,6 @@ namespace PX.Data.BQL
 			}
 		}
 
-		/// <summary>IN: the operand is a list (an array or List passed as one parameter) or a single value.</summary>
 		public sealed class IsIn<TOperand> : BqlFluentComparison<IsIn<TOperand>, TSelf, TOperand>
 		{
 			internal override bool Check(object left, object right)
@@ -217,10 +210,8 @@ namespace PX.Data.BQL
 		}
 	}
 
-	/// <summary>A typed field: the fluent current-value operand and sort columns are its nested classes.</summary>
 	public abstract class BqlField<TSelf, TBqlType> : BqlOperand<TSelf, TBqlType>, IBqlField
 	{
-		/// <summary>The field's value in its cache's current row (its default when there is none), like Current&lt;F&gt;.</summary>
 		public sealed class FromCurrent : IBqlOperand, IBqlValueNode
 		{
 			void IBqlNode.Build(BqlBuilder builder)
@@ -233,7 +224,6 @@ namespace PX.Data.BQL
 			}
 		}
 
-		/// <summary>Ascending sort by the field.</summary>
 		public sealed class Asc : IBqlSortColumn, IBqlSortNode
 		{
 			void IBqlNode.Build(BqlBuilder builder)
@@ -246,7 +236,6 @@ namespace PX.Data.BQL
 			}
 		}
 
-		/// <summary>Descending sort by the field.</summary>
 		public sealed class Desc : IBqlSortColumn, IBqlSortNode
 		{
 			void IBqlNode.Build(BqlBuilder builder)
@@ -260,7 +249,6 @@ namespace PX.Data.BQL
 		}
 	}
 
-	/// <summary>A typed constant: <c>class x : BqlString.Constant&lt;x&gt; { public x() : base("X") { } }</c>.</summary>
 	public abstract class BqlConstant<TSelf, TBqlType, TValue> : BqlOperand<TSelf, TBqlType>, IConstant<TValue>, IBqlValueNode
 	{
 		protected BqlConstant(TValue value)
@@ -285,7 +273,6 @@ namespace PX.Data.BQL
 		}
 	}
 
-	/// <summary>A BQL data type: declares the typed Field and Constant bases.</summary>
 	public abstract class BqlType<TBqlType, TValue>
 	{
 		public abstract class Field<TSelf> : BqlField<TSelf, TBqlType>
@@ -348,12 +335,10 @@ namespace PX.Data.BQL
 	{
 	}
 
-	/// <summary>Holder of BQL placeholders, imported with <c>using static</c>.</summary>
 	public static class BqlPlaceholder
 	{
 	}
 
-	/// <summary>A list of types written as a type: Empty, then Append&lt;list, next&gt;.</summary>
 	public abstract class TypeArrayOf<TElement>
 	{
 		public sealed class Empty : IBqlTypeArray
@@ -379,9 +364,6 @@ namespace PX.Data.BQL
 
 namespace PX.Data
 {
-	/// <summary>Typed statement parameters (P.AsString ..., written @P.AsString too): each takes the value passed at its
-	/// position. Declared in PX.Data: the package reaches P from files that import PX.Data with only one of
-	/// PX.Data.BQL and PX.Data.BQL.Fluent.</summary>
 	public abstract class P
 	{
 		public sealed class AsString : BqlParameterBase

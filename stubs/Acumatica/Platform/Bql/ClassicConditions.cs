@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace PX.Data
 {
-	/// <summary>WHERE with one stand-alone condition (a fluent condition, Match, a nested Where).</summary>
 	public sealed class Where<TCondition> : IBqlWhere, IBqlUnary, IBqlTermSource
 	{
 		private IBqlConditionNode _condition;
@@ -25,7 +24,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>WHERE operand comparison.</summary>
 	public sealed class Where<TOperand, TComparison> : IBqlWhere, IBqlUnary, IBqlTermSource
 	{
 		private IBqlConditionNode _term;
@@ -46,7 +44,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>WHERE operand comparison followed by And/Or.</summary>
 	public sealed class Where<TOperand, TComparison, TNext> : IBqlWhere, IBqlUnary, IBqlTermSource
 	{
 		private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -68,7 +65,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>WHERE (condition) followed by And/Or.</summary>
 	public sealed class Where2<TCondition, TNext> : IBqlWhere, IBqlUnary, IBqlTermSource
 	{
 		private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -90,7 +86,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Base of the classic And/Or continuations.</summary>
 	public abstract class BqlClassicTail : IBqlBinary, IBqlTailNode
 	{
 		private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -113,7 +108,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>AND (condition).</summary>
 	public sealed class And<TCondition> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -122,7 +116,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>AND operand comparison.</summary>
 	public sealed class And<TOperand, TComparison> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -131,7 +124,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>AND operand comparison, then the next And/Or.</summary>
 	public sealed class And<TOperand, TComparison, TNext> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -141,7 +133,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>AND (condition), then the next And/Or.</summary>
 	public sealed class And2<TCondition, TNext> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -151,7 +142,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>OR (condition).</summary>
 	public sealed class Or<TCondition> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -160,7 +150,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>OR operand comparison.</summary>
 	public sealed class Or<TOperand, TComparison> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -169,7 +158,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>OR operand comparison, then the next And/Or.</summary>
 	public sealed class Or<TOperand, TComparison, TNext> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -179,7 +167,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>OR (condition), then the next And/Or.</summary>
 	public sealed class Or2<TCondition, TNext> : BqlClassicTail
 	{
 		internal override void BuildTerms(BqlBuilder builder, List<BqlTerm> terms)
@@ -189,7 +176,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Base of the classic comparisons with one operand on the right.</summary>
 	public abstract class BqlClassicComparison<TOperand> : IBqlComparison, IBqlComparisonNode
 	{
 		private IBqlValueNode _right;
@@ -272,7 +258,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>IN: the operand is a list (an array or List passed as one parameter) or a single value.</summary>
 	public sealed class In<TOperand> : BqlClassicComparison<TOperand>
 	{
 		internal override bool Check(object left, object right)
@@ -313,7 +298,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>BETWEEN low AND high (inclusive).</summary>
 	public sealed class Between<TLow, THigh> : IBqlComparison, IBqlComparisonNode
 	{
 		private IBqlValueNode _low;
@@ -331,8 +315,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Restricts rows to those the user may see by restriction groups. The stand-in keeps no restriction
-	/// groups, so no row is restricted.</summary>
 	public sealed class Match<TUser> : IBqlWhere, IBqlUnary, IBqlConditionNode
 	{
 		void IBqlNode.Build(BqlBuilder builder)

@@ -3,7 +3,6 @@ using System;
 
 namespace PX.Data
 {
-	/// <summary>Base of the statement parameters: each takes the value passed at its position.</summary>
 	public abstract class BqlParameterBase : IBqlParameter, IBqlParameterNode
 	{
 		private int _index;
@@ -33,11 +32,9 @@ namespace PX.Data
 			return Missing(context);
 		}
 
-		/// <summary>The value when the caller passed no parameter at this position.</summary>
 		internal abstract object Missing(BqlContext context);
 	}
 
-	/// <summary>A parameter that must be passed; null when it is not.</summary>
 	public sealed class Required<TField> : BqlParameterBase
 	{
 		internal override Type ParameterField { get { return typeof(TField); } }
@@ -48,7 +45,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A parameter; when it is not passed, the field's value in the current row (or its default).</summary>
 	public sealed class Optional<TField> : BqlParameterBase
 	{
 		internal override Type ParameterField { get { return typeof(TField); } }
@@ -59,7 +55,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A parameter; when it is not passed, the field's value in the current row (null without one).</summary>
 	public sealed class Optional2<TField> : BqlParameterBase
 	{
 		internal override Type ParameterField { get { return typeof(TField); } }
@@ -70,7 +65,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The field's value in its cache's current row; its default value when there is no current row.</summary>
 	public sealed class Current<TField> : IBqlOperand, IBqlValueNode
 	{
 		void IBqlNode.Build(BqlBuilder builder)
@@ -83,7 +77,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The field's value in its cache's current row; null when there is no current row.</summary>
 	public sealed class Current2<TField> : IBqlOperand, IBqlValueNode
 	{
 		void IBqlNode.Build(BqlBuilder builder)
@@ -96,7 +89,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A classic constant: <c>class x : Constant&lt;string&gt; { public x() : base("X") { } }</c>.</summary>
 	public abstract class Constant<TValue> : IBqlOperand, IConstant<TValue>, IBqlValueNode
 	{
 		protected Constant(TValue value)
@@ -121,7 +113,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The boolean constant true.</summary>
 	public sealed class True : BQL.BqlBool.Constant<True>
 	{
 		public True() : base(true)
@@ -129,7 +120,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The boolean constant false.</summary>
 	public sealed class False : BQL.BqlBool.Constant<False>
 	{
 		public False() : base(false)
@@ -137,7 +127,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The integer constant 0.</summary>
 	public sealed class Zero : BQL.BqlInt.Constant<Zero>
 	{
 		public Zero() : base(0)
@@ -145,12 +134,10 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Formula operand of PXFormula: the field is defaulted again when the given fields change.</summary>
 	public sealed class Default<TField> : IBqlOperand
 	{
 	}
 
-	/// <summary>Formula operand of PXFormula: the foreign field of the row the key field's selector points to.</summary>
 	public sealed class Selector<TKeyField, TForeignField> : IBqlOperand
 	{
 	}

@@ -6,7 +6,6 @@ namespace PX.Data
 {
 	#region Joins
 
-	/// <summary>Base of the classic joins.</summary>
 	public abstract class BqlClassicJoin<TTable, TOn> : IBqlJoin, IBqlJoinNode
 	{
 		private IBqlConditionNode _on;
@@ -55,7 +54,6 @@ namespace PX.Data
 		internal override Type NextJoin { get { return typeof(TNextJoin); } }
 	}
 
-	/// <summary>ON with one stand-alone condition (a fluent condition).</summary>
 	public sealed class On<TCondition> : IBqlOn, IBqlTermSource
 	{
 		private IBqlConditionNode _condition;
@@ -76,7 +74,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>ON operand comparison.</summary>
 	public sealed class On<TOperand, TComparison> : IBqlOn, IBqlTermSource
 	{
 		private IBqlConditionNode _term;
@@ -97,7 +94,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>ON operand comparison followed by And/Or.</summary>
 	public sealed class On<TOperand, TComparison, TNext> : IBqlOn, IBqlTermSource
 	{
 		private readonly List<BqlTerm> _terms = new List<BqlTerm>();
@@ -138,7 +134,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Base of the classic sort columns.</summary>
 	public abstract class BqlClassicSortColumn<TField> : IBqlSortColumn, IBqlSortNode
 	{
 		private IBqlSortNode _next;
@@ -204,7 +199,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Base of the aggregate functions.</summary>
 	public abstract class BqlAggregateFunction : IBqlFunction, IBqlAggregateNode
 	{
 		private IBqlAggregateNode _next;
@@ -291,7 +285,6 @@ namespace PX.Data
 
 	#region Statements
 
-	/// <summary>Base of the classic Select*/Search* statements: describes itself from its generic arguments.</summary>
 	public abstract class BqlClassicCommand : BqlCommand, IBqlCommandNode
 	{
 		internal abstract Type MainTable { get; }
@@ -355,7 +348,6 @@ namespace PX.Data
 		internal override Type OrderByClause { get { return typeof(TOrderBy); } }
 	}
 
-	/// <summary>Base of the Search* statements: the table is the one of the searched field.</summary>
 	public abstract class BqlClassicSearch<TField> : BqlClassicCommand, IBqlSearch
 	{
 		internal override Type MainTable { get { return BqlFieldInfo.GetTable(typeof(TField)); } }
@@ -395,7 +387,6 @@ namespace PX.Data
 		internal override Type OrderByClause { get { return typeof(TOrderBy); } }
 	}
 
-	/// <summary>Search with ORDER BY and no WHERE.</summary>
 	public sealed class Search3<TField, TOrderBy> : BqlClassicSearch<TField>
 	{
 		internal override Type OrderByClause { get { return typeof(TOrderBy); } }
@@ -407,7 +398,6 @@ namespace PX.Data
 		internal override Type OrderByClause { get { return typeof(TOrderBy); } }
 	}
 
-	/// <summary>Search with joins, WHERE and an aggregate.</summary>
 	public sealed class Search5<TField, TJoin, TAggregate> : BqlClassicSearch<TField>
 	{
 		internal override Type Join { get { return typeof(TJoin); } }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace PX.Data.BQL
 {
-	/// <summary>A bracketed fluent condition.</summary>
 	public sealed class Brackets<TCondition> : BqlChainableConditionBase<Brackets<TCondition>>
 	{
 		private IBqlConditionNode _condition;
@@ -23,15 +22,12 @@ namespace PX.Data.BQL
 
 namespace PX.Data.BQL.Fluent
 {
-	/// <summary>A fluent join (an element of the joins type array of SelectFromBase).</summary>
 	public interface IFbqlJoin : IBqlJoin
 	{
 	}
 
-	/// <summary>The fluent joins: FbqlJoins.Inner&lt;T&gt;.On&lt;condition&gt;, FbqlJoins.Left&lt;T&gt;.On&lt;condition&gt; ...</summary>
 	public static class FbqlJoins
 	{
-		/// <summary>Base of the fluent joins with a condition.</summary>
 		public abstract class FbqlJoinOn<TTable, TCondition> : IFbqlJoin, IBqlJoinNode
 		{
 			private IBqlConditionNode _on;
@@ -82,11 +78,9 @@ namespace PX.Data.BQL.Fluent
 		}
 	}
 
-	/// <summary>A fluent select statement: its views (View, View.ReadOnly ...) and SearchFor are nested here.</summary>
 	public abstract partial class FbqlSelect<TCommand, TTable> : BqlCommand, IBqlSelect
 		where TTable : class, IBqlTable, new()
 	{
-		/// <summary>The statement as a search of the given field (for defaults and selectors).</summary>
 		public sealed class SearchFor<TField> : BqlCommand, IBqlSearch, IBqlCommandNode
 		{
 			void IBqlCommandNode.Describe(BqlQuery query, BqlBuilder builder)
@@ -98,7 +92,6 @@ namespace PX.Data.BQL.Fluent
 		}
 	}
 
-	/// <summary>The fluent statement: main table and joins (a TypeArrayOf&lt;IFbqlJoin&gt; list).</summary>
 	public class SelectFromBase<TTable, TJoins> : FbqlSelect<SelectFromBase<TTable, TJoins>, TTable>, IBqlCommandNode
 		where TTable : class, IBqlTable, new()
 	{
@@ -107,7 +100,6 @@ namespace PX.Data.BQL.Fluent
 			DescribeFrom(query, builder);
 		}
 
-		/// <summary>The FROM and JOIN parts: the main table, then each join in order.</summary>
 		internal static void DescribeFrom(BqlQuery query, BqlBuilder builder)
 		{
 			query.Table = typeof(TTable);
@@ -147,7 +139,6 @@ namespace PX.Data.BQL.Fluent
 			}
 		}
 
-		/// <summary>WHERE of the fluent statement.</summary>
 		public sealed class Where<TCondition> : FbqlSelect<Where<TCondition>, TTable>, IBqlCommandNode
 		{
 			void IBqlCommandNode.Describe(BqlQuery query, BqlBuilder builder)
@@ -177,7 +168,6 @@ namespace PX.Data.BQL.Fluent
 			}
 		}
 
-		/// <summary>ORDER BY of the fluent statement without WHERE.</summary>
 		public sealed class OrderBy<TColumn> : FbqlSelect<OrderBy<TColumn>, TTable>, IBqlCommandNode
 		{
 			void IBqlCommandNode.Describe(BqlQuery query, BqlBuilder builder)
@@ -197,13 +187,11 @@ namespace PX.Data.BQL.Fluent
 		}
 	}
 
-	/// <summary>SELECT FROM the table: the start of every fluent statement.</summary>
 	public class SelectFrom<TTable> : SelectFromBase<TTable, TypeArrayOf<IFbqlJoin>.Empty>
 		where TTable : class, IBqlTable, new()
 	{
 	}
 
-	/// <summary>A search of the field over its own table: SearchFor&lt;F&gt;.Where&lt;condition&gt;.</summary>
 	public sealed class SearchFor<TField> : BqlCommand, IBqlSearch, IBqlCommandNode
 	{
 		void IBqlCommandNode.Describe(BqlQuery query, BqlBuilder builder)

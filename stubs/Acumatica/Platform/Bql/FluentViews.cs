@@ -5,13 +5,11 @@ namespace PX.Data.BQL.Fluent
 {
 	public abstract partial class FbqlSelect<TCommand, TTable>
 	{
-		/// <summary>Runs the statement once with the given parameters.</summary>
 		public static PXResultset<TTable> Select(PXGraph graph, params object[] parameters)
 		{
 			return View.Select(graph, parameters);
 		}
 
-		/// <summary>A graph's view over the statement.</summary>
 		public class View : PXSelectBase<TTable, TCommand>
 		{
 			public View()
@@ -28,7 +26,6 @@ namespace PX.Data.BQL.Fluent
 				Initialize(graph, handler);
 			}
 
-			/// <summary>A read-only view over the statement: its rows are not merged into the cache.</summary>
 			public class ReadOnly : View
 			{
 				public ReadOnly()
@@ -62,7 +59,6 @@ namespace PX.Data.BQL.Fluent
 			}
 		}
 
-		/// <summary>A processing view over the statement (SetProcessDelegate, Process, ProcessAll).</summary>
 		public class ProcessingView : PXProcessingBase<TTable>
 		{
 			public ProcessingView()

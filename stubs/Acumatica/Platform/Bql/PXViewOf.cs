@@ -3,8 +3,6 @@ using System;
 
 namespace PX.Data
 {
-	/// <summary>Configuration of a view of DAC TTable over a statement: PXViewOf&lt;T&gt;.BasedOn&lt;TSelect&gt;.Config
-	/// is the TConfig of PXSelectBase&lt;T, TConfig&gt;.</summary>
 	public static class PXViewOf<TTable>
 		where TTable : class, IBqlTable, new()
 	{
@@ -13,8 +11,6 @@ namespace PX.Data
 		{
 			public sealed class Config
 			{
-				/// <summary>Runs the statement once: <c>new PXViewOf&lt;T&gt;.BasedOn&lt;S&gt;.Config.Select(graph, parameters)</c>;
-				/// the result converts to the first row (or null).</summary>
 				public sealed class Select : PXResultset<TTable>
 				{
 					public Select(PXGraph graph, params object[] parameters)

@@ -4,7 +4,6 @@ using PX.Data.BQL;
 
 namespace PX.Data
 {
-	/// <summary>The session's access info. The host sets it (PXHost.AccessInfo); every graph reads it as Accessinfo.</summary>
 	[Serializable]
 	public class AccessInfo : PXBqlTable, IBqlTable
 	{

@@ -5,7 +5,6 @@ namespace PX.Data
 {
 	public class Events
 	{
-		/// <summary>Common part of every generic event: the cache and the untyped args.</summary>
 		public abstract class EventBase
 		{
 			public PXCache Cache { get; private set; }
@@ -68,7 +67,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldUpdating;
 			public PXFieldUpdatingEventArgs Args => (PXFieldUpdatingEventArgs)RawArgs;
-			/// <summary>The field's value in the row before the change.</summary>
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public object Row => (object)Args.Row;
 			public object NewValue
@@ -90,7 +88,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldUpdating;
 			public PXFieldUpdatingEventArgs Args => (PXFieldUpdatingEventArgs)RawArgs;
-			/// <summary>The field's value in the row before the change.</summary>
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public TRow Row => (TRow)Args.Row;
 			public object NewValue
@@ -111,7 +108,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldVerifying;
 			public PXFieldVerifyingEventArgs Args => (PXFieldVerifyingEventArgs)RawArgs;
-			/// <summary>The field's value in the row before the change.</summary>
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public object Row => (object)Args.Row;
 			public object NewValue
@@ -133,7 +129,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldVerifying;
 			public PXFieldVerifyingEventArgs Args => (PXFieldVerifyingEventArgs)RawArgs;
-			/// <summary>The field's value in the row before the change.</summary>
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public TRow Row => (TRow)Args.Row;
 			public object NewValue

@@ -9,7 +9,6 @@ namespace PX.Data
 {
 	public delegate IEnumerable PXButtonDelegate(PXAdapter adapter);
 
-	/// <summary>What an action handler receives: the view it acts on and the menu item pressed.</summary>
 	public class PXAdapter
 	{
 		public PXAdapter(PXView view)
@@ -19,7 +18,6 @@ namespace PX.Data
 
 		public PXView View { get; }
 
-		/// <summary>The command of the menu item pressed, if any.</summary>
 		public string Menu { get; set; }
 
 		public Dictionary<string, object> Arguments { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -33,7 +31,6 @@ namespace PX.Data
 		public object[] Searches { get; set; }
 		public string[] SortColumns { get; set; }
 
-		/// <summary>The records the action works on: the view's current record.</summary>
 		public IEnumerable Get()
 		{
 			List<object> list = new List<object>();
@@ -46,7 +43,6 @@ namespace PX.Data
 		public IEnumerable<T> Get<T>() where T : class => Get().Cast<object>().Select(o => PXResult.Unwrap<T>(o)).Where(o => o != null).ToList();
 	}
 
-	/// <summary>An item of an action's drop-down menu.</summary>
 	public class ButtonMenu
 	{
 		public ButtonMenu(string command, string text, int imageIndex)
@@ -96,7 +92,6 @@ namespace PX.Data
 
 		public abstract Type GetRowType();
 
-		/// <summary>The view the action works on: the primary view of the graph or the first view of the action's DAC.</summary>
 		internal PXView ActionView()
 		{
 			Type t = GetRowType();
@@ -169,7 +164,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Save: persists the graph.</summary>
 	public class PXSave<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{
@@ -186,7 +180,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Cancel: drops the graph's changes and re-reads the current record.</summary>
 	public class PXCancel<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{
@@ -211,7 +204,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Insert: clears the graph and inserts a new primary record.</summary>
 	public class PXInsert<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{
@@ -229,7 +221,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Delete: deletes the current primary record and saves.</summary>
 	public class PXDelete<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{
@@ -251,7 +242,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Navigation actions: move the primary view's current record.</summary>
 	public abstract class PXNavigationAction<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{
@@ -308,7 +298,6 @@ namespace PX.Data
 		internal override int Target(int currentIndex, int count) => count - 1;
 	}
 
-	/// <summary>Copy-paste of the current record: a menu with Copy and Paste; the package overrides Handler.</summary>
 	public class PXCopyPasteAction<TNode> : PXAction<TNode>
 		where TNode : class, new()
 	{

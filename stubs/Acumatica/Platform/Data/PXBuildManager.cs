@@ -6,7 +6,6 @@ namespace System.Web.Compilation
 {
 	public static class PXBuildManager
 	{
-		/// <summary>Handlers that reorder the graph extensions the engine is about to create.</summary>
 		public static event Action<List<Type>> SortExtensions;
 
 		public static bool HasSortExtensions => SortExtensions != null;

@@ -30,7 +30,6 @@ namespace PX.Data
 
 		public abstract bool IsDirty { get; set; }
 
-		/// <summary>Rows of this cache are never saved (filters).</summary>
 		internal bool NonPersistent { get; set; }
 
 		public abstract PXFieldCollection Fields { get; }
@@ -122,7 +121,6 @@ namespace PX.Data
 
 		// --- errors raised on fields ---
 
-		/// <summary>The error (or warning) text stored for the field of the row, or null.</summary>
 		public abstract string GetError(object data, string fieldName);
 		public abstract PXSetPropertyException GetException(object data, string fieldName);
 		public abstract Dictionary<string, string> GetErrors(object data);
@@ -137,7 +135,6 @@ namespace PX.Data
 		public virtual bool Interactive { get; set; } = true;
 	}
 
-	/// <summary>The field names of a cache.</summary>
 	public class PXFieldCollection : List<string>
 	{
 		public PXFieldCollection()

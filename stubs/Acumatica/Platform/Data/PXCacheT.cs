@@ -197,7 +197,6 @@ namespace PX.Data
 			return PXDatabase.Materialize(typeof(TNode), r);
 		}
 
-		/// <summary>Puts a row read from the table into the cache (unchanged) or returns the cached one; null if deleted in the cache.</summary>
 		internal override object MergeSelected(object dbRow)
 		{
 			object located = Locate(dbRow);
@@ -225,7 +224,6 @@ namespace PX.Data
 			return row;
 		}
 
-		/// <summary>The rows a select of this graph sees: the table overlaid with the cache (updated rows replace, deleted are hidden, inserted are added).</summary>
 		internal override List<object> MergedTable()
 		{
 			List<object> result = new List<object>();
@@ -248,7 +246,6 @@ namespace PX.Data
 			return result;
 		}
 
-		/// <summary>An unchanged cached row takes the table's values again, unless it was changed in place and not updated yet.</summary>
 		private void Refresh(object located, object dbRow)
 		{
 			if (ReferenceEquals(located, dbRow) || !_last.TryGetValue(located, out Dictionary<string, object> last))
@@ -546,34 +543,34 @@ namespace PX.Data
 			}
 		}
 
+		// the attributes are read when they are called: a graph handler may have changed the row's attributes just before
+
 		private void RaiseField(PXEventKind kind, string field, object row, object args)
 		{
-			IEnumerable<PXEventSubscriberAttribute> attrs = EventAttributes(row, field);
 			if (IsBeforeEvent(kind))
 			{
 				Graph?._events.Raise(this, typeof(TNode), kind, field, args);
 				if (!IsCancelled(args))
-					RaiseAttributes(kind, attrs, args);
+					RaiseAttributes(kind, EventAttributes(row, field), args);
 			}
 			else
 			{
-				RaiseAttributes(kind, attrs, args);
+				RaiseAttributes(kind, EventAttributes(row, field), args);
 				Graph?._events.Raise(this, typeof(TNode), kind, field, args);
 			}
 		}
 
 		private void RaiseRow(PXEventKind kind, object row, object args)
 		{
-			IEnumerable<PXEventSubscriberAttribute> attrs = _fields.SelectMany(f => EventAttributes(row, f)).ToList();
 			if (IsBeforeEvent(kind))
 			{
 				Graph?._events.Raise(this, typeof(TNode), kind, null, args);
 				if (!IsCancelled(args))
-					RaiseAttributes(kind, attrs, args);
+					RaiseAttributes(kind, _fields.SelectMany(f => EventAttributes(row, f)).ToList(), args);
 			}
 			else
 			{
-				RaiseAttributes(kind, attrs, args);
+				RaiseAttributes(kind, _fields.SelectMany(f => EventAttributes(row, f)).ToList(), args);
 				Graph?._events.Raise(this, typeof(TNode), kind, null, args);
 			}
 		}
@@ -665,6 +662,8 @@ namespace PX.Data
 
 		private void StoreError(object data, string field, PXSetPropertyException ex)
 		{
+			if (_info.Properties.TryGetValue(field, out PropertyInfo prop))
+				field = prop.Name;
 			if (!_errors.TryGetValue(data, out Dictionary<string, PXSetPropertyException> d))
 			{
 				d = new Dictionary<string, PXSetPropertyException>(StringComparer.OrdinalIgnoreCase);

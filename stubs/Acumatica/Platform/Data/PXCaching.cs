@@ -3,18 +3,15 @@ using System;
 
 namespace PX.Caching
 {
-	/// <summary>The cache of rendered pages.</summary>
 	public class PageCache
 	{
 	}
 
-	/// <summary>Invalidates a cache of kind T.</summary>
 	public interface ICacheControl<T>
 	{
 		void InvalidateCache();
 	}
 
-	/// <summary>The host's cache control: counts invalidations so a test can read them.</summary>
 	public class CacheControl<T> : ICacheControl<T>
 	{
 		private int _invalidations;

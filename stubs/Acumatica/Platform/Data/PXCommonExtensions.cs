@@ -15,10 +15,8 @@ namespace PX.Common
 {
 	public static class CommonExtensions
 	{
-		/// <summary>Whether the item equals one of the values.</summary>
 		public static bool IsIn<T>(this T item, params T[] values) => values != null && values.Contains(item);
 
-		/// <summary>A list holding the one item.</summary>
 		public static List<T> SingleToList<T>(this T item) => new List<T> { item };
 
 		public static T[] SingleToArray<T>(this T item) => new[] { item };
@@ -31,7 +29,6 @@ namespace PX.Common.Extensions
 	{
 		public static bool IsEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
 
-		/// <summary>An empty list of the sequence's item type.</summary>
 		public static List<T> ToEmptyList<T>(this IEnumerable<T> source) => new List<T>();
 	}
 }

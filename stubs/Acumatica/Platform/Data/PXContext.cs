@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace PX.Common
 {
-	/// <summary>Per-request storage: slots keyed by type or by name.</summary>
 	public static class PXContext
 	{
 		[ThreadStatic]
@@ -38,7 +37,6 @@ namespace PX.Common
 
 	public static class ObjectExtensions
 	{
-		/// <summary>Applies the function to the object (null-propagating helper).</summary>
 		public static TResult With<T, TResult>(this T item, Func<T, TResult> func) where T : class => item == null ? default(TResult) : func(item);
 	}
 }

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace PX.Data
 {
-	/// <summary>What the engine knows about one DAC type: its fields (own and of active extensions) and its table.</summary>
 	internal sealed class PXDacInfo
 	{
 		private static readonly Dictionary<Type, PXDacInfo> _infos = new Dictionary<Type, PXDacInfo>();
@@ -20,7 +19,6 @@ namespace PX.Data
 		public Dictionary<string, PropertyInfo> Properties { get; } = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
 		public Dictionary<string, Type> FieldOwner { get; } = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 		public List<Type> Extensions { get; } = new List<Type>();
-		/// <summary>Fields not stored in the table (PXString, PXBool ... without a PXDB attribute).</summary>
 		public HashSet<string> Unbound { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		private PXDacInfo(Type dac)
@@ -42,10 +40,6 @@ namespace PX.Data
 
 		private Type _signature;
 
-		/// <summary>
-		/// The DAC whose rows this DAC reads: the nearest type in its chain that declares a new stored field (a derived DAC
-		/// that only overrides attributes reads the same rows as its base; one with its own fields reads only its own rows).
-		/// </summary>
 		public Type Signature
 		{
 			get
@@ -140,7 +134,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Forgets computed metadata (e.g. after features change which extensions are active).</summary>
 		public static void Reset()
 		{
 			lock (_lock)
@@ -149,7 +142,6 @@ namespace PX.Data
 
 		public static bool IsDac(Type t) => t != null && t.IsClass && t.GetInterface("IBqlTable") != null && !typeof(PXCacheExtension).IsAssignableFrom(t);
 
-		/// <summary>The topmost DAC in the inheritance chain: derived DACs share their base's table.</summary>
 		public static Type GetTableType(Type dac)
 		{
 			Type t = dac;
@@ -158,7 +150,6 @@ namespace PX.Data
 			return t;
 		}
 
-		/// <summary>For a cache extension type, the DAC it extends.</summary>
 		public static Type ExtendedDac(Type ext)
 		{
 			for (Type t = ext; t != null; t = t.BaseType)
@@ -172,7 +163,6 @@ namespace PX.Data
 			return null;
 		}
 
-		/// <summary>The DAC a BQL field class belongs to (an extension's field maps to the extended DAC).</summary>
 		public static Type DacOfField(Type field)
 		{
 			Type d = field.DeclaringType;
@@ -234,13 +224,11 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Enumerates the types of the loaded assemblies (the package and the stand-in).</summary>
 	internal static class PXTypeScanner
 	{
 		private static bool _binLoaded;
 		private static bool _subscribed;
 
-		/// <summary>Loads the assemblies of the application's folder, as Acumatica loads its Bin folder.</summary>
 		private static void LoadBin()
 		{
 			if (!_subscribed)
@@ -299,7 +287,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Extension objects kept per row: GetExtension returns the same object each time.</summary>
 	internal static class PXRowExtensions
 	{
 		private static readonly ConditionalWeakTable<object, Dictionary<Type, PXCacheExtension>> _table = new ConditionalWeakTable<object, Dictionary<Type, PXCacheExtension>>();
@@ -339,13 +326,11 @@ namespace PX.Data
 			p.SetValue(target, PXConvert.ChangeType(value, p.PropertyType));
 		}
 
-		/// <summary>All field values of a row (DAC and extension fields) by name.</summary>
 		public static Dictionary<string, object> Snapshot(object row)
 		{
 			return Snapshot(row, false);
 		}
 
-		/// <summary>The field values of a row; with boundOnly, only the fields stored in the table.</summary>
 		public static Dictionary<string, object> Snapshot(object row, bool boundOnly)
 		{
 			Dictionary<string, object> d = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -356,7 +341,6 @@ namespace PX.Data
 			return d;
 		}
 
-		/// <summary>Sets every field of the row that the values contain.</summary>
 		public static void Fill(object row, IDictionary<string, object> values)
 		{
 			PXDacInfo info = PXDacInfo.Get(row.GetType());

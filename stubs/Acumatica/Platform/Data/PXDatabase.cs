@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>A column restriction for PXDatabase.Delete/Update: the field name and the value it must equal.</summary>
 	public class PXDataFieldRestrict
 	{
 		public PXDataFieldRestrict(string fieldName, object value)
@@ -18,12 +17,10 @@ namespace PX.Data
 		public object Value { get; }
 	}
 
-	/// <summary>One row of an in-memory table: the field values by name.</summary>
 	internal sealed class PXDbRow
 	{
 		public Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-		/// <summary>The DAC the row was written as: a select of DAC T sees the rows written as T or a DAC derived from T.</summary>
 		public Type WrittenType;
 
 		public bool IsVisibleAs(Type dac) => WrittenType == null || PXDacInfo.Get(dac).Signature.IsAssignableFrom(WrittenType);
@@ -54,7 +51,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Copies of the table's rows as objects of the requested DAC type (with extension values).</summary>
 		internal static List<object> ReadAll(Type dac)
 		{
 			List<object> result = new List<object>();
@@ -66,7 +62,6 @@ namespace PX.Data
 
 		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, PXDbRow> _origins = new System.Runtime.CompilerServices.ConditionalWeakTable<object, PXDbRow>();
 
-		/// <summary>The table row an object was read from or saved to (identifies rows of tables without keys).</summary>
 		internal static PXDbRow OriginOf(object row)
 		{
 			return row != null && _origins.TryGetValue(row, out PXDbRow r) ? r : null;
@@ -139,7 +134,6 @@ namespace PX.Data
 			return true;
 		}
 
-		/// <summary>Next identity value for a table's identity column.</summary>
 		internal static int NextIdentity(Type dac, string field)
 		{
 			string key = PXDacInfo.GetTableType(dac).FullName + "." + field.ToLowerInvariant();
@@ -155,7 +149,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Deletes the rows of the DAC's table whose fields equal the restrictions' values.</summary>
 		public static bool Delete<Table>(params PXDataFieldRestrict[] pars)
 			where Table : class
 		{
@@ -168,12 +161,10 @@ namespace PX.Data
 			return removed > 0;
 		}
 
-		/// <summary>Drops cached database slots; the in-memory database keeps no slots besides PXContext's.</summary>
 		public static void ResetSlots()
 		{
 		}
 
-		/// <summary>Empties every table (used by hosts and tests between runs).</summary>
 		public static void Reset()
 		{
 			lock (_lock)
@@ -183,14 +174,12 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Inserts a row straight into the table, as seed data.</summary>
 		public static void Seed<Table>(Table row)
 			where Table : class
 		{
 			InsertRow(typeof(Table), row);
 		}
 
-		/// <summary>Copies of every row of the table, as the given DAC.</summary>
 		public static List<Table> SelectAll<Table>()
 			where Table : class
 		{
@@ -233,7 +222,6 @@ namespace PX.Data
 		public static bool IsNumeric(object o) => o is int || o is long || o is short || o is decimal || o is double || o is float || o is byte;
 	}
 
-	/// <summary>Restores the tables when disposed without Complete().</summary>
 	public class PXTransactionScope : IDisposable
 	{
 		[ThreadStatic]
@@ -266,7 +254,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A database connection scope; the in-memory database needs none.</summary>
 	public class PXConnectionScope : IDisposable
 	{
 		public void Dispose()
@@ -274,7 +261,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Timestamp ordering scope; the in-memory database keeps no timestamps.</summary>
 	public static class PXTimeStampScope
 	{
 		public static void SetRecordComesFirst(Type table, bool value)

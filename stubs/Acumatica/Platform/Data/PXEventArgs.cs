@@ -24,7 +24,6 @@ namespace PX.Data
 		CacheAttached
 	}
 
-	/// <summary>Base of the PX*EventArgs classes (the row the event is about).</summary>
 	public abstract class PXEventArgsBase : EventArgs
 	{
 	}
@@ -129,7 +128,6 @@ namespace PX.Data
 
 		public object Row { get; internal set; }
 		public object ReturnValue { get; set; }
-		/// <summary>Same storage as ReturnValue: attributes put a PXFieldState there.</summary>
 		public object ReturnState
 		{
 			get => ReturnValue;

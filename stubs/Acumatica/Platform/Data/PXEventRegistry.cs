@@ -8,7 +8,6 @@ using System.Runtime.ExceptionServices;
 
 namespace PX.Data
 {
-	/// <summary>Graph-level event handlers per DAC, field and event, in Acumatica's calling order.</summary>
 	internal sealed class PXEventRegistry
 	{
 		private sealed class Entry
@@ -29,7 +28,6 @@ namespace PX.Data
 			_graph = graph;
 		}
 
-		/// <summary>Handlers of "-ing" events added later run first (they can cancel or wrap earlier ones); others run in order.</summary>
 		private static bool AddsToFront(PXEventKind kind)
 		{
 			switch (kind)
@@ -94,7 +92,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>A handler delegate (PXRowPersisting ...) as an untyped call.</summary>
 		public static Action<PXCache, object> Wrap(Delegate d)
 		{
 			return (c, a) => PXReflection.Invoke(d.Method, d.Target, new[] { c, a });
@@ -103,7 +100,6 @@ namespace PX.Data
 
 	internal static class PXReflection
 	{
-		/// <summary>Invokes the method and rethrows the exception it threw (not the reflection wrapper).</summary>
 		public static object Invoke(MethodInfo method, object target, object[] args)
 		{
 			try
@@ -117,7 +113,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>A delegate of the given type that calls the function with its arguments.</summary>
 		public static Delegate MakeDelegate(Type delegateType, Func<object[], object> body)
 		{
 			MethodInfo invoke = delegateType.GetMethod("Invoke");
@@ -133,7 +128,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Calls a graph method through the [PXOverride] methods of the graph's extensions (last extension outermost).</summary>
 	internal static class PXOverrideInvoker
 	{
 		[ThreadStatic]

@@ -42,7 +42,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>An error or warning attached to a field (through RaiseExceptionHandling or thrown by FieldVerifying).</summary>
 	public class PXSetPropertyException : PXException
 	{
 		public PXSetPropertyException(string format, params object[] args)
@@ -99,7 +98,6 @@ namespace PX.Data
 		public string FieldName => typeof(Field).Name;
 	}
 
-	/// <summary>Thrown by a persisting check when a field of the row being saved is wrong.</summary>
 	public class PXRowPersistingException : PXException
 	{
 		public PXRowPersistingException(string fieldName, object value, string format, params object[] args)
@@ -113,7 +111,6 @@ namespace PX.Data
 		public object Value { get; }
 	}
 
-	/// <summary>Thrown by Persist when a row has errors on its fields: the fields and their messages.</summary>
 	public class PXOuterException : PXException
 	{
 		public PXOuterException(Dictionary<string, string> innerExceptions, Type graphType, object row, string format, params object[] args)
@@ -142,7 +139,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Thrown to open another screen; carries the target graph.</summary>
 	public class PXRedirectRequiredException : PXException
 	{
 		public PXRedirectRequiredException(PXGraph graph, string message)
@@ -173,7 +169,6 @@ namespace PX.Data
 			Layer
 		}
 
-		/// <summary>Opens the graph's screen: throws PXRedirectRequiredException carrying the graph.</summary>
 		public static void TryRedirect(PXGraph graph, WindowMode mode)
 		{
 			PXRedirectRequiredException ex = new PXRedirectRequiredException(graph, mode != WindowMode.Same, string.Empty);

@@ -68,7 +68,6 @@ namespace PX.Data
 		public RowEventCollection<PXRowPersisting> RowPersisting { get; }
 		public RowEventCollection<PXRowPersisted> RowPersisted { get; }
 
-		/// <summary>The session's access info (user, business date, branch, screen); the host sets it.</summary>
 		public AccessInfo Accessinfo => PXAccessInfoHolder.Current;
 
 		public bool IsImport { get; set; }
@@ -159,7 +158,6 @@ namespace PX.Data
 				view.RequestRefresh();
 		}
 
-		/// <summary>Saves the rows of one cache with the given operation.</summary>
 		public virtual void Persist(Type cacheType, PXDBOperation operation)
 		{
 			PXCache cache = Caches[cacheType];
@@ -188,7 +186,6 @@ namespace PX.Data
 		{
 		}
 
-		/// <summary>All rows of the DAC as this graph sees them, for LINQ.</summary>
 		public IQueryable<T> Select<T>() where T : class, new()
 		{
 			PXView view = new PXView(this, true, BqlCommand.CreateInstance(typeof(Select<>), typeof(T)));
@@ -217,10 +214,6 @@ namespace PX.Data
 
 		internal void AddExtension(PXGraphExtension ext) => _extensions.Add(ext);
 
-		/// <summary>
-		/// Runs a graph method through the [PXOverride] methods of the graph's extensions: a stand-in graph calls it from
-		/// its overridable methods, e.g. <c>return (ARTran)InvokeOverridable(nameof(InsertTransaction), a => InsertTransactionCore(...), tran, subCD, note, files);</c>
-		/// </summary>
 		protected internal object InvokeOverridable(string methodName, Func<object[], object> baseImpl, params object[] args)
 		{
 			return PXOverrideInvoker.Invoke(this, methodName, args, baseImpl);

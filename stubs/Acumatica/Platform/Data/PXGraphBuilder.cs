@@ -381,7 +381,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>The DAC with the given class name: preferably one the graph's views use.</summary>
 		private static Type FindDac(PXGraph graph, string name)
 		{
 			foreach (PXView v in graph.Views.Values)
@@ -535,7 +534,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Caches ordered so that parents (PXParent targets) come before their children.</summary>
 		public static List<PXCache> OrderForPersist(List<PXCache> caches)
 		{
 			List<PXCache> result = new List<PXCache>();

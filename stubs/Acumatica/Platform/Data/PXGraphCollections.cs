@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>The graph's caches by DAC type; a cache is created the first time its type is asked for.</summary>
 	public class PXCacheCollection : IEnumerable<KeyValuePair<Type, PXCache>>
 	{
 		private readonly PXGraph _graph;
@@ -58,7 +57,6 @@ namespace PX.Data
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	/// <summary>The graph's views by name (case-insensitive).</summary>
 	public class PXViewCollection : IEnumerable<KeyValuePair<string, PXView>>
 	{
 		private readonly PXGraph _graph;
@@ -100,7 +98,6 @@ namespace PX.Data
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	/// <summary>The graph's actions by name (case-insensitive).</summary>
 	public class PXActionCollection : IEnumerable<PXAction>
 	{
 		private readonly PXGraph _graph;
@@ -135,7 +132,6 @@ namespace PX.Data
 
 		public int Count => _actions.Count;
 
-		/// <summary>Presses the graph's Save action (or persists when it has none).</summary>
 		public void PressSave()
 		{
 			PXAction save = this["Save"];
@@ -165,7 +161,6 @@ namespace PX.Data
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	/// <summary>graph.FieldUpdated, graph.FieldDefaulting ...: add or remove field event handlers at run time.</summary>
 	public class FieldEventCollection<TDelegate>
 		where TDelegate : class
 	{
@@ -217,7 +212,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>graph.RowPersisting, graph.RowInserted ...: add or remove row event handlers at run time.</summary>
 	public class RowEventCollection<TDelegate>
 		where TDelegate : class
 	{

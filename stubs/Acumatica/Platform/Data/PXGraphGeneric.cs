@@ -33,14 +33,12 @@ namespace PX.Data
 
 	public static class PXGraphCacheExtensions
 	{
-		/// <summary>The graph's cache of the DAC, typed.</summary>
 		public static PXCache<T> Caches<T>(this PXGraph graph) where T : class, new()
 		{
 			return (PXCache<T>)graph.Caches[typeof(T)];
 		}
 	}
 
-	/// <summary>Base of every graph extension; the graph creates and binds them.</summary>
 	public abstract class PXGraphExtension
 	{
 		internal PXGraph _graph;
@@ -81,7 +79,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Base of every cache (DAC) extension.</summary>
 	public abstract class PXCacheExtension
 	{
 		internal object _base;

@@ -10,19 +10,12 @@ using PX.Caching;
 
 namespace PX.Data
 {
-	/// <summary>
-	/// Starts the package as Acumatica does: builds the Autofac container from the package's modules plus the host's
-	/// services (ICacheControl&lt;PageCache&gt;), sets CommonServiceLocator's ServiceLocator and fills the
-	/// [InjectDependency] properties of every graph and graph extension created afterwards.
-	/// </summary>
 	public static class PXHost
 	{
 		public static IContainer Container { get; private set; }
 
-		/// <summary>The host's page cache control (registered as ICacheControl&lt;PageCache&gt;).</summary>
 		public static CacheControl<PageCache> PageCacheControl { get; private set; } = new CacheControl<PageCache>();
 
-		/// <summary>The session's access info (user, business date, branch, screen).</summary>
 		public static AccessInfo AccessInfo
 		{
 			get => PXAccessInfoHolder.Current;
@@ -45,7 +38,6 @@ namespace PX.Data
 			return Container;
 		}
 
-		/// <summary>Fills the [InjectDependency] properties of the object from the container.</summary>
 		public static void InjectDependencies(object target)
 		{
 			if (target == null || Container == null)
@@ -65,7 +57,6 @@ namespace PX.Data
 			}
 		}
 
-		/// <summary>Empties the in-memory database, the trace and the session state (between tests).</summary>
 		public static void Reset()
 		{
 			PXDatabase.Reset();
@@ -74,7 +65,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>CommonServiceLocator over the Autofac container.</summary>
 	internal sealed class AutofacServiceLocator : ServiceLocatorImplBase
 	{
 		private readonly IComponentContext _container;

@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>The message a processing delegate left for one item.</summary>
 	public class PXProcessingMessage
 	{
 		public PXProcessingMessage(PXErrorLevel errorLevel, string message)
@@ -21,7 +20,6 @@ namespace PX.Data
 		public override string ToString() => Message;
 	}
 
-	/// <summary>Messages per item of the running (or last) processing.</summary>
 	public static class PXProcessing
 	{
 		[ThreadStatic]
@@ -39,10 +37,8 @@ namespace PX.Data
 			_lastError = null;
 		}
 
-		/// <summary>The exception that stopped the last processing, if any (Acumatica shows it on the screen).</summary>
 		public static Exception LastError => _lastError;
 
-		/// <summary>Records an exception that stopped the processing: the items left without a message get it.</summary>
 		internal static void Fail(Exception ex)
 		{
 			_lastError = ex;
@@ -53,10 +49,8 @@ namespace PX.Data
 					SetError(i, ex);
 		}
 
-		/// <summary>The messages of the last processing, by item index.</summary>
 		public static IReadOnlyDictionary<int, PXProcessingMessage> Messages => _messages ?? new Dictionary<int, PXProcessingMessage>();
 
-		/// <summary>The items of the last processing.</summary>
 		public static IList Items => _items;
 
 		private static void Set(int index, PXErrorLevel level, string message)
@@ -75,7 +69,6 @@ namespace PX.Data
 		public static void SetCurrentItem(object item) { }
 	}
 
-	/// <summary>Base of the processing views: the process delegate and the Process/ProcessAll actions.</summary>
 	public abstract class PXProcessingBase<Table> : PXSelectBase<Table>
 		where Table : class, new()
 	{
@@ -105,7 +98,6 @@ namespace PX.Data
 		public void SetProcessTooltip(string tooltip) { }
 		public void SetProcessAllTooltip(string tooltip) { }
 
-		/// <summary>Runs the delegate over the selected rows (field Selected == true) or all rows; messages go to PXProcessing.</summary>
 		public void Process(bool all)
 		{
 			List<Table> items = Select().FirstTableItems.Where(r => all || Equals(Cache.GetValue(r, "Selected"), true)).ToList();
@@ -166,7 +158,6 @@ namespace PX.Data
 		public static void SetProcessed() => PXProcessing.SetProcessed();
 	}
 
-	/// <summary>The Process / ProcessAll buttons of a processing view.</summary>
 	public class PXProcessAction<Table> : PXAction<Table>
 		where Table : class, new()
 	{
@@ -187,7 +178,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Processing view whose rows are filtered by a filter DAC (its Current is read by the where clause).</summary>
 	public abstract class PXFilteredProcessingBase<Table, FilterTable> : PXProcessingBase<Table>
 		where Table : class, new()
 		where FilterTable : class, new()

@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>One row of a select: the item of each table of the statement.</summary>
 	public class PXResult
 	{
 		internal object[] _items;
@@ -45,7 +44,6 @@ namespace PX.Data
 
 		public object GetItem(Type t) => this[t];
 
-		/// <summary>A result of the right PXResult&lt;...&gt; type for the tables.</summary>
 		internal static PXResult Create(Type[] tables, object[] items)
 		{
 			Type generic;
@@ -66,7 +64,6 @@ namespace PX.Data
 			return r;
 		}
 
-		/// <summary>The item of type T of a row that may be a PXResult or the item itself.</summary>
 		internal static T Unwrap<T>(object row) where T : class
 		{
 			if (row is PXResult r)
@@ -231,7 +228,6 @@ namespace PX.Data
 		public static implicit operator T7(PXResult<T0, T1, T2, T3, T4, T5, T6, T7> r) => r == null ? null : r._items.Length > 7 ? r._items[7] as T7 : null;
 	}
 
-	/// <summary>The rows returned by a select of a view whose main table is T0.</summary>
 	public class PXResultset<T0> : IEnumerable<PXResult<T0>>
 		where T0 : class
 	{
@@ -274,7 +270,6 @@ namespace PX.Data
 		public static implicit operator PXResult<T0>(PXResultset<T0> rs) => rs == null || rs._rows.Count == 0 ? null : rs._rows[0];
 	}
 
-	/// <summary>What a view delegate returns when it has already filtered, sorted and paged its rows.</summary>
 	public class PXDelegateResult : List<object>
 	{
 		public bool IsResultFiltered { get; set; }
@@ -284,7 +279,6 @@ namespace PX.Data
 
 	public static class PXResultExtensions
 	{
-		/// <summary>The rows of a select as the given DAC (the item of that type of each PXResult).</summary>
 		public static IEnumerable<T> RowCast<T>(this IEnumerable source) where T : class
 		{
 			foreach (object o in source)

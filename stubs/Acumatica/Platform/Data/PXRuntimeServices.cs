@@ -7,7 +7,6 @@ namespace PX.Data
 {
 	public delegate void PXToggleAsyncDelegate();
 
-	/// <summary>A running long operation as listed by GetTaskList.</summary>
 	public class RowTaskInfo
 	{
 		public Guid NativeKey { get; set; }
@@ -16,7 +15,6 @@ namespace PX.Data
 		public DateTime StartTime { get; set; }
 	}
 
-	/// <summary>Long operations run at once in the calling thread.</summary>
 	public static class PXLongOperation
 	{
 		[ThreadStatic]
@@ -80,7 +78,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>The trace of the session: messages written here are kept and readable.</summary>
 	public static class PXTrace
 	{
 		private static readonly List<string> _messages = new List<string>();
@@ -115,7 +112,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Localization: the stand-in has one language, so messages are only formatted.</summary>
 	public static class PXMessages
 	{
 		public static string Localize(string message) => message;
@@ -132,7 +128,6 @@ namespace PX.Data
 		public static string LocalizeFormat(string format, params object[] args) => PXException.Format(format, args);
 	}
 
-	/// <summary>Enabled features: a feature (a FeaturesSet field) is installed when the host enabled it.</summary>
 	public static partial class PXAccess
 	{
 		private static readonly HashSet<string> _features = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -145,7 +140,6 @@ namespace PX.Data
 				return featureName != null && _features.Contains(featureName);
 		}
 
-		/// <summary>Host: turns a feature on or off (by its field class).</summary>
 		public static void SetFeature<Feature>(bool enabled) => SetFeature(typeof(Feature).FullName, enabled);
 
 		public static void SetFeature(string featureName, bool enabled)
@@ -165,7 +159,6 @@ namespace PX.Data
 		public static int? GetBranchID() => PXAccessInfoHolder.Current?.BranchID;
 	}
 
-	/// <summary>Per-user storage shared between the user's screens (the clipboard of copy-paste).</summary>
 	public class PXSharedUserSession
 	{
 		private static readonly Dictionary<string, PXSharedUserSession> _sessions = new Dictionary<string, PXSharedUserSession>(StringComparer.OrdinalIgnoreCase);
@@ -200,7 +193,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>Extension objects of rows without a cache.</summary>
 	public static class PXCacheEx
 	{
 		public static TExtension GetExtension<TExtension>(object item) where TExtension : PXCacheExtension

@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace PX.Data
 {
-	/// <summary>A graph's data view of DAC Table: its PXView, its cache and Current.</summary>
 	public abstract partial class PXSelectBase
 	{
 		public PXView View { get; set; }
@@ -39,7 +38,6 @@ namespace PX.Data
 			set => Cache.AllowSelect = value;
 		}
 
-		/// <summary>Binds the view to its graph: the command, read-only flag and the view delegate (if any).</summary>
 		internal virtual void Initialize(PXGraph graph, Delegate handler)
 		{
 			View = new PXView(graph, IsReadOnlyView, CreateCommand(), handler);
@@ -126,7 +124,6 @@ namespace PX.Data
 		}
 	}
 
-	/// <summary>A fluent view's base: the command comes from the configuration type (PXViewOf&lt;T&gt;.BasedOn&lt;Select&gt;.Config).</summary>
 	public abstract class PXSelectBase<Table, TConfig> : PXSelectBase<Table>
 		where Table : class, new()
 	{

@@ -46,7 +46,6 @@ namespace PX.Data
 		public static bool IsNegative(this WebDialogResult result) => result == WebDialogResult.No || result == WebDialogResult.Cancel || result == WebDialogResult.Abort;
 	}
 
-	/// <summary>A grid filter row sent by the UI (kept for the Select signature; the UI sends none here).</summary>
 	public class PXFilterRow
 	{
 	}
@@ -79,7 +78,6 @@ namespace PX.Data
 		public BqlCommand BqlSelect { get; private set; }
 		public string Name { get; internal set; }
 
-		/// <summary>The answer the host (a test) sets beforehand for the next Ask/AskExt on this view.</summary>
 		public WebDialogResult Answer { get; set; }
 
 		public virtual Type GetItemType() => PXViewEngine.MainTable(BqlSelect);
@@ -199,7 +197,6 @@ namespace PX.Data
 			return rows;
 		}
 
-		/// <summary>The UI re-reads the view on its next request; here the next Select always reads again.</summary>
 		public void RequestRefresh()
 		{
 			_refreshRequested = true;
@@ -220,7 +217,6 @@ namespace PX.Data
 		public WebDialogResult AskExt(bool refreshRequired) => TakeAnswer(null);
 		public WebDialogResult AskExt() => TakeAnswer(null);
 
-		/// <summary>The messages of the dialogs asked on this view, in order.</summary>
 		public List<string> AskedMessages { get; } = new List<string>();
 
 		private WebDialogResult TakeAnswer(string message)

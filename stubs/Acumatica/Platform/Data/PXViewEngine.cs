@@ -9,7 +9,6 @@ namespace PX.Data
 {
 	internal static class PXViewEngine
 	{
-		/// <summary>The description of the command (tables, joins, where, order, aggregates, parameters).</summary>
 		public static BqlQuery Describe(BqlCommand command)
 		{
 			if (command == null)
@@ -21,7 +20,6 @@ namespace PX.Data
 
 		public static Type[] Tables(BqlCommand command) => Describe(command).Tables;
 
-		/// <summary>Runs the command: rows are PXResult objects with one item per table (cache instances when not read-only).</summary>
 		public static List<object> Run(PXView view, BqlCommand command, object[] currents, object[] parameters)
 		{
 			BqlQuery q = Describe(command);
@@ -113,7 +111,6 @@ namespace PX.Data
 
 		private static object MergeRow(PXCache cache, object item) => cache.MergeSelected(item);
 
-		/// <summary>Whether the row of the main table satisfies the command's WHERE clause (joins ignored).</summary>
 		public static bool Matches(PXGraph graph, BqlQuery q, object mainRow, object[] currents, object[] parameters)
 		{
 			ViewContext ctx = new ViewContext(graph, currents, parameters);
@@ -122,7 +119,6 @@ namespace PX.Data
 			return q.Where == null || q.Where.Verify(ctx);
 		}
 
-		/// <summary>Puts a row returned by a view delegate into its cache, keeping PXResult wrappers.</summary>
 		public static object MergeIntoCache(PXGraph graph, object row)
 		{
 			if (row is PXResult res)
@@ -141,7 +137,6 @@ namespace PX.Data
 			return row;
 		}
 
-		/// <summary>The rows of a table as this graph sees them.</summary>
 		private static List<object> Source(PXGraph graph, Type table, bool readOnly)
 		{
 			if (graph == null || readOnly && !graph.Caches.ContainsKey(table))
@@ -252,7 +247,6 @@ namespace PX.Data
 			return null;
 		}
 
-		/// <summary>The engine's context: the tuple being checked, parameters and the graph's Current rows.</summary>
 		private sealed class ViewContext : BqlContext
 		{
 			private readonly PXGraph _graph;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace PX.Data.Maintenance.GI
 {
-	/// <summary>A generic inquiry (GIDesign row) with its tables, joins, parameters, conditions and results.</summary>
 	public class GIDescription
 	{
 		public Guid? DesignID { get; set; }

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.Data.Maintenance.GI
 {
-	/// <summary>A generic inquiry.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry")]
 	public class GIDesign : PXBqlTable, IBqlTable
@@ -32,7 +31,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A table of a generic inquiry: the DAC's full type name and its alias.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Table")]
 	public class GITable : PXBqlTable, IBqlTable
@@ -66,7 +64,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A join of two tables (by alias) of a generic inquiry; its conditions are GIOn rows.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Relation")]
 	public class GIRelation : PXBqlTable, IBqlTable
@@ -115,7 +112,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A condition of a join (GIRelation) of a generic inquiry.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Relation Condition")]
 	public class GIOn : PXBqlTable, IBqlTable
@@ -183,7 +179,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A parameter of a generic inquiry: a filter field named Name.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Parameter")]
 	public class GIFilter : PXBqlTable, IBqlTable
@@ -232,7 +227,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A condition of a generic inquiry.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Condition")]
 	public class GIWhere : PXBqlTable, IBqlTable
@@ -309,7 +303,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A grouping field of a generic inquiry.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Grouping")]
 	public class GIGroupBy : PXBqlTable, IBqlTable
@@ -344,7 +337,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>A sorting field of a generic inquiry.</summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Sorting")]
 	public class GISort : PXBqlTable, IBqlTable
@@ -386,10 +378,6 @@ namespace PX.Data.Maintenance.GI
 		#endregion
 	}
 
-	/// <summary>
-	/// A result column of a generic inquiry: a field (or a formula starting with "=") of the table with alias
-	/// ObjectName, with an optional aggregate function.
-	/// </summary>
 	[Serializable]
 	[PXCacheName("Generic Inquiry Result")]
 	public class GIResult : PXBqlTable, IBqlTable

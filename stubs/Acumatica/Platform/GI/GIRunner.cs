@@ -8,20 +8,6 @@ using PX.Common.Parser;
 
 namespace PX.Data.Maintenance.GI
 {
-	/// <summary>
-	/// Runs a generic inquiry over the in-memory tables. Its parts are read this way:
-	/// GITable.Name is the DAC's full type name and Alias its name in the inquiry; a field is written "Alias.field"
-	/// (any case). GIRelation joins ParentTable to ChildTable (aliases) with JoinType "I" (inner) or "L" (left), on the
-	/// GIOn rows of its LineNbr (ParentField and ChildField are fields of those tables, Condition a comparison code,
-	/// Operation "A" or "O"). GIWhere rows are conditions (DataFieldName, Condition, Value1, Value2, Operation "A"/"O",
-	/// brackets); a value "[Name]" is the parameter Name (a condition whose parameter has no value is left out) and a
-	/// value "=Alias.field" is another field. Comparison codes: E, NE, G, GE, L, LE, B (between), LI (contains),
-	/// NL (does not contain), RL (starts with), LL (ends with), NU (is empty), NN (is not empty).
-	/// GIGroupBy rows group the rows by their fields; GIResult rows with an AggregateFunction (SUM, COUNT, MIN, MAX, AVG)
-	/// then put the aggregate of their field into the row of their ObjectName. GISort rows sort (SortOrder "A" or "D").
-	/// A result row holds the row of each alias and, under "GenericResult", the values of the formula columns
-	/// (Field "=formula" over [Alias.Field] names) keyed "Formula" + RowID (format "N").
-	/// </summary>
 	internal sealed class GIRunner
 	{
 		private readonly PXGraph graph;
@@ -36,7 +22,6 @@ namespace PX.Data.Maintenance.GI
 			this.parameters = parameters ?? new Dictionary<string, object>();
 		}
 
-		/// <summary>The result rows of the inquiry.</summary>
 		internal List<GenericResult> Run()
 		{
 			List<GITable> giTables = description.Tables.OrderBy(t => t.LineNbr).ToList();
@@ -219,7 +204,6 @@ namespace PX.Data.Maintenance.GI
 			return Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
 		}
 
-		/// <summary>Compares two values, converting a text value to the other value's type.</summary>
 		private static int CompareValues(object a, object b)
 		{
 			if (a == null || b == null)
@@ -271,7 +255,6 @@ namespace PX.Data.Maintenance.GI
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>A condition with its brackets and its link to the previous one.</summary>
 		private sealed class Term
 		{
 			internal Term(string open, string close, string operation, Func<bool> check)
@@ -288,7 +271,6 @@ namespace PX.Data.Maintenance.GI
 			internal Func<bool> Check { get; }
 		}
 
-		/// <summary>Evaluates conditions with brackets; And binds tighter than Or. No condition is true.</summary>
 		private static bool Evaluate(List<Term> terms)
 		{
 			if (terms.Count == 0)

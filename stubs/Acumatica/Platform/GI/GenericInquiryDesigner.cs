@@ -3,7 +3,6 @@ using PX.Data;
 
 namespace PX.Data.Maintenance.GI
 {
-	/// <summary>The Generic Inquiry screen.</summary>
 	public class GenericInquiryDesigner : PXGraph<GenericInquiryDesigner, GIDesign>
 	{
 		public PXSelect<GIDesign> Designs;

@@ -7,17 +7,14 @@ using PX.Data;
 
 namespace PX.Data.Maintenance.GI
 {
-	/// <summary>Runs one generic inquiry over the tables with the parameter values in Filter.</summary>
 	public class PXGenericInqGrph : PXGraph<PXGenericInqGrph>
 	{
 		public PXFilter<GenericFilter> Filter;
 
 		public PXSelect<GenericResult> Results;
 
-		/// <summary>The inquiry this graph runs.</summary>
 		public GIDescription Description { get; private set; }
 
-		/// <summary>Feeds Results: the rows of the inquiry.</summary>
 		protected virtual IEnumerable results()
 		{
 			if (Description == null)
@@ -27,7 +24,6 @@ namespace PX.Data.Maintenance.GI
 			return new GIRunner(this, Description, Filter.Current?.Values).Run();
 		}
 
-		/// <summary>Every generic inquiry in the database, with its parts.</summary>
 		public static IEnumerable<GIDescription> Def
 		{
 			get
@@ -56,7 +52,6 @@ namespace PX.Data.Maintenance.GI
 			}
 		}
 
-		/// <summary>Creates the graph that runs the given inquiry.</summary>
 		public static PXGenericInqGrph CreateInstance(GIDescription description)
 		{
 			if (description == null)

@@ -5,11 +5,6 @@ using PX.Reports.Parser;
 
 namespace PX.Common.Parser
 {
-	/// <summary>
-	/// Parses a formula: numbers, 'strings', [Table.Field] and bare names, @Parameters, True/False/Null,
-	/// + - * / % Mod &amp;, = == &lt;&gt; != &lt; &gt; &lt;= &gt;=, And Or Not (&amp;&amp; || !), parentheses and function calls.
-	/// Names are created through <see cref="CreateNameNode"/> and checked by <see cref="ValidateName"/>.
-	/// </summary>
 	public abstract class ExpressionParser
 	{
 		private readonly string text;
@@ -23,13 +18,11 @@ namespace PX.Common.Parser
 			this.text = text;
 		}
 
-		/// <summary>The formula text.</summary>
 		public string Text
 		{
 			get { return text; }
 		}
 
-		/// <summary>The context of this parser, created on first use by <see cref="CreateContext"/>.</summary>
 		protected ParserContext Context
 		{
 			get
@@ -47,18 +40,15 @@ namespace PX.Common.Parser
 			return new ExpressionContext();
 		}
 
-		/// <summary>Creates the node of a name; <paramref name="tokenString"/> is the name without its outer brackets.</summary>
 		protected virtual NameNode CreateNameNode(ExpressionNode node, string tokenString)
 		{
 			return new NameNode(node, tokenString, Context);
 		}
 
-		/// <summary>Checks a name; throws <see cref="ParserException"/> when it is not allowed. The base parser allows every name.</summary>
 		protected virtual void ValidateName(NameNode node, string tokenString)
 		{
 		}
 
-		/// <summary>Whether a function name is an aggregate. The base language has no aggregates.</summary>
 		protected virtual bool IsAggregate(string nodeName)
 		{
 			return false;
@@ -69,7 +59,6 @@ namespace PX.Common.Parser
 			return new ReportAggregateNode(name, argument, Context);
 		}
 
-		/// <summary>Parses the whole text into a tree; throws <see cref="ParserException"/> on any error.</summary>
 		public ExpressionNode Parse()
 		{
 			if (string.IsNullOrWhiteSpace(text))

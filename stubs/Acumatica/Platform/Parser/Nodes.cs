@@ -140,7 +140,6 @@ namespace PX.Common.Parser
 		}
 	}
 
-	/// <summary>A function call; the context evaluates it, so functions may evaluate only the arguments they need (IIf).</summary>
 	internal sealed class FunctionNode : ExpressionNode
 	{
 		public FunctionNode(string name, ParserContext context)
@@ -159,7 +158,6 @@ namespace PX.Common.Parser
 		}
 	}
 
-	/// <summary>Conversions and operators of the formula language. Numbers are decimals.</summary>
 	internal static class Operations
 	{
 		public static bool IsNumber(object value)
@@ -311,7 +309,6 @@ namespace PX.Common.Parser
 			return Compare(a, b) == 0;
 		}
 
-		/// <summary>Compares two non-null values: numbers as numbers, dates as dates, otherwise as text.</summary>
 		public static int Compare(object a, object b)
 		{
 			if (IsNumber(a) && IsNumber(b))

@@ -56,7 +56,6 @@ namespace PX.Reports.Controls
 
 	public class ReportTableCollection : List<ReportTable>
 	{
-		/// <summary>The table of that name (ignoring case), or null.</summary>
 		public ReportTable this[string name]
 		{
 			get { return Find(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase)); }

@@ -6,7 +6,6 @@ using PX.Reports.Controls;
 
 namespace PX.Reports.Parser
 {
-	/// <summary>An aggregate over the rows of a group; over one row it is that row's value (Count: 1 when the value is not null).</summary>
 	public class ReportAggregateNode : ExpressionNode
 	{
 		private static readonly HashSet<string> aggregates = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
@@ -41,7 +40,6 @@ namespace PX.Reports.Parser
 		}
 	}
 
-	/// <summary>A name of a report formula: a [Table.Field] of the report's tables or an @Parameter.</summary>
 	public class ReportNameNode : NameNode
 	{
 		public ReportNameNode(ExpressionNode node, string name, ParserContext context)
@@ -60,7 +58,6 @@ namespace PX.Reports.Parser
 			this.report = report;
 		}
 
-		/// <summary>Parses a formula typed in the formula panel; throws <see cref="ParserException"/> when it is not valid for the report.</summary>
 		public static ExpressionNode ParseFormulaPanel(string formula, Report report)
 		{
 			return new ReportExprParser(formula, report).Parse();
@@ -76,7 +73,6 @@ namespace PX.Reports.Parser
 			return ReportAggregateNode.IsAggregate(nodeName);
 		}
 
-		/// <summary>A name must be a field of one of the report's tables ([Table.Field]) or one of its parameters (@Name).</summary>
 		protected override void ValidateName(NameNode node, string tokenString)
 		{
 			string name = tokenString.Trim();

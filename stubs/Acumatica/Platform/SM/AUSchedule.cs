@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.SM
 {
-	/// <summary>A schedule that runs an action of a processing screen.</summary>
 	[Serializable]
 	[PXCacheName("Automation Schedule")]
 	public class AUSchedule : PXBqlTable, IBqlTable
@@ -138,7 +137,6 @@ namespace PX.SM
 		#endregion
 	}
 
-	/// <summary>The Automation Schedules screen.</summary>
 	public class AUScheduleMaint : PXGraph<AUScheduleMaint, AUSchedule>
 	{
 		public PXSelect<AUSchedule> Schedule;

@@ -5,7 +5,6 @@ using PX.Data.BQL;
 
 namespace PX.SM
 {
-	/// <summary>A user role.</summary>
 	[Serializable]
 	[PXCacheName("Role")]
 	public class Roles : PXBqlTable, IBqlTable
@@ -26,7 +25,6 @@ namespace PX.SM
 		#endregion
 	}
 
-	/// <summary>A role given to a user.</summary>
 	[Serializable]
 	[PXCacheName("User Role")]
 	public class UsersInRoles : PXBqlTable, IBqlTable

@@ -5,7 +5,6 @@ namespace PX.Web.Controls
 {
 	public static class ControlHelper
 	{
-		/// <summary>Finds the control with the given id under <paramref name="container"/> (depth first), or null.</summary>
 		public static Control FindControl(string id, Control container)
 		{
 			if (string.IsNullOrEmpty(id) || container == null)

@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 
 namespace PX.Web.UI
 {
-	/// <summary>Marks a control property that the client script can read.</summary>
 	[AttributeUsage(AttributeTargets.Property)]
 	public class ScriptBrowsableAttribute : Attribute
 	{
@@ -39,7 +38,6 @@ namespace PX.Web.UI
 
 	public class PXTextEdit : TextBox
 	{
-		/// <summary>The edited value (the control's text).</summary>
 		public object Value
 		{
 			get { return Text; }
@@ -55,7 +53,6 @@ namespace PX.Web.UI
 	{
 	}
 
-	/// <summary>Image keys of the main sprite.</summary>
 	public static class Sprite
 	{
 		public static class Main

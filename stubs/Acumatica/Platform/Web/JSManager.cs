@@ -13,7 +13,6 @@ namespace PX.Web.UI
 		private readonly Dictionary<Type, List<string>> modules = new Dictionary<Type, List<string>>();
 		private readonly Dictionary<string, string> scriptBlocks = new Dictionary<string, string>();
 
-		/// <summary>The script manager of the page (one per page).</summary>
 		public static JSManager GetRenderer(Page page)
 		{
 			if (page == null)
@@ -23,7 +22,6 @@ namespace PX.Web.UI
 			return renderers.GetValue(page, p => new JSManager());
 		}
 
-		/// <summary>Registers a script resource for the client class keyed by <paramref name="key"/>.</summary>
 		public void RegisterModule(Type key, string resourceName)
 		{
 			if (!modules.TryGetValue(key, out List<string> list))
@@ -37,7 +35,6 @@ namespace PX.Web.UI
 			}
 		}
 
-		/// <summary>Registers a script block once per type and key.</summary>
 		public void RegisterClientScriptBlock(Type type, string key, string script, bool addScriptTags)
 		{
 			string fullKey = type.FullName + "|" + key;
@@ -47,13 +44,11 @@ namespace PX.Web.UI
 			}
 		}
 
-		/// <summary>Script resources registered for the key.</summary>
 		public IReadOnlyList<string> GetModules(Type key)
 		{
 			return modules.TryGetValue(key, out List<string> list) ? list : new List<string>();
 		}
 
-		/// <summary>The registered script block, or null.</summary>
 		public string GetClientScriptBlock(Type type, string key)
 		{
 			return scriptBlocks.TryGetValue(type.FullName + "|" + key, out string script) ? script : null;

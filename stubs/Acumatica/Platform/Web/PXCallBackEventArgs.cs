@@ -24,7 +24,6 @@ namespace PX.Web.UI
 
 		public PXCallBackCommand Command { get; }
 
-		/// <summary>The answer sent back to the client.</summary>
 		public string Result { get; set; }
 	}
 }

@@ -10,7 +10,6 @@ namespace PX.Web.UI
 	{
 		private PXGraph dataGraph;
 
-		/// <summary>The graph of the page, created on first use.</summary>
 		public PXGraph DataGraph
 		{
 			get
@@ -28,10 +27,8 @@ namespace PX.Web.UI
 
 	public class PXDataSource : PXBaseDataSource
 	{
-		/// <summary>Full name of the graph type.</summary>
 		public string TypeName { get; set; }
 
-		/// <summary>Creates the graph named by <see cref="TypeName"/> (a full type name, looked up in the loaded assemblies).</summary>
 		protected override PXGraph CreateDataGraph()
 		{
 			if (string.IsNullOrEmpty(TypeName))

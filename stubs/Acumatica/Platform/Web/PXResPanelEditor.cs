@@ -7,19 +7,16 @@ namespace PX.Web.UI
 {
 	public class PXResPanelEditor : WebControl
 	{
-		/// <summary>Name of the resource that holds the panel's markup.</summary>
 		protected virtual string PanelName
 		{
 			get { return ViewState.GetProp(nameof(PanelName), string.Empty); }
 		}
 
-		/// <summary>Name of the client class of the control.</summary>
 		protected virtual string ClientClassName
 		{
 			get { return ViewState.GetProp(nameof(ClientClassName), string.Empty); }
 		}
 
-		/// <summary>Id of the popup panel the editor opens.</summary>
 		[DefaultValue("")]
 		public virtual string PopupPanel
 		{
@@ -27,7 +24,6 @@ namespace PX.Web.UI
 			set { ViewState.SetProp(nameof(PopupPanel), value, string.Empty); }
 		}
 
-		/// <summary>Whether the editor shows its button.</summary>
 		[DefaultValue(false)]
 		public virtual bool ActiveButton
 		{
@@ -35,12 +31,10 @@ namespace PX.Web.UI
 			set { ViewState.SetProp(nameof(ActiveButton), value, false); }
 		}
 
-		/// <summary>Registers the client scripts of the control; the base editor has none of its own.</summary>
 		protected virtual void RegisterScriptModules(JSManager jsManager)
 		{
 		}
 
-		/// <summary>Called after the panel is created from its markup; the base editor does nothing with it.</summary>
 		protected virtual void AfterPanelLoad(Control panel)
 		{
 		}

@@ -13,7 +13,6 @@ namespace PX.Web.UI
 		private static readonly Dictionary<string, Assembly> resources = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
 		private static readonly List<Assembly> assemblies = new List<Assembly>();
 
-		/// <summary>Makes the assembly's embedded resources part of the website.</summary>
 		public static ContainerBuilder MergeAssemblyResourcesIntoWebsite(this ContainerBuilder builder, Assembly assembly)
 		{
 			if (assembly == null)
@@ -59,7 +58,6 @@ namespace PX.Web.UI
 			}
 		}
 
-		/// <summary>Opens a merged resource, or returns null when no merged assembly has it.</summary>
 		public static Stream Open(string resourceName)
 		{
 			Assembly assembly;
