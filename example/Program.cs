@@ -28,7 +28,23 @@ namespace AdvancedCommission.Example
 
 			TALMETIACalculateCommissionsProcess graph = PXGraph.CreateInstance<TALMETIACalculateCommissionsProcess>();
 			Console.WriteLine($"Created {graph.GetType().Name}; injected CalculationProcessorFactory: {graph.CalculationProcessorFactory?.GetType().Name ?? "none"}.");
+
+			Run("Publish", Publish.Run);
+			Run("Commission plans", Plans.Run);
+			Run("Customer commission splits", CustomerSplits.Run);
+			Run("Invoice commission splits", InvoiceSplits.Run);
+			Run("Calculate commissions", Calculation.Run);
+			Run("Approval, release and processing", Lifecycle.Run);
+			Run("Pay commissions", Payment.Run);
+			Run("Formula editor", FormulaEditor.Run);
 			return 0;
+		}
+
+		private static void Run(string title, Action area)
+		{
+			Console.WriteLine();
+			Console.WriteLine($"== {title}");
+			area();
 		}
 	}
 }

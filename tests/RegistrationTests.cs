@@ -1,13 +1,18 @@
 using System.Linq;
 using Autofac;
 using Autofac.Core;
+using AdvancedCommission.AR.GraphExtensions;
 using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.Factories;
 using AdvancedCommission.CW.Graphs;
 using AdvancedCommission.CW.Processors.Interfaces;
+using AdvancedCommission.CW.Validators;
 using AdvancedCommission.Expressions.Retrievals.Interfaces;
 using CommonServiceLocator;
+using ObleTra.UserControls;
 using PX.Data;
+using PX.Objects.AR;
+using PX.Web.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +37,35 @@ namespace AdvancedCommission.Tests
 
 			var graph = PXGraph.CreateInstance<TALMETIACalculateCommissionsProcess>();
 			Assert.IsType<CalculationProcessorFactory>(graph.CalculationProcessorFactory);
+			Assert.Contains(typeof(TALMETIAExpressionPanel).Assembly, WebsiteResources.MergedAssemblies);
 		}
+
+		[Fact]
+		public void PackageExtensionsComeAfterOtherExtensionsAndGetTheirDependencies()
+		{
+			PXHost.Reset();
+			PXHost.Start(new AdvancedCommissionRegistration());
+			ThirdParty.OtherCustomerMaintExt.Active = true;
+			try
+			{
+				var graph = PXGraph.CreateInstance<CustomerMaint>();
+				Assert.Equal(new[] { typeof(ThirdParty.OtherCustomerMaintExt), typeof(TALMETIACustomerMaintExt) }, graph.GetExtensions().Select(e => e.GetType()));
+				Assert.IsType<CommissionSplitValidator>(typeof(TALMETIACustomerMaintExt).GetProperty("CommissionSplitValidator").GetValue(graph.GetExtension<TALMETIACustomerMaintExt>()));
+			}
+			finally
+			{
+				ThirdParty.OtherCustomerMaintExt.Active = false;
+			}
+		}
+	}
+}
+
+namespace ThirdParty
+{
+	// Another vendor's extension of the same screen (its name sorts after the package's).
+	public class OtherCustomerMaintExt : PXGraphExtension<CustomerMaint>
+	{
+		internal static bool Active;
+		public static bool IsActive() => Active;
 	}
 }

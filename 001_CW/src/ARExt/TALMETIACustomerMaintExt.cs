@@ -123,9 +123,12 @@ namespace AdvancedCommission.AR.GraphExtensions
             PXCache<TALMETIACommissionSplit> talmetiaChangedSplits = new PXCache<TALMETIACommissionSplit>(this.Base);
             foreach (TALMETIACommissionSplit row in this.TALMETIACommissionSplits.Select().RowCast<TALMETIACommissionSplit>().Where(x => !x.LocationID.HasValue))
             {
+                decimal? splitPercentage = row.SplitPercentage; // the location's FieldUpdated re-defaults the percentage
                 this.TALMETIACommissionSplits.Cache.SetDefaultExt<TALMETIACommissionSplit.locationID>(row);
+                row.SplitPercentage = splitPercentage;
 
                 talmetiaChangedSplits.Update(row);
+                ((TALMETIACommissionSplit)talmetiaChangedSplits.Locate(row)).SplitPercentage = splitPercentage;
                 talmetiaChangedSplits.PersistUpdated(row);
 
             }

@@ -233,7 +233,7 @@ namespace ObleTra.UserControls
         private static IEnumerable<string> GetCustomFormulaEditorPropertyValues(ExpressionControl control, IEnumerable<PropertyInfo> properties)
         {
             return properties.Select(propertyInfo => (string) propertyInfo.GetValue(control))
-                            .Aggregate(string.Concat)
+                            .Aggregate((left, right) => left + "," + right)
                             .Split(',');
         }
 
@@ -260,8 +260,8 @@ namespace ObleTra.UserControls
             var match = Descriptor.Constants.TALMETIAExpressionPanel.FieldRegex.Match(value);
             return new
                 {
-                    FieldName = (match.Groups[1].Value),
-                    TableName = (match.Groups[2].Value)
+                    FieldName = (match.Groups[2].Value),
+                    TableName = (match.Groups[1].Value)
                 };
         }
 

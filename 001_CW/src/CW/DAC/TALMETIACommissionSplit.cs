@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using PX.Data;
 using PX.Objects.AR;
 using PX.Objects.CM;
@@ -20,6 +22,7 @@ namespace AdvancedCommission.CW.DAC
 
 		#region RefNoteId
 		[PXDBGuid]
+		[TALMETIACommissionSplitRefNote]
 		public virtual Guid? RefNoteId { get; set; }
 		public abstract class refNoteId : PX.Data.BQL.BqlGuid.Field<refNoteId> { }
 		#endregion
@@ -93,5 +96,27 @@ namespace AdvancedCommission.CW.DAC
 		public virtual Guid? NoteId { get; set; }
 		public abstract class noteId : PX.Data.BQL.BqlGuid.Field<noteId> { }
 		#endregion
+	}
+
+	// On insert (unless RefNoteIDConfigured) ties the split to the Current row of the parent its graph's split view selects by
+	// (Current<Parent.noteID>: customer, task, document line), keeping a RefNoteId that already names a row of that parent.
+	public class TALMETIACommissionSplitRefNoteAttribute : PXEventSubscriberAttribute, IPXRowInsertingSubscriber
+	{
+		public void RowInserting(PXCache cache, PXRowInsertingEventArgs e)
+		{
+			Type parentType = cache.Graph.Views.Values.Where(v => v.GetItemType() == typeof(TALMETIACommissionSplit))
+				.SelectMany(v => Args(v.BqlSelect.GetType()))
+				.Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Current<>))
+				.Select(t => t.GetGenericArguments()[0])
+				.FirstOrDefault(f => string.Equals(f.Name, "noteID", StringComparison.OrdinalIgnoreCase))?.DeclaringType;
+			if (!(e.Row is TALMETIACommissionSplit split) || split.RefNoteIDConfigured == true || parentType == null) return;
+			PXCache parent = cache.Graph.Caches[parentType];
+			bool named = split.RefNoteId != null && parent.Cached.Cast<object>().Any(r => Equals(parent.GetValue(r, "NoteID"), split.RefNoteId));
+			if (!named && parent.Current != null) split.RefNoteId = (Guid?)parent.GetValue(parent.Current, "NoteID");
+			split.Type = parentType.FullName;
+			split.RefNoteIDConfigured = true;
+		}
+
+		private static IEnumerable<Type> Args(Type t) => new[] { t }.Concat(t.IsGenericType ? t.GetGenericArguments().SelectMany(Args) : Enumerable.Empty<Type>());
 	}
 }

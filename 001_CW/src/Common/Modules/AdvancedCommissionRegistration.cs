@@ -27,6 +27,7 @@ namespace AdvancedCommission.Common.Modules
 		protected override void Load(ContainerBuilder builder)
 		{
 			base.Load(builder);
+			new ExtensionSorting();
 			builder.MergeAssemblyResourcesIntoWebsite(typeof(TALMETIAExpressionPanel).Assembly);
 			builder.RegisterType<CommissionRuleRepository>().As<ICommissionRuleRepository>();
 			builder.RegisterType<NumberingSequenceInitializer>().As<INumberingSequenceInitializer>();

@@ -21,6 +21,7 @@ namespace PX.Objects.AP
 		public abstract class refNbr : PX.Data.BQL.BqlString.Field<refNbr> { }
 		[PXDBString(15, IsKey = true, IsUnicode = true, InputMask = ">CCCCCCCCCCCCCCC")]
 		[PXDefault]
+		[PX.Objects.CS.AutoNumber(typeof(Search<APSetup.invoiceNumberingID>), typeof(AccessInfo.businessDate))]
 		[PXUIField(DisplayName = "Reference Nbr.")]
 		public virtual string RefNbr { get; set; }
 		#endregion

@@ -16,5 +16,12 @@ namespace PX.Objects.AP
 		[PXUIField(DisplayName = "Validate Document Totals on Entry")]
 		public virtual bool? RequireControlTotal { get; set; }
 		#endregion
+
+		#region InvoiceNumberingID
+		public abstract class invoiceNumberingID : PX.Data.BQL.BqlString.Field<invoiceNumberingID> { }
+		[PXDBString(10, IsUnicode = true)]
+		[PXUIField(DisplayName = "Bill Numbering Sequence")]
+		public virtual string InvoiceNumberingID { get; set; }
+		#endregion
 	}
 }

@@ -45,6 +45,13 @@ namespace PX.Objects.AR
 		public virtual int? AdjNbr { get; set; }
 		#endregion
 
+		#region CuryAdjgAmt
+		public abstract class curyAdjgAmt : PX.Data.BQL.BqlDecimal.Field<curyAdjgAmt> { }
+		[PXDBDecimal(4)]
+		[PXUIField(DisplayName = "Amount Paid")]
+		public virtual decimal? CuryAdjgAmt { get; set; }
+		#endregion
+
 		#region AdjgDocDate
 		public abstract class adjgDocDate : PX.Data.BQL.BqlDateTime.Field<adjgDocDate> { }
 		[PXDBDate]

@@ -14,5 +14,7 @@ namespace PX.Objects.AR
 		public new abstract class acctName : PX.Data.BQL.BqlString.Field<acctName> { }
 
 		public new abstract class noteID : PX.Data.BQL.BqlGuid.Field<noteID> { }
+
+		public new abstract class defLocationID : PX.Data.BQL.BqlInt.Field<defLocationID> { }
 	}
 }

@@ -8,7 +8,7 @@ using PX.Objects.GL;
 
 namespace PX.Objects.AR
 {
-	public class ARInvoiceEntry : PXGraph<ARInvoiceEntry, ARInvoice>
+	public partial class ARInvoiceEntry : PXGraph<ARInvoiceEntry, ARInvoice>
 	{
 		public PXSelect<ARInvoice> Document;
 
@@ -26,7 +26,7 @@ namespace PX.Objects.AR
 		[PXButton]
 		public virtual IEnumerable Release(PXAdapter adapter)
 		{
-			throw new NotSupportedException();
+			return ReleaseDocuments(adapter);
 		}
 
 		public virtual void OnBeforeRelease(ARRegister doc)
@@ -34,7 +34,7 @@ namespace PX.Objects.AR
 		}
 	}
 
-	public class ARPaymentEntry : PXGraph<ARPaymentEntry, ARPayment>
+	public partial class ARPaymentEntry : PXGraph<ARPaymentEntry, ARPayment>
 	{
 		public PXSelect<ARPayment> Document;
 
@@ -44,11 +44,11 @@ namespace PX.Objects.AR
 		[PXButton]
 		public virtual IEnumerable Release(PXAdapter adapter)
 		{
-			throw new NotSupportedException();
+			return ReleasePayments(adapter);
 		}
 	}
 
-	public class ARDocumentRelease : PXGraph<ARDocumentRelease>
+	public partial class ARDocumentRelease : PXGraph<ARDocumentRelease>
 	{
 		public delegate void ARMassProcessDelegate(ARRegister ardoc, bool isAborted);
 
@@ -56,7 +56,13 @@ namespace PX.Objects.AR
 
 		public static void ReleaseDoc(List<ARRegister> list, bool isMassProcess, List<Batch> externalPostList, ARMassProcessDelegate onsuccess)
 		{
-			throw new NotSupportedException();
+			foreach (ARRegister doc in list)
+			{
+				if (doc.DocType == ARDocType.Payment)
+					ReleasePayment(doc, onsuccess);
+				else
+					ReleaseDocuments(new List<ARRegister> { doc }, onsuccess);
+			}
 		}
 	}
 
@@ -64,7 +70,7 @@ namespace PX.Objects.AR
 	{
 	}
 
-	public class CustomerMaint : PXGraph<CustomerMaint, Customer>
+	public partial class CustomerMaint : PXGraph<CustomerMaint, Customer>
 	{
 		public PXSelect<Customer> BAccount;
 	}

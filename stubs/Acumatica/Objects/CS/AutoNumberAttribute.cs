@@ -6,7 +6,7 @@ using PX.Data;
 namespace PX.Objects.CS
 {
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
-	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXRowPersistingSubscriber
+	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXFieldVerifyingSubscriber, IPXRowPersistingSubscriber
 	{
 		public AutoNumberAttribute(Type numberingSetupField, Type dateField)
 		{
@@ -35,6 +35,14 @@ namespace PX.Objects.CS
 			if (numbering != null && numbering.UserNumbering != true && numbering.NewSymbol != null)
 			{
 				e.NewValue = numbering.NewSymbol;
+			}
+		}
+
+		public virtual void FieldVerifying(PXCache sender, PXFieldVerifyingEventArgs e)
+		{
+			if (e.NewValue != null && Equals(e.NewValue, GetNumbering(sender, e.Row)?.NewSymbol))
+			{
+				e.Cancel = true;
 			}
 		}
 

@@ -21,6 +21,7 @@ namespace PX.Objects.GL
 		public abstract class batchNbr : PX.Data.BQL.BqlString.Field<batchNbr> { }
 		[PXDBString(15, IsKey = true, IsUnicode = true, InputMask = ">CCCCCCCCCCCCCCC")]
 		[PXDefault]
+		[PX.Objects.CS.AutoNumber(typeof(Search<GLSetup.batchNumberingID>), typeof(Batch.dateEntered))]
 		[PXUIField(DisplayName = "Batch Number")]
 		public virtual string BatchNbr { get; set; }
 		#endregion

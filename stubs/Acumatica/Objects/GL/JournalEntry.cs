@@ -1,5 +1,6 @@
-// Stand-in for Acumatica: GL screen JournalEntry (Journal Transactions).
+// Stand-in for Acumatica: GL screen JournalEntry (Journal Transactions): batches with numbered lines.
 
+using System.Linq;
 using PX.Data;
 
 namespace PX.Objects.GL
@@ -12,5 +13,10 @@ namespace PX.Objects.GL
 		public PXSelect<GLTran,
 			Where<GLTran.module, Equal<Current<Batch.module>>,
 				And<GLTran.batchNbr, Equal<Current<Batch.batchNbr>>>>> GLTranModuleBatNbr;
+
+		protected virtual void GLTran_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
+		{
+			e.NewValue = GLTranModuleBatNbr.Select().RowCast<GLTran>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+		}
 	}
 }

@@ -5,7 +5,7 @@ using PX.Objects.AR;
 
 namespace PX.Objects.PM
 {
-	public class PMBillEngine : PXGraph<PMBillEngine>
+	public partial class PMBillEngine : PXGraph<PMBillEngine>
 	{
 		private ARInvoiceEntry invoiceEntry;
 		private ProformaEntry proformaEntry;

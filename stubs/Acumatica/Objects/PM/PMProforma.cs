@@ -50,6 +50,12 @@ namespace PX.Objects.PM
 		public virtual int? LineNbr { get; set; }
 		#endregion
 
+		#region Type
+		public abstract class type : BqlString.Field<type> { }
+		[PXDBString(1, IsFixed = true)]
+		public virtual string Type { get; set; }
+		#endregion
+
 		#region ProjectID
 		public abstract class projectID : BqlInt.Field<projectID> { }
 		[PXDBInt]

@@ -37,6 +37,14 @@ namespace PX.Objects.PM
 		public virtual string Description { get; set; }
 		#endregion
 
+		#region Amount
+		public abstract class amount : BqlDecimal.Field<amount> { }
+		[PXDBDecimal(2)]
+		[PXDefault(TypeCode.Decimal, "0.0")]
+		[PXUIField(DisplayName = "Amount")]
+		public virtual decimal? Amount { get; set; }
+		#endregion
+
 		#region NoteID
 		public abstract class noteID : BqlGuid.Field<noteID> { }
 		[PXNote]

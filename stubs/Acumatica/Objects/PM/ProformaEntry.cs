@@ -4,15 +4,17 @@ using PX.Objects.AR;
 
 namespace PX.Objects.PM
 {
-	public class ProformaEntry : PXGraph<ProformaEntry, PMProforma>
+	public partial class ProformaEntry : PXGraph<ProformaEntry, PMProforma>
 	{
 		public PXSelect<PMProforma> Document;
 
 		public PXSelect<PMProformaProgressLine,
-			Where<PMProformaProgressLine.refNbr, Equal<Current<PMProforma.refNbr>>>> ProgressiveLines;
+			Where<PMProformaProgressLine.refNbr, Equal<Current<PMProforma.refNbr>>,
+				And<PMProformaLine.type, Equal<PMProformaLineType.progressive>>>> ProgressiveLines;
 
 		public PXSelect<PMProformaTransactLine,
-			Where<PMProformaTransactLine.refNbr, Equal<Current<PMProforma.refNbr>>>> TransactionLines;
+			Where<PMProformaTransactLine.refNbr, Equal<Current<PMProforma.refNbr>>,
+				And<PMProformaLine.type, Equal<PMProformaLineType.transaction>>>> TransactionLines;
 
 		public virtual ARTran InsertTransaction(ARInvoiceEntry invoiceEntry, PMProformaLine line, int mult)
 		{

@@ -6,7 +6,7 @@ using PX.Objects.AR;
 
 namespace PX.Objects.SO
 {
-	public class SOOrderEntry : PXGraph<SOOrderEntry, SOOrder>
+	public partial class SOOrderEntry : PXGraph<SOOrderEntry, SOOrder>
 	{
 		public PXSelect<SOOrder,
 			Where<SOOrder.orderType, Equal<Optional<SOOrder.orderType>>>> Document;
@@ -19,7 +19,7 @@ namespace PX.Objects.SO
 
 		public virtual void CopyOrderProc(SOOrder sourceOrder, CopyParamFilter copyFilter)
 		{
-			throw new NotSupportedException();
+			InvokeOverridable(nameof(CopyOrderProc), a => { CopyOrder((SOOrder)a[0], (CopyParamFilter)a[1]); return null; }, sourceOrder, copyFilter);
 		}
 	}
 
@@ -33,10 +33,11 @@ namespace PX.Objects.SO
 		public SOOrder SOOrder { get; }
 	}
 
-	public class SOInvoiceEntry : ARInvoiceEntry
+	public partial class SOInvoiceEntry : ARInvoiceEntry
 	{
 		public virtual void InvoiceCreated(ARInvoice invoice, InvoiceOrderArgs args)
 		{
+			InvokeOverridable(nameof(InvoiceCreated), a => null, invoice, args);
 		}
 	}
 }

@@ -119,6 +119,8 @@ namespace PX.Data
 				return table.IsInstanceOfType(_row) ? _row : null;
 			}
 
+			public override object ReadField(object row, Type field) => PXRowExtensions.GetValue(row, field.Name);
+
 			public override bool TryGetParameter(int index, out object value)
 			{
 				value = null;

@@ -1,5 +1,6 @@
 // Stand-in for Acumatica: PXDefaultAttribute, PXUnboundDefaultAttribute and PXDBDefaultAttribute (field defaults and persisting checks).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
@@ -91,21 +92,25 @@ namespace PX.Data
 	{
 		public PXUnboundDefaultAttribute()
 		{
+			_PersistingCheck = PXPersistingCheck.Nothing;
 		}
 
 		public PXUnboundDefaultAttribute(object converted)
 			: base(converted)
 		{
+			_PersistingCheck = PXPersistingCheck.Nothing;
 		}
 
 		public PXUnboundDefaultAttribute(TypeCode converter, string value)
 			: base(converter, value)
 		{
+			_PersistingCheck = PXPersistingCheck.Nothing;
 		}
 
 		public PXUnboundDefaultAttribute(Type sourceType)
 			: base(sourceType)
 		{
+			_PersistingCheck = PXPersistingCheck.Nothing;
 		}
 
 		public virtual void RowSelecting(PXCache sender, PXRowSelectingEventArgs e)
@@ -152,8 +157,40 @@ namespace PX.Data
 			}
 		}
 
+		private List<KeyValuePair<object, object>> _sourceKeys = new List<KeyValuePair<object, object>>();
+
+		public override void CacheAttached(PXCache sender)
+		{
+			base.CacheAttached(sender);
+			if (sender.Graph != null && typeof(IBqlField).IsAssignableFrom(_SourceType) && _SourceType.DeclaringType != sender.GetItemType())
+			{
+				sender.Graph.RowPersisting.AddHandler(_SourceType.DeclaringType, (PXRowPersisting)((cache, e) =>
+				{
+					if (e.Operation == PXDBOperation.Insert)
+						_sourceKeys.Add(new KeyValuePair<object, object>(e.Row, cache.GetValue(e.Row, _SourceType.Name)));
+				}));
+				sender.Graph.RowPersisted.AddHandler(_SourceType.DeclaringType, (PXRowPersisted)((cache, e) =>
+				{
+					if (e.TranStatus != PXTranStatus.Open)
+						_sourceKeys.Clear();
+				}));
+			}
+		}
+
 		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
 		{
+			if (e.Operation == PXDBOperation.Insert)
+			{
+				object value = sender.GetValue(e.Row, _FieldName);
+				foreach (KeyValuePair<object, object> source in _sourceKeys)
+				{
+					if (value != null && Equals(value, source.Value))
+					{
+						sender.SetValue(e.Row, _FieldName, sender.Graph.Caches[_SourceType.DeclaringType].GetValue(source.Key, _SourceType.Name));
+						break;
+					}
+				}
+			}
 			if (_PersistingCheck == PXPersistingCheck.Nothing || e.Operation == PXDBOperation.Delete || e.Operation == PXDBOperation.Select)
 			{
 				return;

@@ -249,7 +249,7 @@ namespace PX.Data
 				return;
 			}
 			Type table = PXDacInfo.DacOfField(searchField);
-			if (table.IsAssignableFrom(sender.GetItemType()) && sender.Keys.Contains(fieldName, StringComparer.OrdinalIgnoreCase))
+			if (table.IsAssignableFrom(sender.GetItemType()) && (sender.Keys.Contains(fieldName, StringComparer.OrdinalIgnoreCase) || string.Equals(searchField.Name, fieldName, StringComparison.OrdinalIgnoreCase)))
 			{
 				return;
 			}

@@ -381,6 +381,7 @@ namespace PX.Data
 				return;
 			object oldValue = GetValue(data, fieldName);
 			object newValue = value is PXFieldState st ? st.Value : value;
+			ClearError(data, fieldName);
 			try
 			{
 				RaiseFieldUpdating(fieldName, data, ref newValue);
@@ -393,7 +394,6 @@ namespace PX.Data
 				return;
 			}
 			SetValue(data, fieldName, newValue);
-			ClearError(data, fieldName);
 			RaiseFieldUpdated(fieldName, data, oldValue);
 		}
 
@@ -704,7 +704,8 @@ namespace PX.Data
 		{
 			if (data == null)
 				return null;
-			object row = data is TNode ? data : PXRowExtensions.Copy(data, typeof(TNode));
+			bool selected = _status.TryGetValue(data, out PXEntryStatus was) && was == PXEntryStatus.Notchanged;
+			object row = data is TNode && !selected ? data : PXRowExtensions.Copy(data, typeof(TNode));
 			foreach (string f in _fields.ToList())
 			{
 				object value = GetValue(row, f);
@@ -750,6 +751,7 @@ namespace PX.Data
 			}
 			_last[row] = PXRowExtensions.Snapshot(row);
 			IsDirty = true;
+			_current = row;
 			RaiseRow(PXEventKind.RowInserted, row, new PXRowInsertedEventArgs(row, false));
 			_last[row] = PXRowExtensions.Snapshot(row);
 			_current = row;
@@ -800,6 +802,7 @@ namespace PX.Data
 				newValues.TryGetValue(f, out object nv);
 				if (PXValueComparer.AreEqual(ov, nv))
 					continue;
+				ClearError(located, f);
 				try
 				{
 					RaiseFieldUpdating(f, located, ref nv);
@@ -836,7 +839,6 @@ namespace PX.Data
 			IsDirty = true;
 			foreach (string f in changed)
 			{
-				ClearError(located, f);
 				RaiseFieldUpdated(f, located, oldValues.TryGetValue(f, out object ov) ? ov : null);
 			}
 			RaiseRow(PXEventKind.RowUpdated, located, new PXRowUpdatedEventArgs(located, oldRow, false));

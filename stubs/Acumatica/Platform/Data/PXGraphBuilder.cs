@@ -473,7 +473,7 @@ namespace PX.Data
 						break;
 				}
 				foreach (PXRemoveBaseAttributeAttribute remove in methodAttributes.OfType<PXRemoveBaseAttributeAttribute>())
-					result = result.Where(a => !remove.AttributeType.IsInstanceOfType(a)).ToList();
+					result = result.Where(a => added.Contains(a) || !remove.AttributeType.IsInstanceOfType(a)).ToList(); // the base's, not the handler's own
 				foreach (PXCustomizeBaseAttributeAttribute customize in methodAttributes.OfType<PXCustomizeBaseAttributeAttribute>())
 				{
 					for (int i = 0; i < result.Count; i++)

@@ -10,7 +10,7 @@ using PX.Caching;
 
 namespace PX.Data
 {
-	public static class PXHost
+	public static partial class PXHost
 	{
 		public static IContainer Container { get; private set; }
 

@@ -128,8 +128,11 @@ namespace PX.Data
 		{
 			int start = 0;
 			int total = 0;
-			return Select(null, parameters, null, null, null, null, ref start, 0, ref total);
+			return Plain(Select(null, parameters, null, null, null, null, ref start, 0, ref total));
 		}
+
+		// as in Acumatica, a view over one table gives its rows themselves, not one-item results
+		private static List<object> Plain(List<object> rows) => rows.Select(r => r is PXResult pr && pr.Items.Length == 1 ? pr.Items[0] : r).ToList();
 
 		public object SelectSingle(params object[] parameters)
 		{
@@ -140,7 +143,7 @@ namespace PX.Data
 		{
 			int start = 0;
 			int total = 0;
-			return Select(currents, parameters, null, null, null, null, ref start, 0, ref total);
+			return Plain(Select(currents, parameters, null, null, null, null, ref start, 0, ref total));
 		}
 
 		public object SelectSingleBound(object[] currents, params object[] parameters)

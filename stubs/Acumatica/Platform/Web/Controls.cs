@@ -13,9 +13,16 @@ namespace PX.Web.UI
 	{
 	}
 
+	public delegate void PXCallBackEventHandler(object sender, PXCallBackEventArgs e);
+
 	public class PXSmartPanel : Panel
 	{
 		public string Caption { get; set; }
+		public event EventHandler LoadContent;
+		public event PXCallBackEventHandler CallBack;
+
+		internal void RaiseLoadContent() => LoadContent?.Invoke(this, EventArgs.Empty);
+		internal void RaiseCallBack(PXCallBackEventArgs e) => CallBack?.Invoke(this, e);
 	}
 
 	public class PXLayoutRule : WebControl

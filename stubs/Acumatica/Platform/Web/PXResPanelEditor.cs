@@ -38,5 +38,31 @@ namespace PX.Web.UI
 		protected virtual void AfterPanelLoad(Control panel)
 		{
 		}
+
+		private Control panel;
+
+		// What the page does: builds the popup from the PanelName markup, hands it to AfterPanelLoad, registers the scripts.
+		public Control LoadPanel()
+		{
+			if (panel == null)
+			{
+				panel = PanelMarkup.Load(PanelName);
+				Controls.Add(panel);
+				AfterPanelLoad(panel);
+				RegisterScriptModules(JSManager.GetRenderer(Page));
+			}
+			return panel;
+		}
+
+		public void RaiseContentLoad() => PopupControl.RaiseLoadContent();
+
+		public string RaiseCallBack(string command, string argument)
+		{
+			var args = new PXCallBackEventArgs(command, argument);
+			PopupControl.RaiseCallBack(args);
+			return args.Result;
+		}
+
+		private PXSmartPanel PopupControl => (PXSmartPanel)PX.Web.Controls.ControlHelper.FindControl(PopupPanel, LoadPanel());
 	}
 }

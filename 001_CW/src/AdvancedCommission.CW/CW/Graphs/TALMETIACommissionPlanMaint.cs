@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using AdvancedCommission.AR.DAC;
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;

@@ -97,7 +97,7 @@ namespace AdvancedCommission.CW.Processors
                 return Array.Empty<TALMETIACommission>();
             }
             
-            return plan.CommissionType == "F"
+            return plan.CommissionType == "Q"
                 ? GetFlatCommission(sales, rule)
                 : GetAccumulationCommissions(plan, sales, rule);
         }

@@ -22,7 +22,7 @@ namespace AdvancedCommission.AP.CacheExtensions
         [PXDBInt]
         [PXSelector(typeof(
                 SelectFrom<TALMETIACommission>
-                    .LeftJoin<APTran>.On<usrCWACcommissionId.IsEqual<TALMETIACommission.commissionId>>
+                    .LeftJoin<APTran>.On<usrTALMETIACommissionId.IsEqual<TALMETIACommission.commissionId>>
                     .Where<APTran.refNbr.IsNull>
                     .SearchFor<TALMETIACommission.commissionId>),
                 new Type[]
@@ -34,7 +34,7 @@ namespace AdvancedCommission.AP.CacheExtensions
                 SubstituteKey = typeof(TALMETIACommission.commissionCd))]
         [PXUIField(DisplayName = "Commission")]
         public int? UsrTALMETIACommissionId { get; set; }
-        public abstract class usrCWACcommissionId : BqlInt.Field<usrCWACcommissionId> { }
+        public abstract class usrTALMETIACommissionId : BqlInt.Field<usrTALMETIACommissionId> { }
         #endregion UsrTALMETIACommissionId
     }
 }

@@ -23,7 +23,7 @@ namespace AdvancedCommission.AP.GraphExtensions
         #region Selects
         public SelectFrom<TALMETIACommission>
             .Where<TALMETIACommission.commissionId
-                .IsEqual<TALMETIAApTranExt.usrCWACcommissionId.FromCurrent>>
+                .IsEqual<TALMETIAApTranExt.usrTALMETIACommissionId.FromCurrent>>
             .View TALMETIACommissions;
         #endregion
 

@@ -123,8 +123,8 @@ namespace AdvancedCommission.CW.Graphs
             {
                 using var ts = new PXTransactionScope();
 
-                CalculateCommissionsForPlan(plan, index);
                 PXProcessing.SetInfo(index, "Commission processed successfully");
+                CalculateCommissionsForPlan(plan, index);
 
                 Persist();
                 ts.Complete();

@@ -113,7 +113,7 @@ namespace AdvancedCommission.PM.GraphExtensions
         #region TALMETIAPmTaskExt Events
         protected virtual void _(Events.FieldUpdated<PMTask, TALMETIAPmTaskExt.usrTALMETIACommissionable> args)
         {
-            TALMETIACommissionSplits.Cache.Clear();
+            TALMETIACommissionSplits.Cache.ClearQueryCache(); // Clear() dropped the deletions TALMETIACleanCommissionSplitOnTask had just made
         }
 
         #endregion     

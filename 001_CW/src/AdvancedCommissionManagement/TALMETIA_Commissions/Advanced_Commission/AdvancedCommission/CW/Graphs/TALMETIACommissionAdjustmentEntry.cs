@@ -115,6 +115,7 @@ namespace AdvancedCommission.CW.Graphs
             if (args.Row != null)
             {
                 args.NewValue = "A";
+                args.Cancel = true; // else the field's PXDefault("C") overwrites the adjustment type
             }
         }
 

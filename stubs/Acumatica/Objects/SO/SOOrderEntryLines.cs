@@ -1,0 +1,99 @@
+// Stand-in for Acumatica: order line numbers and detail total, Copy Order, and invoicing an order (SOInvoiceEntry.InvoiceOrder).
+using System.Collections.Generic;
+using System.Linq;
+using PX.Data;
+using PX.Objects.AR;
+
+namespace PX.Objects.SO
+{
+	public partial class SOOrderEntry
+	{
+		protected virtual void SOLine_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
+		{
+			e.NewValue = Transactions.Select().RowCast<SOLine>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+		}
+
+		protected virtual void SOLine_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
+		protected virtual void SOLine_RowUpdated(PXCache sender, PXRowUpdatedEventArgs e) => SumLines();
+		protected virtual void SOLine_RowDeleted(PXCache sender, PXRowDeletedEventArgs e) => SumLines();
+
+		private void SumLines()
+		{
+			SOOrder order = Document.Current;
+			PXEntryStatus status = order == null ? PXEntryStatus.Notchanged : Document.Cache.GetStatus(order);
+			if (order == null || status == PXEntryStatus.Deleted || status == PXEntryStatus.InsertedDeleted)
+				return;
+			decimal total = Transactions.Select().RowCast<SOLine>().Sum(t => t.CuryLineAmt ?? 0m);
+			if (order.CuryLineTotal == total)
+				return;
+			SOOrder copy = (SOOrder)Document.Cache.CreateCopy(order);
+			copy.CuryLineTotal = total;
+			Document.Cache.Update(copy);
+		}
+
+		private void CopyOrder(SOOrder source, CopyParamFilter filter)
+		{
+			List<SOLine> lines = PXSelect<SOLine, Where<SOLine.orderType, Equal<Required<SOLine.orderType>>, And<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>>>>
+				.Select(this, source.OrderType, source.OrderNbr).RowCast<SOLine>().Select(l => (SOLine)Transactions.Cache.CreateCopy(l)).ToList();
+			SOOrder order = (SOOrder)Document.Cache.CreateCopy(source);
+			Clear();
+			IsCopyOrder = true;
+			try
+			{
+				order.OrderType = filter.OrderType ?? source.OrderType;
+				order.OrderNbr = filter.OrderNbr;
+				order.Behavior = null;
+				order.NoteID = null;
+				order.CuryLineTotal = 0m;
+				Document.Current = Document.Insert(order);
+				foreach (SOLine line in lines)
+				{
+					line.OrigOrderType = line.OrderType;
+					line.OrigOrderNbr = line.OrderNbr;
+					line.OrigLineNbr = line.LineNbr;
+					line.OrderType = null;
+					line.OrderNbr = null;
+					line.Behavior = null;
+					line.NoteID = null;
+					Transactions.Insert(line);
+				}
+			}
+			finally
+			{
+				IsCopyOrder = false;
+			}
+		}
+	}
+
+	public partial class SOInvoiceEntry
+	{
+		public virtual void InvoiceOrder(InvoiceOrderArgs args)
+		{
+			SOOrder order = args.SOOrder;
+			ARInvoice invoice = (ARInvoice)Document.Cache.CreateCopy(Document.Current ?? new ARInvoice { DocType = ARDocType.Invoice });
+			invoice.CustomerID = order.CustomerID;
+			invoice.CustomerLocationID = order.CustomerLocationID;
+			invoice.ProjectID = order.ProjectID;
+			invoice = Document.Current = Document.Current == null ? Document.Insert(invoice) : Document.Update(invoice);
+			InvoiceCreated(invoice, args);
+			foreach (SOLine line in PXSelect<SOLine, Where<SOLine.orderType, Equal<Required<SOLine.orderType>>, And<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>>>>
+				.Select(this, order.OrderType, order.OrderNbr).RowCast<SOLine>())
+			{
+				Transactions.Insert(new ARTran
+				{
+					SOOrderType = line.OrderType,
+					SOOrderNbr = line.OrderNbr,
+					SOOrderLineNbr = line.LineNbr,
+					InventoryID = line.InventoryID,
+					ProjectID = line.ProjectID,
+					TaskID = line.TaskID,
+					TranDesc = line.TranDesc,
+					Qty = line.OrderQty,
+					UnitPrice = line.UnitPrice,
+					CuryTranAmt = line.CuryLineAmt,
+					TranAmt = line.LineAmt
+				});
+			}
+		}
+	}
+}

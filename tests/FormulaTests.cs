@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Graphs;
+using AdvancedCommission.CW.Processors.Interfaces;
+using AdvancedCommission.Expressions;
+using CommonServiceLocator;
+using PX.Data;
+using PX.Objects.AR;
+using PX.Objects.CS;
+using PX.Objects.PM;
+using Xunit;
+using static AdvancedCommission.Tests.CalculationSetup;
+
+namespace AdvancedCommission.Tests
+{
+	public class FormulaTests
+	{
+		[Fact]
+		public void FormulasEvaluateAgainstAnInvoiceLineThroughTheRetrievals()
+		{
+			Start();
+			ARTran line = Invoice("INV", "INV001", new DateTime(2026, 2, 1), 100m)[0];
+			PXDatabase.Seed(new CSAttribute { AttributeID = "COLOR", ControlType = 1 });
+			PXDatabase.Seed(new CSAttribute { AttributeID = "VIP", ControlType = 4 });
+			PXDatabase.Seed(new CSAnswers { RefNoteID = CustomerNote, AttributeID = "COLOR", Value = "RED" });
+
+			Assert.Equal(10m, CommissionExpressionParser.Parse("=[ARTran.CuryTranAmt] * 0.1", line));
+			Assert.Equal(5m, CommissionExpressionParser.Parse("=[CuryTranAmt] * 5 / 100", line));
+			Assert.Equal(true, CommissionExpressionParser.Parse("=[ARTran.CuryTranAmt] > 50 And [Customer.AcctName] = 'Acme Corp'", line));
+			Assert.Equal(false, CommissionExpressionParser.Parse("=[ARInvoice.DocDate] > CDate('2026-03-01') Or [ARTran.CuryTranAmt] > 100", line));
+			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.Attributes.[COLOR]]", line));
+			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.COLOR_Attributes]", line));
+			Assert.Equal(false, CommissionExpressionParser.Parse("=[Customer.VIP_Attributes]", line));
+		}
+
+		[Fact]
+		public void AFormulaThatDoesNotParseOrNamesNoKnownEntityEndsInTheProcessorsMessage()
+		{
+			Start();
+			Invoice("INV", "INV001", new DateTime(2026, 2, 1), 100m);
+			int bad = Plan(new[] { Alice }, ("=[ARTran.CuryTranAmt] >", "=10")).CommissionPlanId.Value;
+			int unknown = Plan(new[] { Alice }, ("=true", "=[Vendor.AcctName]")).CommissionPlanId.Value;
+			var graph = PXGraph.CreateInstance<TALMETIACalculateCommissionsProcess>();
+			graph.Plans.Process(true);
+
+			var plans = PXProcessing.Items.Cast<TALMETIACommissionPlan>().ToList();
+			Assert.StartsWith("System could not interpret the condition for rule SRUL-", PXProcessing.Messages[plans.FindIndex(p => p.CommissionPlanId == bad)].Message);
+			Assert.StartsWith("System could not interpret the value for rule SRUL-", PXProcessing.Messages[plans.FindIndex(p => p.CommissionPlanId == unknown)].Message);
+			Assert.Empty(PXDatabase.SelectAll<TALMETIACommission>());
+		}
+
+		[Fact]
+		public void AFormulaNamingAMultiRowEntityBecomesOneFormulaPerReferencedRow()
+		{
+			Start();
+			PXDatabase.Seed(new PMProject { ContractID = 7, ContractCD = "PRJ", CustomerID = CustomerId, BaseType = "P" });
+			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 1, ProjectID = 7, CuryTranAmt = 100m });
+			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 2, ProjectID = 7, CuryTranAmt = 40m });
+			var project = PXDatabase.SelectAll<PMProject>().Single();
+
+			var splitter = ServiceLocator.Current.GetInstance<IMultiReferencedFormulaSplitter>();
+			var formulas = splitter.SplitFormula("=[ARTran.CuryTranAmt] * 0.1", project, PXGraph.CreateInstance<PXGraph>()).ToList();
+
+			Assert.Equal(new[] { "=100 * 0.1", "=40 * 0.1" }, formulas);
+			Assert.Equal(new[] { "='Acme Corp' <> ''" }, splitter.SplitFormula("=[Customer.AcctName] <> ''", project, PXGraph.CreateInstance<PXGraph>()));
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Graphs;
+using AdvancedCommission.PM.GraphExtensions;
+using PX.Data;
+using PX.Data.Maintenance.GI;
+using Xunit;
+using static AdvancedCommission.Tests.InquirySetup;
+
+namespace AdvancedCommission.Tests
+{
+	public class GenericInquiryGuardTests
+	{
+		private static GenericInquiryDesigner Open(Guid designId)
+		{
+			GenericInquiryDesigner designer = PXGraph.CreateInstance<GenericInquiryDesigner>();
+			designer.Designs.Current = designer.Designs.Select().FirstTableItems.Single(d => d.DesignID == designId);
+			return designer;
+		}
+
+		[Fact]
+		public void InquiryUsedByARuleCannotBeDeletedMustKeepItsTablesAndOpensTheRulesPlan()
+		{
+			Start();
+			Guid used = Inquiry("Used"), lacking = Inquiry("Lacking", withSplitTable: false), free = Inquiry("Free", withSplitTable: false);
+			TALMETIACommissionPlan plan = Plan("F", "I", "A", used, 1, new TALMETIACommissionRule { TargetGi = used, TargetGiResult = 1 });
+			Plan("F", "I", "A", lacking, 1, new TALMETIACommissionRule { TargetGi = lacking, TargetGiResult = 1 });
+
+			GenericInquiryDesigner designer = Open(used);
+			designer.Designs.Delete(designer.Designs.Current);
+			PXException refused = Assert.ThrowsAny<PXException>(() => designer.Persist());
+			Assert.Equal("This GI is related to a commission rule so it can't be deleted. Please delete the rule first", refused.Message);
+			Assert.Contains(PXDatabase.SelectAll<GIDesign>(), d => d.DesignID == used);
+
+			designer = Open(lacking);
+			GIDesign design = designer.Designs.Current;
+			design.Name = "Renamed";
+			designer.Designs.Update(design);
+			Assert.ThrowsAny<PXException>(() => designer.Persist());
+			Assert.Equal("GI's used in a commission rule must have TALMETIASalespersonCommissionplan, TALMETIACommissionSplit AND (ARTran or SOLine) tables",
+				designer.Designs.Cache.GetError<GIDesign.name>(design));
+
+			designer = Open(free);
+			designer.Designs.Delete(designer.Designs.Current);
+			designer.Persist();
+			Assert.DoesNotContain(PXDatabase.SelectAll<GIDesign>(), d => d.DesignID == free);
+
+			designer = Open(used);
+			TALMETIAGenericInquiryDesignerExt guard = designer.GetExtension<TALMETIAGenericInquiryDesignerExt>();
+			guard.TALMETIACommissionRules.Current = guard.TALMETIACommissionRules.SelectSingle();
+			PXRedirectRequiredException redirect = Assert.Throws<PXRedirectRequiredException>(() => guard.TALMETIAViewEntity.Press());
+			Assert.Equal(plan.CommissionPlanId, ((TALMETIACommissionPlanMaint)redirect.Graph).CommissionPlan.Current.CommissionPlanId);
+		}
+	}
+}

@@ -1,0 +1,83 @@
+using System.Linq;
+using AdvancedCommission.AP.CacheExtensions;
+using AdvancedCommission.AR.CacheExtensions;
+using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Graphs;
+using PX.Data;
+using PX.Objects.AP;
+using PX.Objects.AR;
+using Xunit;
+using static AdvancedCommission.Tests.PaymentSetup;
+
+namespace AdvancedCommission.Tests
+{
+	public class PayCommissionsTests
+	{
+		[Fact]
+		public void ReadyCommissionsArePaidBilledToTheVendorAndDrawsPosted()
+		{
+			Start(s => s.ActivateCashActOverride = true);
+			Commission(1, Alice, "C", 100m);
+			Commission(2, Alice, "C", 50m);
+			Commission(3, Alice, "A", -30m);
+			Commission(4, Bob, "D", 40m);
+			Commission(5, Alice, "C", 70m, status: "A");
+
+			var graph = PXGraph.CreateInstance<TALMETIAPayCommissionsProcess>();
+			graph.Commissions.ProcessAll();
+
+			Assert.Null(PXProcessing.LastError);
+			Assert.All(new[] { 1, 2, 3, 4 }.Select(Find), c => { Assert.Equal("P", c.Status); Assert.NotNull(c.PayDate); });
+			Assert.Equal("A", Find(5).Status);
+			var bills = PXDatabase.SelectAll<APInvoice>().OrderBy(b => b.DocType).ToList();
+			Assert.Equal(new[] { "ADR", "INV" }, bills.Select(b => b.DocType));
+			Assert.All(bills, b => { Assert.Equal(VendorId, b.VendorID); Assert.Equal(CashAccount, b.PayAccountID); });
+			Assert.Equal(new[] { 30m, 150m }, bills.Select(b => b.CuryOrigDocAmt.Value));
+			APInvoice inv = bills[1];
+			Assert.Equal(new[] { inv.RefNbr, inv.RefNbr, bills[0].RefNbr, null }, new[] { 1, 2, 3, 4 }.Select(id => Find(id).BillReferenceNumber));
+			Assert.Equal(40m, PXDatabase.SelectAll<SalesPerson>().Single(s => s.SalesPersonID == Bob).GetExtension<TALMETIASalesPersonExt>().UsrTALMETIADrawBalance);
+
+			// Deleting a bill line on the bills screen clears the commission's bill reference.
+			PXHost.AccessInfo.ScreenID = "AP.30.10.00";
+			var entry = PXGraph.CreateInstance<APInvoiceEntry>();
+			entry.Document.Current = entry.Document.Search<APInvoice.refNbr>(inv.RefNbr, inv.DocType);
+			APTran line = entry.Transactions.Current = entry.Transactions.Select().RowCast<APTran>().Single(t => t.GetExtension<TALMETIAApTranExt>().UsrTALMETIACommissionId == 1);
+			Assert.Equal(1, entry.GetExtension<AdvancedCommission.AP.GraphExtensions.TALMETIAApInvoiceEntryExt>().TALMETIACommissions.Select().Count);
+			entry.Transactions.Delete(line);
+			entry.Save.Press();
+			Assert.Null(Find(1).BillReferenceNumber);
+			Assert.Equal(inv.RefNbr, Find(2).BillReferenceNumber);
+		}
+
+		[Fact]
+		public void AFailedBillLeavesItsCommissionsReadyWithTheErrorAndTheRunReportsIt()
+		{
+			Start(billNumbering: false);
+			Commission(1, Alice, "C", 100m);
+			Commission(2, Bob, "C", 20m);
+
+			PXGraph.CreateInstance<TALMETIAPayCommissionsProcess>().Commissions.ProcessAll();
+
+			Assert.Equal("At least one commission hasn't been processed.", PXProcessing.LastError.Message);
+			Assert.Equal("Error processing commission: While creating AP Bill - The numbering sequence 'APBILL' cannot be found.", PXProcessing.Messages[0].Message);
+			Assert.Equal(new[] { "R", "P" }, new[] { Find(1).Status, Find(2).Status });
+			Assert.Empty(PXDatabase.SelectAll<APInvoice>());
+		}
+
+		[Fact]
+		public void PostingADrawRecordsItUpdatesTheBalanceAndClearsTheAdvance()
+		{
+			Start();
+			SalesPerson(Bob, e => { e.UsrTALMETIADrawBalance = 100m; e.UsrTALMETIAMinDrawAmt = 500m; e.UsrTALMETIAIsAdvance = true; });
+			var graph = PXGraph.CreateInstance<TALMETIACommissionPostDraws>();
+			graph.PostDraw(Commission(1, Bob, "C", 10m));
+			graph.PostDraw(Commission(2, Bob, "D", -60m));
+			graph.Actions.PressSave();
+
+			TALMETIACommissionDraw draw = PXDatabase.SelectAll<TALMETIACommissionDraw>().Single();
+			Assert.Equal((Bob, 100m, 40m, -60m, 500m, true), (draw.SalespersonId.Value, draw.OrigDrawBalance.Value, draw.DrawBalance.Value, draw.DrawAmt.Value, draw.MinDrawAmt.Value, draw.IsAdvance.Value));
+			var bob = PXDatabase.SelectAll<SalesPerson>().Single(s => s.SalesPersonID == Bob).GetExtension<TALMETIASalesPersonExt>();
+			Assert.Equal((40m, 0m, false), (bob.UsrTALMETIADrawBalance.Value, bob.UsrTALMETIAMinDrawAmt.Value, bob.UsrTALMETIAIsAdvance.Value));
+		}
+	}
+}

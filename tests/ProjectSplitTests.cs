@@ -1,0 +1,83 @@
+using System;
+using System.Linq;
+using AdvancedCommission.AR.CacheExtensions;
+using AdvancedCommission.Common.Modules;
+using AdvancedCommission.CW.DAC;
+using AdvancedCommission.PM.CacheExtensions;
+using PX.Data;
+using PX.Objects.AR;
+using PX.Objects.CS.FeaturesSet;
+using PX.Objects.PM;
+using Xunit;
+
+namespace AdvancedCommission.Tests
+{
+	public class ProjectSplitTests : IDisposable
+	{
+		private static readonly Guid CustomerNote = Guid.NewGuid();
+
+		// project 5 of customer 100 (location 10); the customer's splits: location 10 Anna 70 % primary + Ben 30 %, location 20 Anna 100 %
+		private static void Start()
+		{
+			PXHost.Reset();
+			PXHost.Start(new AdvancedCommissionRegistration());
+			PXHost.AccessInfo = new AccessInfo { UserName = "admin", UserID = Guid.NewGuid(), BusinessDate = new DateTime(2026, 3, 1), BranchID = 1 };
+			PXDatabase.Seed(new TALMETIACommissionSetup { RequireSplitTotal100 = true, EnableCommissionsFromProjects = true });
+			PXAccess.SetFeature<projectModule>(true);
+			PXDatabase.Seed(new Customer { BAccountID = 100, AcctCD = "C100", AcctName = "Acme", DefLocationID = 10, NoteID = CustomerNote });
+			foreach (var (sp, loc, pct) in new[] { (1, 10, 70m), (2, 10, 30m), (1, 20, 100m) })
+				PXDatabase.Seed(new TALMETIACommissionSplit { RefNoteId = CustomerNote, Type = typeof(Customer).FullName, SalesPersonId = sp, LocationID = loc, SplitPercentage = pct, IsDefault = sp == 1, Processed = false });
+			foreach (int id in new[] { 5, 6 })
+			{
+				var project = new PMProject { ContractID = id, ContractCD = "PRJ" + id, BaseType = "P", CustomerID = 100, LocationID = 10, CreateProforma = id == 5, NoteID = Guid.NewGuid() };
+				project.GetExtension<TALMETIAPmProjectExt>().UsrTALMETIACommissionable = true;
+				PXDatabase.Seed(project);
+				var item = new PMRecurringItem { ProjectID = id, TaskID = 11, InventoryID = 3, Description = "Support", Amount = 100m };
+				item.GetExtension<CWACPMRecurringItemExt>().UsrTALMETIAActualCost = 40m + id;
+				PXDatabase.Seed(item);
+			}
+		}
+
+		public void Dispose() => PXAccess.SetFeature<projectModule>(false);
+
+		private static string Splits(Guid? refNote) => string.Join(",", PXDatabase.SelectAll<TALMETIACommissionSplit>()
+			.Where(s => s.RefNoteId == refNote).OrderBy(s => s.SalesPersonId).Select(s => $"{s.SalesPersonId}:{s.SplitPercentage:0}{(s.IsDefault == true ? "P" : "")}@{s.LocationID}"));
+
+		[Fact]
+		public void BillingCarriesTheRecurringItemActualCostToTheProformaAndArLines()
+		{
+			Start();
+			var engine = PXGraph.CreateInstance<PMBillEngine>();
+			engine.Bill(5, new DateTime(2026, 3, 31));
+			PMProformaLine proformaLine = PXDatabase.SelectAll<PMProformaTransactLine>().Single();
+			Assert.Equal(45m, proformaLine.GetExtension<CWACPMProformaLineExt>().UsrTALMETIAActualCost);
+			Assert.Empty(PXDatabase.SelectAll<ARTran>());
+
+			PXGraph.CreateInstance<ProformaEntry>().ReleaseDocument(PXDatabase.SelectAll<PMProforma>().Single());
+			ARTran released = PXDatabase.SelectAll<ARTran>().Single();
+			Assert.Equal(100m, released.CuryTranAmt);
+			Assert.Equal(45m, released.GetExtension<TALMETIAArTranExt>().UsrTALMETIAActualCost);
+
+			PXGraph.CreateInstance<PMBillEngine>().Bill(6, new DateTime(2026, 3, 31));
+			Assert.Equal(46m, PXDatabase.SelectAll<ARTran>().Single(t => t.ProjectID == 6).GetExtension<TALMETIAArTranExt>().UsrTALMETIAActualCost);
+		}
+
+		[Fact]
+		public void NewTaskCopiesTheCustomerLocationSplitsAndUncheckingCommissionableRemovesThem()
+		{
+			Start();
+			var graph = PXGraph.CreateInstance<ProjectTaskEntry>();
+			PMTask task = graph.Task.Insert(new PMTask { ProjectID = 5, TaskCD = "T1" });
+			Assert.True(task.GetExtension<TALMETIAPmTaskExt>().UsrTALMETIACommissionable);
+			graph.Save.Press();
+			Assert.Equal("1:70P@10,2:30@10", Splits(task.NoteID));
+			Assert.Equal(3, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == CustomerNote));
+			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == task.NoteID), s => Assert.Equal(typeof(PMTask).FullName, s.Type));
+
+			graph.Task.Cache.SetValueExt<TALMETIAPmTaskExt.usrTALMETIACommissionable>(task, false);
+			graph.Save.Press();
+			Assert.Equal("", Splits(task.NoteID));
+			Assert.Equal(3, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == CustomerNote));
+		}
+	}
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using AdvancedCommission.AR.CacheExtensions;
+using AdvancedCommission.CW.DAC;
+using AdvancedCommission.SO.CacheExtensions;
+using AdvancedCommission.SO.GraphExtensions;
+using PX.Data;
+using PX.Objects.AR;
+using PX.Objects.SO;
+using Xunit;
+using static AdvancedCommission.Tests.DocumentSplitSetup;
+
+namespace AdvancedCommission.Tests
+{
+	public class SalesOrderSplitTests
+	{
+		// An order of customer 100 at location 10 (default splits loaded from the customer) with one line of 100.
+		private static (SOOrderEntry, SOLine) NewOrder()
+		{
+			var graph = PXGraph.CreateInstance<SOOrderEntry>();
+			SOOrder order = graph.Document.Insert(new SOOrder { OrderType = "SO", OrderNbr = "SO001", CustomerID = 100 });
+			graph.Document.Cache.SetValueExt<SOOrder.customerLocationID>(order, 10);
+			var line = new SOLine { InventoryID = 1, OrderQty = 1m, CuryLineAmt = 100m, LineAmt = 100m };
+			line.GetExtension<CWACSOLineExt>().UsrTALMETIAActualCost = 40m;
+			return (graph, graph.Transactions.Insert(line));
+		}
+
+		[Theory]
+		[InlineData(WebDialogResult.Yes, "2:100P")]
+		[InlineData(WebDialogResult.No, "1:70P,2:30")]
+		public void OrderTakesTheCustomerSplitsAndAsksToReloadThemWhenTheLocationChanges(WebDialogResult answer, string afterChange)
+		{
+			Start();
+			Split(CustomerNote, 2, 100m, true, 11);
+			var (graph, line) = NewOrder();
+			SOOrder order = graph.Document.Current;
+			graph.Save.Press();
+			Assert.Equal((1, 1, 100m), (line.LineNbr, order.SalesPersonID, order.CuryLineTotal));
+			Assert.Equal("1:70P,2:30", Splits(order.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(line.NoteID));
+
+			graph.Document.View.Answer = answer;
+			graph.Document.Cache.SetValueExt<SOOrder.customerLocationID>(order, 11);
+			graph.Save.Press();
+			Assert.Equal(afterChange, Splits(order.NoteID));
+			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == line.NoteID), s => Assert.Equal(11, s.LocationID));
+		}
+
+		[Fact]
+		public void CopyOrderCopiesTheOrderLinesAndTheirSplits()
+		{
+			Start();
+			var (graph, line) = NewOrder();
+			graph.Save.Press();
+			SOOrder source = graph.Document.Current;
+			graph.CopyOrderProc(source, new CopyParamFilter { OrderType = "SO", OrderNbr = "SO002" });
+			graph.Save.Press();
+			SOOrder copy = graph.Document.Current;
+			SOLine copied = PXDatabase.SelectAll<SOLine>().Single(l => l.OrderNbr == "SO002");
+			Assert.Equal(("SO002", false), (copy.OrderNbr, graph.IsCopyOrder));
+			Assert.Equal(("SO", "SO001", 1), (copied.OrigOrderType, copied.OrigOrderNbr, copied.OrigLineNbr));
+			Assert.Equal("1:70P,2:30", Splits(copy.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(copied.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(line.NoteID));
+		}
+
+		[Fact]
+		public void SplitDialogChecksTheLineSplitsOrRevertsThem()
+		{
+			Start();
+			var (graph, line) = NewOrder();
+			graph.Save.Press();
+			var ext = graph.GetExtension<TALMETIASoOrderEntryExt>();
+			graph.Transactions.Current = line;
+			TALMETIACommissionSplit ben = ext.TALMETIACommissionSplits.Select().RowCast<TALMETIACommissionSplit>().Single(s => s.SalesPersonId == 2);
+			ben.SplitPercentage = 50m;
+			ben = ext.TALMETIACommissionSplits.Update(ben);
+			ext.TALMETIACommissionSplits.View.Answer = WebDialogResult.Yes;
+			ext.TALMETIACommissionSplit.Press();
+			Assert.Equal("The total for each location must be equal to 100%", ext.TALMETIACommissionSplits.Cache.GetError<TALMETIACommissionSplit.splitPercentage>(ben));
+			Assert.Throws<PXOuterException>(() => graph.Save.Press());
+			ext.TALMETIACommissionSplits.View.Answer = WebDialogResult.No;
+			ext.TALMETIACommissionSplit.Press();
+			graph.Save.Press();
+			Assert.Equal("1:70P,2:30", Splits(line.NoteID));
+		}
+
+		[Theory]
+		[InlineData(WebDialogResult.OK, 0)]
+		[InlineData(WebDialogResult.Cancel, 1)]
+		public void DeletingALineWithCalculatedCommissionsAsksAndRemovesThem(WebDialogResult answer, int left)
+		{
+			Start();
+			var (graph, line) = NewOrder();
+			graph.Transactions.Insert(new SOLine { InventoryID = 2, OrderQty = 1m, CuryLineAmt = 50m });
+			graph.Save.Press();
+			Commission(1, 1, "C");
+			Commission(2, 2, "A");
+			graph = PXGraph.CreateInstance<SOOrderEntry>();
+			graph.Document.Current = graph.Document.Search<SOOrder.orderNbr>("SO001", "SO");
+			var lines = graph.Transactions.Select().RowCast<SOLine>().OrderBy(l => l.LineNbr).ToList();
+			Assert.Equal("Order line is in processed state and cannot be changed, notify the appropriate resource regarding the issue",
+				Assert.Throws<PXSetPropertyException>(() => graph.Transactions.Delete(lines[1])).Message);
+
+			graph.Document.View.Answer = answer;
+			graph.Transactions.Current = lines[0];
+			graph.Transactions.Delete(lines[0]);
+			graph.Save.Press();
+			Assert.Equal(left, PXDatabase.SelectAll<SOLine>().Count(l => l.LineNbr == 1));
+			Assert.Equal(left, PXDatabase.SelectAll<TALMETIACommission>().Count(c => c.CommissionId == 1));
+			Assert.Equal(left * 2, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == line.NoteID));
+		}
+
+		private static void Commission(int id, int lineNbr, string status) => PXDatabase.Seed(new TALMETIACommission
+		{
+			CommissionId = id, CommissionCd = "C" + id, LineOrderType = "SO", SoOrderNbr = "SO001", LineNbr = lineNbr, Status = status,
+			CommissionType = "C", SalesPersonId = 1, CommissionDate = new DateTime(2026, 3, 1), ReasonCode = "COMM"
+		});
+
+		[Fact]
+		public void InvoicingAnOrderCarriesTheActualCostAndTheOrderDefaultSplits()
+		{
+			Start();
+			var (orderGraph, _) = NewOrder();
+			orderGraph.Save.Press();
+			var graph = PXGraph.CreateInstance<SOInvoiceEntry>();
+			Assert.NotNull(graph.GetExtension<CWACSOInvoiceEntryExt>());
+			graph.Document.Insert(new ARInvoice { DocType = "INV", RefNbr = "INV001", Hold = false });
+			graph.InvoiceOrder(new InvoiceOrderArgs(orderGraph.Document.Current));
+			graph.Save.Press();
+			ARTran tran = PXDatabase.SelectAll<ARTran>().Single();
+			Assert.Equal(("SO001", 40m), (tran.SOOrderNbr, tran.GetExtension<TALMETIAArTranExt>().UsrTALMETIAActualCost));
+			Assert.Equal("1:70P,2:30", Splits(graph.Document.Current.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(tran.NoteID));
+		}
+	}
+}
