@@ -2,14 +2,10 @@
 using System;
 using System.Linq;
 using AdvancedCommission.AR.DAC;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
-using AdvancedCommission.GL.CacheExtensions;
 using PX.Data;
 using PX.Objects.AR;
-using PX.Objects.CS;
-using PX.SM;
 
 namespace AdvancedCommission.Example
 {
@@ -17,22 +13,10 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = new DateTime(2026, 3, 31), ScreenID = "CW.50.10.00" };
-			foreach (string id in new[] { "COMMISSPLN", "COMMISSRUL", "COMM" })
-			{
-				PXDatabase.Seed(new Numbering { NumberingID = id, NewSymbol = "<NEW>", UserNumbering = false });
-				PXDatabase.Seed(new NumberingSequence { NumberingID = id, NumberingSEQ = id.Length, StartDate = new DateTime(1900, 1, 1), StartNbr = id.Substring(id.Length - 4) + "-000000", LastNbr = id.Substring(id.Length - 4) + "-000000", NbrStep = 1 });
-			}
+			Host.Start(new DateTime(2026, 3, 31), "CW.50.10.00");
+			Host.Publish();
 			PXDatabase.Seed(new TALMETIACommissionSetup { CommissionPlanNumberingId = "COMMISSPLN", CommissionRuleNumberingId = "COMMISSRUL", CommissionNumberingId = "COMM" });
-			PXDatabase.Seed(new ReasonCode { ReasonCodeID = "COMM", Descr = "Commission", Usage = "M" });
-			var role = new Roles { Rolename = "CommissionAdmin" };
-			role.GetExtension<TALMETIARolesExt>().UsrTALMETIACommissionAdmin = true;
-			PXDatabase.Seed(role);
-			PXDatabase.Seed(new UsersInRoles { Username = "admin", Rolename = "CommissionAdmin" });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 1, SalesPersonCD = "ALICE", IsActive = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 2, SalesPersonCD = "BOB", IsActive = true });
+			Host.SalesPersons("Alice", "Bob");
 			PXDatabase.Seed(new Customer { BAccountID = 10, AcctCD = "ACME", AcctName = "Acme Corp", NoteID = Guid.NewGuid() });
 
 			// The plan (10 % of each line over 50, 1 for smaller lines), its rules and salespersons, saved through a plain graph.

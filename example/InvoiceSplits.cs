@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using AdvancedCommission.AR.GraphExtensions;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using PX.Data;
 using PX.Objects.AR;
@@ -14,18 +13,13 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserName = "admin", UserID = Guid.NewGuid(), BusinessDate = new DateTime(2026, 3, 1), BranchID = 1 };
-			PXDatabase.Seed(new TALMETIACommissionSetup { RequireSplitTotal100 = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 1, SalesPersonCD = "ANNA", Descr = "Anna", IsActive = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 2, SalesPersonCD = "BEN", Descr = "Ben", IsActive = true });
+			Host.StartSplits();
 			Guid customerNote = Guid.NewGuid();
 			PXDatabase.Seed(new Customer { BAccountID = 100, AcctCD = "ACME", AcctName = "Acme Ltd.", DefLocationID = 10, NoteID = customerNote });
 			PXDatabase.Seed(new TALMETIACommissionSplit { RefNoteId = customerNote, SalesPersonId = 1, LocationID = 10, SplitPercentage = 70m, IsDefault = true });
 			PXDatabase.Seed(new TALMETIACommissionSplit { RefNoteId = customerNote, SalesPersonId = 2, LocationID = 10, SplitPercentage = 30m, IsDefault = false });
 			Console.WriteLine("Customer ACME, location 10, has the splits:");
-			Print(customerNote);
+			Host.PrintSplits(customerNote);
 
 			var invoices = PXGraph.CreateInstance<ARInvoiceEntry>();
 			var ext = invoices.GetExtension<TALMETIAArInvoiceEntryExt>();
@@ -35,9 +29,9 @@ namespace AdvancedCommission.Example
 			ARTran second = invoices.Transactions.Insert(new ARTran { TranDesc = "Training", CuryTranAmt = 500m });
 			invoices.Save.Press();
 			Console.WriteLine($"Invoice INV0001 (detail total {invoices.Document.Current.CuryLineTotal:0.00}): line {first.LineNbr} took the customer's splits:");
-			Print(first.NoteID);
+			Host.PrintSplits(first.NoteID);
 			Console.WriteLine($"  after Ben was entered as the invoice's default split, line {second.LineNbr} took:");
-			Print(second.NoteID);
+			Host.PrintSplits(second.NoteID);
 
 			invoices.release.Press();
 			ARRegister released = PXDatabase.SelectAll<ARRegister>().Single(d => d.RefNbr == "INV0001");
@@ -50,16 +44,7 @@ namespace AdvancedCommission.Example
 			ARTran credit = memos.Transactions.Insert(new ARTran { TranDesc = "Consulting refund", CuryTranAmt = 1000m, OrigLineNbr = first.LineNbr });
 			memos.Save.Press();
 			Console.WriteLine($"Credit memo CRM0001 for INV0001 line {first.LineNbr}: its line copied the splits:");
-			Print(credit.NoteID);
-		}
-
-		private static void Print(Guid? refNoteId)
-		{
-			foreach (TALMETIACommissionSplit split in PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == refNoteId).OrderBy(s => s.SalesPersonId))
-			{
-				string name = PXDatabase.SelectAll<SalesPerson>().Single(p => p.SalesPersonID == split.SalesPersonId).Descr;
-				Console.WriteLine($"  {name,-5} {split.SplitPercentage,6:0.00} %  location {split.LocationID}{(split.IsDefault == true ? "  primary" : "")}");
-			}
+			Host.PrintSplits(credit.NoteID);
 		}
 	}
 }

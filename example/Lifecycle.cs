@@ -2,14 +2,10 @@
 // and processing by frequency to ready for payment, printing each status.
 using System;
 using System.Linq;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
-using AdvancedCommission.GL.CacheExtensions;
 using PX.Data;
 using PX.Objects.AR;
-using PX.Objects.CS;
-using PX.SM;
 
 namespace AdvancedCommission.Example
 {
@@ -17,18 +13,10 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			Login(new DateTime(2026, 1, 31));
-			PXDatabase.Seed(new Numbering { NumberingID = "COMM", NewSymbol = "<NEW>", UserNumbering = false });
-			PXDatabase.Seed(new NumberingSequence { NumberingID = "COMM", NumberingSEQ = 1, StartDate = new DateTime(1900, 1, 1), StartNbr = "COMM000000", LastNbr = "COMM000000", NbrStep = 1 });
+			Host.Start(new DateTime(2026, 1, 31), "CW.50.20.00");
+			Host.Publish();
 			PXDatabase.Seed(new TALMETIACommissionSetup { CommissionNumberingId = "COMM" });
-			var role = new Roles { Rolename = "CommissionAdmin" };
-			role.GetExtension<TALMETIARolesExt>().UsrTALMETIACommissionAdmin = true;
-			PXDatabase.Seed(role);
-			PXDatabase.Seed(new UsersInRoles { Username = "admin", Rolename = "CommissionAdmin" });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 1, SalesPersonCD = "ALICE", IsActive = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 2, SalesPersonCD = "BOB", IsActive = true });
+			Host.SalesPersons("Alice", "Bob");
 			PXDatabase.Seed(new TALMETIACommissionPlan { CommissionPlanId = 1, CommissionPlanCd = "MONTHLY", Name = "Monthly", Type = "F", Frequency = "M", PayoutType = "Q", IsActive = true });
 			PXDatabase.Seed(new ARInvoice { DocType = "INV", RefNbr = "INV001", CustomerID = 10, DocDate = new DateTime(2026, 1, 10), Status = ARDocStatus.Open, Released = true, Hold = false, CuryOrigDocAmt = 500m, OrigDocAmt = 500m, CuryLineTotal = 500m, CuryTaxTotal = 0m, DocBal = 500m });
 			foreach (var (id, salesPerson, amount) in new[] { (1, 1, 30m), (2, 2, 20m) })
@@ -51,13 +39,11 @@ namespace AdvancedCommission.Example
 			Console.WriteLine($"Released payment PMT001: invoice INV001 status {invoice.Status} (C = closed), balance {invoice.DocBal:0.00}.");
 			Print("After the payment release");
 
-			Login(new DateTime(2026, 2, 10));
+			PXHost.AccessInfo.BusinessDate = new DateTime(2026, 2, 10);
 			var process = PXGraph.CreateInstance<TALMETIACommissionsProcess>();
 			process.Commissions.Process(true);
 			Print("After Process Commissions on 2026-02-10 (monthly plan, January commissions)");
 		}
-
-		private static void Login(DateTime date) => PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = date, ScreenID = "CW.50.20.00" };
 
 		private static void Print(string step)
 		{

@@ -3,15 +3,12 @@
 using System;
 using System.Linq;
 using AdvancedCommission.AR.CacheExtensions;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
-using AdvancedCommission.GL.CacheExtensions;
 using PX.Data;
 using PX.Objects.AP;
 using PX.Objects.AR;
 using PX.Objects.CS;
-using PX.SM;
 
 namespace AdvancedCommission.Example
 {
@@ -29,10 +26,6 @@ namespace AdvancedCommission.Example
 				PXDatabase.Seed(new APSetup { InvoiceNumberingID = "APBILL", RequireControlTotal = false });
 			}
 			PXDatabase.Seed(new Vendor { BAccountID = 9050, AcctCD = "REPCO", AcctName = "Rep Company" });
-			var admin = new Roles { Rolename = "PaymentAdmin" };
-			admin.GetExtension<TALMETIARolesExt>().UsrTALMETIACommissionAdmin = true;
-			PXDatabase.Seed(admin);
-			PXDatabase.Seed(new UsersInRoles { Username = PXHost.AccessInfo.UserName, Rolename = "PaymentAdmin" });
 
 			int? salesPersonId = PXDatabase.SelectAll<TALMETIACommission>().First(c => c.Status == "R").SalesPersonId;
 			var graph = PXGraph.CreateInstance<PXGraph>();
@@ -58,11 +51,10 @@ namespace AdvancedCommission.Example
 
 		private static void StartAlone()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = DateTime.Today };
+			Host.Start(DateTime.Today);
+			Host.Publish();
 			PXDatabase.Seed(new TALMETIACommissionSetup());
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 1, SalesPersonCD = "ALICE", IsActive = true });
+			Host.SalesPersons("Alice");
 			foreach (int id in new[] { 1, 2 })
 				PXDatabase.Seed(new TALMETIACommission { CommissionId = id, CommissionCd = "CM00000" + id, SalesPersonId = 1, CommissionType = "C", AmountToPay = 60m * id,
 					Status = "R", CommissionDate = DateTime.Today, ReasonCode = "COMMADJ", Description = "Commission " + id });

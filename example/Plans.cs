@@ -2,7 +2,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
 using PX.Data;
@@ -13,9 +12,7 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = new DateTime(2026, 1, 15), ScreenID = "CW.20.10.00" };
+			Host.Start(new DateTime(2026, 1, 15), "CW.20.10.00");
 			PXHost.Publish();
 			var setup = PXGraph.CreateInstance<TALMETIACommissionSetupMaint>();
 			setup.Setup.Insert(new TALMETIACommissionSetup());

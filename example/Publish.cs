@@ -1,6 +1,5 @@
 // Publishes the package twice (the host runs its customization plug-in each time) and prints the initial data it created.
 using System;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.GL.CacheExtensions;
 using PX.Data;
 using PX.Objects.CS;
@@ -12,9 +11,7 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = new DateTime(2026, 1, 15) };
+			Host.Start(new DateTime(2026, 1, 15));
 			PXHost.Publish();
 			PXHost.Publish();
 			Console.WriteLine("Published the package twice; it created:");

@@ -5,7 +5,7 @@ using AdvancedCommission.CW.Graphs;
 using PX.Data;
 using PX.Objects.SO;
 using Xunit;
-using static AdvancedCommission.Tests.LifecycleSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -23,8 +23,8 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CommissionsScreenListsByRoleAndMarksReadyForPayment()
 		{
-			Start(Admin, Today);
-			Invoice("CRM", "CM01", 100m);
+			Lifecycle(Today);
+			Released("CRM", "CM01", 100m);
 			Commission(1, "F", Alice);
 			Commission(2, "A", Bob);
 			Commission(3, "C", Bob);
@@ -50,7 +50,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CommissionsScreenOpensAdjustmentsAndTheSalesOrder()
 		{
-			Start(Admin, Today);
+			Lifecycle(Today);
 			Commission(1, "C", Alice, set: c => (c.SoOrderNbr, c.LineOrderType) = ("SO01", "SO"));
 			Commission(2, "A", Alice, type: "A");
 			PXDatabase.Seed(new SOOrder { OrderType = "SO", OrderNbr = "SO01" });
@@ -73,7 +73,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void AdjustmentsAreNumberedDescribedLockedWhenPaidAndListedByRole()
 		{
-			Start(Admin, Today);
+			Lifecycle(Today);
 			Commission(1, "C", Alice); // a commission is not an adjustment
 			Commission(2, "A", Alice, type: "A");
 			var graph = PXGraph.CreateInstance<TALMETIACommissionAdjustmentEntry>();
@@ -83,7 +83,7 @@ namespace AdvancedCommission.Tests
 			graph.Commissions.Cache.SetValueExt<TALMETIACommission.commissionPlanId>(adjustment, 2);
 			Assert.Equal(("Year-end bonus", "Q"), (adjustment.Description, adjustment.Frequency));
 			graph.Save.Press();
-			Assert.Equal("COMM000001", PXDatabase.SelectAll<TALMETIACommission>().Single(c => c.SalesPersonId == Bob).CommissionCd);
+			Assert.Equal("000001", PXDatabase.SelectAll<TALMETIACommission>().Single(c => c.SalesPersonId == Bob).CommissionCd);
 
 			var copy = (TALMETIACommission)graph.Commissions.Cache.CreateCopy(adjustment);
 			copy.Status = "P";
@@ -98,9 +98,9 @@ namespace AdvancedCommission.Tests
 			Assert.False(graph.Commissions.AllowUpdate || graph.Commissions.AllowDelete || graph.Delete.GetEnabled());
 
 			string[] Listed() => PXGraph.CreateInstance<TALMETIACommissionAdjustmentEntry>().Commissions.Select().RowCast<TALMETIACommission>().Select(c => c.CommissionCd).OrderBy(c => c).ToArray();
-			Assert.Equal(new[] { "C2", "COMM000001" }, Listed());
+			Assert.Equal(new[] { "000001", "C2" }, Listed());
 			Login(Clerk, Today); // the clerk's salesperson is Bob
-			Assert.Equal(new[] { "COMM000001" }, Listed());
+			Assert.Equal(new[] { "000001" }, Listed());
 		}
 	}
 }

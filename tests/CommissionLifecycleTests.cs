@@ -1,12 +1,11 @@
 using System;
 using System.Linq;
-using AdvancedCommission.AR.DAC;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
 using PX.Data;
 using PX.Objects.AR;
 using Xunit;
-using static AdvancedCommission.Tests.LifecycleSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -15,9 +14,9 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ApprovalAccruesOrApprovesByPayoutTypeAndMarksTheSplitProcessed()
 		{
-			Start(Admin, new DateTime(2026, 1, 31));
-			Invoice("INV", "OPEN", 100m);
-			Invoice("INV", "PAID", 100m, ARDocStatus.Closed);
+			Lifecycle(new DateTime(2026, 1, 31));
+			Released("INV", "OPEN", 100m);
+			Released("INV", "PAID", 100m, ARDocStatus.Closed);
 			var line = new ARTran { TranType = "INV", RefNbr = "OPEN", LineNbr = 1, NoteID = Guid.NewGuid() };
 			PXDatabase.Seed(line);
 			PXDatabase.Seed(new TALMETIACommissionSplit { CommissionSplitId = 7, RefNoteId = line.NoteID, SalesPersonId = Bob, SplitPercentage = 100m, IsDefault = true });
@@ -45,7 +44,7 @@ namespace AdvancedCommission.Tests
 		public void AccruedCommissionsBecomeReadyWhenTheirPeriodHasPassed()
 		{
 			// Business date 2026-04-10; plans 1..5 are monthly, quarterly, yearly, bi-weekly and daily.
-			Start(Admin, new DateTime(2026, 4, 10));
+			Lifecycle(new DateTime(2026, 4, 10));
 			Commission(1, "F", Alice, plan: 1, date: new DateTime(2026, 3, 31)); // month passed
 			Commission(2, "F", Alice, plan: 1, date: new DateTime(2026, 4, 1));  // same month
 			Commission(3, "F", Alice, plan: 2, date: new DateTime(2026, 3, 31)); // quarter passed
@@ -71,15 +70,15 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ReleasingAPaymentThatClosesTheInvoiceAccruesItsApprovedCommissions()
 		{
-			Start(Admin, new DateTime(2026, 1, 31));
-			Invoice("INV", "INV01", 100m);
-			Invoice("INV", "INV02", 100m);
+			Lifecycle(new DateTime(2026, 1, 31));
+			Released("INV", "INV01", 100m);
+			Released("INV", "INV02", 100m);
 			Commission(1, "A", Alice, plan: 2, invoice: "INV01");
 			Commission(2, "C", Alice, plan: 2, invoice: "INV01");
 			Commission(3, "A", Bob, plan: 2, invoice: "INV02");
 
 			var entry = PXGraph.CreateInstance<ARPaymentEntry>();
-			entry.Document.Current = entry.Document.Insert(new ARPayment { DocType = ARDocType.Payment, RefNbr = "PMT01", CustomerID = 10, Hold = false, CuryOrigDocAmt = 130m });
+			entry.Document.Current = entry.Document.Insert(new ARPayment { DocType = ARDocType.Payment, RefNbr = "PMT01", CustomerID = CustomerId, Hold = false, CuryOrigDocAmt = 130m });
 			entry.Adjustments.Insert(new ARAdjust { AdjgDocType = "PMT", AdjgRefNbr = "PMT01", AdjdDocType = "INV", AdjdRefNbr = "INV01", CuryAdjgAmt = 100m });
 			entry.Adjustments.Insert(new ARAdjust { AdjgDocType = "PMT", AdjgRefNbr = "PMT01", AdjdDocType = "INV", AdjdRefNbr = "INV02", CuryAdjgAmt = 30m });
 			entry.release.Press();
@@ -92,7 +91,7 @@ namespace AdvancedCommission.Tests
 
 			// A second payment paying the rest of INV02, selected and released on the Release AR Documents screen.
 			entry = PXGraph.CreateInstance<ARPaymentEntry>();
-			entry.Document.Insert(new ARPayment { DocType = ARDocType.Payment, RefNbr = "PMT02", CustomerID = 10, Hold = false, CuryOrigDocAmt = 70m });
+			entry.Document.Insert(new ARPayment { DocType = ARDocType.Payment, RefNbr = "PMT02", CustomerID = CustomerId, Hold = false, CuryOrigDocAmt = 70m });
 			entry.Adjustments.Insert(new ARAdjust { AdjgDocType = "PMT", AdjgRefNbr = "PMT02", AdjdDocType = "INV", AdjdRefNbr = "INV02", CuryAdjgAmt = 70m });
 			entry.Save.Press();
 			var release = PXGraph.CreateInstance<ARDocumentRelease>();

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AdvancedCommission.AR.GraphExtensions;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using PX.Data;
 using PX.Objects.AR;
@@ -11,14 +10,9 @@ namespace AdvancedCommission.Tests
 {
 	public class CustomerSplitTests
 	{
-		internal static CustomerMaint NewCustomer(out TALMETIACustomerMaintExt ext, TALMETIACommissionSetup setup = null)
+		internal static CustomerMaint NewCustomer(out TALMETIACustomerMaintExt ext, Action<TALMETIACommissionSetup> set = null)
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserName = "admin", UserID = Guid.NewGuid(), BusinessDate = new DateTime(2026, 3, 1), BranchID = 1 };
-			PXDatabase.Seed(setup ?? new TALMETIACommissionSetup { RequireSplitTotal100 = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 1, SalesPersonCD = "ANNA", Descr = "Anna", IsActive = true });
-			PXDatabase.Seed(new SalesPerson { SalesPersonID = 2, SalesPersonCD = "BEN", Descr = "Ben", IsActive = true });
+			TestSetup.Start(new DateTime(2026, 3, 1), set ?? (s => s.RequireSplitTotal100 = true));
 			var graph = PXGraph.CreateInstance<CustomerMaint>();
 			graph.BAccount.Insert(new Customer { AcctCD = "C1", AcctName = "Acme" });
 			ext = graph.GetExtension<TALMETIACustomerMaintExt>();

@@ -1,7 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Web.UI;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.Graphs;
 using ObleTra.Controls;
 using ObleTra.UserControls;
@@ -18,9 +18,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ReadFormulaAnswersValidationPassedOrTheParserError()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PlanSetup.Login(PlanSetup.Admin);
+			TestSetup.Publish(new DateTime(2026, 1, 15));
 			var page = new Page();
 			page.Controls.Add(new PXDataSource { ID = "ds", TypeName = typeof(TALMETIACommissionPlanMaint).FullName });
 			var editor = new ExpressionControl { ID = "edFormula", DataSourceID = "ds", Parameters = "@Rate" };

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AdvancedCommission.CW.DAC;
-using AdvancedCommission.CW.Graphs;
 using AdvancedCommission.CW.Processors.Interfaces;
 using AdvancedCommission.Expressions;
 using CommonServiceLocator;
@@ -10,7 +9,7 @@ using PX.Objects.AR;
 using PX.Objects.CS;
 using PX.Objects.PM;
 using Xunit;
-using static AdvancedCommission.Tests.CalculationSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -19,8 +18,9 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void FormulasEvaluateAgainstAnInvoiceLineThroughTheRetrievals()
 		{
-			Start();
-			ARTran line = Invoice("INV", "INV001", new DateTime(2026, 2, 1), 100m)[0];
+			Start(new DateTime(2026, 3, 31));
+			Customer();
+			ARTran line = Invoice("INV", "INV001", new DateTime(2026, 2, 1), false, 100m)[0];
 			PXDatabase.Seed(new CSAttribute { AttributeID = "COLOR", ControlType = 1 });
 			PXDatabase.Seed(new CSAttribute { AttributeID = "VIP", ControlType = 4 });
 			PXDatabase.Seed(new CSAnswers { RefNoteID = CustomerNote, AttributeID = "COLOR", Value = "RED" });
@@ -37,23 +37,23 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void AFormulaThatDoesNotParseOrNamesNoKnownEntityEndsInTheProcessorsMessage()
 		{
-			Start();
-			Invoice("INV", "INV001", new DateTime(2026, 2, 1), 100m);
-			int bad = Plan(new[] { Alice }, ("=[ARTran.CuryTranAmt] >", "=10")).CommissionPlanId.Value;
-			int unknown = Plan(new[] { Alice }, ("=true", "=[Vendor.AcctName]")).CommissionPlanId.Value;
-			var graph = PXGraph.CreateInstance<TALMETIACalculateCommissionsProcess>();
-			graph.Plans.Process(true);
+			Start(new DateTime(2026, 3, 31));
+			Customer();
+			Invoice("INV", "INV001", new DateTime(2026, 2, 1), false, 100m);
+			int bad = Plan(new[] { Alice }, null, Rule("=[ARTran.CuryTranAmt] >", "=10")).CommissionPlanId.Value;
+			int unknown = Plan(new[] { Alice }, null, Rule("=true", "=[Vendor.AcctName]")).CommissionPlanId.Value;
+			var messages = Calculate();
 
-			var plans = PXProcessing.Items.Cast<TALMETIACommissionPlan>().ToList();
-			Assert.StartsWith("System could not interpret the condition for rule SRUL-", PXProcessing.Messages[plans.FindIndex(p => p.CommissionPlanId == bad)].Message);
-			Assert.StartsWith("System could not interpret the value for rule SRUL-", PXProcessing.Messages[plans.FindIndex(p => p.CommissionPlanId == unknown)].Message);
+			Assert.StartsWith("System could not interpret the condition for rule RUL-", messages[bad].Message);
+			Assert.StartsWith("System could not interpret the value for rule RUL-", messages[unknown].Message);
 			Assert.Empty(PXDatabase.SelectAll<TALMETIACommission>());
 		}
 
 		[Fact]
 		public void AFormulaNamingAMultiRowEntityBecomesOneFormulaPerReferencedRow()
 		{
-			Start();
+			Start(new DateTime(2026, 3, 31));
+			Customer();
 			PXDatabase.Seed(new PMProject { ContractID = 7, ContractCD = "PRJ", CustomerID = CustomerId, BaseType = "P" });
 			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 1, ProjectID = 7, CuryTranAmt = 100m });
 			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 2, ProjectID = 7, CuryTranAmt = 40m });

@@ -6,7 +6,7 @@ using AdvancedCommission.PM.GraphExtensions;
 using PX.Data;
 using PX.Data.Maintenance.GI;
 using Xunit;
-using static AdvancedCommission.Tests.InquirySetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -22,10 +22,10 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void InquiryUsedByARuleCannotBeDeletedMustKeepItsTablesAndOpensTheRulesPlan()
 		{
-			Start();
+			Start(new DateTime(2026, 3, 31));
 			Guid used = Inquiry("Used"), lacking = Inquiry("Lacking", withSplitTable: false), free = Inquiry("Free", withSplitTable: false);
-			TALMETIACommissionPlan plan = Plan("F", "I", "A", used, 1, new TALMETIACommissionRule { TargetGi = used, TargetGiResult = 1 });
-			Plan("F", "I", "A", lacking, 1, new TALMETIACommissionRule { TargetGi = lacking, TargetGiResult = 1 });
+			TALMETIACommissionPlan plan = InquiryPlan("F", "I", "A", used, 1);
+			InquiryPlan("F", "I", "A", lacking, 1);
 
 			GenericInquiryDesigner designer = Open(used);
 			designer.Designs.Delete(designer.Designs.Current);

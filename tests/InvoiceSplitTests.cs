@@ -12,7 +12,7 @@ using PX.Objects.CT;
 using PX.Objects.PM;
 using PX.Objects.SO;
 using Xunit;
-using static AdvancedCommission.Tests.DocumentSplitSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -27,10 +27,18 @@ namespace AdvancedCommission.Tests
 
 		private static TALMETIAArInvoiceEntryExt Ext(ARInvoiceEntry graph) => graph.GetExtension<TALMETIAArInvoiceEntryExt>();
 
+		// Bob's split of the current line, changed as given.
+		private static TALMETIACommissionSplit ChangeBob(ARInvoiceEntry graph, Action<TALMETIACommissionSplit> set)
+		{
+			TALMETIACommissionSplit split = Ext(graph).TALMETIACommissionSplits.Select().RowCast<TALMETIACommissionSplit>().Single(s => s.SalesPersonId == Bob);
+			set(split);
+			return Ext(graph).TALMETIACommissionSplits.Update(split);
+		}
+
 		[Fact]
 		public void LineSplitsComeFromTheInvoiceDefaultsOrElseTheCustomerLocation()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran first = graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
 			var dflt = Ext(graph).TALMETIAInvoiceCommissionSplits.Insert(new TALMETIADefaultDocumentCommissionSplit { SalesPersonId = 2, IsDefault = true });
@@ -45,7 +53,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void LineSplitsComeFromTheSalesOrderLineTheProjectTaskOrTheContractItem()
 		{
-			Start();
+			Documents();
 			Guid soNote = Guid.NewGuid(), taskNote = Guid.NewGuid(), detailNote = Guid.NewGuid();
 			PXDatabase.Seed(new SOLine { OrderType = "SO", OrderNbr = "SO001", LineNbr = 1, NoteID = soNote });
 			var task = new PMTask { ProjectID = 5, TaskID = 7, NoteID = taskNote };
@@ -72,7 +80,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CreditMemoCopiesTheOriginalInvoiceSplits()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			Ext(graph).TALMETIAInvoiceCommissionSplits.Insert(new TALMETIADefaultDocumentCommissionSplit { SalesPersonId = 2, IsDefault = true });
 			graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
@@ -91,7 +99,7 @@ namespace AdvancedCommission.Tests
 		[InlineData(WebDialogResult.No, "1:70P,2:30")]
 		public void ChangingTheLocationAsksToReloadTheCustomerSplits(WebDialogResult answer, string expected)
 		{
-			Start();
+			Documents();
 			Split(CustomerNote, 2, 100m, true, 11);
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran line = graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
@@ -107,14 +115,11 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void SplitDialogChecksTheLineSplitsOrPutsBackTheDefaultsAndSaveNeedsOnePrimary()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran line = graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
 			var splits = Ext(graph).TALMETIACommissionSplits;
-			TALMETIACommissionSplit ben = splits.Select().RowCast<TALMETIACommissionSplit>().Single(s => s.SalesPersonId == 2);
-			ben.SplitPercentage = 50m;
-			ben.IsDefault = true;
-			ben = splits.Update(ben);
+			TALMETIACommissionSplit ben = ChangeBob(graph, s => (s.SplitPercentage, s.IsDefault) = (50m, true));
 			splits.View.Answer = WebDialogResult.Yes;
 			Ext(graph).TALMETIACommissionSplit.Press();
 			Assert.Equal("The total for each location must be equal to 100%", splits.Cache.GetError<TALMETIACommissionSplit.splitPercentage>(ben));
@@ -130,7 +135,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void DefaultSplitDialogAndSaveRefuseDefaultsWithoutPrimary()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			var defaults = Ext(graph).TALMETIAInvoiceCommissionSplits;
 			defaults.Insert(new TALMETIADefaultDocumentCommissionSplit { SalesPersonId = 2 });
@@ -148,14 +153,11 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void LineShowsDollarAmountsOverTheLineAndPercentagesOver100()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran line = graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
 			var splits = Ext(graph).TALMETIACommissionSplits;
-			TALMETIACommissionSplit ben = splits.Select().RowCast<TALMETIACommissionSplit>().Single(s => s.SalesPersonId == 2);
-			ben.SplitPercentage = 50m;
-			ben.DollarAmt = 300m;
-			ben = splits.Update(ben);
+			TALMETIACommissionSplit ben = ChangeBob(graph, s => (s.SplitPercentage, s.DollarAmt) = (50m, 300m));
 			graph.Save.Press();
 			PXCache lines = graph.Transactions.Cache;
 			lines.RaiseRowSelected(line);
@@ -171,14 +173,14 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ProcessedLinesAreLockedAndReleaseRunsTheAfterReleaseHook()
 		{
-			Start();
+			Documents();
 			ARInvoiceEntry graph = NewInvoice();
 			graph.Transactions.Insert(new ARTran { CuryTranAmt = 200m });
 			graph.Save.Press();
 			PXDatabase.Seed(new ARRegister { DocType = "CRM", RefNbr = "CRM001", Status = ARDocStatus.Closed, Released = true });
 			PXDatabase.Seed(new ARAdjust { AdjgDocType = "CRM", AdjgRefNbr = "CRM001", AdjdDocType = "INV", AdjdRefNbr = "INV001", AdjNbr = 1 });
-			PXDatabase.Seed(new TALMETIACommission { CommissionId = 1, CommissionCd = "C1", InvoiceDocumentType = "INV", InvoiceReferenceNumber = "INV001", InvoiceLineNumber = 1, Status = "A", CommissionType = "C", SalesPersonId = 1, CommissionDate = new DateTime(2026, 3, 1), ReasonCode = "COMM" });
-			PXDatabase.Seed(new TALMETIACommission { CommissionId = 2, CommissionCd = "C2", InvoiceDocumentType = "CRM", InvoiceReferenceNumber = "CRM001", InvoiceLineNumber = 1, Status = "A", CommissionType = "C", SalesPersonId = 1, CommissionDate = new DateTime(2026, 3, 1), ReasonCode = "COMM" });
+			Commission(1, "A", Alice, invoice: "INV001");
+			Commission(2, "A", Alice, invoice: "CRM001", docType: "CRM");
 
 			graph = PXGraph.CreateInstance<ARInvoiceEntry>();
 			graph.Document.Current = PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>>>.Select(graph, "INV001");
@@ -197,7 +199,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ContractUsageLinesTakeTheContractDetailSplitsOnSave()
 		{
-			Start();
+			Documents();
 			Guid first = Guid.NewGuid(), second = Guid.NewGuid();
 			PXDatabase.Seed(new Contract { ContractID = 9, BaseType = "C" });
 			PXDatabase.Seed(new ContractDetail { ContractDetailID = 3, ContractID = 9, LineNbr = 1, NoteID = first });

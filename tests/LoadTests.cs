@@ -1,15 +1,14 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using AdvancedCommission.AR.CacheExtensions;
+using System.Runtime.Serialization;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
 using PX.Data;
-using PX.Objects.AR;
 using PX.Objects.GL;
 using PX.Objects.PR;
 using Xunit;
-using static AdvancedCommission.Tests.PaymentSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -17,16 +16,30 @@ namespace AdvancedCommission.Tests
 	{
 		private const string NoLicence = "No valid Advance Comission license key was found, please correct.";
 
+		// The graph built by the base graph's construction only: its own constructor body, which refuses without a licence, is
+		// not run, so the test drives the code after the check itself.
+		private static T BehindLicenceCheck<T>() where T : PXGraph
+		{
+			var graph = (T)FormatterServices.GetUninitializedObject(typeof(T));
+			typeof(T).BaseType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(graph, null);
+			return graph;
+		}
+
+		// The process delegate the constructor sets after its check (a lambda kept by the compiler on the graph itself).
+		private static PXProcessingBase<TALMETIACommission>.ProcessListDelegate ProcessAfterCheck(PXGraph graph) =>
+			(PXProcessingBase<TALMETIACommission>.ProcessListDelegate)graph.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+				.Single(m => m.Name.StartsWith("<.ctor>")).CreateDelegate(typeof(PXProcessingBase<TALMETIACommission>.ProcessListDelegate), graph);
+
 		[Fact]
 		public void CalcDrawsRefusesWithoutALicenceAndBehindTheCheckSummarisesTheDrawsOfEachSalesperson()
 		{
-			Start(s => s.EnableDraws = true);
+			Payment(s => s.EnableDraws = true);
 			SalesPerson(Alice, e => e.UsrTALMETIAMinDrawAmt = 500m);
 			SalesPerson(Bob, e => { e.UsrTALMETIADrawBalance = 150m; e.UsrTALMETIAMinDrawAmt = 100m; e.UsrTALMETIAEnableMaxDrawPmt = true; e.UsrTALMETIAMaxDrawPmt = 100m; });
-			Commission(1, Alice, "C", 300m);
-			Commission(2, Bob, "C", 400m);
-			Commission(3, Bob, "D", 30m);
-			Commission(4, Bob, "C", 900m, status: "A");
+			Commission(1, "R", Alice, amount: 300m);
+			Commission(2, "R", Bob, amount: 400m);
+			Commission(3, "R", Bob, type: "D", amount: 30m);
+			Commission(4, "A", Bob, amount: 900m);
 			Assert.Equal(NoLicence, Assert.Throws<PXException>(() => PXGraph.CreateInstance<TALMETIACommissionCalcDraws>()).Message);
 
 			var graph = BehindLicenceCheck<TALMETIACommissionCalcDraws>();
@@ -45,11 +58,11 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void GLLoadRefusesWithoutALicenceAndBehindTheCheckLoadsCommissionsIntoABatch()
 		{
-			Start(s => s.EnableGLIntegration = true);
+			Payment(s => s.EnableGLIntegration = true);
 			PXDatabase.Seed(new TALMETIACommissionStatusGLSetup { StatusName = "R", Allowed = true });
-			Commission(1, Alice, "C", 100m, project: 5);
-			Commission(2, Bob, "C", 50m);
-			Commission(3, Bob, "C", 70m, status: "A");
+			Commission(1, "R", Alice, amount: 100m, set: c => c.ProjectId = 5);
+			Commission(2, "R", Bob, amount: 50m);
+			Commission(3, "A", Bob, amount: 70m);
 			Assert.Equal(NoLicence, Assert.Throws<PXException>(() => PXGraph.CreateInstance<CWACGLLoadProcess>()).Message);
 
 			var graph = BehindLicenceCheck<CWACGLLoadProcess>();
@@ -82,14 +95,14 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void PayrollLoadRefusesWithoutALicenceAndBehindTheCheckLoadsEarningsPerSalespersonAndTask()
 		{
-			Start(s => s.EnablePayrollIntegration = true);
+			Payment(s => s.EnablePayrollIntegration = true);
 			SalesPerson(Alice, e => e.UsrTALMETIAEmployeeID = 301);
 			SalesPerson(Bob, e => e.UsrTALMETIAEmployeeID = 302);
 			PXDatabase.Seed(new PRPayGroup { PayGroupID = "WEEKLY" });
-			Commission(1, Alice, "C", 100m, project: 5);
-			Commission(2, Alice, "C", 20m, project: 5);
-			Commission(3, Bob, "D", 40m);
-			Commission(4, Alice, "A", -10m);
+			Commission(1, "R", Alice, amount: 100m, set: c => c.ProjectId = 5);
+			Commission(2, "R", Alice, amount: 20m, set: c => c.ProjectId = 5);
+			Commission(3, "R", Bob, type: "D", amount: 40m);
+			Commission(4, "R", Alice, type: "A", amount: -10m);
 			Assert.Equal(NoLicence, Assert.Throws<PXException>(() => PXGraph.CreateInstance<TALMETIAPayrollLoadProcess>()).Message);
 
 			var graph = BehindLicenceCheck<TALMETIAPayrollLoadProcess>();
@@ -109,7 +122,7 @@ namespace AdvancedCommission.Tests
 			Assert.All(earnings, e => Assert.Equal(("PR000001", "COMM"), (e.BatchNbr, e.TypeCD)));
 			Assert.Equal(new[] { earnings[0].RecordID, earnings[0].RecordID, earnings[1].RecordID, null }, new[] { 1, 2, 3, 4 }.Select(id => Find(id).PayrollEarningDetailID));
 			Assert.Equal("PPPR", string.Concat(new[] { 1, 2, 3, 4 }.Select(id => Find(id).Status)));
-			Assert.Equal(40m, PXDatabase.SelectAll<SalesPerson>().Single(s => s.SalesPersonID == Bob).GetExtension<TALMETIASalesPersonExt>().UsrTALMETIADrawBalance);
+			Assert.Equal(40m, SalesPersonExt(Bob).UsrTALMETIADrawBalance);
 
 			// Deleting an earning, then the batch, clears the references on the commissions.
 			var entry = PXGraph.CreateInstance<PRPayBatchEntry>();

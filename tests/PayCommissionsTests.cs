@@ -1,13 +1,11 @@
 using System.Linq;
 using AdvancedCommission.AP.CacheExtensions;
-using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
 using PX.Data;
 using PX.Objects.AP;
-using PX.Objects.AR;
 using Xunit;
-using static AdvancedCommission.Tests.PaymentSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -16,12 +14,12 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void ReadyCommissionsArePaidBilledToTheVendorAndDrawsPosted()
 		{
-			Start(s => s.ActivateCashActOverride = true);
-			Commission(1, Alice, "C", 100m);
-			Commission(2, Alice, "C", 50m);
-			Commission(3, Alice, "A", -30m);
-			Commission(4, Bob, "D", 40m);
-			Commission(5, Alice, "C", 70m, status: "A");
+			Payment(s => s.ActivateCashActOverride = true);
+			Commission(1, "R", Alice, amount: 100m);
+			Commission(2, "R", Alice, amount: 50m);
+			Commission(3, "R", Alice, type: "A", amount: -30m);
+			Commission(4, "R", Bob, type: "D", amount: 40m);
+			Commission(5, "A", Alice, amount: 70m);
 
 			var graph = PXGraph.CreateInstance<TALMETIAPayCommissionsProcess>();
 			graph.Commissions.ProcessAll();
@@ -35,7 +33,7 @@ namespace AdvancedCommission.Tests
 			Assert.Equal(new[] { 30m, 150m }, bills.Select(b => b.CuryOrigDocAmt.Value));
 			APInvoice inv = bills[1];
 			Assert.Equal(new[] { inv.RefNbr, inv.RefNbr, bills[0].RefNbr, null }, new[] { 1, 2, 3, 4 }.Select(id => Find(id).BillReferenceNumber));
-			Assert.Equal(40m, PXDatabase.SelectAll<SalesPerson>().Single(s => s.SalesPersonID == Bob).GetExtension<TALMETIASalesPersonExt>().UsrTALMETIADrawBalance);
+			Assert.Equal(40m, SalesPersonExt(Bob).UsrTALMETIADrawBalance);
 
 			// Deleting a bill line on the bills screen clears the commission's bill reference.
 			PXHost.AccessInfo.ScreenID = "AP.30.10.00";
@@ -52,9 +50,9 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void AFailedBillLeavesItsCommissionsReadyWithTheErrorAndTheRunReportsIt()
 		{
-			Start(billNumbering: false);
-			Commission(1, Alice, "C", 100m);
-			Commission(2, Bob, "C", 20m);
+			Payment(billNumbering: false);
+			Commission(1, "R", Alice, amount: 100m);
+			Commission(2, "R", Bob, amount: 20m);
 
 			PXGraph.CreateInstance<TALMETIAPayCommissionsProcess>().Commissions.ProcessAll();
 
@@ -67,16 +65,16 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void PostingADrawRecordsItUpdatesTheBalanceAndClearsTheAdvance()
 		{
-			Start();
+			Payment();
 			SalesPerson(Bob, e => { e.UsrTALMETIADrawBalance = 100m; e.UsrTALMETIAMinDrawAmt = 500m; e.UsrTALMETIAIsAdvance = true; });
 			var graph = PXGraph.CreateInstance<TALMETIACommissionPostDraws>();
-			graph.PostDraw(Commission(1, Bob, "C", 10m));
-			graph.PostDraw(Commission(2, Bob, "D", -60m));
+			graph.PostDraw(Commission(1, "R", Bob, amount: 10m));
+			graph.PostDraw(Commission(2, "R", Bob, type: "D", amount: -60m));
 			graph.Actions.PressSave();
 
 			TALMETIACommissionDraw draw = PXDatabase.SelectAll<TALMETIACommissionDraw>().Single();
 			Assert.Equal((Bob, 100m, 40m, -60m, 500m, true), (draw.SalespersonId.Value, draw.OrigDrawBalance.Value, draw.DrawBalance.Value, draw.DrawAmt.Value, draw.MinDrawAmt.Value, draw.IsAdvance.Value));
-			var bob = PXDatabase.SelectAll<SalesPerson>().Single(s => s.SalesPersonID == Bob).GetExtension<TALMETIASalesPersonExt>();
+			var bob = SalesPersonExt(Bob);
 			Assert.Equal((40m, 0m, false), (bob.UsrTALMETIADrawBalance.Value, bob.UsrTALMETIAMinDrawAmt.Value, bob.UsrTALMETIAIsAdvance.Value));
 		}
 	}

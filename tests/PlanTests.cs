@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using AdvancedCommission.AR.DAC;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
@@ -8,30 +9,31 @@ using PX.Data.Maintenance.GI;
 using PX.Objects.AR;
 using PX.Objects.EP;
 using Xunit;
-using static AdvancedCommission.Tests.PlanSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
 	public class PlanTests
 	{
+		private static readonly DateTime Today = new DateTime(2026, 1, 15);
 		private const string DateWarning = "Planned Start Date for the given Commission Plan should be before the Planned End Date.";
 
 		[Fact]
 		public void PlanIsSavedWithItsNumberAndRulesOfItsKind()
 		{
-			Start(Admin);
+			Start(Today);
 			var graph = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();
 			var plan = NewPlan(graph, "Flat 5%");
 			Assert.Equal("<NEW>", plan.CommissionPlanCd);
 			var r1 = graph.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "=[ARTran.CuryTranAmt] * 0.05" });
 			Assert.Equal("F", r1.PlanType);
 			graph.Save.Press();
-			Assert.Equal("PLAN000001", plan.CommissionPlanCd);
+			Assert.Equal("PLN-000001", plan.CommissionPlanCd);
 
 			graph.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "=[ARTran.CuryTranAmt] * 0.07" });
 			graph.Save.Press();
 			var rules = graph.CommissionRuleFlatRate.Select().RowCast<TALMETIACommissionRuleFlatRate>().ToList();
-			Assert.Equal(new[] { "RULE000001", "RULE000002" }, rules.Select(r => r.CommissionRuleCd));
+			Assert.Equal(new[] { "RUL-000001", "RUL-000002" }, rules.Select(r => r.CommissionRuleCd));
 			Assert.Equal(new int?[] { 1, 2 }, rules.Select(r => r.SortOrder));
 			Assert.All(PXDatabase.SelectAll<TALMETIACommissionRule>(), r => Assert.Equal(plan.CommissionPlanId, r.CommissionPlanId));
 
@@ -40,7 +42,7 @@ namespace AdvancedCommission.Tests
 			graph.CommissionRuleFlatRate.Delete(rules[0]);
 			graph.CommissionRuleFlatRate.Delete(rules[1]);
 			graph.Save.Press();
-			Assert.Equal("RULE000001", PXDatabase.SelectAll<TALMETIACommissionRule>().Single().CommissionRuleCd);
+			Assert.Equal("RUL-000001", PXDatabase.SelectAll<TALMETIACommissionRule>().Single().CommissionRuleCd);
 			graph.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "1" });
 			plan.Type = "P";
 			graph.CommissionPlan.Update(plan);
@@ -52,7 +54,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void DatesAreWarnedAndRuleInquiryIsChecked()
 		{
-			Start(Admin);
+			Start(Today);
 			var graph = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();
 			var plan = NewPlan(graph, "Inquiry");
 			graph.CommissionPlan.Cache.SetValueExt<TALMETIACommissionPlan.endDate>(plan, new DateTime(2025, 6, 30));
@@ -73,7 +75,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void WithoutLicenceThePlanScreenRefusesEdits()
 		{
-			Start(Admin);
+			Start(Today);
 			var graph = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();
 			var plan = graph.CommissionPlan.Insert(new TALMETIACommissionPlan { Name = "Any" });
 			graph.CommissionPlan.Cache.RaiseRowSelected(plan);
@@ -87,7 +89,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CopiedPlanIsPastedWithItsSettingsAndRules()
 		{
-			Start(Admin);
+			Start(Today);
 			var source = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();
 			var plan = NewPlan(source, "Quarterly");
 			plan.PayoutType = "E";
@@ -103,10 +105,10 @@ namespace AdvancedCommission.Tests
 			target.CopyPaste.Press(new PXAdapter(target.CommissionPlan.View) { Menu = "Paste" });
 			target.Save.Press();
 
-			Assert.Equal("PLAN000002", pasted.CommissionPlanCd);
+			Assert.Equal("PLN-000002", pasted.CommissionPlanCd);
 			Assert.Equal(("Quarterly", "E", "W"), (pasted.Name, pasted.PayoutType, pasted.Frequency));
 			var rules = PXDatabase.SelectAll<TALMETIACommissionRule>().Where(r => r.CommissionPlanId == pasted.CommissionPlanId).OrderBy(r => r.CommissionRuleCd).ToList();
-			Assert.Equal(new[] { "RULE000003", "RULE000004" }, rules.Select(r => r.CommissionRuleCd));
+			Assert.Equal(new[] { "RUL-000003", "RUL-000004" }, rules.Select(r => r.CommissionRuleCd));
 			Assert.Equal(new[] { "=[ARTran.CuryTranAmt] * 0.05", "=[ARTran.CuryTranAmt] * 0.02" }, rules.Select(r => r.Value));
 			Assert.Equal("=[ARTran.Qty] > 1", rules[0].Condition);
 		}
@@ -114,7 +116,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void PlansAreListedByTheUsersRoleAndOpenThePlanScreen()
 		{
-			Start(Admin);
+			Start(Today);
 			Seed(1, "MINE", Clerk);
 			Seed(2, "ASSIGNED", Admin);
 			Seed(3, "OTHER", Admin);
@@ -125,7 +127,7 @@ namespace AdvancedCommission.Tests
 				view(PXGraph.CreateInstance<T>()).Select().RowCast<TALMETIACommissionPlan>().Select(p => p.CommissionPlanCd).OrderBy(c => c).ToArray();
 			Assert.Equal(new[] { "ASSIGNED", "MINE", "OTHER" }, Listed<TALMETIACommissionPlanEntry>(g => g.CommissionPlan));
 			Assert.Equal(new[] { "ASSIGNED", "MINE", "OTHER" }, Listed<TALMETIACommissionPlanMaint>(g => g.CommissionPlan));
-			Login(Clerk);
+			Login(Clerk, Today);
 			Assert.Equal(new[] { "ASSIGNED", "MINE" }, Listed<TALMETIACommissionPlanEntry>(g => g.CommissionPlan));
 			Assert.Equal(new[] { "ASSIGNED", "MINE" }, Listed<TALMETIACommissionPlanMaint>(g => g.CommissionPlan));
 
@@ -135,6 +137,17 @@ namespace AdvancedCommission.Tests
 			Assert.Equal("MINE", ((TALMETIACommissionPlanMaint)open.Graph).CommissionPlan.Current.CommissionPlanCd);
 			var insert = Assert.Throws<PXRedirectRequiredException>(() => list.ActionInsert.Press());
 			Assert.Null(((TALMETIACommissionPlanMaint)insert.Graph).CommissionPlan.Current);
+		}
+
+		// What the plan screen's RowSelected does after its licence check (the check itself stays failing).
+		private static void BehindLicence(TALMETIACommissionPlanMaint graph, string method, params object[] args) =>
+			typeof(TALMETIACommissionPlanMaint).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(graph, args);
+
+		private static TALMETIACommissionPlan NewPlan(TALMETIACommissionPlanMaint graph, string name)
+		{
+			var plan = graph.CommissionPlan.Insert(new TALMETIACommissionPlan { Name = name, StartDate = new DateTime(2026, 1, 1), EndDate = new DateTime(2026, 12, 31) });
+			BehindLicence(graph, "SetupPersistingCheck", plan);
+			return plan;
 		}
 
 		private static void Seed(int id, string cd, Guid createdBy) => PXDatabase.Seed(new TALMETIACommissionPlan

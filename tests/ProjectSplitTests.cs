@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AdvancedCommission.AR.CacheExtensions;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.PM.CacheExtensions;
 using PX.Data;
@@ -9,24 +8,17 @@ using PX.Objects.AR;
 using PX.Objects.CS.FeaturesSet;
 using PX.Objects.PM;
 using Xunit;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
 	public class ProjectSplitTests : IDisposable
 	{
-		private static readonly Guid CustomerNote = Guid.NewGuid();
-
-		// project 5 of customer 100 (location 10); the customer's splits: location 10 Anna 70 % primary + Ben 30 %, location 20 Anna 100 %
+		// projects 5 and 6 of customer 100 (location 10); the customer's splits at location 10 and, at location 20, Alice 100 %
 		private static void Start()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserName = "admin", UserID = Guid.NewGuid(), BusinessDate = new DateTime(2026, 3, 1), BranchID = 1 };
-			PXDatabase.Seed(new TALMETIACommissionSetup { RequireSplitTotal100 = true, EnableCommissionsFromProjects = true });
-			PXAccess.SetFeature<projectModule>(true);
-			PXDatabase.Seed(new Customer { BAccountID = 100, AcctCD = "C100", AcctName = "Acme", DefLocationID = 10, NoteID = CustomerNote });
-			foreach (var (sp, loc, pct) in new[] { (1, 10, 70m), (2, 10, 30m), (1, 20, 100m) })
-				PXDatabase.Seed(new TALMETIACommissionSplit { RefNoteId = CustomerNote, Type = typeof(Customer).FullName, SalesPersonId = sp, LocationID = loc, SplitPercentage = pct, IsDefault = sp == 1, Processed = false });
+			Documents();
+			Split(CustomerNote, Alice, 100m, true, 20);
 			foreach (int id in new[] { 5, 6 })
 			{
 				var project = new PMProject { ContractID = id, ContractCD = "PRJ" + id, BaseType = "P", CustomerID = 100, LocationID = 10, CreateProforma = id == 5, NoteID = Guid.NewGuid() };
@@ -39,9 +31,6 @@ namespace AdvancedCommission.Tests
 		}
 
 		public void Dispose() => PXAccess.SetFeature<projectModule>(false);
-
-		private static string Splits(Guid? refNote) => string.Join(",", PXDatabase.SelectAll<TALMETIACommissionSplit>()
-			.Where(s => s.RefNoteId == refNote).OrderBy(s => s.SalesPersonId).Select(s => $"{s.SalesPersonId}:{s.SplitPercentage:0}{(s.IsDefault == true ? "P" : "")}@{s.LocationID}"));
 
 		[Fact]
 		public void BillingCarriesTheRecurringItemActualCostToTheProformaAndArLines()
@@ -70,9 +59,9 @@ namespace AdvancedCommission.Tests
 			PMTask task = graph.Task.Insert(new PMTask { ProjectID = 5, TaskCD = "T1" });
 			Assert.True(task.GetExtension<TALMETIAPmTaskExt>().UsrTALMETIACommissionable);
 			graph.Save.Press();
-			Assert.Equal("1:70P@10,2:30@10", Splits(task.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(task.NoteID));
 			Assert.Equal(3, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == CustomerNote));
-			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == task.NoteID), s => Assert.Equal(typeof(PMTask).FullName, s.Type));
+			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == task.NoteID), s => Assert.Equal((typeof(PMTask).FullName, 10), (s.Type, s.LocationID.Value)));
 
 			graph.Task.Cache.SetValueExt<TALMETIAPmTaskExt.usrTALMETIACommissionable>(task, false);
 			graph.Save.Press();

@@ -3,7 +3,7 @@ using System.Linq;
 using PX.Data;
 using PX.Objects.CS;
 using Xunit;
-using static AdvancedCommission.Tests.LifecycleSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -12,7 +12,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CommissionCodesSaveWithoutAccountsAndDefaultOrUsedCodesAreLocked()
 		{
-			Start(Admin, new DateTime(2026, 1, 31));
+			Lifecycle(new DateTime(2026, 1, 31));
 			Commission(1, "A", Alice, set: c => c.ReasonCode = "BONUS");  // in use
 			Commission(2, "C", Alice, set: c => c.ReasonCode = "SPIFF"); // calculated only: not in use
 

@@ -8,7 +8,7 @@ using PX.Data;
 using PX.Objects.AR;
 using PX.Objects.SO;
 using Xunit;
-using static AdvancedCommission.Tests.DocumentSplitSetup;
+using static AdvancedCommission.Tests.TestSetup;
 
 namespace AdvancedCommission.Tests
 {
@@ -30,7 +30,7 @@ namespace AdvancedCommission.Tests
 		[InlineData(WebDialogResult.No, "1:70P,2:30")]
 		public void OrderTakesTheCustomerSplitsAndAsksToReloadThemWhenTheLocationChanges(WebDialogResult answer, string afterChange)
 		{
-			Start();
+			Documents();
 			Split(CustomerNote, 2, 100m, true, 11);
 			var (graph, line) = NewOrder();
 			SOOrder order = graph.Document.Current;
@@ -49,7 +49,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void CopyOrderCopiesTheOrderLinesAndTheirSplits()
 		{
-			Start();
+			Documents();
 			var (graph, line) = NewOrder();
 			graph.Save.Press();
 			SOOrder source = graph.Document.Current;
@@ -67,7 +67,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void SplitDialogChecksTheLineSplitsOrRevertsThem()
 		{
-			Start();
+			Documents();
 			var (graph, line) = NewOrder();
 			graph.Save.Press();
 			var ext = graph.GetExtension<TALMETIASoOrderEntryExt>();
@@ -90,12 +90,12 @@ namespace AdvancedCommission.Tests
 		[InlineData(WebDialogResult.Cancel, 1)]
 		public void DeletingALineWithCalculatedCommissionsAsksAndRemovesThem(WebDialogResult answer, int left)
 		{
-			Start();
+			Documents();
 			var (graph, line) = NewOrder();
 			graph.Transactions.Insert(new SOLine { InventoryID = 2, OrderQty = 1m, CuryLineAmt = 50m });
 			graph.Save.Press();
-			Commission(1, 1, "C");
-			Commission(2, 2, "A");
+			OrderCommission(1, 1, "C");
+			OrderCommission(2, 2, "A");
 			graph = PXGraph.CreateInstance<SOOrderEntry>();
 			graph.Document.Current = graph.Document.Search<SOOrder.orderNbr>("SO001", "SO");
 			var lines = graph.Transactions.Select().RowCast<SOLine>().OrderBy(l => l.LineNbr).ToList();
@@ -111,16 +111,12 @@ namespace AdvancedCommission.Tests
 			Assert.Equal(left * 2, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == line.NoteID));
 		}
 
-		private static void Commission(int id, int lineNbr, string status) => PXDatabase.Seed(new TALMETIACommission
-		{
-			CommissionId = id, CommissionCd = "C" + id, LineOrderType = "SO", SoOrderNbr = "SO001", LineNbr = lineNbr, Status = status,
-			CommissionType = "C", SalesPersonId = 1, CommissionDate = new DateTime(2026, 3, 1), ReasonCode = "COMM"
-		});
+		private static void OrderCommission(int id, int lineNbr, string status) => Commission(id, status, Alice, set: c => (c.LineOrderType, c.SoOrderNbr, c.LineNbr) = ("SO", "SO001", lineNbr));
 
 		[Fact]
 		public void InvoicingAnOrderCarriesTheActualCostAndTheOrderDefaultSplits()
 		{
-			Start();
+			Documents();
 			var (orderGraph, _) = NewOrder();
 			orderGraph.Save.Press();
 			var graph = PXGraph.CreateInstance<SOInvoiceEntry>();

@@ -15,8 +15,8 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void SalespersonShowsPlansAndDrawsAndGuardsEmployeeActiveAndMinDraw()
 		{
-			// Anna (1) and Ben (2) split a customer's commission, entered on the customer screen
-			var customers = CustomerSplitTests.NewCustomer(out var customerExt, new TALMETIACommissionSetup { RequireSplitTotal100 = true, EnableDraws = true, EnablePayrollIntegration = true });
+			// Alice (1) and Bob (2) split a customer's commission, entered on the customer screen
+			var customers = CustomerSplitTests.NewCustomer(out var customerExt, s => (s.RequireSplitTotal100, s.EnableDraws, s.EnablePayrollIntegration) = (true, true, true));
 			customerExt.TALMETIACommissionSplits.Insert(new TALMETIACommissionSplit { SalesPersonId = 2 });
 			customers.Save.Press();
 			PXDatabase.Seed(new SalesPerson { SalesPersonID = 3, SalesPersonCD = "CARL", Descr = "Carl", IsActive = true });

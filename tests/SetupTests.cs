@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.DAC;
 using AdvancedCommission.CW.Graphs;
 using AdvancedCommission.GL.CacheExtensions;
@@ -14,10 +13,7 @@ namespace AdvancedCommission.Tests
 	{
 		private static TALMETIACommissionSetupMaint Start()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserName = "admin", BusinessDate = new DateTime(2026, 1, 15) };
-			PXHost.Publish(); // the numberings the setup defaults name
+			TestSetup.Publish(new DateTime(2026, 1, 15)); // the numberings the setup defaults name
 			return PXGraph.CreateInstance<TALMETIACommissionSetupMaint>();
 		}
 

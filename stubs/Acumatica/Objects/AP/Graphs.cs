@@ -1,7 +1,7 @@
 // Stand-in for Acumatica: AP screen APInvoiceEntry (Bills and Adjustments): line numbers and the document total.
 
-using System.Linq;
 using PX.Data;
+using PX.Objects.Common;
 
 namespace PX.Objects.AP
 {
@@ -15,25 +15,18 @@ namespace PX.Objects.AP
 
 		protected virtual void APTran_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
-			e.NewValue = Transactions.Select().RowCast<APTran>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+			e.NewValue = DocumentLines.NextLineNbr(Transactions.Select().RowCast<APTran>(), t => t.LineNbr);
 		}
 
 		protected virtual void APTran_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
 		protected virtual void APTran_RowUpdated(PXCache sender, PXRowUpdatedEventArgs e) => SumLines();
 		protected virtual void APTran_RowDeleted(PXCache sender, PXRowDeletedEventArgs e) => SumLines();
 
-		private void SumLines()
+		private void SumLines() => DocumentLines.SumLines(Document, Transactions, t => t.CuryLineAmt, null, (doc, total) =>
 		{
-			APInvoice doc = Document.Current;
-			PXEntryStatus status = doc == null ? PXEntryStatus.Notchanged : Document.Cache.GetStatus(doc);
-			if (doc == null || status == PXEntryStatus.Deleted || status == PXEntryStatus.InsertedDeleted)
-				return;
-			decimal total = Transactions.Select().RowCast<APTran>().Sum(t => t.CuryLineAmt ?? 0m);
-			APInvoice copy = (APInvoice)Document.Cache.CreateCopy(doc);
-			copy.CuryDocBal = total;
+			doc.CuryDocBal = total;
 			if (((APSetup)PXSelect<APSetup>.Select(this))?.RequireControlTotal != true)
-				copy.CuryOrigDocAmt = total;
-			Document.Cache.Update(copy);
-		}
+				doc.CuryOrigDocAmt = total;
+		});
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using PX.Data;
+using PX.Objects.Common;
 
 namespace PX.Objects.AR
 {
@@ -10,27 +11,18 @@ namespace PX.Objects.AR
 	{
 		protected virtual void ARTran_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
-			e.NewValue = Transactions.Select().RowCast<ARTran>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+			e.NewValue = DocumentLines.NextLineNbr(Transactions.Select().RowCast<ARTran>(), t => t.LineNbr);
 		}
 
 		protected virtual void ARTran_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
 		protected virtual void ARTran_RowUpdated(PXCache sender, PXRowUpdatedEventArgs e) => SumLines();
 		protected virtual void ARTran_RowDeleted(PXCache sender, PXRowDeletedEventArgs e) => SumLines();
 
-		private void SumLines()
+		private void SumLines() => DocumentLines.SumLines(Document, Transactions, t => t.CuryTranAmt, (doc, total) => doc.CuryLineTotal == total, (doc, total) =>
 		{
-			ARInvoice doc = Document.Current;
-			PXEntryStatus status = doc == null ? PXEntryStatus.Notchanged : Document.Cache.GetStatus(doc);
-			if (doc == null || status == PXEntryStatus.Deleted || status == PXEntryStatus.InsertedDeleted)
-				return;
-			decimal total = Transactions.Select().RowCast<ARTran>().Sum(t => t.CuryTranAmt ?? 0m);
-			if (doc.CuryLineTotal == total)
-				return;
-			ARInvoice copy = (ARInvoice)Document.Cache.CreateCopy(doc);
-			copy.CuryLineTotal = total;
-			copy.CuryOrigDocAmt = total + (doc.CuryTaxTotal ?? 0m);
-			Document.Cache.Update(copy);
-		}
+			doc.CuryLineTotal = total;
+			doc.CuryOrigDocAmt = total + (doc.CuryTaxTotal ?? 0m);
+		});
 
 		private IEnumerable ReleaseDocuments(PXAdapter adapter)
 		{

@@ -1,17 +1,9 @@
-// Stand-in for Acumatica: namespaces PX.Objects, PX.Objects.Common, PX.Objects.Common.Extensions and PX.Objects.FS, which the package imports.
+// Stand-in for Acumatica: namespaces PX.Objects, PX.Objects.Common.Extensions and PX.Objects.FS, which the package imports.
 
 namespace PX.Objects
 {
 	// The package imports PX.Objects without using a type of it.
 	internal static class ObjectsNamespace
-	{
-	}
-}
-
-namespace PX.Objects.Common
-{
-	// The package imports PX.Objects.Common without using a type of it.
-	internal static class CommonNamespace
 	{
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for Acumatica: GL screen JournalEntry (Journal Transactions): batches with numbered lines.
 
-using System.Linq;
 using PX.Data;
+using PX.Objects.Common;
 
 namespace PX.Objects.GL
 {
@@ -16,7 +16,7 @@ namespace PX.Objects.GL
 
 		protected virtual void GLTran_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
-			e.NewValue = GLTranModuleBatNbr.Select().RowCast<GLTran>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+			e.NewValue = DocumentLines.NextLineNbr(GLTranModuleBatNbr.Select().RowCast<GLTran>(), t => t.LineNbr);
 		}
 	}
 }

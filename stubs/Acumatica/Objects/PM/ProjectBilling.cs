@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using PX.Data;
 using PX.Objects.AR;
+using PX.Objects.Common;
 
 namespace PX.Objects.PM
 {
@@ -44,8 +45,7 @@ namespace PX.Objects.PM
 			line.Type = type;
 			line.RefNbr = line.RefNbr ?? Document.Current?.RefNbr;
 			if (line.LineNbr == null)
-				line.LineNbr = ProgressiveLines.Select().RowCast<PMProformaLine>().Concat(TransactionLines.Select().RowCast<PMProformaLine>())
-					.Select(l => l.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+				line.LineNbr = DocumentLines.NextLineNbr(ProgressiveLines.Select().RowCast<PMProformaLine>().Concat(TransactionLines.Select().RowCast<PMProformaLine>()), l => l.LineNbr);
 		}
 
 		public virtual void ReleaseDocument(PMProforma doc)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PX.Data;
 using PX.Objects.AR;
+using PX.Objects.Common;
 
 namespace PX.Objects.SO
 {
@@ -10,26 +11,14 @@ namespace PX.Objects.SO
 	{
 		protected virtual void SOLine_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
-			e.NewValue = Transactions.Select().RowCast<SOLine>().Select(t => t.LineNbr ?? 0).DefaultIfEmpty(0).Max() + 1;
+			e.NewValue = DocumentLines.NextLineNbr(Transactions.Select().RowCast<SOLine>(), t => t.LineNbr);
 		}
 
 		protected virtual void SOLine_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
 		protected virtual void SOLine_RowUpdated(PXCache sender, PXRowUpdatedEventArgs e) => SumLines();
 		protected virtual void SOLine_RowDeleted(PXCache sender, PXRowDeletedEventArgs e) => SumLines();
 
-		private void SumLines()
-		{
-			SOOrder order = Document.Current;
-			PXEntryStatus status = order == null ? PXEntryStatus.Notchanged : Document.Cache.GetStatus(order);
-			if (order == null || status == PXEntryStatus.Deleted || status == PXEntryStatus.InsertedDeleted)
-				return;
-			decimal total = Transactions.Select().RowCast<SOLine>().Sum(t => t.CuryLineAmt ?? 0m);
-			if (order.CuryLineTotal == total)
-				return;
-			SOOrder copy = (SOOrder)Document.Cache.CreateCopy(order);
-			copy.CuryLineTotal = total;
-			Document.Cache.Update(copy);
-		}
+		private void SumLines() => DocumentLines.SumLines(Document, Transactions, t => t.CuryLineAmt, (order, total) => order.CuryLineTotal == total, (order, total) => order.CuryLineTotal = total);
 
 		private void CopyOrder(SOOrder source, CopyParamFilter filter)
 		{

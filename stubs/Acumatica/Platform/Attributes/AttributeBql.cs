@@ -89,7 +89,7 @@ namespace PX.Data
 			PXCache cache = graph.Caches[query.Table];
 			foreach (object row in rows)
 			{
-				if (query.Where == null || query.Where.Verify(new ScalarContext(graph, outerRow, query.Table, row)))
+				if (query.Where == null || query.Where.Verify(new RowContext(graph, outerRow, query.Table, row)))
 				{
 					return cache.GetValue(row, query.SearchField.Name);
 				}
@@ -107,19 +107,27 @@ namespace PX.Data
 		{
 			private readonly PXGraph _graph;
 			private readonly object _row;
+			private readonly Type _table;
+			private readonly object _tableRow;
 
-			public RowContext(PXGraph graph, object row)
+			public RowContext(PXGraph graph, object row, Type table = null, object tableRow = null)
 			{
 				_graph = graph;
 				_row = row;
+				_table = table;
+				_tableRow = tableRow;
 			}
 
 			public override object GetRow(Type table)
 			{
+				if (_table != null && (table.IsAssignableFrom(_table) || _table.IsAssignableFrom(table)))
+				{
+					return _tableRow;
+				}
 				return table.IsInstanceOfType(_row) ? _row : null;
 			}
 
-			public override object ReadField(object row, Type field) => PXRowExtensions.GetValue(row, field.Name);
+			public override object ReadField(object row, Type field) => _table == null ? PXRowExtensions.GetValue(row, field.Name) : base.ReadField(row, field);
 
 			public override bool TryGetParameter(int index, out object value)
 			{
@@ -133,48 +141,6 @@ namespace PX.Data
 				if (dac.IsInstanceOfType(_row))
 				{
 					return _graph.Caches[dac].GetValue(_row, field.Name);
-				}
-				PXCache cache = _graph.Caches[dac];
-				return cache.Current == null ? null : cache.GetValue(cache.Current, field.Name);
-			}
-		}
-
-		private sealed class ScalarContext : BqlContext
-		{
-			private readonly PXGraph _graph;
-			private readonly object _outerRow;
-			private readonly Type _table;
-			private readonly object _row;
-
-			public ScalarContext(PXGraph graph, object outerRow, Type table, object row)
-			{
-				_graph = graph;
-				_outerRow = outerRow;
-				_table = table;
-				_row = row;
-			}
-
-			public override object GetRow(Type table)
-			{
-				if (table.IsAssignableFrom(_table) || _table.IsAssignableFrom(table))
-				{
-					return _row;
-				}
-				return table.IsInstanceOfType(_outerRow) ? _outerRow : null;
-			}
-
-			public override bool TryGetParameter(int index, out object value)
-			{
-				value = null;
-				return false;
-			}
-
-			public override object GetCurrentValue(Type field, bool withDefault)
-			{
-				Type dac = PXDacInfo.DacOfField(field);
-				if (dac.IsInstanceOfType(_outerRow))
-				{
-					return _graph.Caches[dac].GetValue(_outerRow, field.Name);
 				}
 				PXCache cache = _graph.Caches[dac];
 				return cache.Current == null ? null : cache.GetValue(cache.Current, field.Name);

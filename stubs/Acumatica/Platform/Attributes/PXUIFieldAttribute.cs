@@ -99,98 +99,38 @@ namespace PX.Data
 			return attributes;
 		}
 
-		public static void SetEnabled<Field>(PXCache cache, object data, bool isEnabled)
-			where Field : IBqlField
-		{
-			SetEnabled(cache, data, NameOf<Field>(), isEnabled);
-		}
-
-		public static void SetEnabled(PXCache cache, object data, string name, bool isEnabled)
+		private static void Set(PXCache cache, object data, string name, Action<PXUIFieldAttribute> set)
 		{
 			foreach (PXUIFieldAttribute attribute in Attributes(cache, data, name))
 			{
-				attribute.Enabled = isEnabled;
+				set(attribute);
 			}
 		}
 
-		public static void SetEnabled(PXCache cache, object data, bool isEnabled)
-		{
-			SetEnabled(cache, data, null, isEnabled);
-		}
+		public static void SetEnabled<Field>(PXCache cache, object data, bool isEnabled) where Field : IBqlField => SetEnabled(cache, data, NameOf<Field>(), isEnabled);
+		public static void SetEnabled(PXCache cache, object data, string name, bool isEnabled) => Set(cache, data, name, a => a.Enabled = isEnabled);
+		public static void SetEnabled(PXCache cache, object data, bool isEnabled) => SetEnabled(cache, data, null, isEnabled);
+		public static void SetEnabled(PXCache cache, string name, bool isEnabled) => SetEnabled(cache, null, name, isEnabled);
 
-		public static void SetEnabled(PXCache cache, string name, bool isEnabled)
-		{
-			SetEnabled(cache, null, name, isEnabled);
-		}
+		public static void SetVisible<Field>(PXCache cache, object data, bool isVisible) where Field : IBqlField => SetVisible(cache, data, NameOf<Field>(), isVisible);
+		public static void SetVisible(PXCache cache, object data, string name, bool isVisible) => Set(cache, data, name, a => a.Visible = isVisible);
 
-		public static void SetVisible<Field>(PXCache cache, object data, bool isVisible)
-			where Field : IBqlField
-		{
-			SetVisible(cache, data, NameOf<Field>(), isVisible);
-		}
+		public static void SetRequired<Field>(PXCache cache, bool required) where Field : IBqlField => SetRequired(cache, NameOf<Field>(), required);
+		public static void SetRequired(PXCache cache, string name, bool required) => Set(cache, null, name, a => a.Required = required);
 
-		public static void SetVisible(PXCache cache, object data, string name, bool isVisible)
-		{
-			foreach (PXUIFieldAttribute attribute in Attributes(cache, data, name))
-			{
-				attribute.Visible = isVisible;
-			}
-		}
+		public static void SetDisplayName<Field>(PXCache cache, string displayName) where Field : IBqlField => SetDisplayName(cache, NameOf<Field>(), displayName);
+		public static void SetDisplayName(PXCache cache, string name, string displayName) => Set(cache, null, name, a => a.DisplayName = displayName);
 
-		public static void SetRequired<Field>(PXCache cache, bool required)
-			where Field : IBqlField
-		{
-			SetRequired(cache, NameOf<Field>(), required);
-		}
+		public static void SetError<Field>(PXCache cache, object data, string error) where Field : IBqlField => SetError(cache, data, NameOf<Field>(), error, null);
+		public static void SetError<Field>(PXCache cache, object data, string error, string errorValue) where Field : IBqlField => SetError(cache, data, NameOf<Field>(), error, errorValue);
+		public static void SetError(PXCache cache, object data, string name, string error, string errorValue) => Raise(cache, data, name, errorValue, error, PXErrorLevel.Error);
 
-		public static void SetRequired(PXCache cache, string name, bool required)
-		{
-			foreach (PXUIFieldAttribute attribute in Attributes(cache, null, name))
-			{
-				attribute.Required = required;
-			}
-		}
+		public static void SetWarning<Field>(PXCache cache, object data, string warning) where Field : IBqlField => SetWarning(cache, data, NameOf<Field>(), warning);
+		public static void SetWarning(PXCache cache, object data, string name, string warning) => Raise(cache, data, name, null, warning, PXErrorLevel.Warning);
 
-		public static void SetDisplayName<Field>(PXCache cache, string displayName)
-			where Field : IBqlField
+		private static void Raise(PXCache cache, object data, string name, object value, string message, PXErrorLevel level)
 		{
-			SetDisplayName(cache, NameOf<Field>(), displayName);
-		}
-
-		public static void SetDisplayName(PXCache cache, string name, string displayName)
-		{
-			foreach (PXUIFieldAttribute attribute in Attributes(cache, null, name))
-			{
-				attribute.DisplayName = displayName;
-			}
-		}
-
-		public static void SetError<Field>(PXCache cache, object data, string error)
-			where Field : IBqlField
-		{
-			SetError(cache, data, NameOf<Field>(), error, null);
-		}
-
-		public static void SetError<Field>(PXCache cache, object data, string error, string errorValue)
-			where Field : IBqlField
-		{
-			SetError(cache, data, NameOf<Field>(), error, errorValue);
-		}
-
-		public static void SetError(PXCache cache, object data, string name, string error, string errorValue)
-		{
-			cache.RaiseExceptionHandling(name, data, errorValue, error == null ? null : new PXSetPropertyException(error, PXErrorLevel.Error));
-		}
-
-		public static void SetWarning<Field>(PXCache cache, object data, string warning)
-			where Field : IBqlField
-		{
-			SetWarning(cache, data, NameOf<Field>(), warning);
-		}
-
-		public static void SetWarning(PXCache cache, object data, string name, string warning)
-		{
-			cache.RaiseExceptionHandling(name, data, null, warning == null ? null : new PXSetPropertyException(warning, PXErrorLevel.Warning));
+			cache.RaiseExceptionHandling(name, data, value, message == null ? null : new PXSetPropertyException(message, level));
 		}
 
 		#endregion

@@ -19,17 +19,21 @@ namespace PX.Data
 			internal abstract PXEventKind Kind { get; }
 		}
 
+		public abstract class EventBase<TArgs> : EventBase
+		{
+			public TArgs Args => (TArgs)RawArgs;
+		}
+
 		public class CacheAttached<TField> : EventBase
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.CacheAttached;
 		}
 
-		public class FieldDefaulting<TField> : EventBase
+		public class FieldDefaulting<TField> : EventBase<PXFieldDefaultingEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldDefaulting;
-			public PXFieldDefaultingEventArgs Args => (PXFieldDefaultingEventArgs)RawArgs;
 			public object Row => (object)Args.Row;
 			public object NewValue
 			{
@@ -43,30 +47,17 @@ namespace PX.Data
 			}
 		}
 
-		public class FieldDefaulting<TRow, TField> : EventBase
+		public class FieldDefaulting<TRow, TField> : FieldDefaulting<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.FieldDefaulting;
-			public PXFieldDefaultingEventArgs Args => (PXFieldDefaultingEventArgs)RawArgs;
-			public TRow Row => (TRow)Args.Row;
-			public object NewValue
-			{
-				get => Args.NewValue;
-				set => Args.NewValue = value;
-			}
-			public bool Cancel
-			{
-				get => Args.Cancel;
-				set => Args.Cancel = value;
-			}
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class FieldUpdating<TField> : EventBase
+		public class FieldUpdating<TField> : EventBase<PXFieldUpdatingEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldUpdating;
-			public PXFieldUpdatingEventArgs Args => (PXFieldUpdatingEventArgs)RawArgs;
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public object Row => (object)Args.Row;
 			public object NewValue
@@ -82,32 +73,17 @@ namespace PX.Data
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class FieldUpdating<TRow, TField> : EventBase
+		public class FieldUpdating<TRow, TField> : FieldUpdating<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.FieldUpdating;
-			public PXFieldUpdatingEventArgs Args => (PXFieldUpdatingEventArgs)RawArgs;
-			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
-			public TRow Row => (TRow)Args.Row;
-			public object NewValue
-			{
-				get => Args.NewValue;
-				set => Args.NewValue = value;
-			}
-			public bool Cancel
-			{
-				get => Args.Cancel;
-				set => Args.Cancel = value;
-			}
-			public bool ExternalCall => Args.ExternalCall;
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class FieldVerifying<TField> : EventBase
+		public class FieldVerifying<TField> : EventBase<PXFieldVerifyingEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldVerifying;
-			public PXFieldVerifyingEventArgs Args => (PXFieldVerifyingEventArgs)RawArgs;
 			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
 			public object Row => (object)Args.Row;
 			public object NewValue
@@ -123,55 +99,34 @@ namespace PX.Data
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class FieldVerifying<TRow, TField> : EventBase
+		public class FieldVerifying<TRow, TField> : FieldVerifying<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.FieldVerifying;
-			public PXFieldVerifyingEventArgs Args => (PXFieldVerifyingEventArgs)RawArgs;
-			public object OldValue => Args.Row == null ? null : Cache.GetValue(Args.Row, typeof(TField).Name);
-			public TRow Row => (TRow)Args.Row;
-			public object NewValue
-			{
-				get => Args.NewValue;
-				set => Args.NewValue = value;
-			}
-			public bool Cancel
-			{
-				get => Args.Cancel;
-				set => Args.Cancel = value;
-			}
-			public bool ExternalCall => Args.ExternalCall;
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class FieldUpdated<TField> : EventBase
+		public class FieldUpdated<TField> : EventBase<PXFieldUpdatedEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldUpdated;
-			public PXFieldUpdatedEventArgs Args => (PXFieldUpdatedEventArgs)RawArgs;
 			public object Row => (object)Args.Row;
 			public object OldValue => Args.OldValue;
 			public object NewValue => Cache.GetValue(Args.Row, typeof(TField).Name);
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class FieldUpdated<TRow, TField> : EventBase
+		public class FieldUpdated<TRow, TField> : FieldUpdated<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.FieldUpdated;
-			public PXFieldUpdatedEventArgs Args => (PXFieldUpdatedEventArgs)RawArgs;
-			public TRow Row => (TRow)Args.Row;
-			public object OldValue => Args.OldValue;
-			public object NewValue => Cache.GetValue(Args.Row, typeof(TField).Name);
-			public bool ExternalCall => Args.ExternalCall;
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class FieldSelecting<TField> : EventBase
+		public class FieldSelecting<TField> : EventBase<PXFieldSelectingEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.FieldSelecting;
-			public PXFieldSelectingEventArgs Args => (PXFieldSelectingEventArgs)RawArgs;
 			public object Row => (object)Args.Row;
 			public object ReturnValue
 			{
@@ -191,36 +146,17 @@ namespace PX.Data
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class FieldSelecting<TRow, TField> : EventBase
+		public class FieldSelecting<TRow, TField> : FieldSelecting<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.FieldSelecting;
-			public PXFieldSelectingEventArgs Args => (PXFieldSelectingEventArgs)RawArgs;
-			public TRow Row => (TRow)Args.Row;
-			public object ReturnValue
-			{
-				get => Args.ReturnValue;
-				set => Args.ReturnValue = value;
-			}
-			public object ReturnState
-			{
-				get => Args.ReturnState;
-				set => Args.ReturnState = value;
-			}
-			public bool IsAltered
-			{
-				get => Args.IsAltered;
-				set => Args.IsAltered = value;
-			}
-			public bool ExternalCall => Args.ExternalCall;
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class ExceptionHandling<TField> : EventBase
+		public class ExceptionHandling<TField> : EventBase<PXExceptionHandlingEventArgs>
 			where TField : class
 		{
 			internal override PXEventKind Kind => PXEventKind.ExceptionHandling;
-			public PXExceptionHandlingEventArgs Args => (PXExceptionHandlingEventArgs)RawArgs;
 			public object Row => (object)Args.Row;
 			public object NewValue
 			{
@@ -239,35 +175,17 @@ namespace PX.Data
 			}
 		}
 
-		public class ExceptionHandling<TRow, TField> : EventBase
+		public class ExceptionHandling<TRow, TField> : ExceptionHandling<TField>
 			where TRow : class
 			where TField : class
 		{
-			internal override PXEventKind Kind => PXEventKind.ExceptionHandling;
-			public PXExceptionHandlingEventArgs Args => (PXExceptionHandlingEventArgs)RawArgs;
-			public TRow Row => (TRow)Args.Row;
-			public object NewValue
-			{
-				get => Args.NewValue;
-				set => Args.NewValue = value;
-			}
-			public Exception Exception
-			{
-				get => Args.Exception;
-				set => Args.Exception = value;
-			}
-			public bool Cancel
-			{
-				get => Args.Cancel;
-				set => Args.Cancel = value;
-			}
+			public new TRow Row => (TRow)Args.Row;
 		}
 
-		public class RowSelecting<TRow> : EventBase
+		public class RowSelecting<TRow> : EventBase<PXRowSelectingEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowSelecting;
-			public PXRowSelectingEventArgs Args => (PXRowSelectingEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public bool IsReadOnly => Args.IsReadOnly;
 			public bool Cancel
@@ -277,19 +195,17 @@ namespace PX.Data
 			}
 		}
 
-		public class RowSelected<TRow> : EventBase
+		public class RowSelected<TRow> : EventBase<PXRowSelectedEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowSelected;
-			public PXRowSelectedEventArgs Args => (PXRowSelectedEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 		}
 
-		public class RowInserting<TRow> : EventBase
+		public class RowInserting<TRow> : EventBase<PXRowInsertingEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowInserting;
-			public PXRowInsertingEventArgs Args => (PXRowInsertingEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public bool ExternalCall => Args.ExternalCall;
 			public bool Cancel
@@ -299,20 +215,18 @@ namespace PX.Data
 			}
 		}
 
-		public class RowInserted<TRow> : EventBase
+		public class RowInserted<TRow> : EventBase<PXRowInsertedEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowInserted;
-			public PXRowInsertedEventArgs Args => (PXRowInsertedEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class RowUpdating<TRow> : EventBase
+		public class RowUpdating<TRow> : EventBase<PXRowUpdatingEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowUpdating;
-			public PXRowUpdatingEventArgs Args => (PXRowUpdatingEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public TRow NewRow => (TRow)Args.NewRow;
 			public bool ExternalCall => Args.ExternalCall;
@@ -323,21 +237,19 @@ namespace PX.Data
 			}
 		}
 
-		public class RowUpdated<TRow> : EventBase
+		public class RowUpdated<TRow> : EventBase<PXRowUpdatedEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowUpdated;
-			public PXRowUpdatedEventArgs Args => (PXRowUpdatedEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public TRow OldRow => (TRow)Args.OldRow;
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class RowDeleting<TRow> : EventBase
+		public class RowDeleting<TRow> : EventBase<PXRowDeletingEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowDeleting;
-			public PXRowDeletingEventArgs Args => (PXRowDeletingEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public bool ExternalCall => Args.ExternalCall;
 			public bool Cancel
@@ -347,20 +259,18 @@ namespace PX.Data
 			}
 		}
 
-		public class RowDeleted<TRow> : EventBase
+		public class RowDeleted<TRow> : EventBase<PXRowDeletedEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowDeleted;
-			public PXRowDeletedEventArgs Args => (PXRowDeletedEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public bool ExternalCall => Args.ExternalCall;
 		}
 
-		public class RowPersisting<TRow> : EventBase
+		public class RowPersisting<TRow> : EventBase<PXRowPersistingEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowPersisting;
-			public PXRowPersistingEventArgs Args => (PXRowPersistingEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public PXDBOperation Operation
 			{
@@ -374,11 +284,10 @@ namespace PX.Data
 			}
 		}
 
-		public class RowPersisted<TRow> : EventBase
+		public class RowPersisted<TRow> : EventBase<PXRowPersistedEventArgs>
 			where TRow : class
 		{
 			internal override PXEventKind Kind => PXEventKind.RowPersisted;
-			public PXRowPersistedEventArgs Args => (PXRowPersistedEventArgs)RawArgs;
 			public TRow Row => (TRow)Args.Row;
 			public PXDBOperation Operation => Args.Operation;
 			public PXTranStatus TranStatus => Args.TranStatus;

@@ -382,6 +382,11 @@ namespace PX.Data
 			object oldValue = GetValue(data, fieldName);
 			object newValue = value is PXFieldState st ? st.Value : value;
 			ClearError(data, fieldName);
+			AssignExt(data, fieldName, oldValue, newValue);
+		}
+
+		private void AssignExt(object data, string fieldName, object oldValue, object newValue)
+		{
 			try
 			{
 				RaiseFieldUpdating(fieldName, data, ref newValue);
@@ -403,19 +408,7 @@ namespace PX.Data
 				return;
 			object oldValue = GetValue(data, fieldName);
 			RaiseFieldDefaulting(fieldName, data, out object newValue);
-			try
-			{
-				RaiseFieldUpdating(fieldName, data, ref newValue);
-				RaiseFieldVerifying(fieldName, data, ref newValue);
-			}
-			catch (PXSetPropertyException ex)
-			{
-				if (RaiseExceptionHandling(fieldName, data, newValue, ex))
-					throw;
-				return;
-			}
-			SetValue(data, fieldName, newValue);
-			RaiseFieldUpdated(fieldName, data, oldValue);
+			AssignExt(data, fieldName, oldValue, newValue);
 		}
 
 		// --- attributes ---
@@ -466,38 +459,9 @@ namespace PX.Data
 			return RowAttributes(row, field, false);
 		}
 
-		private static IEnumerable<PXEventSubscriberAttribute> Flatten(IEnumerable<PXEventSubscriberAttribute> list)
-		{
-			foreach (PXEventSubscriberAttribute a in list)
-			{
-				yield return a;
-				if (a is PXAggregateAttribute agg)
-					foreach (PXEventSubscriberAttribute inner in Flatten(agg.GetAggregatedAttributes()))
-						yield return inner;
-			}
-		}
-
 		public override int GetFieldOrdinal(string field) => _fields.FindIndex(f => string.Equals(f, field, StringComparison.OrdinalIgnoreCase));
 
 		// --- event raising ---
-
-		private static bool IsBeforeEvent(PXEventKind kind)
-		{
-			switch (kind)
-			{
-				case PXEventKind.FieldDefaulting:
-				case PXEventKind.FieldUpdating:
-				case PXEventKind.FieldVerifying:
-				case PXEventKind.ExceptionHandling:
-				case PXEventKind.RowInserting:
-				case PXEventKind.RowUpdating:
-				case PXEventKind.RowDeleting:
-				case PXEventKind.RowPersisting:
-					return true;
-				default:
-					return false;
-			}
-		}
 
 		private static bool IsCancelled(object args)
 		{
@@ -517,9 +481,9 @@ namespace PX.Data
 
 		private void RaiseAttributes(PXEventKind kind, IEnumerable<PXEventSubscriberAttribute> attrs, object args)
 		{
-			foreach (PXEventSubscriberAttribute a in Flatten(attrs.ToList()).ToList())
+			foreach (PXEventSubscriberAttribute a in PXDacInfo.Flatten(attrs.ToList()).ToList())
 			{
-				if (IsBeforeEvent(kind) && IsCancelled(args))
+				if (PXEventRegistry.IsBeforeEvent(kind) && IsCancelled(args))
 					return;
 				switch (kind)
 				{
@@ -547,7 +511,7 @@ namespace PX.Data
 
 		private void RaiseField(PXEventKind kind, string field, object row, object args)
 		{
-			if (IsBeforeEvent(kind))
+			if (PXEventRegistry.IsBeforeEvent(kind))
 			{
 				Graph?._events.Raise(this, typeof(TNode), kind, field, args);
 				if (!IsCancelled(args))
@@ -562,7 +526,7 @@ namespace PX.Data
 
 		private void RaiseRow(PXEventKind kind, object row, object args)
 		{
-			if (IsBeforeEvent(kind))
+			if (PXEventRegistry.IsBeforeEvent(kind))
 			{
 				Graph?._events.Raise(this, typeof(TNode), kind, null, args);
 				if (!IsCancelled(args))
@@ -762,7 +726,7 @@ namespace PX.Data
 		{
 			foreach (string f in _fields)
 			{
-				foreach (PXEventSubscriberAttribute a in Flatten(_attributes[f]))
+				foreach (PXEventSubscriberAttribute a in PXDacInfo.Flatten(_attributes[f]))
 				{
 					if (a.GetType().Name.IndexOf("Identity", StringComparison.OrdinalIgnoreCase) >= 0)
 					{

@@ -77,7 +77,7 @@ namespace PX.Data
 			return unbound;
 		}
 
-		private static IEnumerable<PXEventSubscriberAttribute> Flatten(IEnumerable<PXEventSubscriberAttribute> list)
+		internal static IEnumerable<PXEventSubscriberAttribute> Flatten(IEnumerable<PXEventSubscriberAttribute> list)
 		{
 			foreach (PXEventSubscriberAttribute a in list)
 			{

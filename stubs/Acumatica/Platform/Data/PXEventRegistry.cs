@@ -28,7 +28,7 @@ namespace PX.Data
 			_graph = graph;
 		}
 
-		private static bool AddsToFront(PXEventKind kind)
+		internal static bool IsBeforeEvent(PXEventKind kind)
 		{
 			switch (kind)
 			{
@@ -40,12 +40,13 @@ namespace PX.Data
 				case PXEventKind.RowUpdating:
 				case PXEventKind.RowDeleting:
 				case PXEventKind.RowPersisting:
-				case PXEventKind.RowSelecting:
 					return true;
 				default:
 					return false;
 			}
 		}
+
+		private static bool AddsToFront(PXEventKind kind) => kind == PXEventKind.RowSelecting || IsBeforeEvent(kind);
 
 		private void Insert(Entry e)
 		{

@@ -117,6 +117,14 @@ namespace PX.Data
 			View.WhereAnd<TWhere>();
 		}
 
+		internal static PXResultset<Table> Window(PXResultset<Table> all, int startRow, int totalRows)
+		{
+			PXResultset<Table> page = new PXResultset<Table>();
+			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
+				page.Add(r);
+			return page;
+		}
+
 		internal static PXResultset<Table> RunStatic(PXGraph graph, BqlCommand command, bool readOnly, object[] currents, object[] arguments)
 		{
 			PXView view = StaticView(graph, command, readOnly);
@@ -143,9 +151,10 @@ namespace PX.Data
 		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, null, pars);
 		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, currents, pars);
 		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, currents, pars);
+		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) => Window(Select(graph, pars), startRow, totalRows);
 	}
 
-	public class PXSelect<Table> : PXSelectBase<Table>
+	public class PXSelect<Table> : PXSelectBase<Table, Select<Table>>
 		where Table : class, new()
 	{
 		public PXSelect()
@@ -161,25 +170,9 @@ namespace PX.Data
 		{
 			Initialize(graph, handler);
 		}
-
-		internal static BqlCommand Command() => new Select<Table>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
 	}
 
-	public class PXSelect<Table, Where> : PXSelectBase<Table>
+	public class PXSelect<Table, Where> : PXSelectBase<Table, Select<Table, Where>>
 		where Table : class, new()
 	{
 		public PXSelect()
@@ -195,25 +188,9 @@ namespace PX.Data
 		{
 			Initialize(graph, handler);
 		}
-
-		internal static BqlCommand Command() => new Select<Table, Where>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
 	}
 
-	public class PXSelect<Table, Where, OrderBy> : PXSelectBase<Table>
+	public class PXSelect<Table, Where, OrderBy> : PXSelectBase<Table, Select<Table, Where, OrderBy>>
 		where Table : class, new()
 	{
 		public PXSelect()
@@ -229,25 +206,9 @@ namespace PX.Data
 		{
 			Initialize(graph, handler);
 		}
-
-		internal static BqlCommand Command() => new Select<Table, Where, OrderBy>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
 	}
 
-	public class PXSelectReadonly<Table> : PXSelectBase<Table>
+	public class PXSelectReadonly<Table> : PXSelectBase<Table, Select<Table>>
 		where Table : class, new()
 	{
 		public PXSelectReadonly()
@@ -264,26 +225,15 @@ namespace PX.Data
 			Initialize(graph, handler);
 		}
 
-		internal static BqlCommand Command() => new Select<Table>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
 		internal override bool IsReadOnlyView => true;
 
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), true, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), true, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), true, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), true, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
+		public static new PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, new Select<Table>(), true, null, pars);
+		public static new PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, new Select<Table>(), true, currents, pars);
+		public static new PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, new Select<Table>(), true, currents, pars);
+		public static new PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) => Window(RunStatic(graph, new Select<Table>(), true, null, pars), startRow, totalRows);
 	}
 
-	public class PXSelectJoin<Table, Join> : PXSelectBase<Table>
+	public class PXSelectJoin<Table, Join> : PXSelectBase<Table, Select2<Table, Join>>
 		where Table : class, new()
 	{
 		public PXSelectJoin()
@@ -299,25 +249,9 @@ namespace PX.Data
 		{
 			Initialize(graph, handler);
 		}
-
-		internal static BqlCommand Command() => new Select2<Table, Join>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
 	}
 
-	public class PXSelectJoin<Table, Join, Where> : PXSelectBase<Table>
+	public class PXSelectJoin<Table, Join, Where> : PXSelectBase<Table, Select2<Table, Join, Where>>
 		where Table : class, new()
 	{
 		public PXSelectJoin()
@@ -333,25 +267,9 @@ namespace PX.Data
 		{
 			Initialize(graph, handler);
 		}
-
-		internal static BqlCommand Command() => new Select2<Table, Join, Where>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
 	}
 
-	public class PXSetup<Table> : PXSelectBase<Table>
+	public class PXSetup<Table> : PXSelectBase<Table, Select<Table>>
 		where Table : class, new()
 	{
 		public PXSetup()
@@ -368,22 +286,6 @@ namespace PX.Data
 			Initialize(graph, handler);
 		}
 
-		internal static BqlCommand Command() => new Select<Table>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
-
 		internal override object GetCurrent()
 		{
 			if (Cache.Current == null)
@@ -392,7 +294,7 @@ namespace PX.Data
 		}
 	}
 
-	public class PXSetup<Table, Join, Where> : PXSelectBase<Table>
+	public class PXSetup<Table, Join, Where> : PXSelectBase<Table, Select2<Table, Join, Where>>
 		where Table : class, new()
 	{
 		public PXSetup()
@@ -409,22 +311,6 @@ namespace PX.Data
 			Initialize(graph, handler);
 		}
 
-		internal static BqlCommand Command() => new Select2<Table, Join, Where>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
-
 		internal override object GetCurrent()
 		{
 			if (Cache.Current == null)
@@ -433,7 +319,7 @@ namespace PX.Data
 		}
 	}
 
-	public class PXFilter<Table> : PXSelectBase<Table>
+	public class PXFilter<Table> : PXSelectBase<Table, Select<Table>>
 		where Table : class, new()
 	{
 		public PXFilter()
@@ -448,22 +334,6 @@ namespace PX.Data
 		public PXFilter(PXGraph graph, Delegate handler)
 		{
 			Initialize(graph, handler);
-		}
-
-		internal static BqlCommand Command() => new Select<Table>();
-
-		internal override BqlCommand CreateCommand() => Command();
-
-		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, Command(), false, null, pars);
-		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, Command(), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars)
-		{
-			PXResultset<Table> all = RunStatic(graph, Command(), false, null, pars);
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
 		}
 
 		internal override object GetCurrent()

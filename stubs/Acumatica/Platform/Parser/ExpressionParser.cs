@@ -102,27 +102,20 @@ namespace PX.Common.Parser
 			return new ParserException(string.Format("Unexpected '{0}' at position {1}.", token.Text, token.Position + 1));
 		}
 
-		private ExpressionNode ParseOr()
+		private ExpressionNode ParseBinary(Func<ExpressionNode> operand, Func<Token, BinaryOperator?> match)
 		{
-			ExpressionNode left = ParseAnd();
-			while (Current.IsWord("Or") || Current.IsOperator("||"))
+			ExpressionNode left = operand();
+			for (BinaryOperator? op = match(Current); op != null; op = match(Current))
 			{
 				Next();
-				left = new BinaryNode(BinaryOperator.Or, left, ParseAnd(), Context);
+				left = new BinaryNode(op.Value, left, operand(), Context);
 			}
 			return left;
 		}
 
-		private ExpressionNode ParseAnd()
-		{
-			ExpressionNode left = ParseNot();
-			while (Current.IsWord("And") || Current.IsOperator("&&"))
-			{
-				Next();
-				left = new BinaryNode(BinaryOperator.And, left, ParseNot(), Context);
-			}
-			return left;
-		}
+		private ExpressionNode ParseOr() => ParseBinary(ParseAnd, t => t.IsWord("Or") || t.IsOperator("||") ? BinaryOperator.Or : (BinaryOperator?)null);
+
+		private ExpressionNode ParseAnd() => ParseBinary(ParseNot, t => t.IsWord("And") || t.IsOperator("&&") ? BinaryOperator.And : (BinaryOperator?)null);
 
 		private ExpressionNode ParseNot()
 		{
@@ -134,99 +127,23 @@ namespace PX.Common.Parser
 			return ParseComparison();
 		}
 
-		private ExpressionNode ParseComparison()
-		{
-			ExpressionNode left = ParseAdditive();
-			while (true)
-			{
-				BinaryOperator op;
-				Token token = Current;
-				if (token.IsOperator("=") || token.IsOperator("=="))
-				{
-					op = BinaryOperator.Equal;
-				}
-				else if (token.IsOperator("<>") || token.IsOperator("!="))
-				{
-					op = BinaryOperator.NotEqual;
-				}
-				else if (token.IsOperator("<"))
-				{
-					op = BinaryOperator.Less;
-				}
-				else if (token.IsOperator("<="))
-				{
-					op = BinaryOperator.LessOrEqual;
-				}
-				else if (token.IsOperator(">"))
-				{
-					op = BinaryOperator.Greater;
-				}
-				else if (token.IsOperator(">="))
-				{
-					op = BinaryOperator.GreaterOrEqual;
-				}
-				else
-				{
-					return left;
-				}
-				Next();
-				left = new BinaryNode(op, left, ParseAdditive(), Context);
-			}
-		}
+		private ExpressionNode ParseComparison() => ParseBinary(ParseAdditive, t =>
+			t.IsOperator("=") || t.IsOperator("==") ? BinaryOperator.Equal :
+			t.IsOperator("<>") || t.IsOperator("!=") ? BinaryOperator.NotEqual :
+			t.IsOperator("<") ? BinaryOperator.Less :
+			t.IsOperator("<=") ? BinaryOperator.LessOrEqual :
+			t.IsOperator(">") ? BinaryOperator.Greater :
+			t.IsOperator(">=") ? BinaryOperator.GreaterOrEqual : (BinaryOperator?)null);
 
-		private ExpressionNode ParseAdditive()
-		{
-			ExpressionNode left = ParseMultiplicative();
-			while (true)
-			{
-				BinaryOperator op;
-				if (Current.IsOperator("+"))
-				{
-					op = BinaryOperator.Add;
-				}
-				else if (Current.IsOperator("-"))
-				{
-					op = BinaryOperator.Subtract;
-				}
-				else if (Current.IsOperator("&"))
-				{
-					op = BinaryOperator.Concat;
-				}
-				else
-				{
-					return left;
-				}
-				Next();
-				left = new BinaryNode(op, left, ParseMultiplicative(), Context);
-			}
-		}
+		private ExpressionNode ParseAdditive() => ParseBinary(ParseMultiplicative, t =>
+			t.IsOperator("+") ? BinaryOperator.Add :
+			t.IsOperator("-") ? BinaryOperator.Subtract :
+			t.IsOperator("&") ? BinaryOperator.Concat : (BinaryOperator?)null);
 
-		private ExpressionNode ParseMultiplicative()
-		{
-			ExpressionNode left = ParseUnary();
-			while (true)
-			{
-				BinaryOperator op;
-				if (Current.IsOperator("*"))
-				{
-					op = BinaryOperator.Multiply;
-				}
-				else if (Current.IsOperator("/"))
-				{
-					op = BinaryOperator.Divide;
-				}
-				else if (Current.IsOperator("%") || Current.IsWord("Mod"))
-				{
-					op = BinaryOperator.Modulo;
-				}
-				else
-				{
-					return left;
-				}
-				Next();
-				left = new BinaryNode(op, left, ParseUnary(), Context);
-			}
-		}
+		private ExpressionNode ParseMultiplicative() => ParseBinary(ParseUnary, t =>
+			t.IsOperator("*") ? BinaryOperator.Multiply :
+			t.IsOperator("/") ? BinaryOperator.Divide :
+			t.IsOperator("%") || t.IsWord("Mod") ? BinaryOperator.Modulo : (BinaryOperator?)null);
 
 		private ExpressionNode ParseUnary()
 		{
