@@ -1,7 +1,6 @@
 // J32: the formula editor control on a page over the commission plan screen: loads its panel and validates formulas.
 using System;
 using System.Web.UI;
-using AdvancedCommission.Common.Modules;
 using AdvancedCommission.CW.Graphs;
 using ObleTra.Controls;
 using PX.Data;
@@ -14,9 +13,7 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
-			PXHost.AccessInfo = new AccessInfo { UserID = Guid.NewGuid(), UserName = "admin", BusinessDate = DateTime.Today, ScreenID = "CW.20.10.00" };
+			Host.Start(DateTime.Today, "CW.20.10.00");
 			var page = new Page();
 			page.Controls.Add(new PXDataSource { ID = "ds", TypeName = typeof(TALMETIACommissionPlanMaint).FullName });
 			var editor = new ExpressionControl { ID = "edFormula", DataSourceID = "ds", Parameters = "@Rate" };

@@ -1,5 +1,5 @@
-// J24: pays the ready commissions (those the lifecycle example made ready, or two of its own when run alone) of a
-// salesperson linked to a vendor, and prints the AP bill the pay process created.
+// J24: pays the ready commissions the lifecycle example made ready, of a salesperson linked to a vendor, and prints the
+// AP bill the pay process created.
 using System;
 using System.Linq;
 using AdvancedCommission.AR.CacheExtensions;
@@ -16,15 +16,10 @@ namespace AdvancedCommission.Example
 	{
 		internal static void Run()
 		{
-			if (!PXDatabase.SelectAll<TALMETIACommission>().Any(c => c.Status == "R"))
-				StartAlone();
 			PXHost.AccessInfo.ScreenID = "CW.AC.50.30";
-			if (!PXDatabase.SelectAll<APSetup>().Any())
-			{
-				PXDatabase.Seed(new Numbering { NumberingID = "APBILL", NewSymbol = "<NEW>", UserNumbering = false });
-				PXDatabase.Seed(new NumberingSequence { NumberingID = "APBILL", NumberingSEQ = 1, StartDate = new DateTime(1900, 1, 1), StartNbr = "AP000000", LastNbr = "AP000000", NbrStep = 1 });
-				PXDatabase.Seed(new APSetup { InvoiceNumberingID = "APBILL", RequireControlTotal = false });
-			}
+			PXDatabase.Seed(new Numbering { NumberingID = "APBILL", NewSymbol = "<NEW>", UserNumbering = false });
+			PXDatabase.Seed(new NumberingSequence { NumberingID = "APBILL", NumberingSEQ = 1, StartDate = new DateTime(1900, 1, 1), StartNbr = "AP000000", LastNbr = "AP000000", NbrStep = 1 });
+			PXDatabase.Seed(new APSetup { InvoiceNumberingID = "APBILL", RequireControlTotal = false });
 			PXDatabase.Seed(new Vendor { BAccountID = 9050, AcctCD = "REPCO", AcctName = "Rep Company" });
 
 			int? salesPersonId = PXDatabase.SelectAll<TALMETIACommission>().First(c => c.Status == "R").SalesPersonId;
@@ -47,17 +42,6 @@ namespace AdvancedCommission.Example
 				foreach (APTran line in PXDatabase.SelectAll<APTran>().Where(t => t.TranType == bill.DocType && t.RefNbr == bill.RefNbr))
 					Console.WriteLine($"  line {line.LineNbr}: {line.Qty:0} x {line.CuryUnitCost:0.00} = {line.CuryLineAmt:0.00} ({line.TranDesc})");
 			}
-		}
-
-		private static void StartAlone()
-		{
-			Host.Start(DateTime.Today);
-			Host.Publish();
-			PXDatabase.Seed(new TALMETIACommissionSetup());
-			Host.SalesPersons("Alice");
-			foreach (int id in new[] { 1, 2 })
-				PXDatabase.Seed(new TALMETIACommission { CommissionId = id, CommissionCd = "CM00000" + id, SalesPersonId = 1, CommissionType = "C", AmountToPay = 60m * id,
-					Status = "R", CommissionDate = DateTime.Today, ReasonCode = "COMMADJ", Description = "Commission " + id });
 		}
 	}
 }

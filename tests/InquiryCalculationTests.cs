@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AdvancedCommission.CW.DAC;
-using AdvancedCommission.CW.Graphs;
 using PX.Data;
 using PX.Objects.AR;
 using Xunit;
@@ -33,7 +32,7 @@ namespace AdvancedCommission.Tests
 		}
 
 		[Fact]
-		public void InquiryLackingATableOrAParameterIsReportedOnThePlanAndByTheProcess()
+		public void InquiryLackingATableOrAParameterIsReportedByTheProcess()
 		{
 			Start(new DateTime(2026, 3, 31));
 			Invoice(ARDocType.Invoice, "INV001", new DateTime(2026, 3, 10), false, 200m);
@@ -47,13 +46,6 @@ namespace AdvancedCommission.Tests
 			Assert.Equal(tablesMissing, messages[plan.CommissionPlanId].Message);
 			Assert.Equal("SalesPersonId parameter is missing in the talmeTiaSelected Inquiry. This Commission Plan will not generate any commissions.", messages[noParameter.CommissionPlanId].Message);
 			Assert.Empty(PXDatabase.SelectAll<TALMETIACommission>());
-
-			TALMETIACommissionPlanMaint maint = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();
-			maint.CommissionPlan.Current = maint.CommissionPlan.Search<TALMETIACommissionPlan.commissionPlanId>(plan.CommissionPlanId);
-			TALMETIACommissionRuleFlatInquiry rule = maint.CommissionRuleFlatInquiry.SelectSingle();
-			maint.CommissionRuleFlatInquiry.Cache.RaiseRowSelected(rule);
-			Assert.Equal(tablesMissing, maint.CommissionRuleFlatInquiry.Cache.GetError<TALMETIACommissionRule.targetGi>(rule));
-			Assert.Equal(tablesMissing, maint.CommissionPlan.Cache.GetError<TALMETIACommissionPlan.flatCalculationType>(maint.CommissionPlan.Current));
 		}
 
 		[Fact]

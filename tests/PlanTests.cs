@@ -17,6 +17,7 @@ namespace AdvancedCommission.Tests
 	{
 		private static readonly DateTime Today = new DateTime(2026, 1, 15);
 		private const string DateWarning = "Planned Start Date for the given Commission Plan should be before the Planned End Date.";
+		private const string TablesMissing = "Tables are missing for talmeTiaSelected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
 
 		[Fact]
 		public void PlanIsSavedWithItsNumberAndRulesOfItsKind()
@@ -68,8 +69,8 @@ namespace AdvancedCommission.Tests
 			PXDatabase.Seed(new GITable { DesignID = design, LineNbr = 1, Name = typeof(ARTran).FullName, Alias = "ARTran" });
 			var rule = graph.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "1", TargetGi = design });
 			graph.CommissionRuleFlatRate.Cache.RaiseRowSelected(rule);
-			Assert.StartsWith("Tables are missing", graph.CommissionRuleFlatRate.Cache.GetError<TALMETIACommissionRule.targetGi>(rule));
-			Assert.StartsWith("Tables are missing", graph.CommissionPlan.Cache.GetError<TALMETIACommissionPlan.flatCalculationType>(plan));
+			Assert.Equal(TablesMissing, graph.CommissionRuleFlatRate.Cache.GetError<TALMETIACommissionRule.targetGi>(rule));
+			Assert.Equal(TablesMissing, graph.CommissionPlan.Cache.GetError<TALMETIACommissionPlan.flatCalculationType>(plan));
 		}
 
 		[Fact]

@@ -10,10 +10,7 @@ namespace PX.Objects.AP
 	{
 		public VendorAttribute()
 		{
-			SearchType = typeof(Search<Vendor.bAccountID>);
 		}
-
-		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Vendor";
 	}

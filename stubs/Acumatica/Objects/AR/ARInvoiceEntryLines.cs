@@ -48,10 +48,7 @@ namespace PX.Objects.AR
 				row.Status = row.DocBal == 0m ? ARDocStatus.Closed : ARDocStatus.Open;
 				cache.Update(row);
 				graph.Persist();
-				doc.Released = row.Released;
-				doc.Hold = false;
-				doc.DocBal = row.DocBal;
-				doc.Status = row.Status;
+				(doc.Released, doc.Hold, doc.DocBal, doc.Status) = (true, false, row.DocBal, row.Status);
 				onsuccess?.Invoke(doc, false);
 			}
 		}

@@ -9,16 +9,12 @@ namespace PX.Objects.AR
 	public class CustomerAttribute : PXDBIntAttribute
 	{
 		public CustomerAttribute()
-			: this(typeof(Search<Customer.bAccountID>))
 		{
 		}
 
 		public CustomerAttribute(Type search)
 		{
-			SearchType = search;
 		}
-
-		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Customer";
 
@@ -34,10 +30,7 @@ namespace PX.Objects.AR
 	{
 		public SalesPersonAttribute()
 		{
-			SearchType = typeof(Search<SalesPerson.salesPersonID>);
 		}
-
-		public Type SearchType { get; }
 
 		public string DisplayName { get; set; } = "Salesperson ID";
 

@@ -25,29 +25,14 @@ namespace PX.Objects.GL
 	public class BranchAttribute : AcctSubAttribute
 	{
 		public BranchAttribute()
-			: this(null, null, true, true, true)
 		{
-		}
-
-		public BranchAttribute(Type sourceType, Type searchType, bool checkRights, bool onlyActive, bool updateRelated)
-		{
-			SourceType = sourceType;
-			SearchType = searchType ?? typeof(Search<Branch.branchID>);
-			CheckRights = checkRights;
-			OnlyActive = onlyActive;
-			UpdateRelated = updateRelated;
 			DisplayName = "Branch";
 		}
 
-		public Type SourceType { get; }
-
-		public Type SearchType { get; }
-
-		public bool CheckRights { get; }
-
-		public bool OnlyActive { get; }
-
-		public bool UpdateRelated { get; }
+		public BranchAttribute(Type sourceType, Type searchType, bool checkRights, bool onlyActive, bool updateRelated)
+			: this()
+		{
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
@@ -63,23 +48,14 @@ namespace PX.Objects.GL
 	public class SubAccountAttribute : AcctSubAttribute
 	{
 		public SubAccountAttribute()
-			: this(null, null, false)
 		{
-		}
-
-		public SubAccountAttribute(Type accountType, Type branchType, bool accountAndBranchRequired)
-		{
-			AccountType = accountType;
-			BranchType = branchType;
-			AccountAndBranchRequired = accountAndBranchRequired;
 			DisplayName = "Subaccount";
 		}
 
-		public Type AccountType { get; }
-
-		public Type BranchType { get; }
-
-		public bool AccountAndBranchRequired { get; }
+		public SubAccountAttribute(Type accountType, Type branchType, bool accountAndBranchRequired)
+			: this()
+		{
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
@@ -87,14 +63,8 @@ namespace PX.Objects.GL
 	{
 		public CashAccountAttribute(Type branchID, Type search)
 		{
-			BranchType = branchID;
-			SearchType = search;
 			DisplayName = "Cash Account";
 		}
-
-		public Type BranchType { get; }
-
-		public Type SearchType { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class | AttributeTargets.Method)]
@@ -103,16 +73,7 @@ namespace PX.Objects.GL
 		public OpenPeriodAttribute(Type sourceType = null, Type branchSourceType = null, Type dateFieldType = null)
 			: base(6)
 		{
-			SourceType = sourceType;
-			BranchSourceType = branchSourceType;
-			DateFieldType = dateFieldType;
 		}
-
-		public Type SourceType { get; }
-
-		public Type BranchSourceType { get; }
-
-		public Type DateFieldType { get; }
 
 		public bool IsHeader { get; set; }
 	}

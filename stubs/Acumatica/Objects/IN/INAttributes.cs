@@ -13,16 +13,7 @@ namespace PX.Objects.IN
 
 		public AnyInventoryAttribute(Type search, Type substituteKey, Type descriptionField)
 		{
-			Search = search;
-			SubstituteKey = substituteKey;
-			DescriptionField = descriptionField;
 		}
-
-		public Type Search { get; }
-
-		public Type SubstituteKey { get; }
-
-		public Type DescriptionField { get; }
 
 		public string DisplayName { get; set; }
 
@@ -35,11 +26,8 @@ namespace PX.Objects.IN
 		public INUnitAttribute(Type inventoryField)
 			: base(6)
 		{
-			InventoryField = inventoryField;
 			IsUnicode = true;
 		}
-
-		public Type InventoryField { get; }
 
 		public bool Visible { get; set; } = true;
 	}

@@ -15,10 +15,7 @@ namespace PX.Objects.PM
 	{
 		public ProjectTaskAttribute(Type projectField)
 		{
-			ProjectField = projectField;
 		}
-
-		public Type ProjectField { get; }
 
 		public string DisplayName { get; set; }
 	}

@@ -10,10 +10,7 @@ namespace PX.Objects.PR
 	{
 		public EmployeeAttribute(bool onlyActive)
 		{
-			OnlyActive = onlyActive;
 		}
-
-		public bool OnlyActive { get; }
 
 		public string DisplayName { get; set; }
 	}
@@ -22,17 +19,14 @@ namespace PX.Objects.PR
 	public class PREarningTypeSelectorAttribute : PXSelectorAttribute
 	{
 		public PREarningTypeSelectorAttribute()
-			: this(null)
+			: base(typeof(EPEarningType.typeCD))
 		{
 		}
 
 		public PREarningTypeSelectorAttribute(Type restriction)
 			: base(typeof(EPEarningType.typeCD))
 		{
-			Restriction = restriction;
 		}
-
-		public Type Restriction { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
@@ -42,31 +36,7 @@ namespace PX.Objects.PR
 			Type tranDateField, bool redefaultOnDateChanged, Type defaultType, bool isPeriodRequired)
 			: base(6)
 		{
-			PayGroupField = payGroupField;
-			StartDateField = startDateField;
-			SearchType = searchType;
-			EndDateField = endDateField;
-			TranDateField = tranDateField;
-			RedefaultOnDateChanged = redefaultOnDateChanged;
-			DefaultType = defaultType;
-			IsPeriodRequired = isPeriodRequired;
 			IsFixed = true;
 		}
-
-		public Type PayGroupField { get; }
-
-		public Type StartDateField { get; }
-
-		public Type SearchType { get; }
-
-		public Type EndDateField { get; }
-
-		public Type TranDateField { get; }
-
-		public bool RedefaultOnDateChanged { get; }
-
-		public Type DefaultType { get; }
-
-		public bool IsPeriodRequired { get; }
 	}
 }

@@ -12,171 +12,86 @@ namespace PX.Data
 			get { return _IsKey; }
 			set { _IsKey = value; }
 		}
-
-		public virtual Type DataType
-		{
-			get { throw new NotSupportedException(); }
-		}
 	}
 
 	public class PXFieldAttribute : PXEventSubscriberAttribute
 	{
-		public virtual Type DataType
-		{
-			get { throw new NotSupportedException(); }
-		}
 	}
 
 	public class PXDBStringAttribute : PXDBFieldAttribute
 	{
-		protected int _Length = -1;
-
 		public PXDBStringAttribute()
 		{
 		}
 
 		public PXDBStringAttribute(int length)
 		{
-			_Length = length;
-		}
-
-		public int Length
-		{
-			get { return _Length; }
 		}
 
 		public bool IsUnicode { get; set; }
 		public bool IsFixed { get; set; }
 		public string InputMask { get; set; }
-
-		public override Type DataType
-		{
-			get { return typeof(string); }
-		}
 	}
 
 	public class PXStringAttribute : PXFieldAttribute
 	{
-		protected int _Length = -1;
-
 		public PXStringAttribute()
 		{
 		}
 
 		public PXStringAttribute(int length)
 		{
-			_Length = length;
-		}
-
-		public int Length
-		{
-			get { return _Length; }
 		}
 
 		public bool IsUnicode { get; set; }
 		public bool IsFixed { get; set; }
 		public string InputMask { get; set; }
-
-		public override Type DataType
-		{
-			get { return typeof(string); }
-		}
 	}
 
 	public class PXDBIntAttribute : PXDBFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(int); }
-		}
 	}
 
 	public class PXIntAttribute : PXFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(int); }
-		}
 	}
 
 	public class PXDBBoolAttribute : PXDBFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(bool); }
-		}
 	}
 
 	public class PXBoolAttribute : PXFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(bool); }
-		}
 	}
 
 	public class PXDBDecimalAttribute : PXDBFieldAttribute
 	{
-		protected int? _Precision;
-
 		public PXDBDecimalAttribute()
 		{
 		}
 
 		public PXDBDecimalAttribute(int precision)
 		{
-			_Precision = precision;
-		}
-
-		public int? Precision
-		{
-			get { return _Precision; }
-		}
-
-		public override Type DataType
-		{
-			get { return typeof(decimal); }
 		}
 	}
 
 	public class PXDecimalAttribute : PXFieldAttribute
 	{
-		protected int? _Precision;
-
 		public PXDecimalAttribute()
 		{
 		}
 
 		public PXDecimalAttribute(int precision)
 		{
-			_Precision = precision;
-		}
-
-		public int? Precision
-		{
-			get { return _Precision; }
-		}
-
-		public override Type DataType
-		{
-			get { return typeof(decimal); }
 		}
 	}
 
 	public class PXDBDateAttribute : PXDBFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(DateTime); }
-		}
 	}
 
 	public class PXDateAttribute : PXFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(DateTime); }
-		}
 	}
 
 	public class PXDBGuidAttribute : PXDBFieldAttribute, IPXFieldDefaultingSubscriber
@@ -192,11 +107,6 @@ namespace PX.Data
 			_WithDefaulting = withDefaulting;
 		}
 
-		public override Type DataType
-		{
-			get { return typeof(Guid); }
-		}
-
 		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
 			if (_WithDefaulting)
@@ -208,18 +118,10 @@ namespace PX.Data
 
 	public class PXDBIdentityAttribute : PXDBFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(int); }
-		}
 	}
 
 	public class PXDBTimestampAttribute : PXDBFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(byte[]); }
-		}
 	}
 
 	public class PXNoteAttribute : PXDBGuidAttribute, IPXRowInsertingSubscriber
@@ -235,132 +137,58 @@ namespace PX.Data
 
 	public abstract class PXDBAuditFieldAttribute : PXDBFieldAttribute, IPXRowPersistingSubscriber
 	{
-		protected abstract bool OnUpdate { get; }
+		private readonly bool _onUpdate;
+		private readonly Func<PXGraph, object> _sessionValue;
 
-		protected abstract object SessionValue(PXGraph graph);
+		protected PXDBAuditFieldAttribute(bool onUpdate, Func<PXGraph, object> sessionValue)
+		{
+			_onUpdate = onUpdate;
+			_sessionValue = sessionValue;
+		}
 
 		public virtual void RowPersisting(PXCache sender, PXRowPersistingEventArgs e)
 		{
-			if (e.Operation == PXDBOperation.Insert || (OnUpdate && e.Operation == PXDBOperation.Update))
+			if (e.Operation == PXDBOperation.Insert || (_onUpdate && e.Operation == PXDBOperation.Update))
 			{
-				sender.SetValue(e.Row, _FieldName, SessionValue(sender.Graph));
+				sender.SetValue(e.Row, _FieldName, _sessionValue(sender.Graph));
 			}
 		}
 
-		protected static string ScreenID(PXGraph graph)
-		{
-			return graph.Accessinfo?.ScreenID?.Replace(".", "");
-		}
+		protected static object UserID(PXGraph graph) => graph.Accessinfo?.UserID;
+		protected static object ScreenID(PXGraph graph) => graph.Accessinfo?.ScreenID?.Replace(".", "");
+		protected static object Now(PXGraph graph) => DateTime.Now;
 	}
 
 	public class PXDBCreatedByIDAttribute : PXDBAuditFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(Guid); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return false; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return graph.Accessinfo?.UserID;
-		}
+		public PXDBCreatedByIDAttribute() : base(false, UserID) { }
 	}
 
 	public class PXDBCreatedByScreenIDAttribute : PXDBAuditFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(string); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return false; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return ScreenID(graph);
-		}
+		public PXDBCreatedByScreenIDAttribute() : base(false, ScreenID) { }
 	}
 
 	public class PXDBCreatedDateTimeAttribute : PXDBAuditFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(DateTime); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return false; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return DateTime.Now;
-		}
+		public PXDBCreatedDateTimeAttribute() : base(false, Now) { }
 	}
 
 	public class PXDBLastModifiedByIDAttribute : PXDBAuditFieldAttribute
 	{
+		public PXDBLastModifiedByIDAttribute() : base(true, UserID) { }
+
 		public PXUIVisibility Visibility { get; set; } = PXUIVisibility.Visible;
-
-		public override Type DataType
-		{
-			get { return typeof(Guid); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return true; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return graph.Accessinfo?.UserID;
-		}
 	}
 
 	public class PXDBLastModifiedByScreenIDAttribute : PXDBAuditFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(string); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return true; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return ScreenID(graph);
-		}
+		public PXDBLastModifiedByScreenIDAttribute() : base(true, ScreenID) { }
 	}
 
 	public class PXDBLastModifiedDateTimeAttribute : PXDBAuditFieldAttribute
 	{
-		public override Type DataType
-		{
-			get { return typeof(DateTime); }
-		}
-
-		protected override bool OnUpdate
-		{
-			get { return true; }
-		}
-
-		protected override object SessionValue(PXGraph graph)
-		{
-			return DateTime.Now;
-		}
+		public PXDBLastModifiedDateTimeAttribute() : base(true, Now) { }
 	}
 
 	public class PXDBScalarAttribute : PXEventSubscriberAttribute, IPXRowSelectingSubscriber
@@ -370,11 +198,6 @@ namespace PX.Data
 		public PXDBScalarAttribute(Type search)
 		{
 			_Search = search;
-		}
-
-		public Type Search
-		{
-			get { return _Search; }
 		}
 
 		public virtual void RowSelecting(PXCache sender, PXRowSelectingEventArgs e)

@@ -6,21 +6,8 @@ namespace PX.Data
 	[AttributeUsage(AttributeTargets.Class)]
 	public class PXCacheNameAttribute : Attribute
 	{
-		protected string _Name;
-
 		public PXCacheNameAttribute(string name)
 		{
-			_Name = name;
-		}
-
-		public string Name
-		{
-			get { return _Name; }
-		}
-
-		public virtual string GetName()
-		{
-			return _Name;
 		}
 	}
 
@@ -41,16 +28,8 @@ namespace PX.Data
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class PXPrimaryGraphAttribute : Attribute
 	{
-		protected Type _Graph;
-
 		public PXPrimaryGraphAttribute(Type type)
 		{
-			_Graph = type;
-		}
-
-		public Type Graph
-		{
-			get { return _Graph; }
 		}
 	}
 
@@ -68,31 +47,15 @@ namespace PX.Data
 
 	public class PXFilterableAttribute : Attribute
 	{
-		protected Type[] _Tables;
-
 		public PXFilterableAttribute(params Type[] tables)
 		{
-			_Tables = tables ?? new Type[0];
-		}
-
-		public Type[] Tables
-		{
-			get { return _Tables; }
 		}
 	}
 
 	public class PXImportAttribute : Attribute
 	{
-		protected Type _PrimaryTable;
-
 		public PXImportAttribute(Type primaryTable)
 		{
-			_PrimaryTable = primaryTable;
-		}
-
-		public Type PrimaryTable
-		{
-			get { return _PrimaryTable; }
 		}
 	}
 

@@ -42,11 +42,6 @@ namespace PX.Data
 			get { return _Constant; }
 		}
 
-		public Type SourceType
-		{
-			get { return _SourceType; }
-		}
-
 		public virtual void FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
 			if (_SourceType == null)
@@ -135,11 +130,6 @@ namespace PX.Data
 		public PXDBDefaultAttribute(Type sourceType)
 		{
 			_SourceType = sourceType;
-		}
-
-		public Type SourceType
-		{
-			get { return _SourceType; }
 		}
 
 		public PXPersistingCheck PersistingCheck

@@ -9,8 +9,6 @@ namespace PX.Data
 		protected string _FieldName;
 		protected int _FieldOrdinal = -1;
 		protected Type _BqlTable;
-		protected PXAttributeLevel _AttributeLevel = PXAttributeLevel.Type;
-
 		public string FieldName
 		{
 			get { return _FieldName; }
@@ -29,20 +27,13 @@ namespace PX.Data
 			set { _BqlTable = value; }
 		}
 
-		public PXAttributeLevel AttributeLevel
-		{
-			get { return _AttributeLevel; }
-		}
-
 		public virtual void CacheAttached(PXCache sender)
 		{
 		}
 
 		public virtual PXEventSubscriberAttribute Clone(PXAttributeLevel attributeLevel)
 		{
-			PXEventSubscriberAttribute copy = (PXEventSubscriberAttribute)MemberwiseClone();
-			copy._AttributeLevel = attributeLevel;
-			return copy;
+			return (PXEventSubscriberAttribute)MemberwiseClone();
 		}
 	}
 

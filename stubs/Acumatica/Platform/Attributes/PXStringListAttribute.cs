@@ -25,16 +25,6 @@ namespace PX.Data
 			_AllowedLabels = allowedLabels;
 		}
 
-		public string[] AllowedValues
-		{
-			get { return _AllowedValues; }
-		}
-
-		public string[] AllowedLabels
-		{
-			get { return _AllowedLabels; }
-		}
-
 		public static void SetList<Field>(PXCache cache, object data, string[] allowedValues, string[] allowedLabels)
 			where Field : IBqlField
 		{

@@ -72,9 +72,20 @@ namespace PX.Data
 				return;
 			}
 			PXSetPropertyException error = e.Row == null ? null : sender.GetException(e.Row, _FieldName);
-			e.ReturnState = PXFieldState.CreateInstance(e.ReturnState, null, null, null, _Required ? 1 : (int?)null, null, null, null,
-				_FieldName, null, DisplayName, error?.Message, error?.ErrorLevel ?? PXErrorLevel.Undefined,
-				_Enabled, _Visible, null, _Visibility, null, null, null);
+			PXFieldState state = e.ReturnState as PXFieldState ?? new PXFieldState(e.ReturnState);
+			state.Name = _FieldName ?? state.Name;
+			state.DisplayName = DisplayName ?? state.DisplayName;
+			state.Required |= _Required;
+			if (error != null)
+			{
+				state.Error = error.Message;
+				state.ErrorLevel = error.ErrorLevel;
+			}
+			state.Enabled = _Enabled;
+			state.Visible = _Visible;
+			if (_Visibility != PXUIVisibility.Undefined)
+				state.Visibility = _Visibility;
+			e.ReturnState = state;
 		}
 
 		#region Static helpers

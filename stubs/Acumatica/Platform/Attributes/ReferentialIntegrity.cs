@@ -99,16 +99,8 @@ namespace PX.Data.ReferentialIntegrity.Attributes
 
 	public class PXForeignReferenceAttribute : PXEventSubscriberAttribute
 	{
-		protected Type _ForeignKey;
-
 		public PXForeignReferenceAttribute(Type foreignKey)
 		{
-			_ForeignKey = foreignKey;
-		}
-
-		public Type ForeignKey
-		{
-			get { return _ForeignKey; }
 		}
 	}
 

@@ -36,13 +36,6 @@ namespace PX.Data
 			}
 		}
 
-		public virtual object SelectParentRow(PXCache childCache, object child)
-		{
-			BqlCommand select = (BqlCommand)Activator.CreateInstance(_SelectParent);
-			object result = new PXView(childCache.Graph, false, select).SelectSingleBound(new object[] { child });
-			return result == null ? null : AttributeBql.Item(result, ParentType);
-		}
-
 		public virtual List<object> SelectChildren(PXCache childCache, object parent)
 		{
 			List<KeyValuePair<Type, Type>> pairs = AttributeBql.ParentFieldPairs(_SelectParent);

@@ -8,7 +8,6 @@ namespace PX.Data
 	public class PXSelectorAttribute : PXEventSubscriberAttribute, IPXFieldSelectingSubscriber, IPXFieldUpdatingSubscriber, IPXFieldVerifyingSubscriber
 	{
 		protected Type _Type;
-		protected Type[] _FieldList;
 
 		public PXSelectorAttribute(Type type)
 			: this(type, new Type[0])
@@ -18,17 +17,11 @@ namespace PX.Data
 		public PXSelectorAttribute(Type type, params Type[] fieldList)
 		{
 			_Type = type ?? throw new ArgumentNullException(nameof(type));
-			_FieldList = fieldList ?? new Type[0];
 		}
 
 		public Type Type
 		{
 			get { return _Type; }
-		}
-
-		public Type[] FieldList
-		{
-			get { return _FieldList; }
 		}
 
 		public Type SubstituteKey { get; set; }
@@ -70,20 +63,13 @@ namespace PX.Data
 
 	public class PXDimensionSelectorAttribute : PXEventSubscriberAttribute, IPXFieldSelectingSubscriber, IPXFieldUpdatingSubscriber, IPXFieldVerifyingSubscriber
 	{
-		protected string _Dimension;
 		protected Type _Type;
 		protected Type _SubstituteKey;
 
 		public PXDimensionSelectorAttribute(string dimension, Type type, Type substituteKey)
 		{
-			_Dimension = dimension;
 			_Type = type;
 			_SubstituteKey = substituteKey;
-		}
-
-		public string Dimension
-		{
-			get { return _Dimension; }
 		}
 
 		public Type Type
@@ -142,11 +128,6 @@ namespace PX.Data
 		public string Message
 		{
 			get { return _Message; }
-		}
-
-		public Type[] MessageArgs
-		{
-			get { return _MessageArgs; }
 		}
 
 		public virtual void FieldVerifying(PXCache sender, PXFieldVerifyingEventArgs e)

@@ -41,39 +41,9 @@ namespace PX.Data
 		void RowInserting(PXCache sender, PXRowInsertingEventArgs e);
 	}
 
-	public interface IPXRowInsertedSubscriber
-	{
-		void RowInserted(PXCache sender, PXRowInsertedEventArgs e);
-	}
-
-	public interface IPXRowUpdatingSubscriber
-	{
-		void RowUpdating(PXCache sender, PXRowUpdatingEventArgs e);
-	}
-
-	public interface IPXRowUpdatedSubscriber
-	{
-		void RowUpdated(PXCache sender, PXRowUpdatedEventArgs e);
-	}
-
-	public interface IPXRowDeletingSubscriber
-	{
-		void RowDeleting(PXCache sender, PXRowDeletingEventArgs e);
-	}
-
-	public interface IPXRowDeletedSubscriber
-	{
-		void RowDeleted(PXCache sender, PXRowDeletedEventArgs e);
-	}
-
 	public interface IPXRowPersistingSubscriber
 	{
 		void RowPersisting(PXCache sender, PXRowPersistingEventArgs e);
-	}
-
-	public interface IPXRowPersistedSubscriber
-	{
-		void RowPersisted(PXCache sender, PXRowPersistedEventArgs e);
 	}
 
 	public interface IPXExceptionHandlingSubscriber

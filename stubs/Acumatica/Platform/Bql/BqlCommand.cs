@@ -23,11 +23,6 @@ namespace PX.Data
 			return query;
 		}
 
-		public virtual Type[] GetTables()
-		{
-			return GetQuery().Tables;
-		}
-
 		public BqlCommand WhereAnd<TWhere>()
 		{
 			return WhereAnd(typeof(TWhere));

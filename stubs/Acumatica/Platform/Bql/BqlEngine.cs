@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
-using System.Text.RegularExpressions;
 
 namespace PX.Data
 {
@@ -94,10 +92,7 @@ namespace PX.Data
 	internal enum BqlJoinKind
 	{
 		Inner,
-		Left,
-		Right,
-		Full,
-		Cross
+		Left
 	}
 
 	internal sealed class BqlJoinInfo
@@ -378,26 +373,6 @@ namespace PX.Data
 			return false;
 		}
 
-		public static bool IsLike(object value, object pattern)
-		{
-			if (value == null || pattern == null)
-				return false;
-			string text = Convert.ToString(value, CultureInfo.InvariantCulture);
-			string like = Convert.ToString(pattern, CultureInfo.InvariantCulture);
-			StringBuilder regex = new StringBuilder("^");
-			foreach (char c in like)
-			{
-				if (c == '%')
-					regex.Append(".*");
-				else if (c == '_')
-					regex.Append('.');
-				else
-					regex.Append(Regex.Escape(c.ToString()));
-			}
-			regex.Append('$');
-			return Regex.IsMatch(text.TrimEnd(), regex.ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline);
-		}
-
 		private static bool IsNumber(object value)
 		{
 			return value is int || value is short || value is long || value is byte || value is sbyte
@@ -466,28 +441,6 @@ namespace PX.Data
 			if (GetExtension(field) != null)
 				throw new NotSupportedException("The extension field " + field.FullName + " must be read through the row's extension.");
 			return GetProperty(field).GetValue(row, null);
-		}
-
-		public static Type FindTable(Type field, IEnumerable<Type> tables)
-		{
-			Type table = GetTable(field);
-			List<Type> list = tables.ToList();
-			foreach (Type t in list)
-			{
-				if (t == table)
-					return t;
-			}
-			foreach (Type t in list)
-			{
-				if (table.IsAssignableFrom(t))
-					return t;
-			}
-			foreach (Type t in list)
-			{
-				if (t.IsAssignableFrom(table))
-					return t;
-			}
-			return null;
 		}
 	}
 }

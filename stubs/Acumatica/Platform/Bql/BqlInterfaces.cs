@@ -92,27 +92,7 @@ namespace PX.Data.BQL
 	{
 	}
 
-	public interface IBqlShort : IBqlDataType
-	{
-	}
-
-	public interface IBqlLong : IBqlDataType
-	{
-	}
-
-	public interface IBqlByte : IBqlDataType
-	{
-	}
-
 	public interface IBqlDecimal : IBqlDataType
-	{
-	}
-
-	public interface IBqlDouble : IBqlDataType
-	{
-	}
-
-	public interface IBqlFloat : IBqlDataType
 	{
 	}
 

@@ -185,14 +185,6 @@ namespace PX.Data.BQL
 			}
 		}
 
-		public sealed class IsLike<TOperand> : BqlFluentComparison<IsLike<TOperand>, TSelf, TOperand>
-		{
-			internal override bool Check(object left, object right)
-			{
-				return BqlValues.IsLike(left, right);
-			}
-		}
-
 		public sealed class IsNull : BqlFluentCheck<IsNull, TSelf>
 		{
 			internal override bool Check(object value)
@@ -295,27 +287,7 @@ namespace PX.Data.BQL
 	{
 	}
 
-	public abstract class BqlShort : BqlType<IBqlShort, short>
-	{
-	}
-
-	public abstract class BqlLong : BqlType<IBqlLong, long>
-	{
-	}
-
-	public abstract class BqlByte : BqlType<IBqlByte, byte>
-	{
-	}
-
 	public abstract class BqlDecimal : BqlType<IBqlDecimal, decimal>
-	{
-	}
-
-	public abstract class BqlDouble : BqlType<IBqlDouble, double>
-	{
-	}
-
-	public abstract class BqlFloat : BqlType<IBqlFloat, float>
 	{
 	}
 
@@ -373,36 +345,6 @@ namespace PX.Data
 		}
 
 		public sealed class AsInt : BqlParameterBase
-		{
-			internal override Type ParameterField { get { return null; } }
-			internal override object Missing(BqlContext context) { return null; }
-		}
-
-		public sealed class AsShort : BqlParameterBase
-		{
-			internal override Type ParameterField { get { return null; } }
-			internal override object Missing(BqlContext context) { return null; }
-		}
-
-		public sealed class AsLong : BqlParameterBase
-		{
-			internal override Type ParameterField { get { return null; } }
-			internal override object Missing(BqlContext context) { return null; }
-		}
-
-		public sealed class AsDecimal : BqlParameterBase
-		{
-			internal override Type ParameterField { get { return null; } }
-			internal override object Missing(BqlContext context) { return null; }
-		}
-
-		public sealed class AsBool : BqlParameterBase
-		{
-			internal override Type ParameterField { get { return null; } }
-			internal override object Missing(BqlContext context) { return null; }
-		}
-
-		public sealed class AsDateTime : BqlParameterBase
 		{
 			internal override Type ParameterField { get { return null; } }
 			internal override object Missing(BqlContext context) { return null; }

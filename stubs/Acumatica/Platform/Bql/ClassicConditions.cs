@@ -242,35 +242,11 @@ namespace PX.Data
 		}
 	}
 
-	public sealed class Like<TOperand> : BqlClassicComparison<TOperand>
-	{
-		internal override bool Check(object left, object right)
-		{
-			return BqlValues.IsLike(left, right);
-		}
-	}
-
-	public sealed class NotLike<TOperand> : BqlClassicComparison<TOperand>
-	{
-		internal override bool Check(object left, object right)
-		{
-			return left != null && right != null && !BqlValues.IsLike(left, right);
-		}
-	}
-
 	public sealed class In<TOperand> : BqlClassicComparison<TOperand>
 	{
 		internal override bool Check(object left, object right)
 		{
 			return BqlValues.IsIn(left, right);
-		}
-	}
-
-	public sealed class NotIn<TOperand> : BqlClassicComparison<TOperand>
-	{
-		internal override bool Check(object left, object right)
-		{
-			return left != null && right != null && !BqlValues.IsIn(left, right);
 		}
 	}
 

@@ -55,16 +55,6 @@ namespace PX.Data
 		}
 	}
 
-	public sealed class Optional2<TField> : BqlParameterBase
-	{
-		internal override Type ParameterField { get { return typeof(TField); } }
-
-		internal override object Missing(BqlContext context)
-		{
-			return context.GetCurrentValue(typeof(TField), false);
-		}
-	}
-
 	public sealed class Current<TField> : IBqlOperand, IBqlValueNode
 	{
 		void IBqlNode.Build(BqlBuilder builder)

@@ -60,22 +60,6 @@ namespace PX.Data.BQL.Fluent
 				internal override BqlJoinKind Kind { get { return BqlJoinKind.Left; } }
 			}
 		}
-
-		public abstract class Right<TTable>
-		{
-			public sealed class On<TCondition> : FbqlJoinOn<TTable, TCondition>
-			{
-				internal override BqlJoinKind Kind { get { return BqlJoinKind.Right; } }
-			}
-		}
-
-		public abstract class Full<TTable>
-		{
-			public sealed class On<TCondition> : FbqlJoinOn<TTable, TCondition>
-			{
-				internal override BqlJoinKind Kind { get { return BqlJoinKind.Full; } }
-			}
-		}
 	}
 
 	public abstract partial class FbqlSelect<TCommand, TTable> : BqlCommand, IBqlSelect
@@ -128,13 +112,6 @@ namespace PX.Data.BQL.Fluent
 		public abstract class LeftJoin<TJoin>
 		{
 			public sealed class On<TCondition> : SelectFromBase<TTable, TypeArrayOf<IFbqlJoin>.Append<TJoins, FbqlJoins.Left<TJoin>.On<TCondition>>>
-			{
-			}
-		}
-
-		public abstract class RightJoin<TJoin>
-		{
-			public sealed class On<TCondition> : SelectFromBase<TTable, TypeArrayOf<IFbqlJoin>.Append<TJoins, FbqlJoins.Right<TJoin>.On<TCondition>>>
 			{
 			}
 		}

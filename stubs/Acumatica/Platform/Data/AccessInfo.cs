@@ -24,22 +24,11 @@ namespace PX.Data
 
 		public abstract class screenID : BqlString.Field<screenID> { }
 		public virtual string ScreenID { get; set; }
-
-		public abstract class companyName : BqlString.Field<companyName> { }
-		public virtual string CompanyName { get; set; }
-
-		public abstract class baseCuryID : BqlString.Field<baseCuryID> { }
-		public virtual string BaseCuryID { get; set; }
 	}
 
 	internal static class PXAccessInfoHolder
 	{
-		private static AccessInfo _current = new AccessInfo
-		{
-			UserID = Guid.Empty,
-			UserName = "admin",
-			BusinessDate = DateTime.Today
-		};
+		private static AccessInfo _current = new AccessInfo();
 
 		public static AccessInfo Current
 		{

@@ -70,7 +70,6 @@ namespace PX.Data
 				get => Args.Cancel;
 				set => Args.Cancel = value;
 			}
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class FieldUpdating<TRow, TField> : FieldUpdating<TField>
@@ -96,7 +95,6 @@ namespace PX.Data
 				get => Args.Cancel;
 				set => Args.Cancel = value;
 			}
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class FieldVerifying<TRow, TField> : FieldVerifying<TField>
@@ -113,7 +111,6 @@ namespace PX.Data
 			public object Row => (object)Args.Row;
 			public object OldValue => Args.OldValue;
 			public object NewValue => Cache.GetValue(Args.Row, typeof(TField).Name);
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class FieldUpdated<TRow, TField> : FieldUpdated<TField>
@@ -143,7 +140,6 @@ namespace PX.Data
 				get => Args.IsAltered;
 				set => Args.IsAltered = value;
 			}
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class FieldSelecting<TRow, TField> : FieldSelecting<TField>
@@ -162,11 +158,6 @@ namespace PX.Data
 			{
 				get => Args.NewValue;
 				set => Args.NewValue = value;
-			}
-			public Exception Exception
-			{
-				get => Args.Exception;
-				set => Args.Exception = value;
 			}
 			public bool Cancel
 			{
@@ -207,7 +198,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.RowInserting;
 			public TRow Row => (TRow)Args.Row;
-			public bool ExternalCall => Args.ExternalCall;
 			public bool Cancel
 			{
 				get => Args.Cancel;
@@ -220,7 +210,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.RowInserted;
 			public TRow Row => (TRow)Args.Row;
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class RowUpdating<TRow> : EventBase<PXRowUpdatingEventArgs>
@@ -228,8 +217,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.RowUpdating;
 			public TRow Row => (TRow)Args.Row;
-			public TRow NewRow => (TRow)Args.NewRow;
-			public bool ExternalCall => Args.ExternalCall;
 			public bool Cancel
 			{
 				get => Args.Cancel;
@@ -243,7 +230,6 @@ namespace PX.Data
 			internal override PXEventKind Kind => PXEventKind.RowUpdated;
 			public TRow Row => (TRow)Args.Row;
 			public TRow OldRow => (TRow)Args.OldRow;
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class RowDeleting<TRow> : EventBase<PXRowDeletingEventArgs>
@@ -251,7 +237,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.RowDeleting;
 			public TRow Row => (TRow)Args.Row;
-			public bool ExternalCall => Args.ExternalCall;
 			public bool Cancel
 			{
 				get => Args.Cancel;
@@ -264,7 +249,6 @@ namespace PX.Data
 		{
 			internal override PXEventKind Kind => PXEventKind.RowDeleted;
 			public TRow Row => (TRow)Args.Row;
-			public bool ExternalCall => Args.ExternalCall;
 		}
 
 		public class RowPersisting<TRow> : EventBase<PXRowPersistingEventArgs>
@@ -291,8 +275,6 @@ namespace PX.Data
 			public TRow Row => (TRow)Args.Row;
 			public PXDBOperation Operation => Args.Operation;
 			public PXTranStatus TranStatus => Args.TranStatus;
-			public Exception Exception => Args.Exception;
 		}
-
 	}
 }

@@ -20,17 +20,6 @@ namespace PX.Data
 
 		public string Menu { get; set; }
 
-		public Dictionary<string, object> Arguments { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-
-		public bool MassProcess { get; set; }
-		public bool ImportFlag { get; set; }
-		public bool ExternalCall { get; set; }
-		public int StartRow { get; set; }
-		public int MaximumRows { get; set; }
-		public object[] Parameters { get; set; }
-		public object[] Searches { get; set; }
-		public string[] SortColumns { get; set; }
-
 		public IEnumerable Get()
 		{
 			List<object> list = new List<object>();
@@ -48,17 +37,9 @@ namespace PX.Data
 		public ButtonMenu(string command, string text, int imageIndex)
 		{
 			Command = command;
-			Text = text;
-			ImageIndex = imageIndex;
 		}
 
-		public string Command { get; set; }
-		public string Text { get; set; }
-		public int ImageIndex { get; set; }
-		public string ImageKey { get; set; }
-		public string ImageSet { get; set; }
-		public bool Enabled { get; set; } = true;
-		public bool Visible { get; set; } = true;
+		public string Command { get; }
 	}
 
 	public abstract class PXAction
@@ -71,18 +52,13 @@ namespace PX.Data
 
 		public PXGraph Graph { get; internal set; }
 		public string Name { get; internal set; }
-		public string Caption { get; set; }
-		public string Tooltip { get; set; }
 		public bool Enabled { get; set; } = true;
 		public bool Visible { get; set; } = true;
 		public List<PXAction> MenuActions { get; } = new List<PXAction>();
-		public List<ButtonMenu> Menus { get; } = new List<ButtonMenu>();
 		public bool MenuAutoOpen { get; set; }
 
 		public void SetEnabled(bool enabled) => Enabled = enabled;
 		public void SetVisible(bool visible) => Visible = visible;
-		public void SetCaption(string caption) => Caption = caption;
-		public void SetTooltip(string tooltip) => Tooltip = tooltip;
 		public bool GetEnabled() => Enabled;
 		public bool GetVisible() => Visible;
 
@@ -132,8 +108,6 @@ namespace PX.Data
 		{
 			_handler = handler;
 		}
-
-		internal Delegate Handler_ => _handler;
 
 		internal void SetHandler(Delegate handler) => _handler = handler;
 
@@ -307,8 +281,6 @@ namespace PX.Data
 		public PXCopyPasteAction(PXGraph graph, string name)
 			: base(graph, name)
 		{
-			Menus.Add(bmCopy);
-			Menus.Add(bmPaste);
 			SetHandler(new PXButtonDelegate(Handler));
 		}
 

@@ -8,8 +8,6 @@ namespace System.Web.Compilation
 	{
 		public static event Action<List<Type>> SortExtensions;
 
-		public static bool HasSortExtensions => SortExtensions != null;
-
 		internal static void RaiseSortExtensions(List<Type> extensions)
 		{
 			SortExtensions?.Invoke(extensions);

@@ -34,8 +34,6 @@ namespace PX.Data
 
 		public abstract PXFieldCollection Fields { get; }
 		public abstract List<string> Keys { get; }
-		public abstract List<Type> BqlFields { get; }
-		public abstract List<Type> BqlKeyFields { get; }
 
 		public abstract IEnumerable Cached { get; }
 		public abstract IEnumerable Inserted { get; }
@@ -54,14 +52,14 @@ namespace PX.Data
 		public abstract void SetStatus(object item, PXEntryStatus status);
 		public abstract void MarkUpdated(object data);
 		public abstract void Clear();
-		public abstract void ClearQueryCache();
+		public void ClearQueryCache()
+		{
+		}
 		public abstract void Persist(PXDBOperation operation);
 		public abstract int Persist(object row, PXDBOperation operation);
-		public abstract void PersistInserted(object row);
 		public abstract void PersistUpdated(object row);
-		public abstract void PersistDeleted(object row);
 		public abstract void Persisted(bool isAborted);
-		internal abstract void RaisePersistedAll(PXTranStatus status, Exception ex);
+		internal abstract void RaisePersistedAll(PXTranStatus status);
 		internal abstract object MergeSelected(object dbRow);
 		internal abstract List<object> MergedTable();
 		internal abstract bool IsCachedItem(object row);
@@ -74,21 +72,15 @@ namespace PX.Data
 		public abstract void SetValueExt(object data, string fieldName, object value);
 		public abstract object GetStateExt(object data, string fieldName);
 		public abstract void SetDefaultExt(object data, string fieldName);
-		public abstract object GetValueOriginal(object data, string fieldName);
 
 		public abstract List<PXEventSubscriberAttribute> GetAttributes(string name);
 		public abstract List<PXEventSubscriberAttribute> GetAttributes(object data, string name);
-		public abstract List<PXEventSubscriberAttribute> GetAttributesReadonly(string name);
 
-		public object GetValue<Field>(object data) => GetValue(data, typeof(Field).Name);
 		public void SetValue<Field>(object data, object value) => SetValue(data, typeof(Field).Name, value);
-		public object GetValueExt<Field>(object data) => GetValueExt(data, typeof(Field).Name);
 		public void SetValueExt<Field>(object data, object value) => SetValueExt(data, typeof(Field).Name, value);
 		public object GetStateExt<Field>(object data) => GetStateExt(data, typeof(Field).Name);
 		public void SetDefaultExt<Field>(object data) => SetDefaultExt(data, typeof(Field).Name);
-		public object GetValueOriginal<Field>(object data) => GetValueOriginal(data, typeof(Field).Name);
 		public List<PXEventSubscriberAttribute> GetAttributes<Field>(object data) => GetAttributes(data, typeof(Field).Name);
-		public List<PXEventSubscriberAttribute> GetAttributes<Field>() => GetAttributes(typeof(Field).Name);
 
 		public TExtension GetExtension<TExtension>(object item) where TExtension : PXCacheExtension
 		{
@@ -107,14 +99,7 @@ namespace PX.Data
 		public abstract bool RaiseExceptionHandling(string name, object data, object newValue, Exception exception);
 		public abstract void RaiseRowSelected(object item);
 		public abstract void RaiseRowInserted(object item);
-		public abstract void RaiseRowUpdated(object newItem, object oldItem);
-		public abstract void RaiseRowDeleted(object item);
-		public abstract bool RaiseRowPersisting(object item, PXDBOperation operation);
-		public abstract void RaiseRowPersisted(object item, PXDBOperation operation, PXTranStatus tranStatus, Exception exception);
 
-		public bool RaiseFieldDefaulting<Field>(object data, out object newValue) => RaiseFieldDefaulting(typeof(Field).Name, data, out newValue);
-		public void RaiseFieldUpdating<Field>(object data, ref object newValue) => RaiseFieldUpdating(typeof(Field).Name, data, ref newValue);
-		public void RaiseFieldVerifying<Field>(object data, ref object newValue) => RaiseFieldVerifying(typeof(Field).Name, data, ref newValue);
 		public void RaiseFieldUpdated<Field>(object data, object oldValue) => RaiseFieldUpdated(typeof(Field).Name, data, oldValue);
 		public void RaiseFieldSelecting<Field>(object data, ref object returnValue, bool forceState) => RaiseFieldSelecting(typeof(Field).Name, data, ref returnValue, forceState);
 		public bool RaiseExceptionHandling<Field>(object data, object newValue, Exception exception) => RaiseExceptionHandling(typeof(Field).Name, data, newValue, exception);
@@ -123,16 +108,7 @@ namespace PX.Data
 
 		public abstract string GetError(object data, string fieldName);
 		public abstract PXSetPropertyException GetException(object data, string fieldName);
-		public abstract Dictionary<string, string> GetErrors(object data);
 		public string GetError<Field>(object data) => GetError(data, typeof(Field).Name);
-
-		public abstract int GetFieldOrdinal(string field);
-		public int GetFieldOrdinal<Field>() => GetFieldOrdinal(typeof(Field).Name);
-
-		public abstract object ToDictionary(object data);
-
-		public virtual bool AutoSave { get; set; }
-		public virtual bool Interactive { get; set; } = true;
 	}
 
 	public class PXFieldCollection : List<string>

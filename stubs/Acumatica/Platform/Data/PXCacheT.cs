@@ -31,7 +31,6 @@ namespace PX.Data
 		private readonly PXDacInfo _info;
 		private readonly PXFieldCollection _fields;
 		private List<string> _keys;
-		private object _current;
 
 		public PXCache(PXGraph graph)
 			: base(graph)
@@ -74,39 +73,13 @@ namespace PX.Data
 
 		public override Type GetItemType() => typeof(TNode);
 
-		public override object Current
-		{
-			get => _current;
-			set => _current = value;
-		}
+		public override object Current { get; set; }
 
 		public override bool IsDirty { get; set; }
 
 		public override PXFieldCollection Fields => _fields;
 
-		public override List<string> Keys
-		{
-			get
-			{
-				if (_keys == null)
-				{
-					List<string> keys = new List<string>();
-					foreach (string f in _fields)
-					{
-						foreach (PXEventSubscriberAttribute a in _attributes[f])
-						{
-							if (IsKeyAttribute(a))
-							{
-								keys.Add(f);
-								break;
-							}
-						}
-					}
-					_keys = keys;
-				}
-				return _keys;
-			}
-		}
+		public override List<string> Keys => _keys ?? (_keys = _fields.Where(f => _attributes[f].Any(IsKeyAttribute)).ToList());
 
 		private static bool IsKeyAttribute(PXEventSubscriberAttribute a)
 		{
@@ -116,24 +89,6 @@ namespace PX.Data
 			if (a is PXAggregateAttribute agg)
 				return agg.GetAggregatedAttributes().Any(IsKeyAttribute);
 			return false;
-		}
-
-		internal void ResetKeys() => _keys = null;
-
-		public override List<Type> BqlFields => _fields.Select(FieldType).Where(t => t != null).ToList();
-
-		public override List<Type> BqlKeyFields => Keys.Select(FieldType).Where(t => t != null).ToList();
-
-		private Type FieldType(string name)
-		{
-			Type owner = _info.FieldOwner[name];
-			for (Type t = owner; t != null; t = t.BaseType)
-			{
-				Type nested = t.GetNestedTypes(BindingFlags.Public).FirstOrDefault(n => string.Equals(n.Name, name, StringComparison.OrdinalIgnoreCase));
-				if (nested != null)
-					return nested;
-			}
-			return null;
 		}
 
 		private IEnumerable<object> ItemsWith(params PXEntryStatus[] statuses) => _items.Where(i => statuses.Contains(_status[i])).ToList();
@@ -296,12 +251,6 @@ namespace PX.Data
 			return db;
 		}
 
-		public override object GetValueOriginal(object data, string fieldName)
-		{
-			object orig = GetOriginal(data);
-			return orig == null ? null : GetValue(orig, fieldName);
-		}
-
 		public override PXEntryStatus GetStatus(object item)
 		{
 			object located = item == null ? null : Locate(item);
@@ -420,8 +369,6 @@ namespace PX.Data
 			return _attributes.TryGetValue(name, out List<PXEventSubscriberAttribute> list) ? list.ToList() : new List<PXEventSubscriberAttribute>();
 		}
 
-		public override List<PXEventSubscriberAttribute> GetAttributesReadonly(string name) => GetAttributes(name);
-
 		public override List<PXEventSubscriberAttribute> GetAttributes(object data, string name)
 		{
 			if (data == null)
@@ -459,8 +406,6 @@ namespace PX.Data
 			return RowAttributes(row, field, false);
 		}
 
-		public override int GetFieldOrdinal(string field) => _fields.FindIndex(f => string.Equals(f, field, StringComparison.OrdinalIgnoreCase));
-
 		// --- event raising ---
 
 		private static bool IsCancelled(object args)
@@ -496,13 +441,7 @@ namespace PX.Data
 					case PXEventKind.RowSelecting: (a as IPXRowSelectingSubscriber)?.RowSelecting(this, (PXRowSelectingEventArgs)args); break;
 					case PXEventKind.RowSelected: (a as IPXRowSelectedSubscriber)?.RowSelected(this, (PXRowSelectedEventArgs)args); break;
 					case PXEventKind.RowInserting: (a as IPXRowInsertingSubscriber)?.RowInserting(this, (PXRowInsertingEventArgs)args); break;
-					case PXEventKind.RowInserted: (a as IPXRowInsertedSubscriber)?.RowInserted(this, (PXRowInsertedEventArgs)args); break;
-					case PXEventKind.RowUpdating: (a as IPXRowUpdatingSubscriber)?.RowUpdating(this, (PXRowUpdatingEventArgs)args); break;
-					case PXEventKind.RowUpdated: (a as IPXRowUpdatedSubscriber)?.RowUpdated(this, (PXRowUpdatedEventArgs)args); break;
-					case PXEventKind.RowDeleting: (a as IPXRowDeletingSubscriber)?.RowDeleting(this, (PXRowDeletingEventArgs)args); break;
-					case PXEventKind.RowDeleted: (a as IPXRowDeletedSubscriber)?.RowDeleted(this, (PXRowDeletedEventArgs)args); break;
 					case PXEventKind.RowPersisting: (a as IPXRowPersistingSubscriber)?.RowPersisting(this, (PXRowPersistingEventArgs)args); break;
-					case PXEventKind.RowPersisted: (a as IPXRowPersistedSubscriber)?.RowPersisted(this, (PXRowPersistedEventArgs)args); break;
 				}
 			}
 		}
@@ -549,26 +488,26 @@ namespace PX.Data
 
 		public override void RaiseFieldUpdating(string name, object data, ref object newValue)
 		{
-			PXFieldUpdatingEventArgs e = new PXFieldUpdatingEventArgs(data, newValue, false);
+			PXFieldUpdatingEventArgs e = new PXFieldUpdatingEventArgs(data, newValue);
 			RaiseField(PXEventKind.FieldUpdating, name, data, e);
 			newValue = e.NewValue;
 		}
 
 		public override void RaiseFieldVerifying(string name, object data, ref object newValue)
 		{
-			PXFieldVerifyingEventArgs e = new PXFieldVerifyingEventArgs(data, newValue, false);
+			PXFieldVerifyingEventArgs e = new PXFieldVerifyingEventArgs(data, newValue);
 			RaiseField(PXEventKind.FieldVerifying, name, data, e);
 			newValue = e.NewValue;
 		}
 
 		public override void RaiseFieldUpdated(string name, object data, object oldValue)
 		{
-			RaiseField(PXEventKind.FieldUpdated, name, data, new PXFieldUpdatedEventArgs(data, oldValue, false));
+			RaiseField(PXEventKind.FieldUpdated, name, data, new PXFieldUpdatedEventArgs(data, oldValue));
 		}
 
 		public override void RaiseFieldSelecting(string name, object data, ref object returnValue, bool forceState)
 		{
-			PXFieldSelectingEventArgs e = new PXFieldSelectingEventArgs(data, returnValue, false);
+			PXFieldSelectingEventArgs e = new PXFieldSelectingEventArgs(data, returnValue);
 			e.IsAltered = forceState;
 			RaiseField(PXEventKind.FieldSelecting, name, data, e);
 			returnValue = e.ReturnValue;
@@ -597,29 +536,7 @@ namespace PX.Data
 
 		public override void RaiseRowInserted(object item)
 		{
-			RaiseRow(PXEventKind.RowInserted, item, new PXRowInsertedEventArgs(item, false));
-		}
-
-		public override void RaiseRowUpdated(object newItem, object oldItem)
-		{
-			RaiseRow(PXEventKind.RowUpdated, newItem, new PXRowUpdatedEventArgs(newItem, oldItem, false));
-		}
-
-		public override void RaiseRowDeleted(object item)
-		{
-			RaiseRow(PXEventKind.RowDeleted, item, new PXRowDeletedEventArgs(item, false));
-		}
-
-		public override bool RaiseRowPersisting(object item, PXDBOperation operation)
-		{
-			PXRowPersistingEventArgs e = new PXRowPersistingEventArgs(item, operation);
-			RaiseRow(PXEventKind.RowPersisting, item, e);
-			return !e.Cancel;
-		}
-
-		public override void RaiseRowPersisted(object item, PXDBOperation operation, PXTranStatus tranStatus, Exception exception)
-		{
-			RaiseRow(PXEventKind.RowPersisted, item, new PXRowPersistedEventArgs(item, operation, tranStatus, exception));
+			RaiseRow(PXEventKind.RowInserted, item, new PXRowInsertedEventArgs(item));
 		}
 
 		// --- errors ---
@@ -651,15 +568,6 @@ namespace PX.Data
 
 		public override string GetError(object data, string fieldName) => GetException(data, fieldName)?.Message;
 
-		public override Dictionary<string, string> GetErrors(object data)
-		{
-			Dictionary<string, string> result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-			if (data != null && _errors.TryGetValue(data, out Dictionary<string, PXSetPropertyException> d))
-				foreach (KeyValuePair<string, PXSetPropertyException> kv in d)
-					result[kv.Key] = kv.Value.Message;
-			return result;
-		}
-
 		// --- insert / update / delete ---
 
 		public override object Insert() => Insert(new TNode());
@@ -689,7 +597,7 @@ namespace PX.Data
 						throw;
 				}
 			}
-			PXRowInsertingEventArgs ins = new PXRowInsertingEventArgs(row, false);
+			PXRowInsertingEventArgs ins = new PXRowInsertingEventArgs(row);
 			RaiseRow(PXEventKind.RowInserting, row, ins);
 			if (ins.Cancel)
 				return null;
@@ -715,10 +623,10 @@ namespace PX.Data
 			}
 			_last[row] = PXRowExtensions.Snapshot(row);
 			IsDirty = true;
-			_current = row;
-			RaiseRow(PXEventKind.RowInserted, row, new PXRowInsertedEventArgs(row, false));
+			Current = row;
+			RaiseRow(PXEventKind.RowInserted, row, new PXRowInsertedEventArgs(row));
 			_last[row] = PXRowExtensions.Snapshot(row);
-			_current = row;
+			Current = row;
 			return row;
 		}
 
@@ -783,7 +691,7 @@ namespace PX.Data
 					}
 				}
 			}
-			PXRowUpdatingEventArgs upd = new PXRowUpdatingEventArgs(oldRow, located, false);
+			PXRowUpdatingEventArgs upd = new PXRowUpdatingEventArgs(oldRow);
 			try
 			{
 				RaiseRow(PXEventKind.RowUpdating, located, upd);
@@ -805,9 +713,9 @@ namespace PX.Data
 			{
 				RaiseFieldUpdated(f, located, oldValues.TryGetValue(f, out object ov) ? ov : null);
 			}
-			RaiseRow(PXEventKind.RowUpdated, located, new PXRowUpdatedEventArgs(located, oldRow, false));
+			RaiseRow(PXEventKind.RowUpdated, located, new PXRowUpdatedEventArgs(located, oldRow));
 			_last[located] = PXRowExtensions.Snapshot(located);
-			_current = located;
+			Current = located;
 			return located;
 		}
 
@@ -828,7 +736,7 @@ namespace PX.Data
 			PXEntryStatus st = _status[located];
 			if (st == PXEntryStatus.Deleted || st == PXEntryStatus.InsertedDeleted)
 				return located;
-			PXRowDeletingEventArgs del = new PXRowDeletingEventArgs(located, false);
+			PXRowDeletingEventArgs del = new PXRowDeletingEventArgs(located);
 			RaiseRow(PXEventKind.RowDeleting, located, del);
 			if (del.Cancel)
 				return null;
@@ -837,9 +745,9 @@ namespace PX.Data
 			else
 				_status[located] = PXEntryStatus.Deleted;
 			IsDirty = true;
-			RaiseRow(PXEventKind.RowDeleted, located, new PXRowDeletedEventArgs(located, false));
-			if (ReferenceEquals(_current, located))
-				_current = null;
+			RaiseRow(PXEventKind.RowDeleted, located, new PXRowDeletedEventArgs(located));
+			if (ReferenceEquals(Current, located))
+				Current = null;
 			return located;
 		}
 
@@ -851,12 +759,8 @@ namespace PX.Data
 			_original.Clear();
 			_errors.Clear();
 			_rowAttributes.Clear();
-			_current = null;
+			Current = null;
 			IsDirty = false;
-		}
-
-		public override void ClearQueryCache()
-		{
 		}
 
 		// --- persisting ---
@@ -903,7 +807,7 @@ namespace PX.Data
 					PXDatabase.DeleteRow(typeof(TNode), item, Keys);
 					break;
 			}
-			RaiseRow(PXEventKind.RowPersisted, item, new PXRowPersistedEventArgs(item, operation, PXTranStatus.Open, null));
+			RaiseRow(PXEventKind.RowPersisted, item, new PXRowPersistedEventArgs(item, operation, PXTranStatus.Open));
 			_persisted.Add(new KeyValuePair<object, PXDBOperation>(item, operation));
 			if (_status.ContainsKey(item))
 			{
@@ -932,11 +836,9 @@ namespace PX.Data
 			return result;
 		}
 
-		public override void PersistInserted(object row) => Persist(row, PXDBOperation.Insert);
 		public override void PersistUpdated(object row) => Persist(row, PXDBOperation.Update);
-		public override void PersistDeleted(object row) => Persist(row, PXDBOperation.Delete);
 
-		internal override void RaisePersistedAll(PXTranStatus status, Exception ex)
+		internal override void RaisePersistedAll(PXTranStatus status)
 		{
 			List<KeyValuePair<object, PXDBOperation>> persisted = _persisted.ToList();
 			if (status == PXTranStatus.Aborted)
@@ -953,7 +855,7 @@ namespace PX.Data
 					IsDirty = true;
 			}
 			foreach (KeyValuePair<object, PXDBOperation> kv in persisted)
-				RaiseRow(PXEventKind.RowPersisted, kv.Key, new PXRowPersistedEventArgs(kv.Key, kv.Value, status, ex));
+				RaiseRow(PXEventKind.RowPersisted, kv.Key, new PXRowPersistedEventArgs(kv.Key, kv.Value, status));
 		}
 
 		public override void Persisted(bool isAborted)
@@ -970,8 +872,6 @@ namespace PX.Data
 			}
 			IsDirty = _items.Any(i => _status[i] != PXEntryStatus.Notchanged);
 		}
-
-		public override object ToDictionary(object data) => data == null ? null : PXRowExtensions.Snapshot(data);
 
 		public static TExtension GetExtension<TExtension>(TNode item) where TExtension : PXCacheExtension
 		{

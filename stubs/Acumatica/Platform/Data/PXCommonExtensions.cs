@@ -18,8 +18,6 @@ namespace PX.Common
 		public static bool IsIn<T>(this T item, params T[] values) => values != null && values.Contains(item);
 
 		public static List<T> SingleToList<T>(this T item) => new List<T> { item };
-
-		public static T[] SingleToArray<T>(this T item) => new[] { item };
 	}
 }
 

@@ -236,8 +236,6 @@ namespace PX.Data
 			_depth++;
 		}
 
-		public static bool IsScoped => _depth > 0;
-
 		public void Complete()
 		{
 			_completed = true;

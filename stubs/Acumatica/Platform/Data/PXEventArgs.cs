@@ -75,55 +75,48 @@ namespace PX.Data
 
 	public sealed class PXFieldUpdatingEventArgs : PXEventArgsBase
 	{
-		public PXFieldUpdatingEventArgs(object row, object newValue, bool externalCall)
+		public PXFieldUpdatingEventArgs(object row, object newValue)
 		{
 			Row = row;
 			NewValue = newValue;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
 		public object NewValue { get; set; }
 		public bool Cancel { get; set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXFieldVerifyingEventArgs : PXEventArgsBase
 	{
-		public PXFieldVerifyingEventArgs(object row, object newValue, bool externalCall)
+		public PXFieldVerifyingEventArgs(object row, object newValue)
 		{
 			Row = row;
 			NewValue = newValue;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
 		public object NewValue { get; set; }
 		public bool Cancel { get; set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXFieldUpdatedEventArgs : PXEventArgsBase
 	{
-		public PXFieldUpdatedEventArgs(object row, object oldValue, bool externalCall)
+		public PXFieldUpdatedEventArgs(object row, object oldValue)
 		{
 			Row = row;
 			OldValue = oldValue;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
 		public object OldValue { get; internal set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXFieldSelectingEventArgs : PXEventArgsBase
 	{
-		public PXFieldSelectingEventArgs(object row, object returnValue, bool externalCall)
+		public PXFieldSelectingEventArgs(object row, object returnValue)
 		{
 			Row = row;
 			ReturnValue = returnValue;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
@@ -134,7 +127,6 @@ namespace PX.Data
 			set => ReturnValue = value;
 		}
 		public bool IsAltered { get; set; }
-		public bool ExternalCall { get; set; }
 		public bool Cancel { get; set; }
 	}
 
@@ -178,81 +170,67 @@ namespace PX.Data
 
 	public sealed class PXRowInsertingEventArgs : PXEventArgsBase
 	{
-		public PXRowInsertingEventArgs(object row, bool externalCall)
+		public PXRowInsertingEventArgs(object row)
 		{
 			Row = row;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
-		public bool ExternalCall { get; set; }
 		public bool Cancel { get; set; }
 	}
 
 	public sealed class PXRowInsertedEventArgs : PXEventArgsBase
 	{
-		public PXRowInsertedEventArgs(object row, bool externalCall)
+		public PXRowInsertedEventArgs(object row)
 		{
 			Row = row;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXRowUpdatingEventArgs : PXEventArgsBase
 	{
-		public PXRowUpdatingEventArgs(object row, object newRow, bool externalCall)
+		public PXRowUpdatingEventArgs(object row)
 		{
 			Row = row;
-			NewRow = newRow;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
-		public object NewRow { get; internal set; }
-		public bool ExternalCall { get; set; }
 		public bool Cancel { get; set; }
 	}
 
 	public sealed class PXRowUpdatedEventArgs : PXEventArgsBase
 	{
-		public PXRowUpdatedEventArgs(object row, object oldRow, bool externalCall)
+		public PXRowUpdatedEventArgs(object row, object oldRow)
 		{
 			Row = row;
 			OldRow = oldRow;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
 		public object OldRow { get; internal set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXRowDeletingEventArgs : PXEventArgsBase
 	{
-		public PXRowDeletingEventArgs(object row, bool externalCall)
+		public PXRowDeletingEventArgs(object row)
 		{
 			Row = row;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
-		public bool ExternalCall { get; set; }
 		public bool Cancel { get; set; }
 	}
 
 	public sealed class PXRowDeletedEventArgs : PXEventArgsBase
 	{
-		public PXRowDeletedEventArgs(object row, bool externalCall)
+		public PXRowDeletedEventArgs(object row)
 		{
 			Row = row;
-			ExternalCall = externalCall;
 		}
 
 		public object Row { get; internal set; }
-		public bool ExternalCall { get; set; }
 	}
 
 	public sealed class PXRowPersistingEventArgs : PXEventArgsBase
@@ -270,18 +248,15 @@ namespace PX.Data
 
 	public sealed class PXRowPersistedEventArgs : PXEventArgsBase
 	{
-		public PXRowPersistedEventArgs(object row, PXDBOperation operation, PXTranStatus tranStatus, Exception exception)
+		public PXRowPersistedEventArgs(object row, PXDBOperation operation, PXTranStatus tranStatus)
 		{
 			Row = row;
 			Operation = operation;
 			TranStatus = tranStatus;
-			Exception = exception;
 		}
 
 		public object Row { get; internal set; }
 		public PXDBOperation Operation { get; internal set; }
 		public PXTranStatus TranStatus { get; internal set; }
-		public Exception Exception { get; internal set; }
 	}
-
 }

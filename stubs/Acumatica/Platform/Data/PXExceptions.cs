@@ -79,8 +79,6 @@ namespace PX.Data
 		public PXErrorLevel ErrorLevel { get; protected set; }
 
 		public object Row { get; protected set; }
-
-		public object ErrorValue { get; set; }
 	}
 
 	public class PXSetPropertyException<Field> : PXSetPropertyException
@@ -118,13 +116,11 @@ namespace PX.Data
 		{
 			InnerFields = innerExceptions.Keys.ToArray();
 			InnerMessages = innerExceptions.Values.ToArray();
-			GraphType = graphType;
 			Row = row;
 		}
 
 		public string[] InnerFields { get; }
 		public string[] InnerMessages { get; }
-		public Type GraphType { get; }
 		public object Row { get; }
 
 		public override string Message

@@ -70,18 +70,11 @@ namespace PX.Data
 
 		public AccessInfo Accessinfo => PXAccessInfoHolder.Current;
 
-		public bool IsImport { get; set; }
-		public bool IsExport { get; set; }
-		public bool IsMobile { get; set; }
 		public bool IsContractBasedAPI { get; set; }
-		public bool IsCopyPasteContext { get; set; }
-		public bool UnattendedMode { get; set; }
 
 		public virtual bool IsDirty => Caches.Values.Any(c => c.IsDirty && !c.NonPersistent);
 
 		public string PrimaryView { get; set; }
-
-		public virtual Type PrimaryItemType => PrimaryView != null && Views.ContainsKey(PrimaryView) ? Views[PrimaryView].GetItemType() : null;
 
 		public static TGraph CreateInstance<TGraph>() where TGraph : PXGraph, new()
 		{
@@ -143,26 +136,24 @@ namespace PX.Data
 						ordered[i].Persist(PXDBOperation.Delete);
 					ts.Complete();
 				}
-				catch (Exception ex)
+				catch
 				{
 					foreach (PXCache cache in ordered)
-						cache.RaisePersistedAll(PXTranStatus.Aborted, ex);
+						cache.RaisePersistedAll(PXTranStatus.Aborted);
 					throw;
 				}
 			}
 			foreach (PXCache cache in ordered)
-				cache.RaisePersistedAll(PXTranStatus.Completed, null);
+				cache.RaisePersistedAll(PXTranStatus.Completed);
 			foreach (PXCache cache in ordered)
 				cache.Persisted(false);
-			foreach (PXView view in Views.Values)
-				view.RequestRefresh();
 		}
 
 		public virtual void Persist(Type cacheType, PXDBOperation operation)
 		{
 			PXCache cache = Caches[cacheType];
 			cache.Persist(operation);
-			cache.RaisePersistedAll(PXTranStatus.Completed, null);
+			cache.RaisePersistedAll(PXTranStatus.Completed);
 			cache.Persisted(false);
 		}
 
@@ -174,16 +165,7 @@ namespace PX.Data
 		public virtual void Clear(PXClearOption option)
 		{
 			foreach (PXCache cache in Caches.Values)
-			{
 				cache.Clear();
-				cache.ClearQueryCache();
-			}
-			foreach (PXView view in Views.Values)
-				view.Clear();
-		}
-
-		public virtual void Unload()
-		{
 		}
 
 		public IQueryable<T> Select<T>() where T : class, new()
@@ -197,16 +179,7 @@ namespace PX.Data
 			return _extensions.OfType<TExtension>().FirstOrDefault();
 		}
 
-		public TExtension FindImplementation<TExtension>() where TExtension : class
-		{
-			if (this is TExtension self)
-				return self;
-			return _extensions.OfType<TExtension>().FirstOrDefault();
-		}
-
 		public IEnumerable<PXGraphExtension> GetExtensions() => _extensions;
-
-		public PXCache GetPrimaryCache() => PrimaryItemType != null ? Caches[PrimaryItemType] : null;
 
 		public virtual void Load()
 		{

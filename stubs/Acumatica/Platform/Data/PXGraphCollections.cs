@@ -141,21 +141,6 @@ namespace PX.Data
 				_graph.Persist();
 		}
 
-		public void PressCancel()
-		{
-			PXAction cancel = this["Cancel"];
-			if (cancel != null)
-				cancel.Press();
-			else
-				_graph.Clear();
-		}
-
-		public void PressButton(string name)
-		{
-			PXAction a = this[name] ?? throw new PXException("The action {0} does not exist.", name);
-			a.Press();
-		}
-
 		public IEnumerator<PXAction> GetEnumerator() => _order.Select(n => _actions[n]).ToList().GetEnumerator();
 
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -63,10 +63,7 @@ namespace PX.Data
 		public static void SetError(int index, string message) => Set(index, PXErrorLevel.RowError, message);
 		public static void SetError(int index, Exception exception) => Set(index, PXErrorLevel.RowError, exception?.Message);
 		public static void SetWarning(int index, string message) => Set(index, PXErrorLevel.RowWarning, message);
-		public static void SetWarning(int index, Exception exception) => Set(index, PXErrorLevel.RowWarning, exception?.Message);
 		public static void SetInfo(int index, string message) => Set(index, PXErrorLevel.Undefined, message);
-		public static void SetProcessed() { }
-		public static void SetCurrentItem(object item) { }
 	}
 
 	public abstract class PXProcessingBase<Table> : PXSelectBase<Table>
@@ -87,16 +84,6 @@ namespace PX.Data
 		public void SetProcessDelegate(ProcessListDelegate handler) => _process = handler;
 		public void SetProcessDelegate(ProcessItemDelegate handler) => _process = handler;
 		public void SetProcessDelegate<Graph>(Action<Graph, Table> handler) where Graph : PXGraph, new() => _process = handler;
-
-		public void SetSelected<Field>() { }
-		public void SetProcessCaption(string caption) { }
-		public void SetProcessAllCaption(string caption) { }
-		public void SetProcessVisible(bool visible) { }
-		public void SetProcessAllVisible(bool visible) { }
-		public void SetProcessEnabled(bool enabled) { }
-		public void SetProcessAllEnabled(bool enabled) { }
-		public void SetProcessTooltip(string tooltip) { }
-		public void SetProcessAllTooltip(string tooltip) { }
 
 		public void Process(bool all)
 		{
@@ -152,10 +139,7 @@ namespace PX.Data
 		public void ProcessAll() => Process(true);
 
 		public static void SetError(int index, string message) => PXProcessing.SetError(index, message);
-		public static void SetError(int index, Exception exception) => PXProcessing.SetError(index, exception);
 		public static void SetWarning(int index, string message) => PXProcessing.SetWarning(index, message);
-		public static void SetInfo(int index, string message) => PXProcessing.SetInfo(index, message);
-		public static void SetProcessed() => PXProcessing.SetProcessed();
 	}
 
 	public class PXProcessAction<Table> : PXAction<Table>
@@ -270,5 +254,4 @@ namespace PX.Data
 
 		internal override BqlCommand CreateCommand() => new Select2<Table, Join>();
 	}
-
 }

@@ -19,8 +19,6 @@ namespace PX.Data
 
 		internal object[] Items => _items;
 
-		public int TableCount => _items.Length;
-
 		public object this[int i] => _items[i];
 
 		public object this[Type t]

@@ -100,10 +100,6 @@ namespace PX.Data
 		public static void WriteError(string message) => Write("Error", message);
 		public static void WriteError(string format, params object[] args) => Write("Error", PXException.Format(format, args));
 		public static void WriteError(Exception exception) => Write("Error", exception?.Message);
-		public static void WriteWarning(string message) => Write("Warning", message);
-		public static void WriteInformation(string message) => Write("Information", message);
-		public static void WriteInformation(string format, params object[] args) => Write("Information", PXException.Format(format, args));
-		public static void WriteVerbose(string message) => Write("Verbose", message);
 
 		public static void Clear()
 		{
@@ -115,17 +111,7 @@ namespace PX.Data
 	public static class PXMessages
 	{
 		public static string Localize(string message) => message;
-		public static string LocalizeNoPrefix(string message) => message;
-		public static string LocalizeFormat(string format, params object[] args) => PXException.Format(format, args);
 		public static string LocalizeFormatNoPrefix(string format, params object[] args) => PXException.Format(format, args);
-		public static string LocalizeFormatNoPrefixNLA(string format, params object[] args) => PXException.Format(format, args);
-	}
-
-	public static class PXLocalizer
-	{
-		public static string Localize(string message) => message;
-		public static string Localize(string message, string prefix) => message;
-		public static string LocalizeFormat(string format, params object[] args) => PXException.Format(format, args);
 	}
 
 	public static partial class PXAccess
@@ -153,10 +139,6 @@ namespace PX.Data
 			}
 			PXDacInfo.ForgetExtensions();
 		}
-
-		public static string GetUserName() => PXAccessInfoHolder.Current?.UserName;
-		public static Guid GetUserID() => PXAccessInfoHolder.Current?.UserID ?? Guid.Empty;
-		public static int? GetBranchID() => PXAccessInfoHolder.Current?.BranchID;
 	}
 
 	public class PXSharedUserSession

@@ -48,11 +48,7 @@ namespace PX.Data
 		internal abstract BqlCommand CreateCommand();
 
 		public WebDialogResult Ask(string message, MessageButtons buttons) => View.Ask(message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons) => View.Ask(header, message, buttons);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons, MessageIcon icon) => View.Ask(header, message, buttons, icon);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, MessageIcon icon) => View.Ask(row, header, message, buttons, icon);
 		public WebDialogResult AskExt(bool refreshRequired) => View.AskExt(refreshRequired);
-		public WebDialogResult AskExt() => View.AskExt();
 
 		internal static PXView StaticView(PXGraph graph, BqlCommand command, bool readOnly) => new PXView(graph, readOnly, command);
 	}
@@ -117,14 +113,6 @@ namespace PX.Data
 			View.WhereAnd<TWhere>();
 		}
 
-		internal static PXResultset<Table> Window(PXResultset<Table> all, int startRow, int totalRows)
-		{
-			PXResultset<Table> page = new PXResultset<Table>();
-			foreach (PXResult<Table> r in all.Skip(startRow).Take(totalRows > 0 ? totalRows : int.MaxValue))
-				page.Add(r);
-			return page;
-		}
-
 		internal static PXResultset<Table> RunStatic(PXGraph graph, BqlCommand command, bool readOnly, object[] currents, object[] arguments)
 		{
 			PXView view = StaticView(graph, command, readOnly);
@@ -151,7 +139,6 @@ namespace PX.Data
 		public static PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, null, pars);
 		public static PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, currents, pars);
 		public static PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, (BqlCommand)Activator.CreateInstance(SelectTypeOf(typeof(TConfig))), false, currents, pars);
-		public static PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) => Window(Select(graph, pars), startRow, totalRows);
 	}
 
 	public class PXSelect<Table> : PXSelectBase<Table, Select<Table>>
@@ -230,7 +217,6 @@ namespace PX.Data
 		public static new PXResultset<Table> Select(PXGraph graph, params object[] pars) => RunStatic(graph, new Select<Table>(), true, null, pars);
 		public static new PXResultset<Table> SelectSingleBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, new Select<Table>(), true, currents, pars);
 		public static new PXResultset<Table> SelectMultiBound(PXGraph graph, object[] currents, params object[] pars) => RunStatic(graph, new Select<Table>(), true, currents, pars);
-		public static new PXResultset<Table> SelectWindowed(PXGraph graph, int startRow, int totalRows, params object[] pars) => Window(RunStatic(graph, new Select<Table>(), true, null, pars), startRow, totalRows);
 	}
 
 	public class PXSelectJoin<Table, Join> : PXSelectBase<Table, Select2<Table, Join>>
@@ -359,5 +345,4 @@ namespace PX.Data
 			return rs;
 		}
 	}
-
 }

@@ -54,11 +54,8 @@ namespace PX.Data
 	{
 		[ThreadStatic]
 		private static int _startRow;
-		[ThreadStatic]
-		private static int _maximumRows;
 
 		private readonly Delegate _handler;
-		private bool _refreshRequested;
 
 		public PXView(PXGraph graph, bool isReadOnly, BqlCommand select)
 		{
@@ -82,8 +79,6 @@ namespace PX.Data
 
 		public virtual Type GetItemType() => PXViewEngine.MainTable(BqlSelect);
 
-		public Type CacheType => GetItemType();
-
 		public PXCache Cache => Graph.Caches[GetItemType()];
 
 		public Type[] GetItemTypes() => PXViewEngine.Tables(BqlSelect);
@@ -93,13 +88,10 @@ namespace PX.Data
 		// --- the ambient select arguments Acumatica passes to view delegates ---
 
 		public static object[] Currents => null;
-		public static object[] Parameters => new object[0];
 		public static object[] Searches => null;
 		public static string[] SortColumns => new string[0];
 		public static bool[] Descendings => new bool[0];
 		public static PXFilterRow[] Filters => new PXFilterRow[0];
-		public static bool ReverseOrder => false;
-		public static bool RetrieveTotalRowCount { get; set; }
 
 		public static int StartRow
 		{
@@ -107,11 +99,7 @@ namespace PX.Data
 			set => _startRow = value;
 		}
 
-		public static int MaximumRows
-		{
-			get => _maximumRows;
-			set => _maximumRows = value;
-		}
+		public static int MaximumRows => 0;
 
 		public void WhereAnd<TWhere>()
 			where TWhere : IBqlWhere, new()
@@ -166,7 +154,6 @@ namespace PX.Data
 					page = page.Take(maximumRows);
 				rows = page.ToList();
 			}
-			_refreshRequested = false;
 			return rows;
 		}
 
@@ -202,30 +189,12 @@ namespace PX.Data
 
 		public void RequestRefresh()
 		{
-			_refreshRequested = true;
-		}
-
-		public void Clear()
-		{
 		}
 
 		// --- dialogs: the answer is the one set beforehand on the view (Answer) ---
 
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, MessageIcon icon) => TakeAnswer(message);
-		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons) => TakeAnswer(message);
-		public WebDialogResult Ask(object row, string message, MessageButtons buttons) => TakeAnswer(message);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons) => TakeAnswer(message);
-		public WebDialogResult Ask(string message, MessageButtons buttons) => TakeAnswer(message);
-		public WebDialogResult Ask(string header, string message, MessageButtons buttons, MessageIcon icon) => TakeAnswer(message);
-		public WebDialogResult AskExt(bool refreshRequired) => TakeAnswer(null);
-		public WebDialogResult AskExt() => TakeAnswer(null);
-
-		public List<string> AskedMessages { get; } = new List<string>();
-
-		private WebDialogResult TakeAnswer(string message)
-		{
-			AskedMessages.Add(message);
-			return Answer;
-		}
+		public WebDialogResult Ask(object row, string header, string message, MessageButtons buttons, MessageIcon icon) => Answer;
+		public WebDialogResult Ask(string message, MessageButtons buttons) => Answer;
+		public WebDialogResult AskExt(bool refreshRequired) => Answer;
 	}
 }

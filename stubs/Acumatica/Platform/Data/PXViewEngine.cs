@@ -58,7 +58,7 @@ namespace PX.Data
 							matched = true;
 						}
 					}
-					if (!matched && (join.Kind == BqlJoinKind.Left || join.Kind == BqlJoinKind.Full))
+					if (!matched && join.Kind == BqlJoinKind.Left)
 					{
 						object[] candidate = (object[])t.Clone();
 						candidate[idx] = null;

@@ -51,11 +51,8 @@ namespace PX.Common.Parser
 		public NameNode(ExpressionNode node, string name, ParserContext context)
 			: base(context)
 		{
-			Node = node;
 			Name = name;
 		}
-
-		public ExpressionNode Node { get; }
 
 		public string Name { get; }
 

@@ -29,8 +29,6 @@ namespace PX.Web.UI
 	{
 		public bool? StartColumn { get; set; }
 		public bool? StartRow { get; set; }
-		public bool? Merge { get; set; }
-		public string LabelsWidth { get; set; }
 		public string ControlSize { get; set; }
 	}
 

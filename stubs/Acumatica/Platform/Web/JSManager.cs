@@ -53,10 +53,5 @@ namespace PX.Web.UI
 		{
 			return scriptBlocks.TryGetValue(type.FullName + "|" + key, out string script) ? script : null;
 		}
-
-		public IEnumerable<string> ClientScriptBlocks
-		{
-			get { return scriptBlocks.Values; }
-		}
 	}
 }

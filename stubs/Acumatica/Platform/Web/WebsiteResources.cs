@@ -50,14 +50,6 @@ namespace PX.Web.UI
 			}
 		}
 
-		public static bool IsMerged(Assembly assembly)
-		{
-			lock (sync)
-			{
-				return assemblies.Contains(assembly);
-			}
-		}
-
 		public static Stream Open(string resourceName)
 		{
 			Assembly assembly;

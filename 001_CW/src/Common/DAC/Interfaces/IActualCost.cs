@@ -2,6 +2,5 @@ namespace AdvancedCommission.Common.DAC.Interfaces
 {
 	public interface IActualCost
 	{
-		decimal? UsrTALMETIAActualCost { get; set; }
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using PX.Data;
 using AdvancedCommission.CW.DAC;
 
@@ -12,7 +11,5 @@ namespace AdvancedCommission.CW.Validators.Interfaces
 		bool ValidateDetailLineCommissionSplit(TALMETIACommissionSplit[] splits, PXCache cache);
 
 		bool ValidateSelectedDefaultValue(TALMETIACommissionSplit[] splits, PXCache cache);
-
-		bool ValidateDetailLinesCommissionSplit(IEnumerable<object> transactions);
 	}
 }

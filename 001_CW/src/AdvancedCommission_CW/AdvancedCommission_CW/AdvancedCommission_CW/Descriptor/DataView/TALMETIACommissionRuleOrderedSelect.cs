@@ -1,4 +1,3 @@
-using System;
 using PX.Data;
 using AdvancedCommission.CW.DAC;
 
@@ -15,11 +14,6 @@ namespace AdvancedCommission.CW.Descriptor.DataView
 	{
 		public TALMETIACommissionRuleOrderedSelect(PXGraph graph)
 			: base(graph)
-		{
-		}
-
-		public TALMETIACommissionRuleOrderedSelect(PXGraph graph, Delegate handler)
-			: base(graph, handler)
 		{
 		}
 	}
