@@ -43,7 +43,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void AccruedCommissionsBecomeReadyWhenTheirPeriodHasPassed()
 		{
-			// Business date 2026-04-10; plans 1..5 are monthly, quarterly, yearly, bi-weekly and daily.
+			// Business date 2026-04-10; plans 1..6 are monthly, quarterly, yearly, bi-weekly, daily and weekly.
 			Lifecycle(new DateTime(2026, 4, 10));
 			Commission(1, "F", Alice, plan: 1, date: new DateTime(2026, 3, 31)); // month passed
 			Commission(2, "F", Alice, plan: 1, date: new DateTime(2026, 4, 1));  // same month
@@ -55,16 +55,19 @@ namespace AdvancedCommission.Tests
 			Commission(8, "F", Alice, plan: 4, date: new DateTime(2026, 3, 27)); // 14 days
 			Commission(9, "F", Bob, plan: 0, type: "A");                          // adjustment without a plan
 			Commission(10, "A", Bob, plan: 1, date: new DateTime(2025, 1, 1));    // not accrued: not listed
-			Commission(11, "F", Alice, plan: 5, date: new DateTime(2025, 1, 1));  // daily: no branch, kept
+			Commission(11, "F", Alice, plan: 5, date: new DateTime(2026, 4, 9));  // a day passed
+			Commission(12, "F", Alice, plan: 5, date: new DateTime(2026, 4, 10)); // same day
+			Commission(13, "F", Alice, plan: 6, date: new DateTime(2026, 4, 3));  // a week passed
+			Commission(14, "F", Alice, plan: 6, date: new DateTime(2026, 4, 4));  // 6 days
 
 			Login(Clerk, new DateTime(2026, 4, 10)); // the clerk sees its salesperson's (Bob's) commissions only
 			Assert.Equal(new int?[] { 9 }, PXGraph.CreateInstance<TALMETIACommissionsProcess>().Commissions.Select().RowCast<TALMETIACommission>().Select(c => c.CommissionId));
 			Login(Admin, new DateTime(2026, 4, 10));
 			var graph = PXGraph.CreateInstance<TALMETIACommissionsProcess>();
-			Assert.Equal(10, graph.Commissions.Select().Count);
+			Assert.Equal(13, graph.Commissions.Select().Count);
 			graph.Commissions.Process(true);
 
-			Assert.Equal(new[] { "R", "F", "R", "F", "R", "F", "R", "F", "R", "A", "F" }, Enumerable.Range(1, 11).Select(StatusOf));
+			Assert.Equal(new[] { "R", "F", "R", "F", "R", "F", "R", "F", "R", "A", "R", "F", "R", "F" }, Enumerable.Range(1, 14).Select(StatusOf));
 		}
 
 		[Fact]

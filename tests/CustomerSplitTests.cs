@@ -46,7 +46,7 @@ namespace AdvancedCommission.Tests
 			graph.Save.Press();
 			PXCache cache = ext.TALMETIACommissionSplits.Cache;
 			Assert.Equal("The total for each location must be equal to 100%", cache.GetError(second, nameof(TALMETIACommissionSplit.SplitPercentage)));
-			Assert.Equal("One Primary Salesperson must be talmeTiaSelected for each location", cache.GetError(second, nameof(TALMETIACommissionSplit.IsDefault)));
+			Assert.Equal("One Primary Salesperson must be selected for each location", cache.GetError(second, nameof(TALMETIACommissionSplit.IsDefault)));
 			Assert.Empty(PXDatabase.SelectAll<Customer>());
 
 			second.IsDefault = false;

@@ -26,6 +26,7 @@ namespace AdvancedCommission.Tests
 			Guid used = Inquiry("Used"), lacking = Inquiry("Lacking", withSplitTable: false), free = Inquiry("Free", withSplitTable: false);
 			TALMETIACommissionPlan plan = InquiryPlan("F", "I", "A", used, 1);
 			InquiryPlan("F", "I", "A", lacking, 1);
+			PXDatabase.Seed(new GITable { DesignID = lacking, LineNbr = 3, Alias = "SOLine", Name = typeof(PX.Objects.SO.SOLine).FullName }); // SOLine does not stand for the split table
 
 			GenericInquiryDesigner designer = Open(used);
 			designer.Designs.Delete(designer.Designs.Current);

@@ -39,12 +39,12 @@ namespace AdvancedCommission.Tests
 			Guid noSplit = Inquiry("No split", withSplitTable: false), noSalesPerson = Inquiry("No salesperson", withSalesPersonParameter: false);
 			TALMETIACommissionPlan plan = InquiryPlan("F", "I", "A", noSplit, 1);
 			TALMETIACommissionPlan noParameter = InquiryPlan("F", "I", "A", noSalesPerson, 1);
-			const string tablesMissing = "Tables are missing for talmeTiaSelected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
+			const string tablesMissing = "Tables are missing for selected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
 
 			var messages = Calculate();
 
 			Assert.Equal(tablesMissing, messages[plan.CommissionPlanId].Message);
-			Assert.Equal("SalesPersonId parameter is missing in the talmeTiaSelected Inquiry. This Commission Plan will not generate any commissions.", messages[noParameter.CommissionPlanId].Message);
+			Assert.Equal("SalesPersonId parameter is missing in the selected Inquiry. This Commission Plan will not generate any commissions.", messages[noParameter.CommissionPlanId].Message);
 			Assert.Empty(PXDatabase.SelectAll<TALMETIACommission>());
 		}
 

@@ -65,16 +65,19 @@ namespace AdvancedCommission.Tests
 			Split(taskNote, 1, 100m, true);
 			Split(detailNote, 1, 40m, false);
 			Split(detailNote, 2, 60m, true);
+			Split(CustomerNote, 2, 100m, true, 11);
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran so = graph.Transactions.Insert(new ARTran { InventoryID = 1, ProjectID = 0, SOOrderType = "SO", SOOrderNbr = "SO001", SOOrderLineNbr = 1 });
 			ARTran byTask = graph.Transactions.Insert(new ARTran { ProjectID = 5, TaskID = 7 });
 			var contractLine = new ARTran { InventoryID = 1, ProjectID = 9 };
 			contractLine.GetExtension<TALMETIAArTranExt>().UsrTALMETIAContractDetailId = 3;
 			contractLine = graph.Transactions.Insert(contractLine);
+			ARTran noItemSplits = graph.Transactions.Insert(new ARTran { InventoryID = 2, ProjectID = 9 }); // the customer's, of the invoice's location
 			graph.Save.Press();
 			Assert.Equal("2:100P", Splits(so.NoteID));
 			Assert.Equal("1:100P", Splits(byTask.NoteID));
 			Assert.Equal("1:40,2:60P", Splits(contractLine.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(noItemSplits.NoteID));
 		}
 
 		[Fact]
@@ -89,6 +92,7 @@ namespace AdvancedCommission.Tests
 			memo.Document.Current.OrigDocType = "INV";
 			memo.Document.Current.OrigRefNbr = "INV001";
 			ARTran line = memo.Transactions.Insert(new ARTran { CuryTranAmt = 200m, OrigLineNbr = 1 });
+			memo.Transactions.Insert(new ARTran { CuryTranAmt = 100m, OrigLineNbr = 1 });
 			memo.Save.Press();
 			Assert.Equal("2:100P", Splits(line.NoteID));
 			Assert.Equal("2:100P", Splits(memo.Document.Current.NoteID));
@@ -123,7 +127,7 @@ namespace AdvancedCommission.Tests
 			splits.View.Answer = WebDialogResult.Yes;
 			Ext(graph).TALMETIACommissionSplit.Press();
 			Assert.Equal("The total for each location must be equal to 100%", splits.Cache.GetError<TALMETIACommissionSplit.splitPercentage>(ben));
-			Assert.Equal("One Primary Salesperson must be talmeTiaSelected for each location", splits.Cache.GetError<TALMETIACommissionSplit.isDefault>(ben));
+			Assert.Equal("One Primary Salesperson must be selected for each location", splits.Cache.GetError<TALMETIACommissionSplit.isDefault>(ben));
 			graph.Save.Press();
 			Assert.Empty(PXDatabase.SelectAll<ARTran>());
 			splits.View.Answer = WebDialogResult.No;

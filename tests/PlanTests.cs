@@ -17,7 +17,7 @@ namespace AdvancedCommission.Tests
 	{
 		private static readonly DateTime Today = new DateTime(2026, 1, 15);
 		private const string DateWarning = "Planned Start Date for the given Commission Plan should be before the Planned End Date.";
-		private const string TablesMissing = "Tables are missing for talmeTiaSelected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
+		private const string TablesMissing = "Tables are missing for selected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
 
 		[Fact]
 		public void PlanIsSavedWithItsNumberAndRulesOfItsKind()

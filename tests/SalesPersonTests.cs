@@ -30,7 +30,9 @@ namespace AdvancedCommission.Tests
 			PXCache cache = graph.Salesperson.Cache;
 			SalesPerson carl = graph.Salesperson.Current = graph.Salesperson.Select().RowCast<SalesPerson>().Single(s => s.SalesPersonID == 3);
 			cache.SetValueExt<TALMETIASalesPersonExt.usrTALMETIAEmployeeID>(carl, 50);
+			ext.TALMETIASalespersonCommissionPlan.Insert(new TALMETIASalesPersonCommissionPlan { CommissionPlanId = 7 });
 			graph.Save.Press();
+			Assert.Contains(PXDatabase.SelectAll<TALMETIASalesPersonCommissionPlan>(), p => (p.SalesPersonId, p.CommissionPlanId) == (3, 7));
 
 			SalesPerson ben = graph.Salesperson.Current = graph.Salesperson.Select().RowCast<SalesPerson>().Single(s => s.SalesPersonID == 2);
 			Assert.Equal("PLAN7", ext.TALMETIASalespersonCommissionPlan.Select().Cast<PXResult<TALMETIASalesPersonCommissionPlan, TALMETIACommissionPlan>>().Single().GetItem<TALMETIACommissionPlan>().CommissionPlanCd);
@@ -49,6 +51,8 @@ namespace AdvancedCommission.Tests
 
 			cache.SetValueExt<TALMETIASalesPersonExt.usrTALMETIAMinDrawAmt>(ben, -5m);
 			Assert.Equal("Amount cannot be less than zero.", cache.GetError(ben, nameof(TALMETIASalesPersonExt.UsrTALMETIAMinDrawAmt)));
+			cache.SetValueExt<TALMETIASalesPersonExt.usrTALMETIAMinDrawAmt>(ben, null);
+			Assert.Null(ben.GetExtension<TALMETIASalesPersonExt>().UsrTALMETIAMinDrawAmt);
 		}
 	}
 }

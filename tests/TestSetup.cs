@@ -56,14 +56,14 @@ namespace AdvancedCommission.Tests
 			UserID = user, UserName = user == Clerk ? "clerk" : "admin", BusinessDate = businessDate, BranchID = 1
 		};
 
-		// The commission lifecycle tests: the clerk and a plan per frequency (ids 1-5: M, Q, Y, B, D; plan 1 pays out immediately).
+		// The commission lifecycle tests: the clerk and a plan per frequency (ids 1-6: M, Q, Y, B, D, W; plan 1 pays out immediately).
 		internal static void Lifecycle(DateTime businessDate)
 		{
 			Start(businessDate);
 			PXDatabase.Seed(new PX.Objects.EP.EPEmployee { BAccountID = 50, AcctCD = "CLERK", UserID = Clerk, SalesPersonID = Bob });
 			int id = 1;
-			foreach (string frequency in new[] { "M", "Q", "Y", "B", "D" })
-				PXDatabase.Seed(new TALMETIACommissionPlan { CommissionPlanId = id, CommissionPlanCd = "PLAN-" + frequency, Name = frequency, Type = "F", Frequency = frequency, PayoutType = id++ == 1 ? "I" : "Q", IsActive = true });
+			foreach (string frequency in new[] { "M", "Q", "Y", "B", "D", "W" })
+				PXDatabase.Seed(new TALMETIACommissionPlan { CommissionPlanId = id, CommissionPlanCd = "PLAN-" + frequency, Name = frequency, Type = "F", Frequency = frequency, PayoutType = id++ == 1 ? "I" : AdvancedCommission.CW.Descriptor.Attributes.TALMETIACommissionPlanPayoutTypeAttribute.EndOfQtr, IsActive = true });
 		}
 
 		// Customer 100 (Acme Corp, location 10) with its splits at location 10: Alice 70 % primary, Bob 30 %.

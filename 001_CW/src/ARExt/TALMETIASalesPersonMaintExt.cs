@@ -82,6 +82,7 @@ namespace AdvancedCommission.AR.GraphExtensions
         }
 
         #region Event Handlers
+        [PXMergeAttributes(Method = MergeMethod.Merge)]
         [PXRemoveBaseAttribute(typeof(SalesPersonAttribute))]
         [PXDBInt(IsKey = true)]
         public virtual void _(Events.CacheAttached<TALMETIASalesPersonCommissionPlan.salespersonId> e)
@@ -170,7 +171,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                 return;
             }
 
-            if ((decimal)e.NewValue < 0.0m)
+            if ((decimal?)e.NewValue < 0.0m)
             {
                 e.Cache.RaiseExceptionHandling<TALMETIASalesPersonExt.usrTALMETIAMinDrawAmt>(row, 0.0m, new PXException("Amount cannot be less than zero."));
             }

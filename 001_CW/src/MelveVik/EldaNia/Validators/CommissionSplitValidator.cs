@@ -96,7 +96,7 @@ namespace AdvancedCommission.CW.Validators
         private static void RaiseNoItemSelectedException(TALMETIACommissionSplit salesPerson, PXCache cache)
         {
             cache.RaiseException<TALMETIACommissionSplit.isDefault>(
-                    salesPerson, "One Primary Salesperson must be talmeTiaSelected for each location",
+                    salesPerson, "One Primary Salesperson must be selected for each location",
                     salesPerson.IsDefault, PXErrorLevel.Error);
         }
     }

@@ -27,12 +27,12 @@ namespace AdvancedCommission.CW.Validators
                         {
                             if (!isRollUpPlan && giDescription.Filters.All(filter => filter.Name != "SalesPersonId"))
                             {
-                                return "SalesPersonId parameter is missing in the talmeTiaSelected Inquiry. This Commission Plan will not generate any commissions.";
+                                return "SalesPersonId parameter is missing in the selected Inquiry. This Commission Plan will not generate any commissions.";
                             }
                         }
                         else
                         {
-                            return "CommissionPlanId parameter is missing in the talmeTiaSelected Inquiry. This Commission Plan will not generate any commissions.";
+                            return "CommissionPlanId parameter is missing in the selected Inquiry. This Commission Plan will not generate any commissions.";
                         }
                     }
                     else
@@ -41,7 +41,7 @@ namespace AdvancedCommission.CW.Validators
                     }
                 }
                 else
-                    return "Tables are missing for talmeTiaSelected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
+                    return "Tables are missing for selected Inquiry. SalespersonCommissionPlan, CommissionSplit and (ARTran or SOLine) tables are required.";
             }
 
             return string.Empty;

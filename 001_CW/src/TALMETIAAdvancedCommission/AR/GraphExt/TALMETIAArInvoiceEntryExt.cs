@@ -549,7 +549,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                     .View.Select(Base, origDocType, origRefNbr)
                     .RowCast<TALMETIADefaultDocumentCommissionSplit>()
                     .ToList();
-            foreach (var invoiceSplit in invoiceSplits)
+            foreach (var invoiceSplit in TALMETIAInvoiceCommissionSplits.Select().Count == 0 ? invoiceSplits : new List<TALMETIADefaultDocumentCommissionSplit>())
             {
                 TALMETIADefaultDocumentCommissionSplit newSplit = new TALMETIADefaultDocumentCommissionSplit
                 {
@@ -605,6 +605,11 @@ namespace AdvancedCommission.AR.GraphExtensions
             {
                 Customer customer = GetCustomer(tran);
                 List<TALMETIACommissionSplit> splitsWithCustomer = GetCommissionSplits(customer.NoteID).ToList();
+                var customerLocationID = Base.Document.Current.CustomerLocationID;
+                if (customerLocationID > 0)
+                {
+                    splitsWithCustomer = splitsWithCustomer.Where(x => x.LocationID == customerLocationID).ToList();
+                }
                 if (splitsWithCustomer.Any())
                 {
                     DeleteExistingCommissionSplits(tran.NoteID);

@@ -111,8 +111,10 @@ namespace AdvancedCommission.CW.Graphs
 							break;
 						}
 					case "B":
+					case "W":
+					case "D":
 						{
-							DateTime dateCalc = commission.CommissionDate.Value.AddDays(15);
+							DateTime dateCalc = commission.CommissionDate.Value.AddDays(commissionPlan.Frequency == "B" ? 15 : commissionPlan.Frequency == "W" ? 7 : 1);
 
 							if (DateTime.Compare(dateCalc, bussinessDate.Value) <= 0)
 								return UpdateCommissionStatus(commission);

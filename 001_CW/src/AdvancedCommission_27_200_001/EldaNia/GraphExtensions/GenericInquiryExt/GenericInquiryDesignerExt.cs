@@ -73,9 +73,9 @@ namespace AdvancedCommission.PM.GraphExtensions
 			var graph = this.Base;
 			var tables = graph.Tables.Select().FirstTableItems;
 			if (!tables.Any(x => x.Name == typeof(TALMETIASalesPersonCommissionPlan).FullName) ||
-			   (!tables.Any(x => x.Name == typeof(TALMETIACommissionSplit).FullName) ||
-				!tables.Any(x => x.Name == typeof(ARTran).FullName)) &&
-				!tables.Any(x => x.Name == typeof(SOLine).FullName))
+			   !tables.Any(x => x.Name == typeof(TALMETIACommissionSplit).FullName) ||
+				(!tables.Any(x => x.Name == typeof(ARTran).FullName) &&
+				!tables.Any(x => x.Name == typeof(SOLine).FullName)))
 			{
 				args.Cache.RaiseException<GIDesign.name>(args.Row, "GI's used in a commission rule must have TALMETIASalespersonCommissionplan, TALMETIACommissionSplit AND (ARTran or SOLine) tables", PXErrorLevel.Error);
 			}

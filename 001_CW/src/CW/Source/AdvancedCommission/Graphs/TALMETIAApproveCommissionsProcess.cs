@@ -87,7 +87,7 @@ namespace AdvancedCommission.CW.Graphs
                 if (commission.CommissionSplitId != null)
                     commissionSplit = SelectFrom<TALMETIACommissionSplit>.
                         InnerJoin<ARTran>.On<ARTran.noteID.IsEqual<TALMETIACommissionSplit.refNoteId>>.
-                        Where<TALMETIACommissionSplit.commissionSplitId.IsEqual<@P.AsGuid>.
+                        Where<TALMETIACommissionSplit.commissionSplitId.IsEqual<@P.AsInt>.
                         And<ARTran.refNbr.IsEqual<@P.AsString>>.
                         And<ARTran.tranType.IsEqual<@P.AsString>>.
                         And<ARTran.lineNbr.IsEqual<@P.AsInt>>>.
@@ -107,7 +107,7 @@ namespace AdvancedCommission.CW.Graphs
                     if (commission.CommissionSplitId != null)
                         commissionSplit = SelectFrom<TALMETIACommissionSplit>.
                             InnerJoin<SOLine>.On<SOLine.noteID.IsEqual<TALMETIACommissionSplit.refNoteId>>.
-                            Where<TALMETIACommissionSplit.commissionSplitId.IsEqual<@P.AsGuid>.
+                            Where<TALMETIACommissionSplit.commissionSplitId.IsEqual<@P.AsInt>.
                             And<SOLine.orderNbr.IsEqual<@P.AsString>>.
                             And<SOLine.orderType.IsEqual<@P.AsString>>.
                             And<SOLine.lineNbr.IsEqual<@P.AsInt>>>.

@@ -349,7 +349,7 @@ namespace AdvancedCommission.CW.Graphs
                     : new PXSetPropertyException(args.Row, "No valid Advance Comission license key was found, please correct."));
 
             args.Cache.RaiseExceptionHandling<TALMETIACalculateCommissionFilter.salespersonId>(args.Row, args.Row?.SalesPersonId,
-                args.Row?.SalesPersonId == null ? null : new PXSetPropertyException(args.Row, "Commissions will be only calculated for the talmeTiaSelected SalesPerson.", PXErrorLevel.Warning));
+                args.Row?.SalesPersonId == null ? null : new PXSetPropertyException(args.Row, "Commissions will be only calculated for the selected SalesPerson.", PXErrorLevel.Warning));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace AdvancedCommission.CW.Descriptor.Attributes
     public class TALMETIACommissionPlanPayoutTypeAttribute : PXStringListAttribute
     {
         public const string Immediate = "I";
-        public const string EndOfQtr = "E";
+        public const string EndOfQtr = "Q";
 
         private static string[] _AllowedValues = new string[]
         {
