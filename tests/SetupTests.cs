@@ -33,6 +33,17 @@ namespace AdvancedCommission.Tests
 			Assert.True(PXHost.PageCacheControl.Invalidations > 0);
 			Roles saved = PXGraph.CreateInstance<TALMETIACommissionSetupMaint>().AccessRights.Select().RowCast<Roles>().Single(r => r.Rolename == "SalesManager");
 			Assert.True(saved.GetExtension<TALMETIARolesExt>().UsrTALMETIACommissionAdmin);
+
+			// After a refused save the next one updates the one setup row (a table without keys holds one row).
+			var copy = (TALMETIACommissionSetup)graph.Setup.Cache.CreateCopy(graph.Setup.Current);
+			copy.EnableGLIntegration = true; // no commission status allowed: refused
+			graph.Setup.Update(copy);
+			Assert.Throws<PXException>(() => graph.Save.Press());
+			(copy.EnableGLIntegration, copy.EnableCommissionsFromSO) = (false, false);
+			graph.Setup.Update(copy);
+			graph.Save.Press();
+			Assert.False(Assert.Single(PXDatabase.SelectAll<TALMETIACommissionSetup>()).EnableCommissionsFromSO);
+			Assert.False(PXGraph.CreateInstance<TALMETIACommissionSetupMaint>().Setup.SelectSingle().EnableCommissionsFromSO);
 		}
 
 		[Fact]

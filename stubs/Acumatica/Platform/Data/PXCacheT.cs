@@ -102,13 +102,9 @@ namespace PX.Data
 
 		private bool KeysEqual(object a, object b)
 		{
+			// a table without key fields holds one row: any two of its rows are that row
 			if (Keys.Count == 0)
-			{
-				if (ReferenceEquals(a, b))
-					return true;
-				PXDbRow oa = PXDatabase.OriginOf(a);
-				return oa != null && ReferenceEquals(oa, PXDatabase.OriginOf(b));
-			}
+				return true;
 			foreach (string k in Keys)
 			{
 				if (!PXValueComparer.AreEqual(GetValue(a, k), GetValue(b, k)))
@@ -117,7 +113,7 @@ namespace PX.Data
 			return true;
 		}
 
-		private bool KeysAreNull(object a) => Keys.Count == 0 ? PXDatabase.OriginOf(a) == null : Keys.Any(k => GetValue(a, k) == null);
+		private bool KeysAreNull(object a) => Keys.Any(k => GetValue(a, k) == null);
 
 		public override bool ObjectsEqual(object a, object b)
 		{
@@ -154,7 +150,8 @@ namespace PX.Data
 
 		internal override object MergeSelected(object dbRow)
 		{
-			object located = Locate(dbRow);
+			// the rows a view delegate makes for a table without key fields (no table holds them) stay as they are
+			object located = Keys.Count == 0 && PXDatabase.OriginOf(dbRow) == null ? null : Locate(dbRow);
 			if (located != null)
 			{
 				PXEntryStatus st = _status[located];

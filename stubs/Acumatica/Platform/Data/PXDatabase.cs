@@ -84,10 +84,7 @@ namespace PX.Data
 		internal static PXDbRow Find(Type dac, object row, IList<string> keys)
 		{
 			if (keys.Count == 0)
-			{
-				PXDbRow origin = OriginOf(row);
-				return origin != null && Table(dac).Contains(origin) ? origin : null;
-			}
+				return Table(dac).FirstOrDefault(r => r.IsVisibleAs(dac));
 			foreach (PXDbRow r in Table(dac))
 			{
 				bool match = true;
@@ -186,21 +183,28 @@ namespace PX.Data
 			return ReadAll(typeof(Table)).Cast<Table>().ToList();
 		}
 
-		internal static Dictionary<Type, List<PXDbRow>> TakeSnapshot()
+		// each row with a copy of its values: a restore puts the same rows back, so the rows the caches read stay theirs
+		internal static Dictionary<Type, List<KeyValuePair<PXDbRow, PXDbRow>>> TakeSnapshot()
 		{
 			lock (_lock)
-				return _tables.ToDictionary(kv => kv.Key, kv => kv.Value.Select(r => r.Clone()).ToList());
+				return _tables.ToDictionary(kv => kv.Key, kv => kv.Value.Select(r => new KeyValuePair<PXDbRow, PXDbRow>(r, r.Clone())).ToList());
 		}
 
-		internal static void RestoreSnapshot(Dictionary<Type, List<PXDbRow>> snapshot)
+		internal static void RestoreSnapshot(Dictionary<Type, List<KeyValuePair<PXDbRow, PXDbRow>>> snapshot)
 		{
 			lock (_lock)
 			{
 				foreach (KeyValuePair<Type, List<PXDbRow>> kv in _tables)
 				{
 					kv.Value.Clear();
-					if (snapshot.TryGetValue(kv.Key, out List<PXDbRow> rows))
-						kv.Value.AddRange(rows);
+					if (!snapshot.TryGetValue(kv.Key, out List<KeyValuePair<PXDbRow, PXDbRow>> rows))
+						continue;
+					foreach (KeyValuePair<PXDbRow, PXDbRow> r in rows)
+					{
+						r.Key.Values = r.Value.Values;
+						r.Key.WrittenType = r.Value.WrittenType;
+						kv.Value.Add(r.Key);
+					}
 				}
 			}
 		}
@@ -226,7 +230,7 @@ namespace PX.Data
 	{
 		[ThreadStatic]
 		private static int _depth;
-		private readonly Dictionary<Type, List<PXDbRow>> _snapshot;
+		private readonly Dictionary<Type, List<KeyValuePair<PXDbRow, PXDbRow>>> _snapshot;
 		private bool _completed;
 		private bool _disposed;
 
