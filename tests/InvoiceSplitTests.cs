@@ -212,6 +212,7 @@ namespace AdvancedCommission.Tests
 				new UsageData { InventoryID = 1, Qty = 2m, ExtPrice = 80m, ContractDetailID = 3 },
 				new UsageData { InventoryID = 2, Qty = 1m, ExtPrice = 30m, ContractDetailsLineNbr = 2 },
 			});
+			PXDatabase.Delete<TALMETIACommissionSplit>(new PXDataFieldRestrict("RefNoteId", CustomerNote)); // no splits before the save
 			ARInvoiceEntry graph = NewInvoice();
 			ARTran byId = graph.Transactions.Insert(new ARTran { InventoryID = 1, ProjectID = 9, Qty = 2m, ExtPrice = 80m, CuryTranAmt = 80m });
 			ARTran byLine = graph.Transactions.Insert(new ARTran { InventoryID = 2, ProjectID = 9, Qty = 1m, ExtPrice = 30m, CuryTranAmt = 30m });

@@ -45,6 +45,15 @@ namespace AdvancedCommission.Tests
 			entry.Save.Press();
 			Assert.Null(Find(1).BillReferenceNumber);
 			Assert.Equal(inv.RefNbr, Find(2).BillReferenceNumber);
+
+			// A bill line saved with a commission puts the bill number on it.
+			entry = PXGraph.CreateInstance<APInvoiceEntry>();
+			entry.Document.Current = entry.Document.Search<APInvoice.refNbr>(inv.RefNbr, inv.DocType);
+			APTran added = entry.Transactions.Insert(new APTran());
+			added.GetExtension<TALMETIAApTranExt>().UsrTALMETIACommissionId = 1;
+			entry.Transactions.Update(added);
+			entry.Save.Press();
+			Assert.Equal(inv.RefNbr, Find(1).BillReferenceNumber);
 		}
 
 		[Fact]

@@ -120,32 +120,41 @@ namespace PX.Data
 
 		private void PersistCore()
 		{
-			List<PXCache> caches = Caches.Values.Where(c => c.IsDirty && !c.NonPersistent).ToList();
-			if (caches.Count == 0)
+			if (!Caches.Values.Any(c => c.IsDirty && !c.NonPersistent))
 				return;
-			List<PXCache> ordered = PXGraphBuilder.OrderForPersist(caches);
+			// each cache is checked as its turn comes in every pass: handlers make caches dirty while the save runs
+			List<PXCache> saved = new List<PXCache>();
+			void Pass(PXDBOperation operation, bool reverse)
+			{
+				List<PXCache> ordered = PXGraphBuilder.OrderForPersist(Caches.Values.Where(c => !c.NonPersistent).ToList());
+				foreach (PXCache cache in reverse ? Enumerable.Reverse(ordered) : ordered)
+				{
+					if (!cache.IsDirty)
+						continue;
+					if (!saved.Contains(cache))
+						saved.Add(cache);
+					cache.Persist(operation);
+				}
+			}
 			using (PXTransactionScope ts = new PXTransactionScope())
 			{
 				try
 				{
-					foreach (PXCache cache in ordered)
-						cache.Persist(PXDBOperation.Insert);
-					foreach (PXCache cache in ordered)
-						cache.Persist(PXDBOperation.Update);
-					for (int i = ordered.Count - 1; i >= 0; i--)
-						ordered[i].Persist(PXDBOperation.Delete);
+					Pass(PXDBOperation.Insert, false);
+					Pass(PXDBOperation.Update, false);
+					Pass(PXDBOperation.Delete, true);
 					ts.Complete();
 				}
 				catch
 				{
-					foreach (PXCache cache in ordered)
+					foreach (PXCache cache in saved)
 						cache.RaisePersistedAll(PXTranStatus.Aborted);
 					throw;
 				}
 			}
-			foreach (PXCache cache in ordered)
+			foreach (PXCache cache in saved)
 				cache.RaisePersistedAll(PXTranStatus.Completed);
-			foreach (PXCache cache in ordered)
+			foreach (PXCache cache in saved)
 				cache.Persisted(false);
 		}
 
