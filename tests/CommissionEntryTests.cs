@@ -77,11 +77,14 @@ namespace AdvancedCommission.Tests
 			Commission(1, "C", Alice); // a commission is not an adjustment
 			Commission(2, "A", Alice, type: "A");
 			var graph = PXGraph.CreateInstance<TALMETIACommissionAdjustmentEntry>();
-			var adjustment = graph.Commissions.Insert(new TALMETIACommission { SalesPersonId = Bob, AmountToPay = 25m });
+			var adjustment = graph.Commissions.Insert(new TALMETIACommission { AmountToPay = 25m });
 			Assert.Equal(("A", "<NEW>"), (adjustment.CommissionType, adjustment.CommissionCd));
 			graph.Commissions.Cache.SetValueExt<TALMETIACommission.reasonCode>(adjustment, "BONUS");
 			graph.Commissions.Cache.SetValueExt<TALMETIACommission.commissionPlanId>(adjustment, 2);
 			Assert.Equal(("Year-end bonus", "Q"), (adjustment.Description, adjustment.Frequency));
+			Assert.Throws<PXOuterException>(() => graph.Save.Press()); // no salesperson: refused, the number drawn is given back
+			Assert.Equal("<NEW>", adjustment.CommissionCd);
+			graph.Commissions.Cache.SetValueExt<TALMETIACommission.salesPersonId>(adjustment, Bob);
 			graph.Save.Press();
 			Assert.Equal("000001", PXDatabase.SelectAll<TALMETIACommission>().Single(c => c.SalesPersonId == Bob).CommissionCd);
 
@@ -96,9 +99,11 @@ namespace AdvancedCommission.Tests
 			graph.Save.Press();
 			graph.Commissions.Cache.RaiseRowSelected(adjustment);
 			Assert.False(graph.Commissions.AllowUpdate || graph.Commissions.AllowDelete || graph.Delete.GetEnabled());
+			graph.Commissions.Insert(new TALMETIACommission { SalesPersonId = Alice, AmountToPay = 5m });
+			graph.Save.Press();
 
 			string[] Listed() => PXGraph.CreateInstance<TALMETIACommissionAdjustmentEntry>().Commissions.Select().RowCast<TALMETIACommission>().Select(c => c.CommissionCd).OrderBy(c => c).ToArray();
-			Assert.Equal(new[] { "000001", "C2" }, Listed());
+			Assert.Equal(new[] { "000001", "000002", "C2" }, Listed());
 			Login(Clerk, Today); // the clerk's salesperson is Bob
 			Assert.Equal(new[] { "000001" }, Listed());
 		}

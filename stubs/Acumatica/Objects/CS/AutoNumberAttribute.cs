@@ -1,12 +1,13 @@
 // Stand-in for Acumatica: AutoNumberAttribute, numbering a document key from a Numbering sequence.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PX.Data;
 
 namespace PX.Objects.CS
 {
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Class, AllowMultiple = false)]
-	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXFieldVerifyingSubscriber, IPXRowPersistingSubscriber
+	public class AutoNumberAttribute : PXEventSubscriberAttribute, IPXFieldDefaultingSubscriber, IPXFieldVerifyingSubscriber, IPXRowPersistingSubscriber, IPXRowPersistedSubscriber
 	{
 		public AutoNumberAttribute(Type numberingSetupField, Type dateField)
 		{
@@ -17,6 +18,15 @@ namespace PX.Objects.CS
 		public Type NumberingSetupField { get; }
 
 		public Type DateField { get; }
+
+		// the rows given a number by the running save, with the value each had before it
+		private Dictionary<object, object> _numbered;
+
+		public override void CacheAttached(PXCache sender)
+		{
+			base.CacheAttached(sender);
+			_numbered = new Dictionary<object, object>(PXReferenceComparer.Instance);
+		}
 
 		public static string GetNewNumberSymbol<TField>(PXCache cache, object row)
 			where TField : IBqlField
@@ -71,7 +81,23 @@ namespace PX.Objects.CS
 			{
 				return;
 			}
-			sender.SetValue(e.Row, _FieldName, TakeNextNumber(numbering.NumberingID, GetDate(sender, e.Row)));
+			string number = TakeNextNumber(numbering.NumberingID, GetDate(sender, e.Row));
+			_numbered[e.Row] = current;
+			sender.SetValue(e.Row, _FieldName, number);
+		}
+
+		// a save that does not complete gives the number back: the row shows the new-number symbol again
+		public virtual void RowPersisted(PXCache sender, PXRowPersistedEventArgs e)
+		{
+			if (e.TranStatus == PXTranStatus.Open || e.Row == null || !_numbered.TryGetValue(e.Row, out object before))
+			{
+				return;
+			}
+			_numbered.Remove(e.Row);
+			if (e.TranStatus == PXTranStatus.Aborted)
+			{
+				sender.SetValue(e.Row, _FieldName, before);
+			}
 		}
 
 		protected Numbering GetNumbering(PXCache sender, object row)

@@ -46,6 +46,11 @@ namespace PX.Data
 		void RowPersisting(PXCache sender, PXRowPersistingEventArgs e);
 	}
 
+	public interface IPXRowPersistedSubscriber
+	{
+		void RowPersisted(PXCache sender, PXRowPersistedEventArgs e);
+	}
+
 	public interface IPXExceptionHandlingSubscriber
 	{
 		void ExceptionHandling(PXCache sender, PXExceptionHandlingEventArgs e);

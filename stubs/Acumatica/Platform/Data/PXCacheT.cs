@@ -439,6 +439,7 @@ namespace PX.Data
 					case PXEventKind.RowSelected: (a as IPXRowSelectedSubscriber)?.RowSelected(this, (PXRowSelectedEventArgs)args); break;
 					case PXEventKind.RowInserting: (a as IPXRowInsertingSubscriber)?.RowInserting(this, (PXRowInsertingEventArgs)args); break;
 					case PXEventKind.RowPersisting: (a as IPXRowPersistingSubscriber)?.RowPersisting(this, (PXRowPersistingEventArgs)args); break;
+					case PXEventKind.RowPersisted: (a as IPXRowPersistedSubscriber)?.RowPersisted(this, (PXRowPersistedEventArgs)args); break;
 				}
 			}
 		}
@@ -767,8 +768,18 @@ namespace PX.Data
 			PXEntryStatus wanted = operation == PXDBOperation.Insert ? PXEntryStatus.Inserted : operation == PXDBOperation.Update ? PXEntryStatus.Updated : PXEntryStatus.Deleted;
 			foreach (object item in _items.ToList())
 			{
-				if (_status.TryGetValue(item, out PXEntryStatus st) && st == wanted)
+				if (!_status.TryGetValue(item, out PXEntryStatus st) || st != wanted)
+					continue;
+				try
+				{
 					Persist(item, operation);
+				}
+				catch
+				{
+					// the row that stops the save gets RowPersisted with the aborted transaction too
+					_persisted.Add(new KeyValuePair<object, PXDBOperation>(item, operation));
+					throw;
+				}
 			}
 		}
 
@@ -793,8 +804,10 @@ namespace PX.Data
 			{
 				case PXDBOperation.Insert:
 					AssignIdentities(item);
-					if (!PXDatabase.UpdateRow(typeof(TNode), item, Keys))
-						PXDatabase.InsertRow(typeof(TNode), item);
+					// a new row never writes over a row the table holds with its key
+					if (PXDatabase.Find(typeof(TNode), item, Keys) != null)
+						throw new PXException(PXMessages.LocalizeFormatNoPrefix("The '{0}' record cannot be inserted: the table already holds a record with its key.", typeof(TNode).Name));
+					PXDatabase.InsertRow(typeof(TNode), item);
 					break;
 				case PXDBOperation.Update:
 					if (!PXDatabase.UpdateRow(typeof(TNode), item, Keys))
