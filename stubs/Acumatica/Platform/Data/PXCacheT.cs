@@ -102,13 +102,9 @@ namespace PX.Data
 
 		private bool KeysEqual(object a, object b)
 		{
+			// a table without key fields holds one row: any two of its rows are that row
 			if (Keys.Count == 0)
-			{
-				if (ReferenceEquals(a, b))
-					return true;
-				PXDbRow oa = PXDatabase.OriginOf(a);
-				return oa != null && ReferenceEquals(oa, PXDatabase.OriginOf(b));
-			}
+				return true;
 			foreach (string k in Keys)
 			{
 				if (!PXValueComparer.AreEqual(GetValue(a, k), GetValue(b, k)))
@@ -117,7 +113,7 @@ namespace PX.Data
 			return true;
 		}
 
-		private bool KeysAreNull(object a) => Keys.Count == 0 ? PXDatabase.OriginOf(a) == null : Keys.Any(k => GetValue(a, k) == null);
+		private bool KeysAreNull(object a) => Keys.Any(k => GetValue(a, k) == null);
 
 		public override bool ObjectsEqual(object a, object b)
 		{
@@ -154,7 +150,8 @@ namespace PX.Data
 
 		internal override object MergeSelected(object dbRow)
 		{
-			object located = Locate(dbRow);
+			// the rows a view delegate makes for a table without key fields (no table holds them) stay as they are
+			object located = Keys.Count == 0 && PXDatabase.OriginOf(dbRow) == null ? null : Locate(dbRow);
 			if (located != null)
 			{
 				PXEntryStatus st = _status[located];
@@ -442,6 +439,7 @@ namespace PX.Data
 					case PXEventKind.RowSelected: (a as IPXRowSelectedSubscriber)?.RowSelected(this, (PXRowSelectedEventArgs)args); break;
 					case PXEventKind.RowInserting: (a as IPXRowInsertingSubscriber)?.RowInserting(this, (PXRowInsertingEventArgs)args); break;
 					case PXEventKind.RowPersisting: (a as IPXRowPersistingSubscriber)?.RowPersisting(this, (PXRowPersistingEventArgs)args); break;
+					case PXEventKind.RowPersisted: (a as IPXRowPersistedSubscriber)?.RowPersisted(this, (PXRowPersistedEventArgs)args); break;
 				}
 			}
 		}
@@ -770,8 +768,18 @@ namespace PX.Data
 			PXEntryStatus wanted = operation == PXDBOperation.Insert ? PXEntryStatus.Inserted : operation == PXDBOperation.Update ? PXEntryStatus.Updated : PXEntryStatus.Deleted;
 			foreach (object item in _items.ToList())
 			{
-				if (_status.TryGetValue(item, out PXEntryStatus st) && st == wanted)
+				if (!_status.TryGetValue(item, out PXEntryStatus st) || st != wanted)
+					continue;
+				try
+				{
 					Persist(item, operation);
+				}
+				catch
+				{
+					// the row that stops the save gets RowPersisted with the aborted transaction too
+					_persisted.Add(new KeyValuePair<object, PXDBOperation>(item, operation));
+					throw;
+				}
 			}
 		}
 
@@ -796,8 +804,10 @@ namespace PX.Data
 			{
 				case PXDBOperation.Insert:
 					AssignIdentities(item);
-					if (!PXDatabase.UpdateRow(typeof(TNode), item, Keys))
-						PXDatabase.InsertRow(typeof(TNode), item);
+					// a new row never writes over a row the table holds with its key
+					if (PXDatabase.Find(typeof(TNode), item, Keys) != null)
+						throw new PXException(PXMessages.LocalizeFormatNoPrefix("The '{0}' record cannot be inserted: the table already holds a record with its key.", typeof(TNode).Name));
+					PXDatabase.InsertRow(typeof(TNode), item);
 					break;
 				case PXDBOperation.Update:
 					if (!PXDatabase.UpdateRow(typeof(TNode), item, Keys))
