@@ -99,6 +99,7 @@ namespace AdvancedCommission.Tests
 			source.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "=[ARTran.CuryTranAmt] * 0.05", Condition = "=[ARTran.Qty] > 1" });
 			source.CommissionRuleFlatRate.Insert(new TALMETIACommissionRuleFlatRate { Value = "=[ARTran.CuryTranAmt] * 0.02" });
 			source.Save.Press();
+			source.CopyPaste.Press(new PXAdapter(source.CommissionPlan.View) { Menu = "Paste" }); // nothing copied yet: no change
 			source.CopyPaste.Press(new PXAdapter(source.CommissionPlan.View) { Menu = "Copy" });
 
 			var target = PXGraph.CreateInstance<TALMETIACommissionPlanMaint>();

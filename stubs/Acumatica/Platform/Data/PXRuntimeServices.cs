@@ -145,7 +145,17 @@ namespace PX.Data
 	{
 		private static readonly Dictionary<string, PXSharedUserSession> _sessions = new Dictionary<string, PXSharedUserSession>(StringComparer.OrdinalIgnoreCase);
 
-		public Dictionary<string, object> Items { get; } = new Dictionary<string, object>();
+		public SessionItems Items { get; } = new SessionItems();
+
+		// a key never stored reads as null
+		public class SessionItems : Dictionary<string, object>
+		{
+			public new object this[string key]
+			{
+				get => TryGetValue(key, out object v) ? v : null;
+				set => base[key] = value;
+			}
+		}
 
 		public object this[string key]
 		{
