@@ -63,9 +63,14 @@ namespace AdvancedCommission.Tests
 			Assert.Equal(3, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == CustomerNote));
 			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == task.NoteID), s => Assert.Equal((typeof(PMTask).FullName, 10), (s.Type, s.LocationID.Value)));
 
+			// an invoice line of the task with its split
+			Guid lineNote = Guid.NewGuid();
+			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 1, ProjectID = 5, TaskID = task.TaskID, NoteID = lineNote });
+			PXDatabase.Seed(new TALMETIACommissionSplit { CommissionSplitId = 99, RefNoteId = lineNote, SalesPersonId = Alice, LocationID = 10, SplitPercentage = 100m, IsDefault = true });
 			graph.Task.Cache.SetValueExt<TALMETIAPmTaskExt.usrTALMETIACommissionable>(task, false);
 			graph.Save.Press();
 			Assert.Equal("", Splits(task.NoteID));
+			Assert.Equal("", Splits(lineNote));
 			Assert.Equal(3, PXDatabase.SelectAll<TALMETIACommissionSplit>().Count(s => s.RefNoteId == CustomerNote));
 		}
 	}

@@ -572,8 +572,11 @@ namespace PX.Data
 
 		public override object Insert() => Insert(new TNode());
 
+		// given a PXResult, Insert, Update and Delete act on its row of this cache's type
 		public override object Insert(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			bool selected = _status.TryGetValue(data, out PXEntryStatus was) && was == PXEntryStatus.Notchanged;
@@ -649,6 +652,8 @@ namespace PX.Data
 
 		public override object Update(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			object located = Locate(data);
@@ -721,6 +726,8 @@ namespace PX.Data
 
 		public override object Delete(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			object located = Locate(data);
