@@ -58,7 +58,7 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void GLLoadRefusesWithoutALicenceAndBehindTheCheckLoadsCommissionsIntoABatch()
 		{
-			Payment(s => s.EnableGLIntegration = true);
+			Payment(s => (s.EnableGLIntegration, s.DefaultGLAccount, s.DefaultGLSubID) = (true, 600, 1));
 			PXDatabase.Seed(new TALMETIACommissionStatusGLSetup { StatusName = "R", Allowed = true });
 			Commission(1, "R", Alice, amount: 100m, set: c => c.ProjectId = 5);
 			Commission(2, "R", Bob, amount: 50m);
@@ -68,6 +68,7 @@ namespace AdvancedCommission.Tests
 			var graph = BehindLicenceCheck<CWACGLLoadProcess>();
 			graph.IsCreateGLBatchScreen = true;
 			graph.Commissions.SetProcessDelegate(ProcessAfterCheck(graph));
+			Assert.Equal((600, 1), (graph.Filter.Current.GLBatchAccount, graph.Filter.Current.GLBatchSubID)); // the preferences' account
 			graph.Filter.Current = graph.Filter.Update(new TALMETIACalculateCommissionFilter { ProcessAction = "N", GLBatchBranchID = BranchId, GLBatchDateEntered = new DateTime(2026, 4, 30),
 				GLBatchFinPeriodID = "202604", GLBatchLedgerID = 1, GLBatchAccount = 600, GLBatchSubID = 1 });
 			graph.Commissions.ProcessAll();

@@ -22,6 +22,8 @@ namespace PX.Data
 
 		public abstract object Current { get; set; }
 
+		internal Func<object> SetupCurrent { get; set; }
+
 		public bool AllowInsert { get; set; } = true;
 		public bool AllowUpdate { get; set; } = true;
 		public bool AllowDelete { get; set; } = true;

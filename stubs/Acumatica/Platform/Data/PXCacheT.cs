@@ -73,7 +73,13 @@ namespace PX.Data
 
 		public override Type GetItemType() => typeof(TNode);
 
-		public override object Current { get; set; }
+		private object _current;
+
+		public override object Current
+		{
+			get => _current ?? (_current = SetupCurrent?.Invoke());
+			set => _current = value;
+		}
 
 		public override bool IsDirty { get; set; }
 

@@ -272,11 +272,11 @@ namespace PX.Data
 			Initialize(graph, handler);
 		}
 
-		internal override object GetCurrent()
+		internal override void Initialize(PXGraph graph, Delegate handler)
 		{
-			if (Cache.Current == null)
-				Cache.Current = (Table)Select();
-			return Cache.Current;
+			base.Initialize(graph, handler);
+			// the setup row is the cache's current whenever the cache has none
+			Cache.SetupCurrent = () => (Table)Select();
 		}
 	}
 
@@ -297,11 +297,11 @@ namespace PX.Data
 			Initialize(graph, handler);
 		}
 
-		internal override object GetCurrent()
+		internal override void Initialize(PXGraph graph, Delegate handler)
 		{
-			if (Cache.Current == null)
-				Cache.Current = (Table)Select();
-			return Cache.Current;
+			base.Initialize(graph, handler);
+			// the setup row is the cache's current whenever the cache has none
+			Cache.SetupCurrent = () => (Table)Select();
 		}
 	}
 
