@@ -21,7 +21,8 @@ namespace AdvancedCommission.Tests
 		private static ARInvoiceEntry NewInvoice(string refNbr = "INV001", string docType = "INV")
 		{
 			var graph = PXGraph.CreateInstance<ARInvoiceEntry>();
-			graph.Document.Insert(new ARInvoice { DocType = docType, RefNbr = refNbr, CustomerID = 100, CustomerLocationID = 10, Hold = false });
+			ARInvoice invoice = graph.Document.Insert(new ARInvoice { DocType = docType, RefNbr = refNbr, Hold = false });
+			graph.Document.Cache.SetValueExt<ARInvoice.customerID>(invoice, 100); // takes the customer's default location 10
 			return graph;
 		}
 
@@ -66,7 +67,7 @@ namespace AdvancedCommission.Tests
 			Split(detailNote, 1, 40m, false);
 			Split(detailNote, 2, 60m, true);
 			ARInvoiceEntry graph = NewInvoice();
-			ARTran so = graph.Transactions.Insert(new ARTran { InventoryID = 1, ProjectID = 0, SOOrderType = "SO", SOOrderNbr = "SO001", SOOrderLineNbr = 1 });
+			ARTran so = graph.Transactions.Insert(new ARTran { InventoryID = 1, SOOrderType = "SO", SOOrderNbr = "SO001", SOOrderLineNbr = 1 });
 			ARTran byTask = graph.Transactions.Insert(new ARTran { ProjectID = 5, TaskID = 7 });
 			var contractLine = new ARTran { InventoryID = 1, ProjectID = 9 };
 			contractLine.GetExtension<TALMETIAArTranExt>().UsrTALMETIAContractDetailId = 3;

@@ -14,12 +14,13 @@ namespace AdvancedCommission.Tests
 {
 	public class SalesOrderSplitTests
 	{
-		// An order of customer 100 at location 10 (default splits loaded from the customer) with one line of 100.
+		// An order of customer 100, chosen after the order is inserted, at its default location 10 (default splits loaded from the customer)
+		// with one line of 100.
 		private static (SOOrderEntry, SOLine) NewOrder()
 		{
 			var graph = PXGraph.CreateInstance<SOOrderEntry>();
-			SOOrder order = graph.Document.Insert(new SOOrder { OrderType = "SO", OrderNbr = "SO001", CustomerID = 100 });
-			graph.Document.Cache.SetValueExt<SOOrder.customerLocationID>(order, 10);
+			SOOrder order = graph.Document.Insert(new SOOrder { OrderType = "SO", OrderNbr = "SO001" });
+			graph.Document.Cache.SetValueExt<SOOrder.customerID>(order, 100);
 			var line = new SOLine { InventoryID = 1, OrderQty = 1m, CuryLineAmt = 100m, LineAmt = 100m };
 			line.GetExtension<CWACSOLineExt>().UsrTALMETIAActualCost = 40m;
 			return (graph, graph.Transactions.Insert(line));
@@ -117,7 +118,15 @@ namespace AdvancedCommission.Tests
 		public void InvoicingAnOrderCarriesTheActualCostAndTheOrderDefaultSplits()
 		{
 			Documents();
-			var (orderGraph, _) = NewOrder();
+			var (orderGraph, line) = NewOrder();
+			var splits = orderGraph.GetExtension<TALMETIASoOrderEntryExt>().TALMETIACommissionSplits;
+			orderGraph.Transactions.Current = line;
+			foreach (TALMETIACommissionSplit split in splits.Select())
+			{
+				var copy = (TALMETIACommissionSplit)splits.Cache.CreateCopy(split);
+				copy.SplitPercentage = 50m;
+				splits.Update(copy);
+			}
 			orderGraph.Save.Press();
 			var graph = PXGraph.CreateInstance<SOInvoiceEntry>();
 			Assert.NotNull(graph.GetExtension<CWACSOInvoiceEntryExt>());
@@ -127,7 +136,7 @@ namespace AdvancedCommission.Tests
 			ARTran tran = PXDatabase.SelectAll<ARTran>().Single();
 			Assert.Equal(("SO001", 40m), (tran.SOOrderNbr, tran.GetExtension<TALMETIAArTranExt>().UsrTALMETIAActualCost));
 			Assert.Equal("1:70P,2:30", Splits(graph.Document.Current.NoteID));
-			Assert.Equal("1:70P,2:30", Splits(tran.NoteID));
+			Assert.Equal("1:50P,2:50", Splits(tran.NoteID)); // the order line's splits
 		}
 	}
 }

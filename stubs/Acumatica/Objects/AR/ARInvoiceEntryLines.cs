@@ -1,4 +1,4 @@
-// Stand-in for Acumatica: invoice line numbers and detail total, invoice release and ARDocumentRelease.ReleaseDoc.
+// Stand-in for Acumatica: invoice line numbers, projects and detail total, the customer's location, invoice release and ARDocumentRelease.ReleaseDoc.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,12 @@ namespace PX.Objects.AR
 		{
 			e.NewValue = DocumentLines.NextLineNbr(Transactions.Select().RowCast<ARTran>(), t => t.LineNbr);
 		}
+
+		// a line not tied to a project gets the invoice's project or else the non-project
+		protected virtual void ARTran_ProjectID_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) => e.NewValue = Document.Current?.ProjectID ?? 0;
+
+		// choosing the customer takes the customer's default location
+		protected virtual void ARInvoice_CustomerID_FieldUpdated(PXCache sender, PXFieldUpdatedEventArgs e) => sender.SetDefaultExt<ARInvoice.customerLocationID>(e.Row);
 
 		protected virtual void ARTran_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
 		protected virtual void ARTran_RowUpdated(PXCache sender, PXRowUpdatedEventArgs e) => SumLines();

@@ -57,6 +57,7 @@ namespace PX.Objects.AR
 		#region CustomerLocationID
 		public abstract class customerLocationID : PX.Data.BQL.BqlInt.Field<customerLocationID> { }
 		[PXDBInt]
+		[PXDefault(typeof(Search<Customer.defLocationID, Where<Customer.bAccountID, Equal<Current<ARRegister.customerID>>>>), PersistingCheck = PXPersistingCheck.Nothing)]
 		[PXUIField(DisplayName = "Location")]
 		public virtual int? CustomerLocationID { get; set; }
 		#endregion

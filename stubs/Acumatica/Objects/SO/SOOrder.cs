@@ -54,6 +54,7 @@ namespace PX.Objects.SO
 		#region CustomerLocationID
 		public abstract class customerLocationID : PX.Data.BQL.BqlInt.Field<customerLocationID> { }
 		[PXDBInt]
+		[PXDefault(typeof(Search<Customer.defLocationID, Where<Customer.bAccountID, Equal<Current<SOOrder.customerID>>>>), PersistingCheck = PXPersistingCheck.Nothing)]
 		[PXUIField(DisplayName = "Location")]
 		public virtual int? CustomerLocationID { get; set; }
 		#endregion

@@ -1,4 +1,4 @@
-// Stand-in for Acumatica: order line numbers and detail total, Copy Order, and invoicing an order (SOInvoiceEntry.InvoiceOrder).
+// Stand-in for Acumatica: order line numbers, projects and detail total, the customer's location and salesperson, Copy Order, and invoicing an order (SOInvoiceEntry.InvoiceOrder).
 using System.Collections.Generic;
 using System.Linq;
 using PX.Data;
@@ -12,6 +12,16 @@ namespace PX.Objects.SO
 		protected virtual void SOLine_LineNbr_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e)
 		{
 			e.NewValue = DocumentLines.NextLineNbr(Transactions.Select().RowCast<SOLine>(), t => t.LineNbr);
+		}
+
+		// a line not tied to a project gets the order's project or else the non-project
+		protected virtual void SOLine_ProjectID_FieldDefaulting(PXCache sender, PXFieldDefaultingEventArgs e) => e.NewValue = Document.Current?.ProjectID ?? 0;
+
+		// choosing the customer takes the customer's default location and salesperson
+		protected virtual void SOOrder_CustomerID_FieldUpdated(PXCache sender, PXFieldUpdatedEventArgs e)
+		{
+			sender.SetDefaultExt<SOOrder.customerLocationID>(e.Row);
+			sender.SetDefaultExt<SOOrder.salesPersonID>(e.Row);
 		}
 
 		protected virtual void SOLine_RowInserted(PXCache sender, PXRowInsertedEventArgs e) => SumLines();
