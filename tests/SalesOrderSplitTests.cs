@@ -14,31 +14,44 @@ namespace AdvancedCommission.Tests
 {
 	public class SalesOrderSplitTests
 	{
-		// An order of customer 100, chosen after the order is inserted, at its default location 10 (default splits loaded from the customer)
-		// with one line of 100.
-		private static (SOOrderEntry, SOLine) NewOrder()
+		// An order of customer 100, chosen after the order is inserted, at its default location 10 (default splits loaded from the customer,
+		// changed to 50/50 before the line if asked) with one line of 100.
+		private static (SOOrderEntry, SOLine) NewOrder(bool fiftyFifty = false)
 		{
 			var graph = PXGraph.CreateInstance<SOOrderEntry>();
 			SOOrder order = graph.Document.Insert(new SOOrder { OrderType = "SO", OrderNbr = "SO001" });
 			graph.Document.Cache.SetValueExt<SOOrder.customerID>(order, 100);
+			if (fiftyFifty)
+				FiftyFifty(graph.GetExtension<TALMETIASoOrderEntryExt>().TALMETIASalesOrderCommissionSplits);
 			var line = new SOLine { InventoryID = 1, OrderQty = 1m, CuryLineAmt = 100m, LineAmt = 100m };
 			line.GetExtension<CWACSOLineExt>().UsrTALMETIAActualCost = 40m;
 			return (graph, graph.Transactions.Insert(line));
 		}
 
+		// Every split of the view set to 50 %, as the user does.
+		private static void FiftyFifty<T>(PXSelectBase<T> splits) where T : class, new()
+		{
+			foreach (T split in splits.Select())
+			{
+				var copy = (T)splits.Cache.CreateCopy(split);
+				splits.Cache.SetValue(copy, "SplitPercentage", 50m);
+				splits.Update(copy);
+			}
+		}
+
 		[Theory]
 		[InlineData(WebDialogResult.Yes, "2:100P")]
-		[InlineData(WebDialogResult.No, "1:70P,2:30")]
+		[InlineData(WebDialogResult.No, "1:50P,2:50")]
 		public void OrderTakesTheCustomerSplitsAndAsksToReloadThemWhenTheLocationChanges(WebDialogResult answer, string afterChange)
 		{
 			Documents();
 			Split(CustomerNote, 2, 100m, true, 11);
-			var (graph, line) = NewOrder();
+			var (graph, line) = NewOrder(fiftyFifty: true);
 			SOOrder order = graph.Document.Current;
 			graph.Save.Press();
 			Assert.Equal((1, 1, 100m), (line.LineNbr, order.SalesPersonID, order.CuryLineTotal));
-			Assert.Equal("1:70P,2:30", Splits(order.NoteID));
-			Assert.Equal("1:70P,2:30", Splits(line.NoteID));
+			Assert.Equal("1:50P,2:50", Splits(order.NoteID)); // kept when the line updates the order total
+			Assert.Equal("1:50P,2:50", Splits(line.NoteID));
 
 			graph.Document.View.Answer = answer;
 			graph.Document.Cache.SetValueExt<SOOrder.customerLocationID>(order, 11);
@@ -119,14 +132,8 @@ namespace AdvancedCommission.Tests
 		{
 			Documents();
 			var (orderGraph, line) = NewOrder();
-			var splits = orderGraph.GetExtension<TALMETIASoOrderEntryExt>().TALMETIACommissionSplits;
 			orderGraph.Transactions.Current = line;
-			foreach (TALMETIACommissionSplit split in splits.Select())
-			{
-				var copy = (TALMETIACommissionSplit)splits.Cache.CreateCopy(split);
-				copy.SplitPercentage = 50m;
-				splits.Update(copy);
-			}
+			FiftyFifty(orderGraph.GetExtension<TALMETIASoOrderEntryExt>().TALMETIACommissionSplits);
 			orderGraph.Save.Press();
 			var graph = PXGraph.CreateInstance<SOInvoiceEntry>();
 			Assert.NotNull(graph.GetExtension<CWACSOInvoiceEntryExt>());

@@ -672,7 +672,8 @@ namespace PX.Data
 				if (located == null)
 					return null;
 			}
-			Dictionary<string, object> oldValues = _last.TryGetValue(located, out Dictionary<string, object> lv) ? lv : PXRowExtensions.Snapshot(located);
+			// the old values are the cached row as it stands; a row changed in place is compared with its last insert or update
+			Dictionary<string, object> oldValues = ReferenceEquals(data, located) && _last.TryGetValue(located, out Dictionary<string, object> lv) ? lv : PXRowExtensions.Snapshot(located);
 			Dictionary<string, object> newValues = PXRowExtensions.Snapshot(data);
 			TNode oldRow = new TNode();
 			PXRowExtensions.Fill(oldRow, oldValues);
