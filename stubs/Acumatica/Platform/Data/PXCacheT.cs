@@ -73,7 +73,13 @@ namespace PX.Data
 
 		public override Type GetItemType() => typeof(TNode);
 
-		public override object Current { get; set; }
+		private object _current;
+
+		public override object Current
+		{
+			get => _current ?? (_current = SetupCurrent?.Invoke());
+			set => _current = value;
+		}
 
 		public override bool IsDirty { get; set; }
 
@@ -570,8 +576,11 @@ namespace PX.Data
 
 		public override object Insert() => Insert(new TNode());
 
+		// given a PXResult, Insert, Update and Delete act on its row of this cache's type
 		public override object Insert(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			bool selected = _status.TryGetValue(data, out PXEntryStatus was) && was == PXEntryStatus.Notchanged;
@@ -647,6 +656,8 @@ namespace PX.Data
 
 		public override object Update(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			object located = Locate(data);
@@ -659,7 +670,8 @@ namespace PX.Data
 				if (located == null)
 					return null;
 			}
-			Dictionary<string, object> oldValues = _last.TryGetValue(located, out Dictionary<string, object> lv) ? lv : PXRowExtensions.Snapshot(located);
+			// the old values are the cached row as it stands; a row changed in place is compared with its last insert or update
+			Dictionary<string, object> oldValues = ReferenceEquals(data, located) && _last.TryGetValue(located, out Dictionary<string, object> lv) ? lv : PXRowExtensions.Snapshot(located);
 			Dictionary<string, object> newValues = PXRowExtensions.Snapshot(data);
 			TNode oldRow = new TNode();
 			PXRowExtensions.Fill(oldRow, oldValues);
@@ -719,6 +731,8 @@ namespace PX.Data
 
 		public override object Delete(object data)
 		{
+			if (data is PXResult result)
+				data = result[typeof(TNode)];
 			if (data == null)
 				return null;
 			object located = Locate(data);
