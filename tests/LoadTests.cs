@@ -60,6 +60,8 @@ namespace AdvancedCommission.Tests
 		{
 			Payment(s => (s.EnableGLIntegration, s.DefaultGLAccount, s.DefaultGLSubID) = (true, 600, 1));
 			PXDatabase.Seed(new TALMETIACommissionStatusGLSetup { StatusName = "R", Allowed = true });
+			PXDatabase.Seed(new Ledger { LedgerID = 1, LedgerCD = "ACTUAL", BalanceType = "A" });
+			PXDatabase.Seed(new PX.Objects.GL.DAC.OrganizationLedgerLink { OrganizationID = 1, LedgerID = 1 });
 			Commission(1, "R", Alice, amount: 100m, set: c => c.ProjectId = 5);
 			Commission(2, "R", Bob, amount: 50m);
 			Commission(3, "A", Bob, amount: 70m);

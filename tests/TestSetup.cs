@@ -222,7 +222,7 @@ namespace AdvancedCommission.Tests
 			var org = new BAccountR { BAccountID = BranchAccount, AcctCD = "MAIN", AcctName = "Main branch" };
 			org.GetExtension<CWACBAccountExt>().UsrCWACAPBillCashActOverride = CashAccount;
 			PXDatabase.Seed(org);
-			PXDatabase.Seed(new Branch { BranchID = BranchId, BranchCD = "MAIN", BAccountID = BranchAccount });
+			PXDatabase.Seed(new Branch { BranchID = BranchId, BranchCD = "MAIN", BAccountID = BranchAccount, OrganizationID = 1, LedgerID = 1 });
 			SalesPerson(Alice, e => e.UsrTALMETIAVendorId = VendorId);
 		}
 
