@@ -43,14 +43,15 @@ namespace AdvancedCommission.Tests
 		[Fact]
 		public void PackageExtensionsComeAfterOtherExtensionsAndGetTheirDependencies()
 		{
-			PXHost.Reset();
-			PXHost.Start(new AdvancedCommissionRegistration());
+			TestSetup.Start(new System.DateTime(2026, 3, 1), s => s.EnableCommissionsFromSO = true);
 			ThirdParty.OtherCustomerMaintExt.Active = true;
 			try
 			{
 				var graph = PXGraph.CreateInstance<CustomerMaint>();
 				Assert.Equal(new[] { typeof(ThirdParty.OtherCustomerMaintExt), typeof(TALMETIACustomerMaintExt) }, graph.GetExtensions().Select(e => e.GetType()));
 				Assert.IsType<CommissionSplitValidator>(typeof(TALMETIACustomerMaintExt).GetProperty("CommissionSplitValidator").GetValue(graph.GetExtension<TALMETIACustomerMaintExt>()));
+				Assert.Equal(new[] { typeof(TALMETIAArInvoiceEntryExt), typeof(AdvancedCommission.SO.GraphExtensions.CWACSOInvoiceEntryExt) },
+					PXGraph.CreateInstance<PX.Objects.SO.SOInvoiceEntry>().GetExtensions().Select(e => e.GetType()));
 			}
 			finally
 			{

@@ -81,11 +81,11 @@ namespace AdvancedCommission.Common.Modules
 					{
 						list.Sort(delegate (Type a, Type b)
 						{
-							if (a.FullName != null && a.FullName.Contains("AdvancedCommission"))
+							if (a.FullName != null && a.FullName.Contains("AdvancedCommission") && b.FullName?.Contains("AdvancedCommission") != true)
 							{
 								return 1;
 							}
-							if (b.FullName != null && b.FullName.Contains("AdvancedCommission"))
+							if (b.FullName != null && b.FullName.Contains("AdvancedCommission") && a.FullName?.Contains("AdvancedCommission") != true)
 							{
 								return -1;
 							}
