@@ -8,6 +8,7 @@ using PX.Data;
 using PX.Objects.AR;
 using PX.Objects.CS;
 using PX.Objects.PM;
+using PX.Objects.SO;
 using Xunit;
 using static AdvancedCommission.Tests.TestSetup;
 
@@ -32,6 +33,10 @@ namespace AdvancedCommission.Tests
 			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.Attributes.[COLOR]]", line));
 			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.COLOR_Attributes]", line));
 			Assert.Equal(false, CommissionExpressionParser.Parse("=[Customer.VIP_Attributes]", line));
+			PXDatabase.Seed(new SOOrder { OrderType = "RM", OrderNbr = "SO001", CuryLineTotal = 5m });
+			PXDatabase.Seed(new SOOrder { OrderType = "SO", OrderNbr = "SO001", CuryLineTotal = 70m });
+			(line.SOOrderType, line.SOOrderNbr) = ("SO", "SO001");
+			Assert.Equal(70m, CommissionExpressionParser.Parse("=[SOOrder.CuryLineTotal]", line));
 		}
 
 		[Fact]

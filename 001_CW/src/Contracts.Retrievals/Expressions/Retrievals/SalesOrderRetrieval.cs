@@ -37,8 +37,9 @@ namespace AdvancedCommission.Expressions.Retrievals
 		private static PX.Objects.SO.SOOrder GetSalesOrder(PX.Objects.AR.ARTran row, PXGraph graph)
 		{
 			return PXSelect<PX.Objects.SO.SOOrder,
-										Where<PX.Objects.SO.SOOrder.orderNbr, Equal<Required<PX.Objects.AR.ARTran.sOOrderNbr>>>>
-				.Select(graph, row.SOOrderNbr);
+										Where<PX.Objects.SO.SOOrder.orderType, Equal<Required<PX.Objects.AR.ARTran.sOOrderType>>,
+											And<PX.Objects.SO.SOOrder.orderNbr, Equal<Required<PX.Objects.AR.ARTran.sOOrderNbr>>>>>
+				.Select(graph, row.SOOrderType, row.SOOrderNbr);
 		}
 
 		private static IEnumerable<PX.Objects.SO.SOOrder> GetSalesOrders(PX.Objects.CT.Contract row, PXGraph graph)
