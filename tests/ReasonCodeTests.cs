@@ -30,8 +30,12 @@ namespace AdvancedCommission.Tests
 				graph.reasoncode.Cache.RaiseRowSelected(row);
 				bool Enabled(string field) => graph.reasoncode.Cache.GetAttributes(row, field).OfType<PXUIFieldAttribute>().First().Enabled;
 				Assert.Equal((id, editable, editable), (id, graph.Delete.GetEnabled(), Enabled(nameof(ReasonCode.descr))));
-				Assert.False(graph.reasoncode.Cache.GetAttributes(null, nameof(ReasonCode.accountID)).OfType<PXUIFieldAttribute>().First().Visible);
+				Assert.False(graph.reasoncode.Cache.GetAttributes(row, nameof(ReasonCode.accountID)).OfType<PXUIFieldAttribute>().First().Visible);
 			}
+			var other = graph.reasoncode.Insert(new ReasonCode { ReasonCodeID = "DAMAGED", Descr = "Damaged", Usage = "S" });
+			graph.reasoncode.Cache.RaiseRowSelected(other);
+			Assert.True(graph.Delete.GetEnabled());
+			Assert.True(graph.reasoncode.Cache.GetAttributes(other, nameof(ReasonCode.accountID)).OfType<PXUIFieldAttribute>().First().Visible);
 		}
 	}
 }

@@ -37,8 +37,12 @@ namespace AdvancedCommission.CS.GraphExtensions
 
 			if (reasonCode.Usage.IsIn("M", "J"))
 			{
-				HideNotCommissionsFields();
+				HideNotCommissionsFields(reasonCode);
 				EnableDeleteButton(reasonCode);
+			}
+			else
+			{
+				Base.Delete.SetEnabled(true);
 			}
 			EnableFields(reasonCode);
 		}
@@ -73,15 +77,15 @@ namespace AdvancedCommission.CS.GraphExtensions
 			baseHandler(cache, args);
 		}
 
-		private void HideNotCommissionsFields()
+		private void HideNotCommissionsFields(ReasonCode reasonCode)
 		{
-			PXUIFieldAttribute.SetVisible<ReasonCode.accountID>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.salesAcctID>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.salesSubID>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.subMask>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.subMaskFinance>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.subMaskInventory>(Base.reasoncode.Cache, null, false);
-			PXUIFieldAttribute.SetVisible<ReasonCode.subID>(Base.reasoncode.Cache, null, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.accountID>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.salesAcctID>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.salesSubID>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.subMask>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.subMaskFinance>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.subMaskInventory>(Base.reasoncode.Cache, reasonCode, false);
+			PXUIFieldAttribute.SetVisible<ReasonCode.subID>(Base.reasoncode.Cache, reasonCode, false);
 		}
 
 		private void EnableDeleteButton(ReasonCode reasonCode)
