@@ -60,14 +60,16 @@ namespace AdvancedCommission.Tests
 			Start(new DateTime(2026, 3, 31));
 			Customer();
 			PXDatabase.Seed(new PMProject { ContractID = 7, ContractCD = "PRJ", CustomerID = CustomerId, BaseType = "P" });
-			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 1, ProjectID = 7, CuryTranAmt = 100m });
-			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 2, ProjectID = 7, CuryTranAmt = 40m });
+			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 1, ProjectID = 7, CuryTranAmt = 100m, Qty = 2m });
+			PXDatabase.Seed(new ARTran { TranType = "INV", RefNbr = "INV001", LineNbr = 2, ProjectID = 7, CuryTranAmt = 40m, Qty = 3m });
 			var project = PXDatabase.SelectAll<PMProject>().Single();
 
 			var splitter = ServiceLocator.Current.GetInstance<IMultiReferencedFormulaSplitter>();
 			var formulas = splitter.SplitFormula("=[ARTran.CuryTranAmt] * 0.1", project, PXGraph.CreateInstance<PXGraph>()).ToList();
 
 			Assert.Equal(new[] { "=100 * 0.1", "=40 * 0.1" }, formulas);
+			Assert.Equal(new[] { "=100 - 2", "=40 - 3" }, splitter.SplitFormula("=[ARTran.CuryTranAmt] - [ARTran.Qty]", project, PXGraph.CreateInstance<PXGraph>()));
+			Assert.Equal(new[] { "='' = ''", "='' = ''" }, splitter.SplitFormula("=[ARTran.TranDesc] = ''", project, PXGraph.CreateInstance<PXGraph>()));
 			Assert.Equal(new[] { "='Acme Corp' <> ''" }, splitter.SplitFormula("=[Customer.AcctName] <> ''", project, PXGraph.CreateInstance<PXGraph>()));
 		}
 	}

@@ -61,7 +61,7 @@ namespace AdvancedCommission.CW.Processors
 
         private void SplitFormulaIfRequired(object row, PXCache cache, Type entity, List<string> updatedFormulas, string parsedFormula)
         {
-            GetFields(cache, entity).ForEach(field => SplitFormulaForTheField(row, field, entity, cache, updatedFormulas, parsedFormula));
+            GetFields(cache, entity).Where(parsedFormula.Contains).Take(1).ForEach(field => SplitFormulaForTheField(row, field, entity, cache, updatedFormulas, parsedFormula));
         }
 
         private void SplitFormulaForTheField(object row, string field, Type entity, PXCache cache, ICollection<string> updatedFormulas,
@@ -88,8 +88,11 @@ namespace AdvancedCommission.CW.Processors
             ICollection<string> updatedFormulas, string parsedFormula)
         {
             var value = GetFieldValue(cache, field, referencedRow);
-            var valueFormatted = decimal.TryParse(value.ToString(), out var number) ? $"{number}" : $"'{value}'";
-            updatedFormulas.Add(parsedFormula.Replace(field, valueFormatted));
+            var valueFormatted = decimal.TryParse(value?.ToString(), out var number) ? $"{number}" : $"'{value}'";
+            var updatedFormula = parsedFormula.Replace(field, valueFormatted);
+            var nextField = GetFields(cache, cache.GetItemType()).FirstOrDefault(updatedFormula.Contains);
+            if (nextField is null) updatedFormulas.Add(updatedFormula);
+            else UpdateFormula(cache, nextField, referencedRow, updatedFormulas, updatedFormula);
         }
 
         private static IEnumerable<string> GetFields(PXCache cache, Type entity)
