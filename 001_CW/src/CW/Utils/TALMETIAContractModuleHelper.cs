@@ -7,6 +7,7 @@ namespace AdvancedCommission.Common.Utils
 {
 	public sealed class TALMETIAContractsModuleHelper
 	{
+		[System.ThreadStatic]
 		private static TALMETIACommissionSetupMaint _Graph;
 		public static TALMETIACommissionSetupMaint Graph
 		{
@@ -26,6 +27,7 @@ namespace AdvancedCommission.Common.Utils
 
 		public static bool CanActivateExtension()
 		{
+			Graph.Clear();
 			TALMETIACommissionSetup setup = (TALMETIACommissionSetup)PXSelect<TALMETIACommissionSetup>.Select(Graph);
 			if (setup != null)
 			{

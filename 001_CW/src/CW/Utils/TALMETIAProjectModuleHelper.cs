@@ -13,6 +13,7 @@ namespace AdvancedCommission.Common.Utils
 	/// </summary>
 	public sealed class TALMETIAProjectModuleHelper
 	{
+		[System.ThreadStatic]
 		private static TALMETIACommissionSetupMaint _Graph;
 		public static TALMETIACommissionSetupMaint Graph
 		{
@@ -38,6 +39,7 @@ namespace AdvancedCommission.Common.Utils
 		{
 			if (PXAccess.FeatureInstalled<projectModule>())
 			{
+				Graph.Clear();
 				TALMETIACommissionSetup setup = (TALMETIACommissionSetup)PXSelect<TALMETIACommissionSetup>.Select(Graph);
 				if (setup != null)
 				{

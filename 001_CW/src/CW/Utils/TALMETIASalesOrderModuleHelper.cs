@@ -12,6 +12,7 @@ namespace AdvancedCommission.Common.Utils
 	/// </summary>
 	public sealed class TALMETIASalesOrderModuleHelper
 	{
+		[System.ThreadStatic]
 		private static TALMETIACommissionSetupMaint _Graph;
 		public static TALMETIACommissionSetupMaint Graph
 		{
@@ -35,6 +36,7 @@ namespace AdvancedCommission.Common.Utils
 		/// <returns>True if enabled, otherwise false.</returns>
 		public static bool CanActivateExtension()
 		{
+			Graph.Clear();
 			TALMETIACommissionSetup setup = (TALMETIACommissionSetup)PXSelect<TALMETIACommissionSetup>.Select(Graph);
 			if (setup != null)
 			{
