@@ -150,7 +150,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                 return;
             }
 
-            if (e.OldValue == e.NewValue || (bool)e.NewValue == true)
+            if (Equals(e.OldValue, e.NewValue) || (bool)e.NewValue == true)
             {
                 return;
             }
@@ -173,7 +173,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 
             if ((decimal?)e.NewValue < 0.0m)
             {
-                e.Cache.RaiseExceptionHandling<TALMETIASalesPersonExt.usrTALMETIAMinDrawAmt>(row, 0.0m, new PXException("Amount cannot be less than zero."));
+                throw new PXSetPropertyException<TALMETIASalesPersonExt.usrTALMETIAMinDrawAmt>("Amount cannot be less than zero.", PXErrorLevel.Error);
             }
         }
         #endregion

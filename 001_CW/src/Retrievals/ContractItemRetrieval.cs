@@ -37,7 +37,7 @@ namespace AdvancedCommission.Expressions.Retrievals
             return new PXSelect<
                 ContractItem,
                     Where<ContractItem.contractItemID, In<Required<ContractItem.contractItemID>>>>(graph)
-                .Select(details.Select(detail => detail.ContractItemID))
+                .Select(details.Select(detail => detail.ContractItemID).ToArray())
                 .FirstTableItems;
         }
 

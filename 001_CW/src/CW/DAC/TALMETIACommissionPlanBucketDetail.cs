@@ -70,9 +70,9 @@ public class TALMETIACommissionPlanBucketDetail : PXBqlTable, IBqlTable, IBqlTab
     #endregion
     #region OrderType
 
-    public virtual string SoOrderType { get; set; }
     [PXDBString(2, IsFixed = true, InputMask = ">aa")]
     [PXUIField(DisplayName = "Type")]
+    public virtual string SoOrderType { get; set; }
     public abstract class soOrderType : PX.Data.BQL.BqlString.Field<soOrderType> { }
     #endregion
 

@@ -144,9 +144,9 @@ namespace AdvancedCommission.CW.Graphs
         {
             PXDelegateResult result = new PXDelegateResult();
 
-            result.IsResultFiltered = true;
-            result.IsResultTruncated = true;
-            result.IsResultSorted = true;
+            result.IsResultFiltered = false;
+            result.IsResultTruncated = false;
+            result.IsResultSorted = false;
 
             foreach (SalesPerson salesp in
                 SelectFrom<SalesPerson>.Where<TALMETIASalesPersonExt.usrTALMETIADrawBalance.IsGreater<decimal0>

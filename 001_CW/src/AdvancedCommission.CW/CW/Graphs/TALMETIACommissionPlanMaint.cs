@@ -241,6 +241,8 @@ public class TALMETIACommissionPlanMaint : PXGraph<TALMETIACommissionPlanMaint, 
 
         if (!isLicense) return;
 
+        if (args.Row is null) return;
+
         bool isQuotaPlan = args.Row.Type == "Q";
         PXUIFieldAttribute.SetVisible<CommissionPlan.flatCalculationType>(args.Cache, args.Row, !isQuotaPlan);
         PXUIFieldAttribute.SetVisible<CommissionPlan.targetGi>(args.Cache, args.Row, isQuotaPlan);

@@ -266,7 +266,7 @@ namespace AdvancedCommission.CW.DAC
 
 		public static class FK
 		{
-			public class PayGroup : PrimaryKeyOf<PRPayGroup>.By<PRPayGroup.payGroupID>.ForeignKeyOf<PRBatch>.By<defaultPayGroupID> { }
+			public class PayGroup : PrimaryKeyOf<PRPayGroup>.By<PRPayGroup.payGroupID>.ForeignKeyOf<TALMETIACommissionSetup>.By<defaultPayGroupID> { }
 		}
 	}
 }

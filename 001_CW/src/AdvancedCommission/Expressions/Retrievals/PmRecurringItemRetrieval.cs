@@ -41,7 +41,7 @@ namespace AdvancedCommission.Expressions.Retrievals
             return new PXSelect<
                 PMRecurringItem,
                 Where<PMRecurringItem.taskID, In<Required<PMRecurringItem.taskID>>>>(graph)
-                .Select(tasks.Select(detail => detail.TaskID))
+                .Select(tasks.Select(detail => detail.TaskID).ToArray())
                 .FirstTableItems;
         }
 

@@ -20,7 +20,7 @@ namespace AdvancedCommission.PM.CacheExtensions
 		[PXDefault(TypeCode.Decimal, "0.0", PersistingCheck = PXPersistingCheck.Nothing)]
 		[PXUIField(DisplayName = "Actual Cost", Visibility = PXUIVisibility.Visible)]
 		public decimal? UsrTALMETIAActualCost { get; set; }
-		public abstract class usrTALMETIAActualCost : BqlType<IBqlDecimal, decimal>.Field<CWACSOLineExt.usrTALMETIAActualCost> { }
+		public abstract class usrTALMETIAActualCost : BqlType<IBqlDecimal, decimal>.Field<usrTALMETIAActualCost> { }
 		#endregion
 
 	}

@@ -18,7 +18,7 @@ namespace AdvancedCommission.CW.DAC
         #region Keys
         public class PK : PrimaryKeyOf<TALMETIACommissionDraw>.By<commissionDrawID>
         {
-            public static TALMETIACommissionDraw Find(PXGraph graph, string commissionDrawID)
+            public static TALMETIACommissionDraw Find(PXGraph graph, int? commissionDrawID)
                 => FindBy(graph, commissionDrawID);
         }
         #endregion
