@@ -68,17 +68,23 @@ namespace AdvancedCommission.Tests
 			Split(detailNote, 2, 60m, true);
 			Split(CustomerNote, 2, 100m, true, 11);
 			ARInvoiceEntry graph = NewInvoice();
+			ARTran plain = graph.Transactions.Insert(new ARTran { InventoryID = 3 });
 			ARTran so = graph.Transactions.Insert(new ARTran { InventoryID = 1, SOOrderType = "SO", SOOrderNbr = "SO001", SOOrderLineNbr = 1 });
 			ARTran byTask = graph.Transactions.Insert(new ARTran { ProjectID = 5, TaskID = 7 });
 			var contractLine = new ARTran { InventoryID = 1, ProjectID = 9 };
 			contractLine.GetExtension<TALMETIAArTranExt>().UsrTALMETIAContractDetailId = 3;
 			contractLine = graph.Transactions.Insert(contractLine);
 			ARTran noItemSplits = graph.Transactions.Insert(new ARTran { InventoryID = 2, ProjectID = 9 }); // the customer's, of the invoice's location
+			contractLine.InventoryID = 3;
+			graph.Transactions.Update(contractLine); // reloads its splits while another line is current
+			plain.InventoryID = 4;
+			graph.Transactions.Update(plain);
 			graph.Save.Press();
 			Assert.Equal("2:100P", Splits(so.NoteID));
 			Assert.Equal("1:100P", Splits(byTask.NoteID));
 			Assert.Equal("1:40,2:60P", Splits(contractLine.NoteID));
 			Assert.Equal("1:70P,2:30", Splits(noItemSplits.NoteID));
+			Assert.Equal("1:70P,2:30", Splits(plain.NoteID));
 		}
 
 		[Fact]

@@ -593,7 +593,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             if (splits.Any())
             {
                 DeleteExistingCommissionSplits(tran.NoteID);
-                foreach (TALMETIACommissionSplit split in splits)
+                foreach (TALMETIACommissionSplit split in CreateInvoiceCommissionSplits(tran, splits.ToList()))
                 {
                     split.Tstamp = null;
                     split.NoteId = null;
@@ -613,7 +613,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                 if (splitsWithCustomer.Any())
                 {
                     DeleteExistingCommissionSplits(tran.NoteID);
-                    foreach (TALMETIACommissionSplit split in splitsWithCustomer)
+                    foreach (TALMETIACommissionSplit split in CreateInvoiceCommissionSplits(tran, splitsWithCustomer))
                     {
                         split.Tstamp = null;
                         split.NoteId = null;
@@ -787,9 +787,6 @@ namespace AdvancedCommission.AR.GraphExtensions
 
         private List<TALMETIACommissionSplit> ResetOrCreateInvoiceCommissionSplits(ARTran row, bool shouldResetSplit, List<TALMETIACommissionSplit> commissionSplits)
         {
-            if (!shouldResetSplit)
-                return commissionSplits;
-
             return CreateInvoiceCommissionSplits(row, commissionSplits);
         }
 
