@@ -46,6 +46,9 @@ namespace AdvancedCommission.Tests
 		{
 			Documents();
 			Split(CustomerNote, 2, 100m, true, 11);
+			Guid otherType = Guid.NewGuid();
+			PXDatabase.Seed(new SOLine { OrderType = "IN", OrderNbr = "SO001", LineNbr = 1, NoteID = otherType });
+			Split(otherType, 1, 100m, true);
 			var (graph, line) = NewOrder(fiftyFifty: true);
 			SOOrder order = graph.Document.Current;
 			graph.Save.Press();
@@ -58,6 +61,7 @@ namespace AdvancedCommission.Tests
 			graph.Save.Press();
 			Assert.Equal(afterChange, Splits(order.NoteID));
 			Assert.All(PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == line.NoteID), s => Assert.Equal(11, s.LocationID));
+			Assert.Equal(new int?[] { 10 }, PXDatabase.SelectAll<TALMETIACommissionSplit>().Where(s => s.RefNoteId == otherType).Select(s => s.LocationID)); // another order type's
 		}
 
 		[Fact]
@@ -117,7 +121,7 @@ namespace AdvancedCommission.Tests
 				Assert.Throws<PXSetPropertyException>(() => graph.Transactions.Delete(lines[1])).Message);
 
 			graph.Document.View.Answer = answer;
-			graph.Transactions.Current = lines[0];
+			graph.Transactions.Current = lines[1];
 			graph.Transactions.Delete(lines[0]);
 			graph.Save.Press();
 			Assert.Equal(left, PXDatabase.SelectAll<SOLine>().Count(l => l.LineNbr == 1));

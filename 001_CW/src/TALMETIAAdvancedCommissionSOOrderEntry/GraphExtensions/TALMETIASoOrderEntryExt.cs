@@ -69,7 +69,8 @@ namespace AdvancedCommission.SO.GraphExtensions
                 TypeArrayOf<IFbqlJoin>.Empty>
                 .InnerJoin<SOLine>
                 .On<TALMETIACommissionSplit.refNoteId.IsEqual<SOLine.noteID>>
-                .Where<SOLine.orderNbr.IsEqual<SOOrder.orderNbr.FromCurrent>>,
+                .Where<SOLine.orderType.IsEqual<SOOrder.orderType.FromCurrent>
+                    .And<SOLine.orderNbr.IsEqual<SOOrder.orderNbr.FromCurrent>>>,
             TALMETIACommissionSplit>
                 .View TALMETIAAllCommissionSplits;
 
@@ -585,7 +586,8 @@ namespace AdvancedCommission.SO.GraphExtensions
 
             if (!args.Cancel)
             {
-                foreach (var split in TALMETIACommissionSplits.Select().RowCast<TALMETIACommissionSplit>())
+                foreach (var split in SelectFrom<TALMETIACommissionSplit>.Where<TALMETIACommissionSplit.refNoteId.IsEqual<P.AsGuid>>
+                    .View.Select(Base, row.NoteID).RowCast<TALMETIACommissionSplit>())
                 {
                     Base.Caches<TALMETIACommissionSplit>().Delete(split);
                 }
