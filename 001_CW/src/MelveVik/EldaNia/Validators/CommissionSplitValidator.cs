@@ -65,7 +65,7 @@ namespace AdvancedCommission.CW.Validators
 
                 if (commissionSplits.Any())
                 {
-                    if (commissionSplits.Sum(salesPerson => salesPerson.SplitPercentage) != splittingCheck)
+                    if (commissionSplits.GroupBy(x => x.LocationID).Any(grouped => grouped.Sum(salesPerson => salesPerson.SplitPercentage) != splittingCheck))
                     {
                         validSplits = false;
                         RaiseDetailLineException(line);

@@ -47,7 +47,7 @@ namespace AdvancedCommission.CW.Validators
         public void InitCustomerCommissionSplits(Guid? refNoteId = default, List<TALMETIACommissionSplit> customerSplits = null)
         {
             var customerId = Graph.Views[PrimaryViewName].Cache.Current.GetPropertyValue<int>("CustomerID");
-            var customerLocationId = Graph.Views[PrimaryViewName].Cache.Current.GetPropertyValue<int>("CustomerLocationID");
+            var customerLocationId = Graph.Views[PrimaryViewName].Cache.Current.GetPropertyValue<int>(CustomerLocationFieldName);
             InitCommissionSplits(customerId, customerLocationId, refNoteId, customerSplits);
         }
 
@@ -115,6 +115,7 @@ namespace AdvancedCommission.CW.Validators
                     copy.Tstamp = null;
                     copy.NoteId = null;
                     copy.CommissionSplitId = null;
+                    copy.RefNoteId = refNoteId;
                     Graph.Caches[typeof(TALMETIACommissionSplit)].Insert(copy);
                 }
             }
