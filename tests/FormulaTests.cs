@@ -32,6 +32,11 @@ namespace AdvancedCommission.Tests
 			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.Attributes.[COLOR]]", line));
 			Assert.Equal("RED", CommissionExpressionParser.Parse("=[Customer.COLOR_Attributes]", line));
 			Assert.Equal(false, CommissionExpressionParser.Parse("=[Customer.VIP_Attributes]", line));
+
+			foreach (var (type, nbr, amount) in new[] { ("IN", 1, 10m), ("SO", 1, 20m), ("SO", 2, 30m) })
+				PXDatabase.Seed(new PX.Objects.SO.SOLine { OrderType = type, OrderNbr = "SO001", LineNbr = nbr, InventoryID = 1, CuryLineAmt = amount });
+			(line.SOOrderType, line.SOOrderNbr, line.SOOrderLineNbr, line.InventoryID) = ("SO", "SO001", 2, 1);
+			Assert.Equal(30m, CommissionExpressionParser.Parse("=[SOLine.CuryLineAmt]", line));
 		}
 
 		[Fact]

@@ -41,8 +41,9 @@ namespace AdvancedCommission.Expressions.Retrievals
 
 		private static PX.Objects.SO.SOLine GetSalesOrderLine(PX.Objects.AR.ARTran row, PXGraph graph)
 		{
-			return PXSelect<PX.Objects.SO.SOLine, Where<PX.Objects.SO.SOLine.orderNbr, Equal<Required<PX.Objects.AR.ARTran.sOOrderNbr>>,
-													And<PX.Objects.SO.SOLine.inventoryID, Equal<Required<PX.Objects.IN.InventoryItem.inventoryID>>>>>.Select(graph, row.SOOrderNbr, row.InventoryID);
+			return PXSelect<PX.Objects.SO.SOLine, Where<PX.Objects.SO.SOLine.orderType, Equal<Required<PX.Objects.AR.ARTran.sOOrderType>>,
+													And<PX.Objects.SO.SOLine.orderNbr, Equal<Required<PX.Objects.AR.ARTran.sOOrderNbr>>,
+													And<PX.Objects.SO.SOLine.lineNbr, Equal<Required<PX.Objects.AR.ARTran.sOOrderLineNbr>>>>>>.Select(graph, row.SOOrderType, row.SOOrderNbr, row.SOOrderLineNbr);
 		}
 	}
 }
