@@ -35,8 +35,11 @@ namespace AdvancedCommission.Tests
 			Assert.Equal(false, CommissionExpressionParser.Parse("=[Customer.VIP_Attributes]", line));
 			PXDatabase.Seed(new SOOrder { OrderType = "RM", OrderNbr = "SO001", CuryLineTotal = 5m });
 			PXDatabase.Seed(new SOOrder { OrderType = "SO", OrderNbr = "SO001", CuryLineTotal = 70m });
-			(line.SOOrderType, line.SOOrderNbr) = ("SO", "SO001");
+			(line.SOOrderType, line.SOOrderNbr, line.SOOrderLineNbr, line.InventoryID) = ("SO", "SO001", 2, 1);
 			Assert.Equal(70m, CommissionExpressionParser.Parse("=[SOOrder.CuryLineTotal]", line));
+			foreach (var (type, nbr, amount) in new[] { ("IN", 1, 10m), ("SO", 1, 20m), ("SO", 2, 30m) })
+				PXDatabase.Seed(new SOLine { OrderType = type, OrderNbr = "SO001", LineNbr = nbr, InventoryID = 1, CuryLineAmt = amount });
+			Assert.Equal(30m, CommissionExpressionParser.Parse("=[SOLine.CuryLineAmt]", line));
 		}
 
 		[Fact]

@@ -419,7 +419,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 
             if (AreDependentTranFieldsChanged(args))
             {
-                ProcessTransactionSplits(args.Row, false);
+                ProcessTransactionSplits(args.Row, true);
             }
         }
         #region Calc Helpers
@@ -593,7 +593,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             if (splits.Any())
             {
                 DeleteExistingCommissionSplits(tran.NoteID);
-                foreach (TALMETIACommissionSplit split in splits)
+                foreach (TALMETIACommissionSplit split in CreateInvoiceCommissionSplits(tran, splits.ToList()))
                 {
                     split.Tstamp = null;
                     split.NoteId = null;
@@ -613,7 +613,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                 if (splitsWithCustomer.Any())
                 {
                     DeleteExistingCommissionSplits(tran.NoteID);
-                    foreach (TALMETIACommissionSplit split in splitsWithCustomer)
+                    foreach (TALMETIACommissionSplit split in CreateInvoiceCommissionSplits(tran, splitsWithCustomer))
                     {
                         split.Tstamp = null;
                         split.NoteId = null;
