@@ -66,12 +66,13 @@ namespace AdvancedCommission.Tests
 			var inactive = Plan(new[] { Alice }, p => p.IsActive = false, Rule("=true", TenPercent));
 			var rollUp = Plan(new int[0], p => p.IsRollUpPlan = true, Rule("=true", TenPercent));
 			var noInvoice = Plan(new[] { Alice }, null, Rule("=[ARTran.CuryTranAmt] > 1000", TenPercent));
+			Commission(9, "C", Alice, plan: inactive.CommissionPlanId.Value); // calculated before the plan was deactivated: kept
 
 			var messages = Calculate();
 			Assert.Equal((PXErrorLevel.RowError, "This plan is not active"), (messages[inactive.CommissionPlanId].ErrorLevel, messages[inactive.CommissionPlanId].Message));
 			Assert.Equal((PXErrorLevel.RowError, "No active Salesperson is assigned to this plan"), (messages[rollUp.CommissionPlanId].ErrorLevel, messages[rollUp.CommissionPlanId].Message));
 			Assert.Equal((PXErrorLevel.RowWarning, "No invoice met the criteria defined in this plan"), (messages[noInvoice.CommissionPlanId].ErrorLevel, messages[noInvoice.CommissionPlanId].Message));
-			Assert.Empty(PXDatabase.SelectAll<TALMETIACommission>());
+			Assert.Equal(9, PXDatabase.SelectAll<TALMETIACommission>().Single().CommissionId);
 		}
 	}
 }

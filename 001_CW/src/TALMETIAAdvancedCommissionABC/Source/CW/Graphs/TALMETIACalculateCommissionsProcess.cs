@@ -117,12 +117,11 @@ namespace AdvancedCommission.CW.Graphs
         {
             var plan = plans[index];
 
-            CleanExistingCommissions(plan);
-
             try
             {
                 using var ts = new PXTransactionScope();
 
+                CleanExistingCommissions(plan);
                 PXProcessing.SetInfo(index, "Commission processed successfully");
                 CalculateCommissionsForPlan(plan, index);
 
