@@ -205,7 +205,7 @@ namespace AdvancedCommission.CW.Graphs
             {
               insertedEarningList.Add(new EarningDetailCommission { CommissionId = earningExt.UsrTALMETIACommissionID, earningRecordID = earningRow.RecordID });
               var comm = commissions.FirstOrDefault(row => row.CommissionId == earningExt.UsrTALMETIACommissionID);
-              foreach (var commission in commissions.Where(x => x.SalesPersonId == comm.SalesPersonId && x.ProjectId == comm.ProjectId && x.TaskId == comm.TaskId && comm.PayrollBatchNbr == null && comm.PayrollEarningDetailID == null).ToList())
+              foreach (var commission in commissions.Where(x => comm != null && x.SalesPersonId == comm.SalesPersonId && x.ProjectId == comm.ProjectId && x.TaskId == comm.TaskId && x.PayrollBatchNbr == null && x.PayrollEarningDetailID == null).ToList())
               {
                 insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, earningRecordID = earningRow.RecordID });
                 commission.PayrollEarningDetailID = earningRow.RecordID;
@@ -256,6 +256,8 @@ namespace AdvancedCommission.CW.Graphs
           PXTrace.WriteError(GetFullErrorMessage(ex.Message, ex.InnerMessages));
           throw new PXException("There was an error inserting the commission in the batch document. Review the trace for more details");
         }
+
+        throw;
       }
       catch (Exception ex)
       {

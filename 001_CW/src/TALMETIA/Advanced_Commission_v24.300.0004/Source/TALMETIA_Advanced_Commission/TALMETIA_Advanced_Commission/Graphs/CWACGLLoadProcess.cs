@@ -309,6 +309,7 @@ namespace AdvancedCommission.CW.Graphs
                     throw new PXException("There was an error inserting the commission in the batch document. Review the trace for more details");
                 }
 
+                throw;
             }
             catch (Exception outerException)
             {
