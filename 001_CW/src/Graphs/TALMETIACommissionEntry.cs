@@ -274,9 +274,11 @@ namespace AdvancedCommission.CW.Graphs
                 return;
             }
 
-            validStatusCommission.Status = "R";
+            var commission = (TALMETIACommission)Commissions.Cache.CreateCopy(Commissions.Cache.GetOriginal(validStatusCommission));
+            commission.Status = "R";
+            commission.Selected = validStatusCommission.Selected;
 
-            Commissions.Update(validStatusCommission);
+            Commissions.Update(commission);
         }
 
         private void SetErrorForInvalidStatus(TALMETIACommission commission)
