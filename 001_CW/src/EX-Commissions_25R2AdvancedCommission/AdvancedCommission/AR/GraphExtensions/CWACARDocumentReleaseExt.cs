@@ -55,7 +55,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 				ARRegister doc = item;
 				if (doc.Status == ARDocStatus.Closed)
 				{
-					foreach (TALMETIACommission comm in comms.Where(x => x.InvoiceReferenceNumber == doc.RefNbr).ToList())
+					foreach (TALMETIACommission comm in comms.Where(x => x.InvoiceDocumentType == doc.DocType && x.InvoiceReferenceNumber == doc.RefNbr).ToList())
 					{
 						if (comm.CommissionType == "C" && comm.Status != "D")
 						{

@@ -251,7 +251,7 @@ namespace AdvancedCommission.CW.Processors
 
         private ARInvoice GetInvoice(ARTran tran)
         {
-            return Graph.ArInvoicesByDocType.Select(tran?.RefNbr);
+            return Graph.ArInvoicesByDocType.Select(tran?.RefNbr, tran?.TranType);
         }
 
         private TALMETIACommissionPlan GetCommissionPlan(TALMETIASalesPersonCommissionPlan sales)

@@ -28,7 +28,7 @@ namespace AdvancedCommission.CW.Graphs
         public PXSelect<TALMETIACommission> Commissions;
         public PXSelect<TALMETIACommissionPlanBucket> CommissionPlanBuckets;
         public PXSelect<TALMETIACommissionPlanBucketDetail> CommissionPlanBucketsDetails;
-        public PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>>> ArInvoicesByDocType;
+        public PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>, And<ARInvoice.docType, Equal<Required<ARInvoice.docType>>>>> ArInvoicesByDocType;
         public PXSelect<ARTran, Where<ARTran.refNbr, Equal<Required<ARTran.refNbr>>, And<ARTran.lineNbr, Equal<Required<ARTran.lineNbr>>>>> ArTransactionByDocType;
         public PXSelect<ARTran, Where<ARTran.sOOrderNbr, Equal<Required<ARTran.sOOrderNbr>>, And<ARTran.sOOrderType, Equal<Required<ARTran.sOOrderType>>, And<ARTran.sOOrderLineNbr, Equal<Required<ARTran.sOOrderLineNbr>>>>>> ArTransaction;
         public PXSelect<ARAdjust, Where<ARAdjust.adjdDocType, Equal<Required<ARAdjust.adjdDocType>>, And<ARAdjust.adjdRefNbr, Equal<Required<ARAdjust.adjdRefNbr>>>>> CWAdvancedComissionAdjust;

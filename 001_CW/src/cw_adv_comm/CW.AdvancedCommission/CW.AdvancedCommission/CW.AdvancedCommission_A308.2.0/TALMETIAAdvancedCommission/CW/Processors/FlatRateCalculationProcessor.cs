@@ -266,7 +266,7 @@ namespace AdvancedCommission.CW.Processors
 
 		private ARInvoice GetInvoice(ARTran tran)
 		{
-			return PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARTran.refNbr>>>>.Select(Graph, tran?.RefNbr);
+			return PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARTran.refNbr>>, And<ARInvoice.docType, Equal<Required<ARTran.tranType>>>>>.Select(Graph, tran?.RefNbr, tran?.TranType);
 		}
 
 		private ARAdjust GetAdjust(ARTran tran, ARInvoice invoice)
