@@ -411,12 +411,12 @@ namespace AdvancedCommission.CW.Processors
 
         private decimal? GetFullCommissionAmount(string tranType, decimal? value, decimal? splitPercentage)
         {
-            const int onePhisicalUnit = 1;
+            const int negativeValue = -1;
 
             var multiplyBy100 = value * 100;
             var fullCommissionAmount = multiplyBy100 / splitPercentage;
 
-            return tranType != ARDocType.CreditMemo ? fullCommissionAmount : fullCommissionAmount * onePhisicalUnit;
+            return tranType != ARDocType.CreditMemo ? fullCommissionAmount : fullCommissionAmount * negativeValue;
         }
 
         private TALMETIACommission CreateSalesOrderCommission(int? salesPersonId, decimal? value,
