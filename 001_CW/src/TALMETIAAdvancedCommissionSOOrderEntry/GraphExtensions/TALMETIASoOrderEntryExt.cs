@@ -586,8 +586,7 @@ namespace AdvancedCommission.SO.GraphExtensions
 
             if (!args.Cancel)
             {
-                foreach (var split in SelectFrom<TALMETIACommissionSplit>.Where<TALMETIACommissionSplit.refNoteId.IsEqual<P.AsGuid>>
-                    .View.Select(Base, row.NoteID).RowCast<TALMETIACommissionSplit>())
+                foreach (var split in CommissionSplitInitializer.GetCommissionSplits(row.NoteID).ToList())
                 {
                     Base.Caches<TALMETIACommissionSplit>().Delete(split);
                 }
