@@ -198,11 +198,12 @@ namespace AdvancedCommission.SO.GraphExtensions
         [PXOverride]
         public virtual void Persist(PersistDelegate baseHandler)
         {
-            if (TALMETIACommissionSplits.Any())
+            if (TALMETIAAllCommissionSplits.Any())
             {
-                var commissionSplits = TALMETIACommissionSplits.SelectMain();
+                var commissionSplits = TALMETIAAllCommissionSplits.SelectMain();
 
-                if (CommissionSplitValidator.ValidateSelectedDefaultValue(commissionSplits, TALMETIACommissionSplits.Cache))
+                if (commissionSplits.GroupBy(split => split.RefNoteId).Select(lineSplits =>
+                        CommissionSplitValidator.ValidateSelectedDefaultValue(lineSplits.ToArray(), TALMETIACommissionSplits.Cache)).ToList().All(valid => valid))
                 {
                     baseHandler();
                 }

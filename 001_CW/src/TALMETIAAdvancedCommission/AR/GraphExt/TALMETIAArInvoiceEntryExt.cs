@@ -58,11 +58,12 @@ namespace AdvancedCommission.AR.GraphExtensions
         [PXOverride]
         public virtual void Persist(PersistDelegate baseHandler)
         {
-            if (TALMETIACommissionSplits.Any())
+            TALMETIACommissionSplit[] selectedDocumentSalesPersons = Base.Transactions.Select().RowCast<ARTran>()
+                .SelectMany(tran => GetCommissionSplits(tran.NoteID)).ToArray();
+            if (selectedDocumentSalesPersons.Any())
             {
-                TALMETIACommissionSplit[] selectedDocumentSalesPersons = TALMETIACommissionSplits.SelectMain();
-                if (CommissionSplitValidator.ValidateSelectedDefaultValue(selectedDocumentSalesPersons,
-                        TALMETIACommissionSplits.Cache))
+                if (selectedDocumentSalesPersons.GroupBy(split => split.RefNoteId).Select(lineSplits =>
+                        CommissionSplitValidator.ValidateSelectedDefaultValue(lineSplits.ToArray(), TALMETIACommissionSplits.Cache)).ToList().All(valid => valid))
                 {
                     baseHandler();
                 }
