@@ -143,6 +143,16 @@ namespace PX.Data.BQL.Fluent
 					DescribeSorts(query, builder, typeof(TColumn1), typeof(TColumn2));
 				}
 			}
+
+			public sealed class AggregateTo<TFunction> : FbqlSelect<AggregateTo<TFunction>, TTable>, IBqlCommandNode
+			{
+				void IBqlCommandNode.Describe(BqlQuery query, BqlBuilder builder)
+				{
+					DescribeFrom(query, builder);
+					query.Where = builder.Condition(typeof(TCondition));
+					builder.Create<IBqlAggregateNode>(typeof(TFunction)).AppendAggregates(query.Aggregates);
+				}
+			}
 		}
 
 		public sealed class OrderBy<TColumn> : FbqlSelect<OrderBy<TColumn>, TTable>, IBqlCommandNode

@@ -551,7 +551,7 @@ public class TALMETIACommissionPlanMaint : PXGraph<TALMETIACommissionPlanMaint, 
                 TALMETIASalesPersonCommissionPlan.salespersonId.IsNotNull.And<
                     TALMETIASalesPersonCommissionPlan.salespersonId.IsIn<@P.AsInt>>
                 .Or<CommissionPlan.createdById.IsEqual<@P.AsGuid>>
-            >.Select(this, salesPersonIds.ToArray(), userID);
+            >.AggregateTo<GroupBy<CommissionPlan.commissionPlanId>>.Select(this, salesPersonIds.ToArray(), userID);
     }
 
     private static GIDescription GetInquiryDescription(Guid? targetId)
