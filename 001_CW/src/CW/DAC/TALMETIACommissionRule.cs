@@ -83,7 +83,7 @@ public class TALMETIACommissionRule : PXBqlTable, IBqlTable, IBqlTableSystemData
     [PXDBDecimal()]
     [PXUIField(DisplayName = "Min")]
     public virtual decimal? MinimumValue { get; set; }
-    public abstract class minimumValue : BqlString.Field<minimumValue> { }
+    public abstract class minimumValue : BqlDecimal.Field<minimumValue> { }
     #endregion
     #region FlatValue
 
@@ -91,7 +91,7 @@ public class TALMETIACommissionRule : PXBqlTable, IBqlTable, IBqlTableSystemData
     [PXDefault]
     [PXUIField(DisplayName = "Value")]
     public virtual decimal? FlatValue { get; set; }
-    public abstract class flatValue : PX.Data.BQL.BqlString.Field<flatValue> { }
+    public abstract class flatValue : PX.Data.BQL.BqlDecimal.Field<flatValue> { }
     #endregion
     #region SortOrder
 
