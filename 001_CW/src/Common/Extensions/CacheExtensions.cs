@@ -83,7 +83,7 @@ namespace AdvancedCommission.Common.Extensions
             {
                 return "Contract Item Lines";
             }
-            return "cacheType";
+            return cacheType.Name;
         }
     }
 }

@@ -35,6 +35,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 
 		public static void TALMETIAAfterDocRelease(ARRegister ardoc, bool isAborted)
 		{
+			if (isAborted) return;
 			var graph = PXGraph.CreateInstance<ARReleaseProcess>();
 			PXResultset<ARAdjust> docs = SelectFrom<ARAdjust>
 						.InnerJoin<ARRegister>

@@ -67,7 +67,7 @@ namespace AdvancedCommission.CW.Graphs
     {
       var graph = PXGraph.CreateInstance<SalesPersonMaint>();
       var currentSalesperson = Commissions.Current;
-      graph.Salesperson.Current = graph.Salesperson.Search<SalesPerson.salesPersonID>(currentSalesperson.SalesPersonId);
+      graph.Salesperson.Current = graph.Salesperson.Search<SalesPerson.salesPersonID>(currentSalesperson?.SalesPersonId);
       if (graph.Salesperson.Current != null)
         throw new PXRedirectRequiredException(graph, true, "SalesPerson");
     }

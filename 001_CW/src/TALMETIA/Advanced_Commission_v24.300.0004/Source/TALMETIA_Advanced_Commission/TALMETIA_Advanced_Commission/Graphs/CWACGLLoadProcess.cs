@@ -66,7 +66,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             SalesPersonMaint graph = PXGraph.CreateInstance<SalesPersonMaint>();
             TALMETIACommission row = Commissions.Current;
-            graph.Salesperson.Current = graph.Salesperson.Search<SalesPerson.salesPersonID>(row.SalesPersonId);
+            graph.Salesperson.Current = graph.Salesperson.Search<SalesPerson.salesPersonID>(row?.SalesPersonId);
             if (graph.Salesperson.Current != null)
                 PXRedirectHelper.TryRedirect(graph, PXRedirectHelper.WindowMode.NewWindow);
         }
