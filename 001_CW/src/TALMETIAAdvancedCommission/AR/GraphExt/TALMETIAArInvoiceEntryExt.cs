@@ -58,8 +58,9 @@ namespace AdvancedCommission.AR.GraphExtensions
         [PXOverride]
         public virtual void Persist(PersistDelegate baseHandler)
         {
-            TALMETIACommissionSplit[] selectedDocumentSalesPersons = Base.Transactions.Select().RowCast<ARTran>()
-                .SelectMany(tran => GetCommissionSplits(tran.NoteID)).ToArray();
+            var lineNoteIds = Base.Transactions.Select().RowCast<ARTran>().Select(tran => tran.NoteID).ToList();
+            TALMETIACommissionSplit[] selectedDocumentSalesPersons = Base.Select<TALMETIACommissionSplit>()
+                .Where(split => lineNoteIds.Contains(split.RefNoteId)).ToArray();
             if (selectedDocumentSalesPersons.Any())
             {
                 if (selectedDocumentSalesPersons.GroupBy(split => split.RefNoteId).Select(lineSplits =>
