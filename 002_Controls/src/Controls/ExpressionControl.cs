@@ -1,48 +1,327 @@
+using System;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Web.UI;
+using ObleTra.Descriptor;
+using ObleTra.UserControls;
+using PX.Data;
+using PX.Objects.AR;
+using PX.Objects.CT;
+using PX.Objects.IN;
+using PX.Objects.PM;
+using PX.Objects.SO;
+using PX.Web.Controls;
 using PX.Web.UI;
 
 namespace ObleTra.Controls
 {
-    public partial class ExpressionControl
+    /// <summary>
+    /// Expression control container.
+    /// </summary>
+    /// <remarks>
+    /// To show control in acumatica screen embed ExpressionControl and set in the 'Parameters' option all required fields.
+    /// </remarks>
+    [ToolboxData(Constants.ToolboxData)]
+    public partial class ExpressionControl : PXResPanelEditor
     {
-        // Sample field settings in the Table.Field.Caption form; kept apart so they do not redefine the control's properties.
-        public class Samples
+        /// <summary>
+        /// Panel name with all required fields.
+        /// </summary>
+        protected override string PanelName { get { return Constants.ResourceName; } }
+
+        /// <summary>
+        /// Js client name.
+        /// </summary>
+        protected override string ClientClassName { get { return AppJs.ExpressionControlKey.Name; } }
+
+        /// <summary>
+        /// Panel id.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public override string PopupPanel { get { return Constants.PanelId; } }
+
+        /// <summary>
+        /// Will be always true.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public override bool ActiveButton { get { return true; } }
+
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.Parameters)]
+        public virtual string Parameters
         {
-        public readonly string Parameters = 
-            "PXDATECALC1.FromDate,PXDATECALC1.Days,PXDATECALC1.ToDate,PXDATECALC1.Format,PXDATECALC1.Config,PXDATECALC1.Operation,PXDATECALC1.FirstDate,PXDATECALC1.SecondDate,PXDATECALC1.Level,PXDATECALC1.FirstLevel,PXDATECALC1.SecondLevel,PXDATECALC2.FromDate,PXDATECALC2.Days,PXDATECALC2.ToDate,PXDATECALC2.Format,PXDATECALC2.Config,PXDATECALC2.Operation,PXDATECALC2.FirstDate,PXDATECALC2.SecondDate,PXDATECALC2.Level,PXDATECALC2.FirstLevel,PXDATECALC2.SecondLevel";
+            get { return ViewState.GetProp(nameof(Parameters), string.Empty); }
+            set { ViewState.SetProp(nameof(Parameters), value, string.Empty); }
+        }
 
-        public string InventoryItemFields { get; } = "InventoryItem.SalesAcctID.SalesAccount,InventoryItem.COGSAcctID.COGSAccount,InventoryItem.SalesSubID.SalesAccountSubaccount,InventoryItem.COGSSubID.COGSAccountSubaccount,InventoryItem.InventoryAcctID.ReservedForOrderItemsAccount,InventoryItem.InventorySubID.ReservedForOrderItemsAccountSubaccount";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.InventoryItemFields)]
+        public virtual string InventoryItemFields
+        {
+            get { return ViewState.GetProp(nameof(InventoryItemFields), string.Empty); }
+            set { ViewState.SetProp(nameof(InventoryItemFields), value, string.Empty); }
+        }
 
-        public string CustomerFields { get; } = "Customer.RefNbr.ContactName,Customer.RefNbr.Salutation";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.CustomerFields)]
+        public virtual string CustomerFields
+        {
+            get { return ViewState.GetProp(nameof(CustomerFields), string.Empty); }
+            set { ViewState.SetProp(nameof(CustomerFields), value, string.Empty); }
+        }
 
-        public string SalesOrderFields { get; } =
-                "SalesOrder.CuryDiscTot.GroupDiscountTotal,SalesOrder.CuryDiscTot.DocumentDiscountTotal,SalesOrder.ScheduleDate.ScheduleDate,SalesOrder.ScheduleDate.ScheduleDateCreate";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.SalesOrderFields)]
+        public virtual string SalesOrderFields
+        {
+            get { return ViewState.GetProp(nameof(SalesOrderFields), string.Empty); }
+            set { ViewState.SetProp(nameof(SalesOrderFields), value, string.Empty); }
+        }
 
-        public string SalesOrderLineFields { get; } =
-                "SalesOrderLine.CuryExtPrice.ExtendedAmount,SalesOrderLine.CuryExtCost.ExtendedCost,SalesOrderLine.CuryDiscAmt.GroupDiscountAmount,SalesOrderLine.CuryDiscAmt.DocumentDiscountAmount,SalesOrderLine.InventoryID.CategoryDescription,SalesOrderLine.Discount.GroupDiscountRate,SalesOrderLine.Discount.GroupDiscountRateAbsolute,SalesOrderLine.Discount.DocumentDiscountRate,SalesOrderLine.Discount.DocumentDiscountRateAbsolute,SalesOrderLine.OrderDate.OrderDateCreate,SalesOrderLine.ScheduleDate.ScheduleDateCreate";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.SalesOrderLineFields)]
+        public virtual string SalesOrderLineFields
+        {
+            get { return ViewState.GetProp(nameof(SalesOrderLineFields), string.Empty); }
+            set { ViewState.SetProp(nameof(SalesOrderLineFields), value, string.Empty); }
+        }
 
-        public string ItemClassFields { get; } = "INItemClass.CurySalesPrice.CurySalesPriceL4Desc,INItemClass.CurySalesPrice.CurySalesPriceL5Desc";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.InvoiceFields)]
+        public virtual string InvoiceFields
+        {
+            get { return ViewState.GetProp(nameof(InvoiceFields), string.Empty); }
+            set { ViewState.SetProp(nameof(InvoiceFields), value, string.Empty); }
+        }
 
-        public string InvoiceFields { get; } = "Invoice.DocDate.DateCreate,Invoice.DocDate.InvoiceDate,Invoice.DocDate.PostPeriod,Invoice.DueDate.InvoiceDue";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.InvoiceLineFields)]
+        public virtual string InvoiceLineFields
+        {
+            get { return ViewState.GetProp(nameof(InvoiceLineFields), string.Empty); }
+            set { ViewState.SetProp(nameof(InvoiceLineFields), value, string.Empty); }
+        }
 
-        public string InvoiceLineFields { get; } =
-                "InvoiceLine.InventoryID.ItemDescription,InvoiceLine.CuryTranAmt.ExtendedAmount,InvoiceLine.AccountID.SalesAccount";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ItemClassFields)]
+        public virtual string ItemClassFields
+        {
+            get { return ViewState.GetProp(nameof(ItemClassFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ItemClassFields), value, string.Empty); }
+        }
 
-        public string ContractFields { get; } =
-                "Contract.RefNbr.BillingCustomerOrHP,Contract.StartDate.CompletionDate,Contract.StatusSD.ContractFullStatus";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ProjectFields)]
+        public virtual string ProjectFields
+        {
+            get { return ViewState.GetProp(nameof(ProjectFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ProjectFields), value, string.Empty); }
+        }
 
-        public string ContractItemFields { get; } = "ContractItem.RefNbr.ContractCompleted,ContractItem.Declined.ProductStartDate";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ProjectTaskFields)]
+        public virtual string ProjectTaskFields
+        {
+            get { return ViewState.GetProp(nameof(ProjectTaskFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ProjectTaskFields), value, string.Empty); }
+        }
 
-        public string ContractDetailFields { get; } =
-                "ContractDetail.AccountID.RevenueAccount,ContractDetail.AccountID.CostOfRevenueAccount,ContractDetail.AccountID.DefferalAccountReversing,ContractDetail.AccountID.RecognitionAccountReversing,ContractDetail.AccountID.UpfrontClosingAccount,ContractDetail.OrigAccountID.OriginalCostAccount,ContractDetail.OrigAccountID.OriginalRevenueAccount,ContractDetail.OrigAccountID.RevenueExchangeGainLossAccount,ContractDetail.SubID.RevenueSubaccount,ContractDetail.SubID.CostOfRevenueSubaccount,ContractDetail.SubID.DefferalSubaccountReversing,ContractDetail.SubID.RecognitionSubaccountReversing,ContractDetail.SubID.UpfrontClosingSubaccount,ContractDetail.OrigSubID.OriginalCostSubaccount,ContractDetail.OrigSubID.OriginalRevenueSubaccount,ContractDetail.OrigSubID.RevenueExchangeGainLossSubaccount";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ContractFields)]
+        public virtual string ContractFields
+        {
+            get { return ViewState.GetProp(nameof(ContractFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ContractFields), value, string.Empty); }
+        }
 
-        public string RecurringItemFields { get; } =
-                "RecurringItem.IsActive.Total,RecurringItem.IsActive.UnitPriceOverride,RecurringItem.IsActive.Description";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ContractItemFields)]
+        public virtual string ContractItemFields
+        {
+            get { return ViewState.GetProp(nameof(ContractItemFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ContractItemFields), value, string.Empty); }
+        }
 
-        public string ProjectFields { get; } =
-                "Project.StartDate.StartDate,Project.CompanyID.ContactID,Project.CompanyID.ContactIDOverride,Project.CompanyID.Permissions";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.RecurringItemFields)]
+        public virtual string RecurringItemFields
+        {
+            get { return ViewState.GetProp(nameof(RecurringItemFields), string.Empty); }
+            set { ViewState.SetProp(nameof(RecurringItemFields), value, string.Empty); }
+        }
 
-        public string ProjectTaskFields { get; } =
-                "ProjectTask.StartDate.StartDate,ProjectTask.SubID.RevenueID,ProjectTask.SubID.RetainageReceivableID,ProjectTask.SubID.AccountingID,ProjectTask.SubID.ProjectID,ProjectTask.SubID.CompanyID";
+        /// <summary>
+        /// Comma separated fields names.
+        /// </summary>
+        [Category(Constants.Category.Behavior)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [ScriptBrowsable]
+        [Description(Constants.Descriptions.ContractDetailFields)]
+        public virtual string ContractDetailFields
+        {
+            get { return ViewState.GetProp(nameof(ContractDetailFields), string.Empty); }
+            set { ViewState.SetProp(nameof(ContractDetailFields), value, string.Empty); }
+        }
+
+        /// <summary>
+        /// Datasource that will be used to extract formula into ui.
+        /// </summary>
+        [Category(Constants.Category.Data)]
+        [DefaultValue(Constants.Category.DefaultValue)]
+        [Description(Constants.Descriptions.DataSourceId)]
+        public virtual string DataSourceID
+        {
+            get { return ViewState.GetProp(nameof(DataSourceID), string.Empty); }
+            set { ViewState.SetProp(nameof(DataSourceID), value, string.Empty); }
+        }
+
+        /// <summary>
+        /// Registers 'Resource' script for js client.
+        /// </summary>
+        /// <param name="jsManager"></param>
+        protected override void RegisterScriptModules(JSManager jsManager)
+        {
+            base.RegisterScriptModules(jsManager);
+
+            jsManager.RegisterModule(AppJs.ExpressionControlKey, "ObleTra.Scripts.expressionEditor.js");
+        }
+
+        /// <summary>
+        /// Handles panel operations (initialisation, localisation)
+        /// </summary>
+        /// <param name="panel">Panel to setup</param>
+        protected override void AfterPanelLoad(Control panel)
+        {
+            TALMETIAExpressionPanel expressionPanel = (TALMETIAExpressionPanel) panel;
+            expressionPanel.Localize();
+            PopulateFields();
+            expressionPanel.Initialise(this);
+        }
+
+        /// <summary>
+        /// Converts known model to fields string.
+        /// </summary>
+        /// <remarks>
+        /// Panel on popup will visualize a list of fields.
+        /// </remarks>
+        private void PopulateFields()
+        {
+            var datasource = ControlHelper.FindControl(DataSourceID, Page) as PXDataSource;
+
+            if (datasource != null)
+            {
+                SalesOrderFields = FieldsToCsv(typeof(SOOrder), datasource);
+                SalesOrderLineFields = FieldsToCsv(typeof(SOLine), datasource);
+                InventoryItemFields = FieldsToCsv(typeof(InventoryItem), datasource);
+                CustomerFields = FieldsToCsv(typeof(Customer), datasource);
+                InvoiceFields = FieldsToCsv(typeof(ARInvoice), datasource);
+                InvoiceLineFields = FieldsToCsv(typeof(ARTran), datasource);
+                ItemClassFields = FieldsToCsv(typeof(INItemClass), datasource);
+                ProjectFields = FieldsToCsv(typeof(PMProject), datasource);
+                ProjectTaskFields = FieldsToCsv(typeof(PMTask), datasource);
+                ContractFields = FieldsToCsv(typeof(Contract), datasource);
+                ContractItemFields = FieldsToCsv(typeof(ContractItem), datasource);
+                ContractDetailFields = FieldsToCsv(typeof(ContractDetail), datasource);
+                RecurringItemFields = FieldsToCsv(typeof(PMRecurringItem), datasource);
+            }
+        }
+
+        /// <summary>
+        /// Converts model definition to parseable fields.
+        /// </summary>
+        /// <param name="objectType">RowType to take fields from</param>
+        /// <param name="dataSource">Datasource used to take control fields from</param>
+        /// <returns>Next model '{str},{str},{str}'</returns>
+        private static string FieldsToCsv(Type objectType, PXBaseDataSource dataSource)
+        {
+            var stringBuilder = new StringBuilder();
+            var cache = dataSource.DataGraph.Caches[objectType];
+            return cache == null
+                ? null
+                : GetFieldsToCsv(objectType, cache, stringBuilder);
+        }
+
+        private static string GetFieldsToCsv(Type objectType, PXCache cache, StringBuilder stringBuilder)
+        {
+            var fieldsList = new List<string>(cache.Fields);
+            fieldsList.Sort();
+            fieldsList.ForEach(fieldName =>
+            {
+                stringBuilder
+                    .AppendFormat(($"[{objectType.Name}.{fieldName}]"))
+                    .Append(Constants.FieldsSeparator);
+            });
+
+            return stringBuilder.ToString().TrimEnd(Constants.FieldsSeparator);
         }
     }
 }
