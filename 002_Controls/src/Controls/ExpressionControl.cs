@@ -252,7 +252,7 @@ namespace ObleTra.Controls
         {
             base.RegisterScriptModules(jsManager);
 
-            jsManager.RegisterModule(AppJs.ExpressionControlKey, "ObleTra.Scripts.expressionEditor.js");
+            jsManager.RegisterModule(AppJs.ExpressionControlKey, AppJs.ExpressionControlJs);
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace ObleTra.Controls
             fieldsList.ForEach(fieldName =>
             {
                 stringBuilder
-                    .AppendFormat(($"[{objectType.Name}.{fieldName}]"))
+                    .Append($"[{objectType.Name}.{fieldName}]")
                     .Append(Constants.FieldsSeparator);
             });
 

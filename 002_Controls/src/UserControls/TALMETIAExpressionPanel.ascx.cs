@@ -11,6 +11,8 @@ using PX.Reports.Parser;
 using PX.Web.Controls;
 using PX.Web.UI;
 using ObleTra.Controls;
+using ObleTra.Descriptor;
+using JsKeys = ObleTra.Descriptor.Constants.TALMETIAExpressionPanel.JsKeys;
 
 namespace ObleTra.UserControls
 {
@@ -123,7 +125,7 @@ namespace ObleTra.UserControls
             reportParameters = new ReportParameterCollection();
             control.Parameters
                     .Replace("@", string.Empty)
-                    .Split(',')
+                    .Split(Constants.FieldsSeparator)
                     .ForEach(row => reportParameters.Add(new ReportParameter(row)));
         }
 
@@ -135,51 +137,51 @@ namespace ObleTra.UserControls
         {
             var renderer = JSManager.GetRenderer(Page);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__inventoryFields",
-                string.Format("window.{0} = '{1}';", "__inventoryFields", inventoryFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.InventoryFields,
+                string.Format(JsKeys.Template, JsKeys.InventoryFields, inventoryFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__customerFields",
-                string.Format("window.{0} = '{1}';", "__customerFields", customerFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.CustomerFields,
+                string.Format(JsKeys.Template, JsKeys.CustomerFields, customerFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__salesOrderFields",
-                string.Format("window.{0} = '{1}';", "__salesOrderFields", salesOrderFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.SalesOrderFields,
+                string.Format(JsKeys.Template, JsKeys.SalesOrderFields, salesOrderFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__salesOrderLinesFields",
-                string.Format("window.{0} = '{1}';", "__salesOrderLinesFields", salesOrderLinesFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.SalesOrderLinesFields,
+                string.Format(JsKeys.Template, JsKeys.SalesOrderLinesFields, salesOrderLinesFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__invoiceFields",
-                string.Format("window.{0} = '{1}';", "__invoiceFields", invoiceFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.InvoiceFields,
+                string.Format(JsKeys.Template, JsKeys.InvoiceFields, invoiceFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__invoiceLineFields",
-                string.Format("window.{0} = '{1}';", "__invoiceLineFields", invoiceLineFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.InvoiceLineFields,
+                string.Format(JsKeys.Template, JsKeys.InvoiceLineFields, invoiceLineFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__itemClassFields",
-                string.Format("window.{0} = '{1}';", "__itemClassFields", itemClassFields), true);
-            renderer.RegisterClientScriptBlock(GetType(), "__projectFields",
-                string.Format("window.{0} = '{1}';", "__projectFields", projectFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ItemClassFields,
+                string.Format(JsKeys.Template, JsKeys.ItemClassFields, itemClassFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ProjectFields,
+                string.Format(JsKeys.Template, JsKeys.ProjectFields, projectFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__projectTaskFields",
-                string.Format("window.{0} = '{1}';", "__projectTaskFields", projectTaskFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ProjectTaskFields,
+                string.Format(JsKeys.Template, JsKeys.ProjectTaskFields, projectTaskFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__contractFields",
-                string.Format("window.{0} = '{1}';", "__contractFields", contractFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ContractFields,
+                string.Format(JsKeys.Template, JsKeys.ContractFields, contractFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__contractItemFields",
-                string.Format("window.{0} = '{1}';", "__contractItemFields", contractItemFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ContractItemFields,
+                string.Format(JsKeys.Template, JsKeys.ContractItemFields, contractItemFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__contractDetailFields",
-                string.Format("window.{0} = '{1}';", "__contractDetailFields", contractDetailsFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.ContractDetailFields,
+                string.Format(JsKeys.Template, JsKeys.ContractDetailFields, contractDetailsFields), true);
 
-            renderer.RegisterClientScriptBlock(GetType(), "__recurringItemFields",
-                string.Format("window.{0} = '{1}';", "__recurringItemFields", recurringItemFields), true);
+            renderer.RegisterClientScriptBlock(GetType(), JsKeys.RecurringItemFields,
+                string.Format(JsKeys.Template, JsKeys.RecurringItemFields, recurringItemFields), true);
 
         }
 
         protected void getExc_CallBack(object sender, PXCallBackEventArgs args)
         {
-            if (args.Command.Name == "ReadFormula")
+            if (args.Command.Name == Constants.TALMETIAExpressionPanel.CallBackReadFormula)
             {
-                args.Result = lblValidate.ClientID + "&";
+                args.Result = lblValidate.ClientID + Constants.TALMETIAExpressionPanel.Parameters.And;
                 try
                 {
                     var report = new Report();
@@ -196,8 +198,8 @@ namespace ObleTra.UserControls
                 }
                 finally
                 {
-                    args.Result += "&";
-                    if (string.IsNullOrEmpty(args.Result.Split(Convert.ToChar("&"))[1]))
+                    args.Result += Constants.TALMETIAExpressionPanel.Parameters.And;
+                    if (string.IsNullOrEmpty(args.Result.Split(Convert.ToChar(Constants.TALMETIAExpressionPanel.Parameters.And))[1]))
                     {
                         args.Result += "Validation passed.";
                     }
@@ -233,8 +235,8 @@ namespace ObleTra.UserControls
         private static IEnumerable<string> GetCustomFormulaEditorPropertyValues(ExpressionControl control, IEnumerable<PropertyInfo> properties)
         {
             return properties.Select(propertyInfo => (string) propertyInfo.GetValue(control))
-                            .Aggregate((left, right) => left + "," + right)
-                            .Split(',');
+                            .Aggregate((left, right) => left + Constants.FieldsSeparator + right)
+                            .Split(Constants.FieldsSeparator);
         }
 
 		/// <summary>
@@ -244,7 +246,7 @@ namespace ObleTra.UserControls
         private static IEnumerable<PropertyInfo> GetCustomFormulaEditorPropertyInfos()
         {
             return typeof(ExpressionControl).GetProperties(BindingFlags.Instance | BindingFlags.Public)
-                .Where(propertyInfo => propertyInfo.Name.EndsWith("Fields"));
+                .Where(propertyInfo => propertyInfo.Name.EndsWith(Constants.FieldsPostfix));
         }
         
         /// <summary>
@@ -257,11 +259,11 @@ namespace ObleTra.UserControls
         /// <returns>Anonymous class with FieldName and TableName</returns>
         private static dynamic MatchTableFields(string value)
         {
-            var match = Descriptor.Constants.TALMETIAExpressionPanel.FieldRegex.Match(value);
+            var match = Constants.TALMETIAExpressionPanel.FieldRegex.Match(value);
             return new
                 {
-                    FieldName = (match.Groups[2].Value),
-                    TableName = (match.Groups[1].Value)
+                    FieldName = match.Groups[2].Value,
+                    TableName = match.Groups[1].Value
                 };
         }
 
