@@ -300,9 +300,9 @@ namespace AdvancedCommission.CW.Graphs
                     var glTranCommissionRow = glTranInserted.FirstOrDefault(row => row.GLTranLineNbr == glTranRow.LineNbr);
                     if (glTranCommissionRow != null)
                     {
-                        var commissionCreatedFailure = commissions.FirstOrDefault(row => row.CommissionId == glTranCommissionRow.CommissionId);
-                        if (commissionCreatedFailure != null)
-                            PXProcessing<TALMETIACommission>.SetError(commissions.IndexOf(commissionCreatedFailure), "There was an error inserting the commission in the batch document. Review the trace for more details");
+                        var failedCommission = commissions.FirstOrDefault(row => row.CommissionId == glTranCommissionRow.CommissionId);
+                        if (failedCommission != null)
+                            PXProcessing<TALMETIACommission>.SetError(commissions.IndexOf(failedCommission), "There was an error inserting the commission in the batch document. Review the trace for more details");
                     }
 
                     PXTrace.WriteError(GetFullErrorMessage(outerException.Message, outerException.InnerMessages));

@@ -157,8 +157,8 @@ namespace AdvancedCommission.CW.Graphs
 
         private TALMETIACommission UpdateCommissionStatus(TALMETIACommission commission)
         {
-            PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>> InvoiceSelect = new PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>>(this);
-            ARInvoice document = InvoiceSelect.Select(commission.InvoiceReferenceNumber, commission.InvoiceDocumentType);
+            PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>> invoiceSelect = new PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>>(this);
+            ARInvoice document = invoiceSelect.Select(commission.InvoiceReferenceNumber, commission.InvoiceDocumentType);
 
             commission = document?.Status == ARDocStatus.Closed ? SetAccruedCommissionStatus(commission) : SetApprovedCommissionStatus(commission);
             return commission;

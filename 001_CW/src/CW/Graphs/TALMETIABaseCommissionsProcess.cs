@@ -72,10 +72,10 @@ namespace AdvancedCommission.CW.Graphs
                 }
 
                 FilterByThisCommissionStatus = new List<string>();
-                foreach (PXResult<TALMETIACommissionStatusGLSetup> commission in commissionStatusesSetup)
+                foreach (PXResult<TALMETIACommissionStatusGLSetup> statusSetupResult in commissionStatusesSetup)
                 {
-                    var condition = (TALMETIACommissionStatusGLSetup)commission;
-                    FilterByThisCommissionStatus.Add(condition.StatusName);
+                    var statusSetup = (TALMETIACommissionStatusGLSetup)statusSetupResult;
+                    FilterByThisCommissionStatus.Add(statusSetup.StatusName);
                 }
             }
             var usersInRoles = AdministrationSecurity.GetUsersInRoles(this, this.Accessinfo.UserName);
@@ -148,17 +148,17 @@ namespace AdvancedCommission.CW.Graphs
                 this.Transactions.Cache.SetValue(tran, name, null);
         }
 
-        private static bool IsEqualZero(decimal? tran)
+        private static bool IsEqualZero(decimal? value)
         {
-            return tran == 0;
+            return value == 0;
         }
 
         private void VerifyFilterDate<Field>(PXCache cache, TALMETIACalculateCommissionFilter filter, DateTime? date)
                 where Field : IBqlField
         {
-            var acccessInfoDate = this.Accessinfo.BusinessDate;
-            if (date > acccessInfoDate)
-                cache.SetValue<Field>(filter, acccessInfoDate);
+            var businessDate = this.Accessinfo.BusinessDate;
+            if (date > businessDate)
+                cache.SetValue<Field>(filter, businessDate);
         }
 
         private void ChangeRequiredColumnHeaders()

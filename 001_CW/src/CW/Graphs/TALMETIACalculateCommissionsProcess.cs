@@ -66,9 +66,9 @@ namespace AdvancedCommission.CW.Graphs
 
                     foreach (var plan in allPlans)
                     {
-                        foreach (var assosiatedPlan in plansAssociatedWithSalesPerson)
+                        foreach (var associatedPlan in plansAssociatedWithSalesPerson)
                         {
-                            if (plan.CommissionPlanId == assosiatedPlan.CommissionPlanId)
+                            if (plan.CommissionPlanId == associatedPlan.CommissionPlanId)
                             {
                                 plans.Add(plan);
                             }
@@ -100,9 +100,9 @@ namespace AdvancedCommission.CW.Graphs
             PXRedirectHelper.TryRedirect(plans, PXRedirectHelper.WindowMode.NewWindow);
         }
 
-        private IEnumerable<TALMETIASalesPersonCommissionPlan> GetSalespersonCommissionPlan(PXGraph graph, int? userName)
+        private IEnumerable<TALMETIASalesPersonCommissionPlan> GetSalespersonCommissionPlan(PXGraph graph, int? salespersonId)
         {
-            return SelectFrom<TALMETIASalesPersonCommissionPlan>.Where<TALMETIASalesPersonCommissionPlan.salespersonId.IsEqual<P.AsInt>>.View.Select(graph, userName).FirstTableItems;
+            return SelectFrom<TALMETIASalesPersonCommissionPlan>.Where<TALMETIASalesPersonCommissionPlan.salespersonId.IsEqual<P.AsInt>>.View.Select(graph, salespersonId).FirstTableItems;
         }
 
         private void CalculateCommissions(IReadOnlyList<TALMETIACommissionPlan> plans)
@@ -147,7 +147,7 @@ namespace AdvancedCommission.CW.Graphs
 
         private void CleanExistingCommissions(TALMETIACommissionPlan plan)
         {
-            var list = new List<PXDataFieldRestrict>(3)
+            var restrictions = new List<PXDataFieldRestrict>(3)
             {
                 new PXDataFieldRestrict("commissionPlanId", plan?.CommissionPlanId),
                 new PXDataFieldRestrict("status", "C"),
@@ -156,10 +156,10 @@ namespace AdvancedCommission.CW.Graphs
 
             if (plan.CalCommissionsSalesPersonId != null)
             {
-                list.Add(new PXDataFieldRestrict("SalesPersonId", plan?.CalCommissionsSalesPersonId));
+                restrictions.Add(new PXDataFieldRestrict("SalesPersonId", plan?.CalCommissionsSalesPersonId));
             }
             
-            PXDatabase.Delete<TALMETIACommission>(list.ToArray());
+            PXDatabase.Delete<TALMETIACommission>(restrictions.ToArray());
 
             Commissions.Cache.Clear();
             Commissions.Cache.ClearQueryCache();
@@ -187,19 +187,19 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (plan.CalCommissionsSalesPersonId != null) {
                 return Select<SalesPerson>()
-                .Where(sale => sale.IsActive == true && sale.SalesPersonID == plan.CalCommissionsSalesPersonId)
+                .Where(salesPerson => salesPerson.IsActive == true && salesPerson.SalesPersonID == plan.CalCommissionsSalesPersonId)
                 .Join(Select<TALMETIASalesPersonCommissionPlan>(),
-                commissionPlan => commissionPlan.SalesPersonID,
-                person => person.SalesPersonId,
-                (person, commissionPlan) => commissionPlan)
+                salesPerson => salesPerson.SalesPersonID,
+                commissionPlan => commissionPlan.SalesPersonId,
+                (salesPerson, commissionPlan) => commissionPlan)
                 .Where(mapping => mapping.CommissionPlanId == plan.CommissionPlanId);
             }
             return Select<SalesPerson>()
-                .Where(sale => sale.IsActive == true)
+                .Where(salesPerson => salesPerson.IsActive == true)
                 .Join(Select<TALMETIASalesPersonCommissionPlan>(),
-                commissionPlan => commissionPlan.SalesPersonID,
-                person => person.SalesPersonId,
-                (person, commissionPlan) => commissionPlan)
+                salesPerson => salesPerson.SalesPersonID,
+                commissionPlan => commissionPlan.SalesPersonId,
+                (salesPerson, commissionPlan) => commissionPlan)
                 .Where(mapping => mapping.CommissionPlanId == plan.CommissionPlanId);
         }
 

@@ -62,9 +62,9 @@ namespace AdvancedCommission.CW.Graphs
         public IEnumerable GetCommissionPlansForSelector()
         {
             var commissions = GetAppropriateCommissions().Cast<PXResult<TALMETIACommission>>();
-            string screenID = AutoNumberAttribute.GetNewNumberSymbol<TALMETIACommission.commissionCd>(Commissions.Cache, null);
+            string newNumberSymbol = AutoNumberAttribute.GetNewNumberSymbol<TALMETIACommission.commissionCd>(Commissions.Cache, null);
 
-            return commissions.Where(x => x.GetItem<TALMETIACommission>().CommissionCd != screenID);
+            return commissions.Where(x => x.GetItem<TALMETIACommission>().CommissionCd != newNumberSymbol);
         }
 
         #endregion

@@ -165,7 +165,7 @@ namespace AdvancedCommission.CW.Graphs
                 decimal? commissionTotal = commissions.Where(z => z.CommissionType != "D")
                     .Sum(x => x.AmountToPay);
 
-                TALMETIADrawSummary talmetiaDrawSummary = new TALMETIADrawSummary
+                TALMETIADrawSummary drawSummary = new TALMETIADrawSummary
                 {
                     SalesPersonId = salesp.SalesPersonID,
                     MinDrawAmt = salespExt.UsrTALMETIAMinDrawAmt,
@@ -178,20 +178,20 @@ namespace AdvancedCommission.CW.Graphs
                     DrawReadyToPay = drawReadyToPay,
                 };
 
-                result.Add(talmetiaDrawSummary);
+                result.Add(drawSummary);
             }
             return result;
 
         }
 
-        private static void ProcessDraws(List<TALMETIADrawSummary> drawSummary)
+        private static void ProcessDraws(List<TALMETIADrawSummary> drawSummaries)
         {
             TALMETIACommissionCalcDraws graph = CreateInstance<TALMETIACommissionCalcDraws>();
           
-            foreach (TALMETIADrawSummary Commission in drawSummary)
+            foreach (TALMETIADrawSummary drawSummary in drawSummaries)
             {
                 SalesPerson record = SelectFrom<SalesPerson>
-                    .Where<SalesPerson.salesPersonID.IsEqual<P.AsInt>>.View.Select(graph, Commission.SalesPersonId);
+                    .Where<SalesPerson.salesPersonID.IsEqual<P.AsInt>>.View.Select(graph, drawSummary.SalesPersonId);
                 TALMETIASalesPersonExt salespExt = record.GetExtension<TALMETIASalesPersonExt>();
 
                 List<TALMETIACommission> commissions = PXSelect<TALMETIACommission,
@@ -239,7 +239,7 @@ namespace AdvancedCommission.CW.Graphs
         /// </summary>
         public decimal? CalcDrawAmt(decimal? commAmt, decimal? minDrawAmt, decimal? drawBal, decimal? maxDrawPmt)
         {
-            int num = -1;
+            int sign = -1;
             if (commAmt < minDrawAmt)
             {
                 return minDrawAmt - commAmt;
@@ -250,7 +250,7 @@ namespace AdvancedCommission.CW.Graphs
             {
                 drawAmt = maxDrawPmt;
             }
-            return num * drawAmt;
+            return sign * drawAmt;
         }       
         #endregion
         #endregion

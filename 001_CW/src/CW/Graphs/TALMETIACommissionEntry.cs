@@ -96,24 +96,24 @@ namespace AdvancedCommission.CW.Graphs
             {
                 parameters = new List<object>();
 
-                var talmetiaQuery = TALMETIAUtils.GetUserCommissionsQuery(parameters, Accessinfo.UserID);
+                var userCommissionsQuery = TALMETIAUtils.GetUserCommissionsQuery(parameters, Accessinfo.UserID);
 
-                selectCommand = talmetiaQuery.bqlCommand;
-                parameters = talmetiaQuery.parameters;
+                selectCommand = userCommissionsQuery.bqlCommand;
+                parameters = userCommissionsQuery.parameters;
             }
 
             var pxView = new PXView(this, true, selectCommand);
             var totalRows = 0;
             var startRow = PXView.StartRow;
 
-            var salesLines = pxView.Select(PXView.Currents, parameters.ToArray(), PXView.Searches, PXView.SortColumns,
+            var result = pxView.Select(PXView.Currents, parameters.ToArray(), PXView.Searches, PXView.SortColumns,
                 PXView.Descendings, PXView.Filters, ref startRow, PXView.MaximumRows, ref totalRows);
 
             PXView.StartRow = 0;
 
-            SetRecordValuesFromCreditMemos(salesLines, hasUserSuperAdminRights);
+            SetRecordValuesFromCreditMemos(result, hasUserSuperAdminRights);
 
-            return salesLines;
+            return result;
         }
 
 
@@ -213,21 +213,21 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (!userHasSuperAdminRights)
             {
-                foreach (PXResult<TALMETIACommission, EPEmployee, ARInvoice, TALMETIACommissionSplit, ARTran> creditMemos in commissions)
+                foreach (PXResult<TALMETIACommission, EPEmployee, ARInvoice, TALMETIACommissionSplit, ARTran> result in commissions)
                 {
-                    var comm = (TALMETIACommission)creditMemos;
-                    var invoice = creditMemos.GetItem<ARInvoice>();
-                    var tran = creditMemos.GetItem<ARTran>();
+                    var comm = (TALMETIACommission)result;
+                    var invoice = result.GetItem<ARInvoice>();
+                    var tran = result.GetItem<ARTran>();
                     SetCommissionValues(comm, invoice, tran);
                 }
             }
             else
             {
-                foreach (PXResult<TALMETIACommission, ARInvoice, TALMETIACommissionSplit, ARTran> creditMemos in commissions)
+                foreach (PXResult<TALMETIACommission, ARInvoice, TALMETIACommissionSplit, ARTran> result in commissions)
                 {
-                    var comm = (TALMETIACommission)creditMemos;
-                    var invoice = creditMemos.GetItem<ARInvoice>();
-                    var tran = creditMemos.GetItem<ARTran>();
+                    var comm = (TALMETIACommission)result;
+                    var invoice = result.GetItem<ARInvoice>();
+                    var tran = result.GetItem<ARTran>();
                     SetCommissionValues(comm, invoice, tran);
                 }
             }

@@ -38,12 +38,12 @@ namespace AdvancedCommission.CW.Graphs
         /// <returns><see cref="PXResultset{T}">Result set</see> of <see cref="TALMETIACommissionPlan">plan</see> records.</returns>
         public virtual IEnumerable commissionPlan()
         {
-            PXResultset<TALMETIACommissionPlan> userPlans =
+            PXResultset<TALMETIACommissionPlan> allPlans =
                 SelectFrom<TALMETIACommissionPlan>.View.Select(this);
 
-            var isSuperAdmin = AdministrationSecurity.GetUsersInRoles(this, Accessinfo.UserName);
+            var usersInRoles = AdministrationSecurity.GetUsersInRoles(this, Accessinfo.UserName);
 
-            if (!AdministrationSecurity.UserHasSuperAdminRights(this, isSuperAdmin))
+            if (!AdministrationSecurity.UserHasSuperAdminRights(this, usersInRoles))
             {
                 List<int?> salesPersonIds = AdministrationSecurity.GetEmployeeSalesPersonIds(this, Accessinfo.UserID);
 
@@ -56,7 +56,7 @@ namespace AdvancedCommission.CW.Graphs
                 return userPlanList;
             }
 
-            return userPlans;
+            return allPlans;
         }
 
         /// <summary>

@@ -18,28 +18,28 @@ namespace AdvancedCommission.CW.Graphs
 
 		public FbqlSelect<SelectFromBase<TALMETIACommissionDraw, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<TALMETIACommissionDraw.salespersonId, IBqlInt>.IsEqual<BqlField<SalesPerson.salesPersonID, IBqlInt>.FromCurrent>>, TALMETIACommissionDraw>.View spDrawHistory;
 
-		public virtual void PostDraw(TALMETIACommission tran)
+		public virtual void PostDraw(TALMETIACommission commission)
 		{
-			if (tran.CommissionType != "D")
+			if (commission.CommissionType != "D")
 				return;
-			SalesPerson salesperson = SalesPerson.PK.Find(this, tran.SalesPersonId);
+			SalesPerson salesperson = SalesPerson.PK.Find(this, commission.SalesPersonId);
 			salesPerson.Cache.Current = salesperson;
 			TALMETIASalesPersonExt salespersonExt = salesPerson.Cache.GetExtension<TALMETIASalesPersonExt>(salesperson);
 			TALMETIACommissionDraw drawRecord = new TALMETIACommissionDraw()
 			{
-				SalespersonId = tran.SalesPersonId,
-				CommissionDate = tran.CommissionDate,
+				SalespersonId = commission.SalesPersonId,
+				CommissionDate = commission.CommissionDate,
 				OrigDrawBalance = salespersonExt.UsrTALMETIADrawBalance,
-				DrawBalance = salespersonExt.UsrTALMETIADrawBalance + tran.AmountToPay,
+				DrawBalance = salespersonExt.UsrTALMETIADrawBalance + commission.AmountToPay,
 				MinDrawAmt = salespersonExt.UsrTALMETIAMinDrawAmt,
 				MaxDrawPmt = salespersonExt.UsrTALMETIAMaxDrawPmt,
-				CommCalcAmt = tran.FullCommissionAmount,
-				DrawAmt = tran.AmountToPay,
+				CommCalcAmt = commission.FullCommissionAmount,
+				DrawAmt = commission.AmountToPay,
 				IsAdvance = salespersonExt.UsrTALMETIAIsAdvance
 			};
 			spDrawHistory.Insert(drawRecord);
 
-			salespersonExt.UsrTALMETIADrawBalance += tran.AmountToPay;
+			salespersonExt.UsrTALMETIADrawBalance += commission.AmountToPay;
 
 			if (salespersonExt.UsrTALMETIAIsAdvance.GetValueOrDefault())
 			{

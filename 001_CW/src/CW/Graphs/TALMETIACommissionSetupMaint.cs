@@ -47,8 +47,8 @@ namespace AdvancedCommission.CW.Graphs
 			{
 				var commissionStatuses = GLCommissionStatusSetup.Select()
 					.RowCast<TALMETIACommissionStatusGLSetup>();
-				TALMETIACommissionStatusGLSetup statusIdAllowed = commissionStatuses.FirstOrDefault(row => row.Allowed == true);
-				if (statusIdAllowed == null)
+				TALMETIACommissionStatusGLSetup allowedStatus = commissionStatuses.FirstOrDefault(row => row.Allowed == true);
+				if (allowedStatus == null)
 					throw new PXException("You need allow at least onen commission status for the GL Integration.");
 			}
 		}

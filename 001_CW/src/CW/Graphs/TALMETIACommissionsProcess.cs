@@ -34,14 +34,14 @@ namespace AdvancedCommission.CW.Graphs
 		{
 			BqlCommand selectComms = new SelectFromBase<TALMETIACommission, TypeArrayOf<IFbqlJoin>.Append<TypeArrayOf<IFbqlJoin>.Append<TypeArrayOf<IFbqlJoin>.Empty, FbqlJoins.Left<SalesPerson>.On<BqlOperand<TALMETIACommission.salesPersonId, IBqlInt>.IsEqual<SalesPerson.salesPersonID>>>, FbqlJoins.Left<Vendor>.On<BqlOperand<AdvancedCommission.AR.CacheExtensions.TALMETIASalesPersonExt.usrTALMETIAVendorId, IBqlInt>.IsEqual<Vendor.bAccountID>>>>.Where<BqlOperand<TALMETIACommission.status, IBqlString>.IsEqual<TALMETIACommissionCalculationStatusAttribute.accrued>>();
 			
-			var sp = AdministrationSecurity.GetUsersInRoles(this, this.Accessinfo.UserName);  // get roles for this user
+			var usersInRoles = AdministrationSecurity.GetUsersInRoles(this, this.Accessinfo.UserName);  // get roles for this user
 
-			bool isSuperAdmin = AdministrationSecurity.UserHasSuperAdminRights(this, sp);
+			bool isSuperAdmin = AdministrationSecurity.UserHasSuperAdminRights(this, usersInRoles);
 
 			if (!isSuperAdmin)                        // if not superadmin, get their sales person id and only show that list of comms
 			{
-				var getEmp = AdministrationSecurity.GetEmployee(this, this.Accessinfo.UserID);   // find the employee row for this userid
-				int? salesPersonId = getEmp?.SalesPersonID;
+				var employee = AdministrationSecurity.GetEmployee(this, this.Accessinfo.UserID);   // find the employee row for this userid
+				int? salesPersonId = employee?.SalesPersonID;
 
 				this.Filter.Current.SalesPersonId = salesPersonId;
 
@@ -77,17 +77,17 @@ namespace AdvancedCommission.CW.Graphs
 		TALMETIACommission Perform(TALMETIACommission commission)
 		{
 			var commissionPlan = GetCommissionPlan(commission);
-			var bussinessDate = this.Accessinfo.BusinessDate;
-			if (commission.CommissionDate != null && bussinessDate != null && commissionPlan != null)
+			var businessDate = this.Accessinfo.BusinessDate;
+			if (commission.CommissionDate != null && businessDate != null && commissionPlan != null)
 			{
 				switch (commissionPlan.Frequency)
 				{
 					case "M":
 						{
 							int nextMonth = commission.CommissionDate.Value.Month + 1;
-							bool monthIsGreater = bussinessDate.Value.Month >= nextMonth;
-							bool YearIsGreater = bussinessDate.Value.Year > commission.CommissionDate.Value.Year;
-							if (monthIsGreater || YearIsGreater)
+							bool monthIsGreater = businessDate.Value.Month >= nextMonth;
+							bool yearIsGreater = businessDate.Value.Year > commission.CommissionDate.Value.Year;
+							if (monthIsGreater || yearIsGreater)
 								return UpdateCommissionStatus(commission);
 
 							break;
@@ -95,9 +95,9 @@ namespace AdvancedCommission.CW.Graphs
 					case "Q":
 						{
 							int nextQuarter = commission.CommissionDate.Value.GetQuarter() + 1;
-							bool quarterIsGreater = bussinessDate.Value.GetQuarter() >= nextQuarter;
-							bool YearIsGreater = bussinessDate.Value.Year > commission.CommissionDate.Value.Year;
-							if (quarterIsGreater || YearIsGreater)
+							bool quarterIsGreater = businessDate.Value.GetQuarter() >= nextQuarter;
+							bool yearIsGreater = businessDate.Value.Year > commission.CommissionDate.Value.Year;
+							if (quarterIsGreater || yearIsGreater)
 								return UpdateCommissionStatus(commission);
 
 							break;
@@ -105,7 +105,7 @@ namespace AdvancedCommission.CW.Graphs
 					case "Y":
 						{
 							DateTime dateExecPeriod = commission.CommissionDate.Value.AddYears(1);
-							if (bussinessDate.Value.Year >= dateExecPeriod.Year)
+							if (businessDate.Value.Year >= dateExecPeriod.Year)
 								return UpdateCommissionStatus(commission);
 
 							break;
@@ -116,7 +116,7 @@ namespace AdvancedCommission.CW.Graphs
 						{
 							DateTime dateCalc = commission.CommissionDate.Value.AddDays(commissionPlan.Frequency == "B" ? 15 : commissionPlan.Frequency == "W" ? 7 : 1);
 
-							if (DateTime.Compare(dateCalc, bussinessDate.Value) <= 0)
+							if (DateTime.Compare(dateCalc, businessDate.Value) <= 0)
 								return UpdateCommissionStatus(commission);
 
 							break;

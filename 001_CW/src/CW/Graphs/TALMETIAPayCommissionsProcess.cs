@@ -77,26 +77,26 @@ namespace AdvancedCommission.CW.Graphs
             var apSetup = graph.ApSetupRow;
             var grPostDraw = CreateInstance<TALMETIACommissionPostDraws>();
             var errorLog = CreateAPBillForExternalVendors(graph, apSetup, GetBillingCommissions(graph, commissions), commissions);
-            bool retVal;
+            bool canBeProcessed;
             var thereIsAnyFailedCommissions = false;
             var errorMsg = "";
 
             foreach (var commission in commissions)
             {
-                retVal = true;
+                canBeProcessed = true;
                 // Find Failed Bacthes and verify if the commission on proccess is not one of it.
                 if (errorLog != null)
-                    foreach (var item in errorLog.FailedCommissions)
+                    foreach (var failedGroup in errorLog.FailedCommissions)
                     {
-                        if (item.Value.Find(c => c.CommissionId == commission.CommissionId) != null)
+                        if (failedGroup.Value.Find(c => c.CommissionId == commission.CommissionId) != null)
                         {
-                            retVal = false;
+                            canBeProcessed = false;
                             thereIsAnyFailedCommissions = true;
-                            errorMsg = errorLog.ErrorLog[item.Key];
+                            errorMsg = errorLog.ErrorLog[failedGroup.Key];
                             break;
                         }
                     }
-                if (retVal)
+                if (canBeProcessed)
                 {
                     graph.PerformCommissionCalculation(grPostDraw, commission);
                     PXProcessing.SetInfo(commissions.IndexOf(commission), "Commission processed successfully");
@@ -130,7 +130,7 @@ namespace AdvancedCommission.CW.Graphs
                 {
                     try
                     {
-                        ProccessCommissionGroup(graph, apSetup, group, commissions);
+                        ProcessCommissionGroup(graph, apSetup, group, commissions);
                         ts.Complete();
 					}
 					catch (PXOuterException ex)
@@ -141,10 +141,10 @@ namespace AdvancedCommission.CW.Graphs
                         errorLog.ErrorLog.Add(group.Key, $"{ex.Message}{(string.IsNullOrEmpty(fieldsErrorMsg) ? string.Empty : $" Inner Errors: {fieldsErrorMsg}")}");
                         ts.Dispose();
                     }
-                    catch (Exception exo)
+                    catch (Exception ex)
                     {
                         errorLog.FailedCommissions.Add(group.Key, group.ToList());
-                        errorLog.ErrorLog.Add(group.Key, exo.Message);
+                        errorLog.ErrorLog.Add(group.Key, ex.Message);
                         ts.Dispose();
                     }
                 }
@@ -158,7 +158,7 @@ namespace AdvancedCommission.CW.Graphs
         /// <param name="apSetup"></param>
         /// <param name="group"></param>
         /// <param name="commissions"></param>
-        private static void ProccessCommissionGroup(PXGraph graph, APSetup apSetup, IGrouping<int?, TALMETIACommission> group, List<TALMETIACommission> commissions)
+        private static void ProcessCommissionGroup(PXGraph graph, APSetup apSetup, IGrouping<int?, TALMETIACommission> group, List<TALMETIACommission> commissions)
         {
             var salesRepRow = PX.Objects.AR.SalesPerson.PK.Find(graph, group.Key);
             if (salesRepRow == null)

@@ -161,13 +161,13 @@ namespace AdvancedCommission.CW.Graphs
 
       int? graphEmployeeId;
       decimal? sumAmountToPay;
-      foreach (var groups in commissions.GroupBy(x => new { x.SalesPersonId, x.ProjectId, x.TaskId }))
+      foreach (var group in commissions.GroupBy(x => new { x.SalesPersonId, x.ProjectId, x.TaskId }))
       {
-        sumAmountToPay = groups.Sum(x => x.AmountToPay);
+        sumAmountToPay = group.Sum(x => x.AmountToPay);
         if (sumAmountToPay < 0)
           continue;
 
-        graphEmployeeId = GetSPLinkedEmployee(groups.Key.SalesPersonId, relatedEmployeeList);
+        graphEmployeeId = GetSPLinkedEmployee(group.Key.SalesPersonId, relatedEmployeeList);
 
         var insertedEarningRow = new PREarningDetail
         {
@@ -175,8 +175,8 @@ namespace AdvancedCommission.CW.Graphs
           TypeCD = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.EarningTypeCD,
           Date = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.CommissionDate,
           Amount = sumAmountToPay,
-          ProjectID = groups.Key.ProjectId,
-          ProjectTaskID = groups.Key.TaskId,
+          ProjectID = group.Key.ProjectId,
+          ProjectTaskID = group.Key.TaskId,
         };
 
         AddPayrollBatchEmployeeIfNotExists(graphEmployeeId, graphPRPayBatchEntry);
@@ -185,7 +185,7 @@ namespace AdvancedCommission.CW.Graphs
 
         var insertedEarningExt = graphPRPayBatchEntry.EarningDetails.Cache.GetExtension<CWACPREarningDetailExt>(insertedEarningRow);
         if (insertedEarningExt is not null)
-          insertedEarningExt.UsrTALMETIACommissionID = groups.First().CommissionId;
+          insertedEarningExt.UsrTALMETIACommissionID = group.First().CommissionId;
 
         graphPRPayBatchEntry.EarningDetails.Update(insertedEarningRow);
       }
@@ -203,11 +203,11 @@ namespace AdvancedCommission.CW.Graphs
             var earningExt = graphPRPayBatchEntry.EarningDetails.Cache.GetExtension<CWACPREarningDetailExt>(earningRow);
             if (earningExt is not null && earningExt.UsrTALMETIACommissionID is int)
             {
-              insertedEarningList.Add(new EarningDetailCommission { CommissionId = earningExt.UsrTALMETIACommissionID, earningRecordID = earningRow.RecordID });
+              insertedEarningList.Add(new EarningDetailCommission { CommissionId = earningExt.UsrTALMETIACommissionID, EarningRecordID = earningRow.RecordID });
               var comm = commissions.FirstOrDefault(row => row.CommissionId == earningExt.UsrTALMETIACommissionID);
               foreach (var commission in commissions.Where(x => comm != null && x.SalesPersonId == comm.SalesPersonId && x.ProjectId == comm.ProjectId && x.TaskId == comm.TaskId && x.PayrollBatchNbr == null && x.PayrollEarningDetailID == null).ToList())
               {
-                insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, earningRecordID = earningRow.RecordID });
+                insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, EarningRecordID = earningRow.RecordID });
                 commission.PayrollEarningDetailID = earningRow.RecordID;
                 commission.PayrollBatchNbr = earningRow.BatchNbr;
                 commission.Status = "P";
@@ -244,7 +244,7 @@ namespace AdvancedCommission.CW.Graphs
 
         if (ex.Row is PREarningDetail earningDetailRow)
         {
-          var earningDetailCommission = insertedEarningList.FirstOrDefault(row => row.earningRecordID == earningDetailRow.RecordID);
+          var earningDetailCommission = insertedEarningList.FirstOrDefault(row => row.EarningRecordID == earningDetailRow.RecordID);
           if (earningDetailCommission is not null)
           {
             var commission = commissions.FirstOrDefault(row => row.CommissionId == earningDetailCommission.CommissionId);
@@ -345,7 +345,7 @@ namespace AdvancedCommission.CW.Graphs
     private class EarningDetailCommission
     {
       public int? CommissionId { get; set; }
-      public int? earningRecordID { get; set; }
+      public int? EarningRecordID { get; set; }
     }
   }
 }
