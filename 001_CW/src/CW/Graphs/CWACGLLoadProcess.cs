@@ -205,8 +205,7 @@ namespace AdvancedCommission.CW.Graphs
 
         private bool IsGLIntegrationEnabled()
         {
-            bool? glRequiredSetting = TALMETIASetup.Current.EnableGLIntegration;
-            return (glRequiredSetting ?? false) == true;
+            return TALMETIASetup.Current.EnableGLIntegration == true;
         }
 
         private void UploadCommissionsToGLBatch(List<TALMETIACommission> commissions, JournalEntry graphJournalEntry)

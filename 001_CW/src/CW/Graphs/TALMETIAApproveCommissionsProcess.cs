@@ -160,8 +160,7 @@ namespace AdvancedCommission.CW.Graphs
             PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>> invoiceSelect = new PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<TALMETIACommission.invoiceReferenceNumber>>, And<ARInvoice.docType, Equal<Required<TALMETIACommission.invoiceDocumentType>>>>>(this);
             ARInvoice document = invoiceSelect.Select(commission.InvoiceReferenceNumber, commission.InvoiceDocumentType);
 
-            commission = document?.Status == ARDocStatus.Closed ? SetAccruedCommissionStatus(commission) : SetApprovedCommissionStatus(commission);
-            return commission;
+            return document?.Status == ARDocStatus.Closed ? SetAccruedCommissionStatus(commission) : SetApprovedCommissionStatus(commission);
         }
 
         private PXResultset<TALMETIACommissionPlanBucket> GetBuckets(TALMETIACommission commission)

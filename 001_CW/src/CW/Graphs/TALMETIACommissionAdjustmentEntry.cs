@@ -137,8 +137,7 @@ namespace AdvancedCommission.CW.Graphs
             }
             else
             {
-                IEnumerable commissions = results;
-                return commissions;
+                return results;
             }
         }
 

@@ -223,7 +223,7 @@ namespace AdvancedCommission.CW.Graphs
                     rowCommission.Status = "R";
                     rowCommission.AmountToPay = calcAmtUpdate;
                     rowCommission.FullCommissionAmount = commissionTotal;
-                    rowCommission.CommissionDate = new DateTime?(DateTime.Today);
+                    rowCommission.CommissionDate = DateTime.Today;
                     rowCommission.CommissionType = "D";
                     rowCommission.Description = salespExt.UsrTALMETIAIsAdvance == true ? "Commission Draw (Advance)" : "Commission Draw";
                     graph.commission.Cache.Update(rowCommission);

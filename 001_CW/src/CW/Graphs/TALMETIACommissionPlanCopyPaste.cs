@@ -178,7 +178,7 @@ namespace AdvancedCommission.CW.Graphs
         private static TTableRule CreateRule<TTableRule>(TALMETIACommissionPlan plan, TALMETIACommissionRule rule)
             where TTableRule : TALMETIACommissionRule, new()
         {
-            TTableRule temp = new TTableRule()
+            return new TTableRule()
             {
                 PlanType = rule.PlanType,
                 CommissionPlanId = plan.CommissionPlanId,
@@ -189,8 +189,6 @@ namespace AdvancedCommission.CW.Graphs
                 Condition = rule.Condition,
                 TargetGiResult = null,
             };
-
-            return temp;
         }
     }
 

@@ -51,9 +51,7 @@ namespace AdvancedCommission.CW.Graphs
 
                 List<TALMETIACommissionPlan> referencedPlans = GetReferencedCommissionPlans(salesPersonIds);
 
-                userPlanList = userPlanList.Union(referencedPlans).ToList();
-
-                return userPlanList;
+                return userPlanList.Union(referencedPlans).ToList();
             }
 
             return allPlans;

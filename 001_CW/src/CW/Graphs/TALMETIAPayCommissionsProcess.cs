@@ -73,10 +73,9 @@ namespace AdvancedCommission.CW.Graphs
         }
         private void ProcessCommissions(List<TALMETIACommission> commissions)
         {
-            var graph = this;
-            var apSetup = graph.ApSetupRow;
+            var apSetup = ApSetupRow;
             var grPostDraw = CreateInstance<TALMETIACommissionPostDraws>();
-            var errorLog = CreateAPBillForExternalVendors(graph, apSetup, GetBillingCommissions(graph, commissions), commissions);
+            var errorLog = CreateAPBillForExternalVendors(this, apSetup, GetBillingCommissions(this, commissions), commissions);
             bool canBeProcessed;
             var thereIsAnyFailedCommissions = false;
             var errorMsg = "";
@@ -98,7 +97,7 @@ namespace AdvancedCommission.CW.Graphs
                     }
                 if (canBeProcessed)
                 {
-                    graph.PerformCommissionCalculation(grPostDraw, commission);
+                    PerformCommissionCalculation(grPostDraw, commission);
                     PXProcessing.SetInfo(commissions.IndexOf(commission), "Commission processed successfully");
                 }
                 else

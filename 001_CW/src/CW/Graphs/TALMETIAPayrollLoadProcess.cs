@@ -32,27 +32,27 @@ namespace AdvancedCommission.CW.Graphs
 
       this.Commissions.SetProcessDelegate(delegate (List<TALMETIACommission> commissions)
       {
-        if (((PXSelectBase<TALMETIACalculateCommissionFilter>)this.Filter).Current?.ProcessAction == "N")
+        if (this.Filter.Current?.ProcessAction == "N")
         {
-          if (((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayGroupID == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollType == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.EarningTypeCD == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayPeriodID == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.CommissionDate == null)
+          if (this.Filter.Current?.PayGroupID == null
+            || this.Filter.Current?.PayrollType == null
+            || this.Filter.Current?.EarningTypeCD == null
+            || this.Filter.Current?.PayPeriodID == null
+            || this.Filter.Current?.CommissionDate == null)
             throw new PXException("Please provide all required payroll fields for processing.");
         }
-        else if(((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollBatchNbr == null)
+        else if(this.Filter.Current?.PayrollBatchNbr == null)
           throw new PXException("Please provide all required payroll fields for processing.");
 
         var graphPRPayBatchEntry = PXGraph.CreateInstance<PRPayBatchEntry>();
         var graphPostDraw = PXGraph.CreateInstance<TALMETIACommissionPostDraws>();
 
-        if (((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.ProcessAction == "N")
-          GeneratePRBatchDocument(graphPRPayBatchEntry, ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current);
+        if (this.Filter.Current?.ProcessAction == "N")
+          GeneratePRBatchDocument(graphPRPayBatchEntry, this.Filter.Current);
         else
-          graphPRPayBatchEntry.Document.Current = PXSelectBase<PRBatch, PXViewOf<PRBatch>.BasedOn<SelectFromBase<PRBatch, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<PRBatch.batchNbr, IBqlString>.IsEqual<Current<TALMETIACalculateCommissionFilter.payrollBatchNbr>>>>.Config>.SelectSingleBound((PXGraph) this, new object[1]
+          graphPRPayBatchEntry.Document.Current = PXSelectBase<PRBatch, PXViewOf<PRBatch>.BasedOn<SelectFromBase<PRBatch, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<PRBatch.batchNbr, IBqlString>.IsEqual<Current<TALMETIACalculateCommissionFilter.payrollBatchNbr>>>>.Config>.SelectSingleBound(this, new object[1]
           {
-            (object) ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollBatchNbr
+            this.Filter.Current?.PayrollBatchNbr
           });
 
         this.UploadCommissionsToPRBatch(commissions, graphPRPayBatchEntry, graphPostDraw);
@@ -172,8 +172,8 @@ namespace AdvancedCommission.CW.Graphs
         var insertedEarningRow = new PREarningDetail
         {
           EmployeeID = graphEmployeeId,
-          TypeCD = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.EarningTypeCD,
-          Date = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.CommissionDate,
+          TypeCD = this.Filter.Current.EarningTypeCD,
+          Date = this.Filter.Current.CommissionDate,
           Amount = sumAmountToPay,
           ProjectID = group.Key.ProjectId,
           ProjectTaskID = group.Key.TaskId,
@@ -325,7 +325,7 @@ namespace AdvancedCommission.CW.Graphs
     private PRBatch GeneratePRBatchDocument(PRPayBatchEntry graphPRPayBatchEntry, TALMETIACalculateCommissionFilter filter)
     {
       PRBatch newPrBatch = graphPRPayBatchEntry.Document.Insert();
-      newPrBatch = (PRBatch)graphPRPayBatchEntry.Document.Cache.CreateCopy((object)newPrBatch);
+      newPrBatch = (PRBatch)graphPRPayBatchEntry.Document.Cache.CreateCopy(newPrBatch);
 
       newPrBatch.PayrollType = filter.PayrollType;
       newPrBatch.PayGroupID = filter.PayGroupID;
