@@ -1,4 +1,5 @@
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.GL;
 using AdvancedCommission.GL.CacheExtensions;
@@ -30,7 +31,7 @@ namespace AdvancedCommission.CW.Graphs
             IsCreateGLBatchScreen = true;
             Commissions.SetProcessDelegate(delegate (List<TALMETIACommission> commissions)
                 {
-                    if (this.Filter?.Current?.ProcessAction == "N")
+                    if (this.Filter?.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
                     {
                         if (this.Filter?.Current?.GLBatchDateEntered == null
                             || this.Filter?.Current?.GLBatchFinPeriodID == null
@@ -45,7 +46,7 @@ namespace AdvancedCommission.CW.Graphs
 
                     var graphJournalEntry = PXGraph.CreateInstance<JournalEntry>();
 
-                    if (this.Filter?.Current?.ProcessAction == "N")
+                    if (this.Filter?.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
                         InsertGLBatchDoc(graphJournalEntry, this.Filter.Current);
                     else
                         graphJournalEntry.BatchModule.Current = (Batch)PXSelect<Batch,
@@ -87,11 +88,11 @@ namespace AdvancedCommission.CW.Graphs
             bool isGLIntegrationEnabled = IsGLIntegrationEnabled();
             PXSetPropertyException exception = new PXSetPropertyException(args.Row, "Please provide a value for processing.");
 
-            args.Cache.RaiseExceptionHandling<TALMETIACalculateCommissionFilter.processAction>(args.Row, "N",
+            args.Cache.RaiseExceptionHandling<TALMETIACalculateCommissionFilter.processAction>(args.Row, TALMETIAProcessActionAttribute.NewBatch,
                                         isGLIntegrationEnabled ? null
                                         : new PXSetPropertyException(args.Row, "GL is not enabled on the Commissions Preferences, please enable it if you want to use this screen."));
 
-            bool isCreateBatchAction = args.Row.ProcessAction == "N";
+            bool isCreateBatchAction = args.Row.ProcessAction == TALMETIAProcessActionAttribute.NewBatch;
 
             PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.glBatchBranchID>(args.Cache, isCreateBatchAction);
             PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.glBatchDateEntered>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using PX.Data;
 using PX.Data.BQL;
 using PX.Data.BQL.Fluent;
@@ -16,7 +17,7 @@ namespace AdvancedCommission.CW.Graphs
     {
         public TALMETIAApproveCommissionsProcess()
         {
-            this.FilterByThisCommissionStatus = new List<string>(1) { "C" };
+            this.FilterByThisCommissionStatus = new List<string>(1) { TALMETIACommissionCalculationStatusAttribute.Calculated };
             this.Commissions.SetProcessDelegate(delegate (List<TALMETIACommission> commissions)
             {
                 ProcessCommissions(commissions);
@@ -135,22 +136,22 @@ namespace AdvancedCommission.CW.Graphs
         private TALMETIACommission Perform(TALMETIACommission commission)
         {
             var payoutType = this.Select<TALMETIACommissionPlan>().Where(x => x.CommissionPlanId == commission.CommissionPlanId)?.FirstOrDefault()?.PayoutType;
-            if (commission.CommissionType == "C")
+            if (commission.CommissionType == TALMETIACommissionTypeAttribute.Commission)
             {
-                if (payoutType == "I")
+                if (payoutType == TALMETIACommissionPlanPayoutTypeAttribute.Immediate)
                 {
-                    if (commission.Status != "D")
+                    if (commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
                     {
-                        commission.Status = "F";
+                        commission.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
                     }
                 }
-                if (payoutType == "Q")
+                if (payoutType == TALMETIACommissionPlanPayoutTypeAttribute.EndOfQtr)
                     commission = commission.InvoiceReferenceNumber != null ? UpdateCommissionStatus(commission) : UpdateBucketCommission(commission);
             }
 
-            if (commission.CommissionType == "A" && commission.Status != "D")
+            if (commission.CommissionType == TALMETIACommissionTypeAttribute.Adjustment && commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
             {
-                commission.Status = "A";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Approved;
             }
             return commission;
         }
@@ -175,9 +176,9 @@ namespace AdvancedCommission.CW.Graphs
         private static TALMETIACommission SetAccruedCommissionStatus(TALMETIACommission commission)
         {
 
-            if (commission.Status != "D")
+            if (commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
             {
-                commission.Status = "F";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
             }
 
             return commission;
@@ -185,9 +186,9 @@ namespace AdvancedCommission.CW.Graphs
 
         private static TALMETIACommission SetApprovedCommissionStatus(TALMETIACommission commission)
         {
-            if (commission.Status != "D")
+            if (commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
             {
-                commission.Status = "A";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Approved;
             }
 
             return commission;

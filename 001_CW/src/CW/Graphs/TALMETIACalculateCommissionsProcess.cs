@@ -10,6 +10,7 @@ using PX.Objects.AR;
 using PX.Objects.Common.Extensions;
 using AdvancedCommission.AR.DAC;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Factories.Interfaces;
 using AdvancedCommission.Common;
 using AdvancedCommission.Common.Extensions;
@@ -150,8 +151,8 @@ namespace AdvancedCommission.CW.Graphs
             var restrictions = new List<PXDataFieldRestrict>(3)
             {
                 new PXDataFieldRestrict("commissionPlanId", plan?.CommissionPlanId),
-                new PXDataFieldRestrict("status", "C"),
-                new PXDataFieldRestrict("commissionType", "C")
+                new PXDataFieldRestrict("status", TALMETIACommissionCalculationStatusAttribute.Calculated),
+                new PXDataFieldRestrict("commissionType", TALMETIACommissionTypeAttribute.Commission)
             };
 
             if (plan.CalCommissionsSalesPersonId != null)
@@ -207,8 +208,8 @@ namespace AdvancedCommission.CW.Graphs
         {
             return Select<TALMETIACommission>().Where(commission => 
                 commission.CommissionPlanId == plan.CommissionPlanId
-                && commission.Status == "C"
-                && commission.CommissionType == "C"
+                && commission.Status == TALMETIACommissionCalculationStatusAttribute.Calculated
+                && commission.CommissionType == TALMETIACommissionTypeAttribute.Commission
             );
         }
 
@@ -277,7 +278,7 @@ namespace AdvancedCommission.CW.Graphs
             }
             if (filter.Status != null)
             {
-                bool isActive = filter.Status == "A" ? true : false;
+                bool isActive = filter.Status == TALMETIACommissionPlanStatusAttribute.Active ? true : false;
 
                 plans = plans.Where(plan => plan.IsActive == isActive);
             }

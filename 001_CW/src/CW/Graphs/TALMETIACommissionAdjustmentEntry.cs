@@ -73,7 +73,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row is TALMETIACommission comm)
             {
-                if (comm.Status == "P")
+                if (comm.Status == TALMETIACommissionCalculationStatusAttribute.Paid)
                 {
                     Commissions.Cache.RaiseExceptionHandling<TALMETIACommission.status>(args.Row, comm.Status, new PXSetPropertyException(comm, "Commission Adjustment will not be editable after it changes status to Paid. This action cannot be reversed.", PXErrorLevel.Warning));
                 }
@@ -85,7 +85,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row != null)
             {
-                var isEditable = (Commissions.Cache.GetOriginal(args.Row) as TALMETIACommission)?.Status != "P";
+                var isEditable = (Commissions.Cache.GetOriginal(args.Row) as TALMETIACommission)?.Status != TALMETIACommissionCalculationStatusAttribute.Paid;
                 Commissions.AllowDelete = Commissions.AllowUpdate = isEditable;
                 Delete.SetEnabled(isEditable);
             }
@@ -114,7 +114,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row != null)
             {
-                args.NewValue = "A";
+                args.NewValue = TALMETIACommissionTypeAttribute.Adjustment;
                 args.Cancel = true; // else the field's PXDefault("C") overwrites the adjustment type
             }
         }
@@ -144,12 +144,12 @@ namespace AdvancedCommission.CW.Graphs
         private PXResultset<TALMETIACommission> GetSalesPersonCommissions(int? salesPersonId)
         {
             return SelectFrom<TALMETIACommission>.Where<TALMETIACommission.commissionType.IsEqual<@P.AsString>
-            .And<TALMETIACommission.salesPersonId.IsEqual<@P.AsInt>>>.View.Select(this, "A", salesPersonId);
+            .And<TALMETIACommission.salesPersonId.IsEqual<@P.AsInt>>>.View.Select(this, TALMETIACommissionTypeAttribute.Adjustment, salesPersonId);
         }
         private PXResultset<TALMETIACommission> GetUserCommissions()
         {
             return SelectFrom<TALMETIACommission>.Where<TALMETIACommission.commissionType.IsEqual<@P.AsString>
-            .And<TALMETIACommission.createdById.IsEqual<@P.AsGuid>>>.View.Select(this, "A", this.Accessinfo.UserID);
+            .And<TALMETIACommission.createdById.IsEqual<@P.AsGuid>>>.View.Select(this, TALMETIACommissionTypeAttribute.Adjustment, this.Accessinfo.UserID);
         }
 
         private void ChangeRequiredColumnHeaders()

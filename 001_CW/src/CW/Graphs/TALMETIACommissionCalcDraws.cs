@@ -159,10 +159,10 @@ namespace AdvancedCommission.CW.Graphs
                     And<TALMETIACommission.status, Equal<TALMETIACommissionCalculationStatusAttribute.readyForPayment>>>>
                     .Select(this, salesp.SalesPersonID).RowCast<TALMETIACommission>().ToList();
 
-                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == "D")
+                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
-                decimal? commissionTotal = commissions.Where(z => z.CommissionType != "D")
+                decimal? commissionTotal = commissions.Where(z => z.CommissionType != TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
                 TALMETIADrawSummary drawSummary = new TALMETIADrawSummary
@@ -199,10 +199,10 @@ namespace AdvancedCommission.CW.Graphs
                     And<TALMETIACommission.status, Equal<TALMETIACommissionCalculationStatusAttribute.readyForPayment>>>>
                     .Select(graph, record.SalesPersonID).RowCast<TALMETIACommission>().ToList();
 
-                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == "D")
+                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
-                decimal? commissionTotal = commissions.Where(z => z.CommissionType != "D")
+                decimal? commissionTotal = commissions.Where(z => z.CommissionType != TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
                 decimal? calcAmtUpdate = graph.CalcDrawAmt(commissionTotal, salespExt.UsrTALMETIAMinDrawAmt, salespExt.UsrTALMETIADrawBalance,
@@ -211,7 +211,7 @@ namespace AdvancedCommission.CW.Graphs
                 if (calcAmtUpdate != drawReadyToPay)
                 {
                     TALMETIACommission rowCommission =
-                         commissions.Where(z => z.CommissionType == "D").FirstOrDefault();
+                         commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw).FirstOrDefault();
 
                     if (rowCommission == null)
                     {
@@ -220,11 +220,11 @@ namespace AdvancedCommission.CW.Graphs
                     }
 
                     rowCommission.SalesPersonId = record.SalesPersonID;
-                    rowCommission.Status = "R";
+                    rowCommission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
                     rowCommission.AmountToPay = calcAmtUpdate;
                     rowCommission.FullCommissionAmount = commissionTotal;
                     rowCommission.CommissionDate = DateTime.Today;
-                    rowCommission.CommissionType = "D";
+                    rowCommission.CommissionType = TALMETIACommissionTypeAttribute.Draw;
                     rowCommission.Description = salespExt.UsrTALMETIAIsAdvance == true ? "Commission Draw (Advance)" : "Commission Draw";
                     graph.commission.Cache.Update(rowCommission);
                 }

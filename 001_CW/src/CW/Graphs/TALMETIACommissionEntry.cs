@@ -5,6 +5,7 @@ using System.Linq;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Processors;
 using PX.Common;
 using PX.Data;
@@ -168,7 +169,7 @@ namespace AdvancedCommission.CW.Graphs
                 return adapter.Get();
             }
 
-            if (selectedOneCommission?.CommissionType != "A")
+            if (selectedOneCommission?.CommissionType != TALMETIACommissionTypeAttribute.Adjustment)
             {
                 return adapter.Get();
             }
@@ -205,7 +206,7 @@ namespace AdvancedCommission.CW.Graphs
             if (args.Row is not null)
             {
                 var selectedOneCommission = GetSelectedOneItem();
-                ViewAdjustment.SetEnabled(selectedOneCommission?.CommissionType == "A");
+                ViewAdjustment.SetEnabled(selectedOneCommission?.CommissionType == TALMETIACommissionTypeAttribute.Adjustment);
             }
         }
 
@@ -269,13 +270,13 @@ namespace AdvancedCommission.CW.Graphs
 
         private void UpdateCommissionsStatus(TALMETIACommission validStatusCommission)
         {
-            if (validStatusCommission.Status == "D")
+            if (validStatusCommission.Status == TALMETIACommissionCalculationStatusAttribute.Draft)
             {
                 return;
             }
 
             var commission = (TALMETIACommission)Commissions.Cache.CreateCopy(Commissions.Cache.GetOriginal(validStatusCommission));
-            commission.Status = "R";
+            commission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
             commission.Selected = validStatusCommission.Selected;
 
             Commissions.Update(commission);
@@ -320,8 +321,8 @@ namespace AdvancedCommission.CW.Graphs
 
         private static List<TALMETIACommission> GetValidCommissions(List<TALMETIACommission> commissions) => commissions
             .Where(commission =>
-                commission.Status == "F" ||
-                commission.Status == "A")
+                commission.Status == TALMETIACommissionCalculationStatusAttribute.Accrued ||
+                commission.Status == TALMETIACommissionCalculationStatusAttribute.Approved)
             .ToList();
 
         private TALMETIACommission GetSelectedOneItem()

@@ -8,6 +8,7 @@ using AdvancedCommission.Common.Constants.InitializableConstants;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Descriptor.DataView;
 using AdvancedCommission.CW.Processors;
 using AdvancedCommission.CW.Repositories.Interfaces;
@@ -249,7 +250,7 @@ public class TALMETIACommissionPlanMaint : PXGraph<TALMETIACommissionPlanMaint, 
         PXUIFieldAttribute.SetVisible<CommissionPlan.targetGiResult>(args.Cache, args.Row, isQuotaPlan);
         PXUIFieldAttribute.SetVisible<CommissionPlan.commissionType>(args.Cache, args.Row, isQuotaPlan);
         PXUIFieldAttribute.SetVisible<CommissionPlan.isRollUpPlan>(args.Cache, args.Row,
-            args.Row.FlatCalculationType == "I");
+            args.Row.FlatCalculationType == TALMETIACommissionPlanFlatCalculationTypeAttribute.ChangeInProfit);
 
         SetupPersistingCheck(args.Row);
 
@@ -574,7 +575,7 @@ public class TALMETIACommissionPlanMaint : PXGraph<TALMETIACommissionPlanMaint, 
 
     private static void CleanTargetFieldsIfRequired(CommissionPlan commissionPlan)
     {
-        if (commissionPlan.Type == "F")
+        if (commissionPlan.Type == TALMETIACommissionPlanTypeAttribute.Flat)
         {
             commissionPlan.TargetGi = null;
             commissionPlan.TargetGiResult = null;
@@ -585,8 +586,8 @@ public class TALMETIACommissionPlanMaint : PXGraph<TALMETIACommissionPlanMaint, 
         IEnumerable<TALMETIACommission> commissions)
     {
         return commissions.Where(commission =>
-            commission.Status != "C" &&
-            commission.CommissionType.Equals("C"));
+            commission.Status != TALMETIACommissionCalculationStatusAttribute.Calculated &&
+            commission.CommissionType.Equals(TALMETIACommissionTypeAttribute.Commission));
     }
 
     private static bool IsEnabledFields(IEnumerable<TALMETIACommission> notCalculatedCommissions)

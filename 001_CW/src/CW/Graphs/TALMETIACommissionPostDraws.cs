@@ -20,7 +20,7 @@ namespace AdvancedCommission.CW.Graphs
 
 		public virtual void PostDraw(TALMETIACommission commission)
 		{
-			if (commission.CommissionType != "D")
+			if (commission.CommissionType != TALMETIACommissionTypeAttribute.Draw)
 				return;
 			SalesPerson salesperson = SalesPerson.PK.Find(this, commission.SalesPersonId);
 			salesPerson.Cache.Current = salesperson;

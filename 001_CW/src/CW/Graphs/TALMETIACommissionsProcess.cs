@@ -82,7 +82,7 @@ namespace AdvancedCommission.CW.Graphs
 			{
 				switch (commissionPlan.Frequency)
 				{
-					case "M":
+					case TALMETIACommissionPlanFrequencyTypeAttribute.Monthly:
 						{
 							int nextMonth = commission.CommissionDate.Value.Month + 1;
 							bool monthIsGreater = businessDate.Value.Month >= nextMonth;
@@ -111,10 +111,10 @@ namespace AdvancedCommission.CW.Graphs
 							break;
 						}
 					case "B":
-					case "W":
-					case "D":
+					case TALMETIACommissionPlanFrequencyTypeAttribute.Weekly:
+					case TALMETIACommissionPlanFrequencyTypeAttribute.Daily:
 						{
-							DateTime dateCalc = commission.CommissionDate.Value.AddDays(commissionPlan.Frequency == "B" ? 15 : commissionPlan.Frequency == "W" ? 7 : 1);
+							DateTime dateCalc = commission.CommissionDate.Value.AddDays(commissionPlan.Frequency == "B" ? 15 : commissionPlan.Frequency == TALMETIACommissionPlanFrequencyTypeAttribute.Weekly ? 7 : 1);
 
 							if (DateTime.Compare(dateCalc, businessDate.Value) <= 0)
 								return UpdateCommissionStatus(commission);
@@ -124,17 +124,17 @@ namespace AdvancedCommission.CW.Graphs
 					default: return commission;
 				}
 			}
-			else if (commissionPlan == null && commission.CommissionType == "A" && commission.Status != "D")
+			else if (commissionPlan == null && commission.CommissionType == TALMETIACommissionTypeAttribute.Adjustment && commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 			{
-				commission.Status = "R";
+				commission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
 			}
 			return commission;
 		}
 
 		static TALMETIACommission UpdateCommissionStatus(TALMETIACommission commission)
 		{
-			if (commission.Status != "D")
-				commission.Status = "R";
+			if (commission.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
+				commission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
 
 			return commission;
 		}

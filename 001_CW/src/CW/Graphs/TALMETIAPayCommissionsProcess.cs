@@ -3,6 +3,7 @@ using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CR.CacheExtensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using PX.Data;
 using PX.Objects.AP;
 using PX.Objects.AR;
@@ -25,7 +26,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             ApSetupRow = APSetupView.Current;
 
-            this.FilterByThisCommissionStatus = new List<string>(1) { "R" };
+            this.FilterByThisCommissionStatus = new List<string>(1) { TALMETIACommissionCalculationStatusAttribute.ReadyForPayment };
 
             Commissions.SetProcessDelegate(PayCommissions);
         }
@@ -169,9 +170,9 @@ namespace AdvancedCommission.CW.Graphs
                 return;
 
             //Divide the commissions in groups by type
-            var totalinvoices = group.Where(x => (x.CommissionType == "C" || x.CommissionType == "D") && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
-            var totaladr = group.Where(x => x.CommissionType == "A" && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
-            var totalinvoicesneg = group.Where(x => (x.CommissionType == "C" || x.CommissionType == "D") && x.AmountToPay < decimal.Zero).Sum(y => y.AmountToPay);
+            var totalinvoices = group.Where(x => (x.CommissionType == TALMETIACommissionTypeAttribute.Commission || x.CommissionType == TALMETIACommissionTypeAttribute.Draw) && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
+            var totaladr = group.Where(x => x.CommissionType == TALMETIACommissionTypeAttribute.Adjustment && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
+            var totalinvoicesneg = group.Where(x => (x.CommissionType == TALMETIACommissionTypeAttribute.Commission || x.CommissionType == TALMETIACommissionTypeAttribute.Draw) && x.AmountToPay < decimal.Zero).Sum(y => y.AmountToPay);
             bool allToAdr = false;
 
             if ((totalinvoices + totalinvoicesneg + totaladr) < 0)
@@ -182,14 +183,14 @@ namespace AdvancedCommission.CW.Graphs
             List<TALMETIACommission> invoices = new List<TALMETIACommission>(), ADRs = new List<TALMETIACommission>();
             foreach (var commission in group.ToList())
             {
-                if (commission.CommissionType == "C" || commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Commission || commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                     if (allToAdr == true && commission.AmountToPay < 0)
                         ADRs.Add(commission);
                     else
                         invoices.Add(commission);
                 }
-                else if (commission.CommissionType == "A")
+                else if (commission.CommissionType == TALMETIACommissionTypeAttribute.Adjustment)
                 {
                     if (commission.AmountToPay < 0)
                         ADRs.Add(commission);
@@ -339,13 +340,13 @@ namespace AdvancedCommission.CW.Graphs
         #region Process Commisions
         private void PerformCommissionCalculation(TALMETIACommissionPostDraws grPostDraw, TALMETIACommission commission)
         {
-            if (commission.Status == "R")
+            if (commission.Status == TALMETIACommissionCalculationStatusAttribute.ReadyForPayment)
             {
                 commission.PayDate = DateTime.Now;  //Set Pay date = processing date
-                commission.Status = "P";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Paid;
                 Commissions.Update(commission);
 
-                if (commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                     grPostDraw.Clear();
                     grPostDraw.PostDraw(commission);

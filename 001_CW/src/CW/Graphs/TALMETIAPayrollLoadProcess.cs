@@ -3,6 +3,7 @@
 using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.PR.CacheExtensions;
 using PX.Data;
 using PX.Data.BQL;
@@ -28,11 +29,11 @@ namespace AdvancedCommission.CW.Graphs
       if (!TALMETIAUtils.IsTheLicenseValid(this))
         throw new PXException("No valid Advance Comission license key was found, please correct.");
 
-      this.FilterByThisCommissionStatus = new List<string>() { "A", "F", "R" };
+      this.FilterByThisCommissionStatus = new List<string>() { TALMETIACommissionCalculationStatusAttribute.Approved, TALMETIACommissionCalculationStatusAttribute.Accrued, TALMETIACommissionCalculationStatusAttribute.ReadyForPayment };
 
       this.Commissions.SetProcessDelegate(delegate (List<TALMETIACommission> commissions)
       {
-        if (this.Filter.Current?.ProcessAction == "N")
+        if (this.Filter.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
         {
           if (this.Filter.Current?.PayGroupID == null
             || this.Filter.Current?.PayrollType == null
@@ -47,7 +48,7 @@ namespace AdvancedCommission.CW.Graphs
         var graphPRPayBatchEntry = PXGraph.CreateInstance<PRPayBatchEntry>();
         var graphPostDraw = PXGraph.CreateInstance<TALMETIACommissionPostDraws>();
 
-        if (this.Filter.Current?.ProcessAction == "N")
+        if (this.Filter.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
           GeneratePRBatchDocument(graphPRPayBatchEntry, this.Filter.Current);
         else
           graphPRPayBatchEntry.Document.Current = PXSelectBase<PRBatch, PXViewOf<PRBatch>.BasedOn<SelectFromBase<PRBatch, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<PRBatch.batchNbr, IBqlString>.IsEqual<Current<TALMETIACalculateCommissionFilter.payrollBatchNbr>>>>.Config>.SelectSingleBound(this, new object[1]
@@ -85,7 +86,7 @@ namespace AdvancedCommission.CW.Graphs
 
       args.Cache.RaiseExceptionHandling<TALMETIACalculateCommissionFilter.processAction>(args.Row, null, isPayrollEnabled ? null : new PXSetPropertyException(args.Row, "Payroll integration is not enabled on the Commissions Preferences, please enable it if you want to use this screen."));
 
-      var isProcessNew = args.Row.ProcessAction == "N";
+      var isProcessNew = args.Row.ProcessAction == TALMETIAProcessActionAttribute.NewBatch;
 
       PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.payrollType>(args.Cache, isProcessNew);
       PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.payGroupID>(args.Cache, isProcessNew);
@@ -210,11 +211,11 @@ namespace AdvancedCommission.CW.Graphs
                 insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, EarningRecordID = earningRow.RecordID });
                 commission.PayrollEarningDetailID = earningRow.RecordID;
                 commission.PayrollBatchNbr = earningRow.BatchNbr;
-                commission.Status = "P";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Paid;
                 commission.PayDate = DateTime.Now;
                 this.Commissions.Update(commission);
 
-                if (commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                   graphPostDraw.Clear(PXClearOption.PreserveTimeStamp);
                   graphPostDraw.PostDraw(commission);
