@@ -10,6 +10,7 @@ using PX.Objects.AR;
 using PX.Objects.Common.Extensions;
 using AdvancedCommission.AR.DAC;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Factories.Interfaces;
 using AdvancedCommission.Common;
 using AdvancedCommission.Common.Extensions;
@@ -66,9 +67,9 @@ namespace AdvancedCommission.CW.Graphs
 
                     foreach (var plan in allPlans)
                     {
-                        foreach (var assosiatedPlan in plansAssociatedWithSalesPerson)
+                        foreach (var associatedPlan in plansAssociatedWithSalesPerson)
                         {
-                            if (plan.CommissionPlanId == assosiatedPlan.CommissionPlanId)
+                            if (plan.CommissionPlanId == associatedPlan.CommissionPlanId)
                             {
                                 plans.Add(plan);
                             }
@@ -100,9 +101,9 @@ namespace AdvancedCommission.CW.Graphs
             PXRedirectHelper.TryRedirect(plans, PXRedirectHelper.WindowMode.NewWindow);
         }
 
-        private IEnumerable<TALMETIASalesPersonCommissionPlan> GetSalespersonCommissionPlan(PXGraph graph, int? userName)
+        private IEnumerable<TALMETIASalesPersonCommissionPlan> GetSalespersonCommissionPlan(PXGraph graph, int? salespersonId)
         {
-            return SelectFrom<TALMETIASalesPersonCommissionPlan>.Where<TALMETIASalesPersonCommissionPlan.salespersonId.IsEqual<P.AsInt>>.View.Select(graph, userName).FirstTableItems;
+            return SelectFrom<TALMETIASalesPersonCommissionPlan>.Where<TALMETIASalesPersonCommissionPlan.salespersonId.IsEqual<P.AsInt>>.View.Select(graph, salespersonId).FirstTableItems;
         }
 
         private void CalculateCommissions(IReadOnlyList<TALMETIACommissionPlan> plans)
@@ -147,19 +148,19 @@ namespace AdvancedCommission.CW.Graphs
 
         private void CleanExistingCommissions(TALMETIACommissionPlan plan)
         {
-            var list = new List<PXDataFieldRestrict>(3)
+            var restrictions = new List<PXDataFieldRestrict>(3)
             {
                 new PXDataFieldRestrict("commissionPlanId", plan?.CommissionPlanId),
-                new PXDataFieldRestrict("status", "C"),
-                new PXDataFieldRestrict("commissionType", "C")
+                new PXDataFieldRestrict("status", TALMETIACommissionCalculationStatusAttribute.Calculated),
+                new PXDataFieldRestrict("commissionType", TALMETIACommissionTypeAttribute.Commission)
             };
 
             if (plan.CalCommissionsSalesPersonId != null)
             {
-                list.Add(new PXDataFieldRestrict("SalesPersonId", plan?.CalCommissionsSalesPersonId));
+                restrictions.Add(new PXDataFieldRestrict("SalesPersonId", plan?.CalCommissionsSalesPersonId));
             }
             
-            PXDatabase.Delete<TALMETIACommission>(list.ToArray());
+            PXDatabase.Delete<TALMETIACommission>(restrictions.ToArray());
 
             Commissions.Cache.Clear();
             Commissions.Cache.ClearQueryCache();
@@ -187,19 +188,19 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (plan.CalCommissionsSalesPersonId != null) {
                 return Select<SalesPerson>()
-                .Where(sale => sale.IsActive == true && sale.SalesPersonID == plan.CalCommissionsSalesPersonId)
+                .Where(salesPerson => salesPerson.IsActive == true && salesPerson.SalesPersonID == plan.CalCommissionsSalesPersonId)
                 .Join(Select<TALMETIASalesPersonCommissionPlan>(),
-                commissionPlan => commissionPlan.SalesPersonID,
-                person => person.SalesPersonId,
-                (person, commissionPlan) => commissionPlan)
+                salesPerson => salesPerson.SalesPersonID,
+                commissionPlan => commissionPlan.SalesPersonId,
+                (salesPerson, commissionPlan) => commissionPlan)
                 .Where(mapping => mapping.CommissionPlanId == plan.CommissionPlanId);
             }
             return Select<SalesPerson>()
-                .Where(sale => sale.IsActive == true)
+                .Where(salesPerson => salesPerson.IsActive == true)
                 .Join(Select<TALMETIASalesPersonCommissionPlan>(),
-                commissionPlan => commissionPlan.SalesPersonID,
-                person => person.SalesPersonId,
-                (person, commissionPlan) => commissionPlan)
+                salesPerson => salesPerson.SalesPersonID,
+                commissionPlan => commissionPlan.SalesPersonId,
+                (salesPerson, commissionPlan) => commissionPlan)
                 .Where(mapping => mapping.CommissionPlanId == plan.CommissionPlanId);
         }
 
@@ -207,8 +208,8 @@ namespace AdvancedCommission.CW.Graphs
         {
             return Select<TALMETIACommission>().Where(commission => 
                 commission.CommissionPlanId == plan.CommissionPlanId
-                && commission.Status == "C"
-                && commission.CommissionType == "C"
+                && commission.Status == TALMETIACommissionCalculationStatusAttribute.Calculated
+                && commission.CommissionType == TALMETIACommissionTypeAttribute.Commission
             );
         }
 
@@ -277,7 +278,7 @@ namespace AdvancedCommission.CW.Graphs
             }
             if (filter.Status != null)
             {
-                bool isActive = filter.Status == "A" ? true : false;
+                bool isActive = filter.Status == TALMETIACommissionPlanStatusAttribute.Active ? true : false;
 
                 plans = plans.Where(plan => plan.IsActive == isActive);
             }

@@ -62,9 +62,9 @@ namespace AdvancedCommission.CW.Graphs
         public IEnumerable GetCommissionPlansForSelector()
         {
             var commissions = GetAppropriateCommissions().Cast<PXResult<TALMETIACommission>>();
-            string screenID = AutoNumberAttribute.GetNewNumberSymbol<TALMETIACommission.commissionCd>(Commissions.Cache, null);
+            string newNumberSymbol = AutoNumberAttribute.GetNewNumberSymbol<TALMETIACommission.commissionCd>(Commissions.Cache, null);
 
-            return commissions.Where(x => x.GetItem<TALMETIACommission>().CommissionCd != screenID);
+            return commissions.Where(x => x.GetItem<TALMETIACommission>().CommissionCd != newNumberSymbol);
         }
 
         #endregion
@@ -73,7 +73,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row is TALMETIACommission comm)
             {
-                if (comm.Status == "P")
+                if (comm.Status == TALMETIACommissionCalculationStatusAttribute.Paid)
                 {
                     Commissions.Cache.RaiseExceptionHandling<TALMETIACommission.status>(args.Row, comm.Status, new PXSetPropertyException(comm, "Commission Adjustment will not be editable after it changes status to Paid. This action cannot be reversed.", PXErrorLevel.Warning));
                 }
@@ -85,7 +85,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row != null)
             {
-                var isEditable = (Commissions.Cache.GetOriginal(args.Row) as TALMETIACommission)?.Status != "P";
+                var isEditable = (Commissions.Cache.GetOriginal(args.Row) as TALMETIACommission)?.Status != TALMETIACommissionCalculationStatusAttribute.Paid;
                 Commissions.AllowDelete = Commissions.AllowUpdate = isEditable;
                 Delete.SetEnabled(isEditable);
             }
@@ -114,7 +114,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (args.Row != null)
             {
-                args.NewValue = "A";
+                args.NewValue = TALMETIACommissionTypeAttribute.Adjustment;
                 args.Cancel = true; // else the field's PXDefault("C") overwrites the adjustment type
             }
         }
@@ -137,20 +137,19 @@ namespace AdvancedCommission.CW.Graphs
             }
             else
             {
-                IEnumerable commissions = results;
-                return commissions;
+                return results;
             }
         }
 
         private PXResultset<TALMETIACommission> GetSalesPersonCommissions(int? salesPersonId)
         {
             return SelectFrom<TALMETIACommission>.Where<TALMETIACommission.commissionType.IsEqual<@P.AsString>
-            .And<TALMETIACommission.salesPersonId.IsEqual<@P.AsInt>>>.View.Select(this, "A", salesPersonId);
+            .And<TALMETIACommission.salesPersonId.IsEqual<@P.AsInt>>>.View.Select(this, TALMETIACommissionTypeAttribute.Adjustment, salesPersonId);
         }
         private PXResultset<TALMETIACommission> GetUserCommissions()
         {
             return SelectFrom<TALMETIACommission>.Where<TALMETIACommission.commissionType.IsEqual<@P.AsString>
-            .And<TALMETIACommission.createdById.IsEqual<@P.AsGuid>>>.View.Select(this, "A", this.Accessinfo.UserID);
+            .And<TALMETIACommission.createdById.IsEqual<@P.AsGuid>>>.View.Select(this, TALMETIACommissionTypeAttribute.Adjustment, this.Accessinfo.UserID);
         }
 
         private void ChangeRequiredColumnHeaders()

@@ -159,13 +159,13 @@ namespace AdvancedCommission.CW.Graphs
                     And<TALMETIACommission.status, Equal<TALMETIACommissionCalculationStatusAttribute.readyForPayment>>>>
                     .Select(this, salesp.SalesPersonID).RowCast<TALMETIACommission>().ToList();
 
-                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == "D")
+                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
-                decimal? commissionTotal = commissions.Where(z => z.CommissionType != "D")
+                decimal? commissionTotal = commissions.Where(z => z.CommissionType != TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
-                TALMETIADrawSummary talmetiaDrawSummary = new TALMETIADrawSummary
+                TALMETIADrawSummary drawSummary = new TALMETIADrawSummary
                 {
                     SalesPersonId = salesp.SalesPersonID,
                     MinDrawAmt = salespExt.UsrTALMETIAMinDrawAmt,
@@ -178,20 +178,20 @@ namespace AdvancedCommission.CW.Graphs
                     DrawReadyToPay = drawReadyToPay,
                 };
 
-                result.Add(talmetiaDrawSummary);
+                result.Add(drawSummary);
             }
             return result;
 
         }
 
-        private static void ProcessDraws(List<TALMETIADrawSummary> drawSummary)
+        private static void ProcessDraws(List<TALMETIADrawSummary> drawSummaries)
         {
             TALMETIACommissionCalcDraws graph = CreateInstance<TALMETIACommissionCalcDraws>();
           
-            foreach (TALMETIADrawSummary Commission in drawSummary)
+            foreach (TALMETIADrawSummary drawSummary in drawSummaries)
             {
                 SalesPerson record = SelectFrom<SalesPerson>
-                    .Where<SalesPerson.salesPersonID.IsEqual<P.AsInt>>.View.Select(graph, Commission.SalesPersonId);
+                    .Where<SalesPerson.salesPersonID.IsEqual<P.AsInt>>.View.Select(graph, drawSummary.SalesPersonId);
                 TALMETIASalesPersonExt salespExt = record.GetExtension<TALMETIASalesPersonExt>();
 
                 List<TALMETIACommission> commissions = PXSelect<TALMETIACommission,
@@ -199,10 +199,10 @@ namespace AdvancedCommission.CW.Graphs
                     And<TALMETIACommission.status, Equal<TALMETIACommissionCalculationStatusAttribute.readyForPayment>>>>
                     .Select(graph, record.SalesPersonID).RowCast<TALMETIACommission>().ToList();
 
-                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == "D")
+                decimal? drawReadyToPay = commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
-                decimal? commissionTotal = commissions.Where(z => z.CommissionType != "D")
+                decimal? commissionTotal = commissions.Where(z => z.CommissionType != TALMETIACommissionTypeAttribute.Draw)
                     .Sum(x => x.AmountToPay);
 
                 decimal? calcAmtUpdate = graph.CalcDrawAmt(commissionTotal, salespExt.UsrTALMETIAMinDrawAmt, salespExt.UsrTALMETIADrawBalance,
@@ -211,7 +211,7 @@ namespace AdvancedCommission.CW.Graphs
                 if (calcAmtUpdate != drawReadyToPay)
                 {
                     TALMETIACommission rowCommission =
-                         commissions.Where(z => z.CommissionType == "D").FirstOrDefault();
+                         commissions.Where(z => z.CommissionType == TALMETIACommissionTypeAttribute.Draw).FirstOrDefault();
 
                     if (rowCommission == null)
                     {
@@ -220,11 +220,11 @@ namespace AdvancedCommission.CW.Graphs
                     }
 
                     rowCommission.SalesPersonId = record.SalesPersonID;
-                    rowCommission.Status = "R";
+                    rowCommission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
                     rowCommission.AmountToPay = calcAmtUpdate;
                     rowCommission.FullCommissionAmount = commissionTotal;
-                    rowCommission.CommissionDate = new DateTime?(DateTime.Today);
-                    rowCommission.CommissionType = "D";
+                    rowCommission.CommissionDate = DateTime.Today;
+                    rowCommission.CommissionType = TALMETIACommissionTypeAttribute.Draw;
                     rowCommission.Description = salespExt.UsrTALMETIAIsAdvance == true ? "Commission Draw (Advance)" : "Commission Draw";
                     graph.commission.Cache.Update(rowCommission);
                 }
@@ -239,7 +239,7 @@ namespace AdvancedCommission.CW.Graphs
         /// </summary>
         public decimal? CalcDrawAmt(decimal? commAmt, decimal? minDrawAmt, decimal? drawBal, decimal? maxDrawPmt)
         {
-            int num = -1;
+            int sign = -1;
             if (commAmt < minDrawAmt)
             {
                 return minDrawAmt - commAmt;
@@ -250,7 +250,7 @@ namespace AdvancedCommission.CW.Graphs
             {
                 drawAmt = maxDrawPmt;
             }
-            return num * drawAmt;
+            return sign * drawAmt;
         }       
         #endregion
         #endregion

@@ -5,6 +5,7 @@ using System.Linq;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Processors;
 using PX.Common;
 using PX.Data;
@@ -96,24 +97,24 @@ namespace AdvancedCommission.CW.Graphs
             {
                 parameters = new List<object>();
 
-                var talmetiaQuery = TALMETIAUtils.GetUserCommissionsQuery(parameters, Accessinfo.UserID);
+                var userCommissionsQuery = TALMETIAUtils.GetUserCommissionsQuery(parameters, Accessinfo.UserID);
 
-                selectCommand = talmetiaQuery.bqlCommand;
-                parameters = talmetiaQuery.parameters;
+                selectCommand = userCommissionsQuery.bqlCommand;
+                parameters = userCommissionsQuery.parameters;
             }
 
             var pxView = new PXView(this, true, selectCommand);
             var totalRows = 0;
             var startRow = PXView.StartRow;
 
-            var salesLines = pxView.Select(PXView.Currents, parameters.ToArray(), PXView.Searches, PXView.SortColumns,
+            var result = pxView.Select(PXView.Currents, parameters.ToArray(), PXView.Searches, PXView.SortColumns,
                 PXView.Descendings, PXView.Filters, ref startRow, PXView.MaximumRows, ref totalRows);
 
             PXView.StartRow = 0;
 
-            SetRecordValuesFromCreditMemos(salesLines, hasUserSuperAdminRights);
+            SetRecordValuesFromCreditMemos(result, hasUserSuperAdminRights);
 
-            return salesLines;
+            return result;
         }
 
 
@@ -168,7 +169,7 @@ namespace AdvancedCommission.CW.Graphs
                 return adapter.Get();
             }
 
-            if (selectedOneCommission?.CommissionType != "A")
+            if (selectedOneCommission?.CommissionType != TALMETIACommissionTypeAttribute.Adjustment)
             {
                 return adapter.Get();
             }
@@ -205,7 +206,7 @@ namespace AdvancedCommission.CW.Graphs
             if (args.Row is not null)
             {
                 var selectedOneCommission = GetSelectedOneItem();
-                ViewAdjustment.SetEnabled(selectedOneCommission?.CommissionType == "A");
+                ViewAdjustment.SetEnabled(selectedOneCommission?.CommissionType == TALMETIACommissionTypeAttribute.Adjustment);
             }
         }
 
@@ -213,21 +214,21 @@ namespace AdvancedCommission.CW.Graphs
         {
             if (!userHasSuperAdminRights)
             {
-                foreach (PXResult<TALMETIACommission, EPEmployee, ARInvoice, TALMETIACommissionSplit, ARTran> creditMemos in commissions)
+                foreach (PXResult<TALMETIACommission, EPEmployee, ARInvoice, TALMETIACommissionSplit, ARTran> result in commissions)
                 {
-                    var comm = (TALMETIACommission)creditMemos;
-                    var invoice = creditMemos.GetItem<ARInvoice>();
-                    var tran = creditMemos.GetItem<ARTran>();
+                    var comm = (TALMETIACommission)result;
+                    var invoice = result.GetItem<ARInvoice>();
+                    var tran = result.GetItem<ARTran>();
                     SetCommissionValues(comm, invoice, tran);
                 }
             }
             else
             {
-                foreach (PXResult<TALMETIACommission, ARInvoice, TALMETIACommissionSplit, ARTran> creditMemos in commissions)
+                foreach (PXResult<TALMETIACommission, ARInvoice, TALMETIACommissionSplit, ARTran> result in commissions)
                 {
-                    var comm = (TALMETIACommission)creditMemos;
-                    var invoice = creditMemos.GetItem<ARInvoice>();
-                    var tran = creditMemos.GetItem<ARTran>();
+                    var comm = (TALMETIACommission)result;
+                    var invoice = result.GetItem<ARInvoice>();
+                    var tran = result.GetItem<ARTran>();
                     SetCommissionValues(comm, invoice, tran);
                 }
             }
@@ -269,13 +270,13 @@ namespace AdvancedCommission.CW.Graphs
 
         private void UpdateCommissionsStatus(TALMETIACommission validStatusCommission)
         {
-            if (validStatusCommission.Status == "D")
+            if (validStatusCommission.Status == TALMETIACommissionCalculationStatusAttribute.Draft)
             {
                 return;
             }
 
             var commission = (TALMETIACommission)Commissions.Cache.CreateCopy(Commissions.Cache.GetOriginal(validStatusCommission));
-            commission.Status = "R";
+            commission.Status = TALMETIACommissionCalculationStatusAttribute.ReadyForPayment;
             commission.Selected = validStatusCommission.Selected;
 
             Commissions.Update(commission);
@@ -320,8 +321,8 @@ namespace AdvancedCommission.CW.Graphs
 
         private static List<TALMETIACommission> GetValidCommissions(List<TALMETIACommission> commissions) => commissions
             .Where(commission =>
-                commission.Status == "F" ||
-                commission.Status == "A")
+                commission.Status == TALMETIACommissionCalculationStatusAttribute.Accrued ||
+                commission.Status == TALMETIACommissionCalculationStatusAttribute.Approved)
             .ToList();
 
         private TALMETIACommission GetSelectedOneItem()

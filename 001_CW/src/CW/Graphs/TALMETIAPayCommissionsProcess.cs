@@ -3,6 +3,7 @@ using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CR.CacheExtensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using PX.Data;
 using PX.Objects.AP;
 using PX.Objects.AR;
@@ -25,7 +26,7 @@ namespace AdvancedCommission.CW.Graphs
         {
             ApSetupRow = APSetupView.Current;
 
-            this.FilterByThisCommissionStatus = new List<string>(1) { "R" };
+            this.FilterByThisCommissionStatus = new List<string>(1) { TALMETIACommissionCalculationStatusAttribute.ReadyForPayment };
 
             Commissions.SetProcessDelegate(PayCommissions);
         }
@@ -73,32 +74,31 @@ namespace AdvancedCommission.CW.Graphs
         }
         private void ProcessCommissions(List<TALMETIACommission> commissions)
         {
-            var graph = this;
-            var apSetup = graph.ApSetupRow;
+            var apSetup = ApSetupRow;
             var grPostDraw = CreateInstance<TALMETIACommissionPostDraws>();
-            var errorLog = CreateAPBillForExternalVendors(graph, apSetup, GetBillingCommissions(graph, commissions), commissions);
-            bool retVal;
+            var errorLog = CreateAPBillForExternalVendors(this, apSetup, GetBillingCommissions(this, commissions), commissions);
+            bool canBeProcessed;
             var thereIsAnyFailedCommissions = false;
             var errorMsg = "";
 
             foreach (var commission in commissions)
             {
-                retVal = true;
+                canBeProcessed = true;
                 // Find Failed Bacthes and verify if the commission on proccess is not one of it.
                 if (errorLog != null)
-                    foreach (var item in errorLog.FailedCommissions)
+                    foreach (var failedGroup in errorLog.FailedCommissions)
                     {
-                        if (item.Value.Find(c => c.CommissionId == commission.CommissionId) != null)
+                        if (failedGroup.Value.Find(c => c.CommissionId == commission.CommissionId) != null)
                         {
-                            retVal = false;
+                            canBeProcessed = false;
                             thereIsAnyFailedCommissions = true;
-                            errorMsg = errorLog.ErrorLog[item.Key];
+                            errorMsg = errorLog.ErrorLog[failedGroup.Key];
                             break;
                         }
                     }
-                if (retVal)
+                if (canBeProcessed)
                 {
-                    graph.PerformCommissionCalculation(grPostDraw, commission);
+                    PerformCommissionCalculation(grPostDraw, commission);
                     PXProcessing.SetInfo(commissions.IndexOf(commission), "Commission processed successfully");
                 }
                 else
@@ -130,7 +130,7 @@ namespace AdvancedCommission.CW.Graphs
                 {
                     try
                     {
-                        ProccessCommissionGroup(graph, apSetup, group, commissions);
+                        ProcessCommissionGroup(graph, apSetup, group, commissions);
                         ts.Complete();
 					}
 					catch (PXOuterException ex)
@@ -141,10 +141,10 @@ namespace AdvancedCommission.CW.Graphs
                         errorLog.ErrorLog.Add(group.Key, $"{ex.Message}{(string.IsNullOrEmpty(fieldsErrorMsg) ? string.Empty : $" Inner Errors: {fieldsErrorMsg}")}");
                         ts.Dispose();
                     }
-                    catch (Exception exo)
+                    catch (Exception ex)
                     {
                         errorLog.FailedCommissions.Add(group.Key, group.ToList());
-                        errorLog.ErrorLog.Add(group.Key, exo.Message);
+                        errorLog.ErrorLog.Add(group.Key, ex.Message);
                         ts.Dispose();
                     }
                 }
@@ -158,7 +158,7 @@ namespace AdvancedCommission.CW.Graphs
         /// <param name="apSetup"></param>
         /// <param name="group"></param>
         /// <param name="commissions"></param>
-        private static void ProccessCommissionGroup(PXGraph graph, APSetup apSetup, IGrouping<int?, TALMETIACommission> group, List<TALMETIACommission> commissions)
+        private static void ProcessCommissionGroup(PXGraph graph, APSetup apSetup, IGrouping<int?, TALMETIACommission> group, List<TALMETIACommission> commissions)
         {
             var salesRepRow = PX.Objects.AR.SalesPerson.PK.Find(graph, group.Key);
             if (salesRepRow == null)
@@ -170,9 +170,9 @@ namespace AdvancedCommission.CW.Graphs
                 return;
 
             //Divide the commissions in groups by type
-            var totalinvoices = group.Where(x => (x.CommissionType == "C" || x.CommissionType == "D") && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
-            var totaladr = group.Where(x => x.CommissionType == "A" && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
-            var totalinvoicesneg = group.Where(x => (x.CommissionType == "C" || x.CommissionType == "D") && x.AmountToPay < decimal.Zero).Sum(y => y.AmountToPay);
+            var totalinvoices = group.Where(x => (x.CommissionType == TALMETIACommissionTypeAttribute.Commission || x.CommissionType == TALMETIACommissionTypeAttribute.Draw) && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
+            var totaladr = group.Where(x => x.CommissionType == TALMETIACommissionTypeAttribute.Adjustment && x.AmountToPay >= decimal.Zero).Sum(y => y.AmountToPay);
+            var totalinvoicesneg = group.Where(x => (x.CommissionType == TALMETIACommissionTypeAttribute.Commission || x.CommissionType == TALMETIACommissionTypeAttribute.Draw) && x.AmountToPay < decimal.Zero).Sum(y => y.AmountToPay);
             bool allToAdr = false;
 
             if ((totalinvoices + totalinvoicesneg + totaladr) < 0)
@@ -183,14 +183,14 @@ namespace AdvancedCommission.CW.Graphs
             List<TALMETIACommission> invoices = new List<TALMETIACommission>(), ADRs = new List<TALMETIACommission>();
             foreach (var commission in group.ToList())
             {
-                if (commission.CommissionType == "C" || commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Commission || commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                     if (allToAdr == true && commission.AmountToPay < 0)
                         ADRs.Add(commission);
                     else
                         invoices.Add(commission);
                 }
-                else if (commission.CommissionType == "A")
+                else if (commission.CommissionType == TALMETIACommissionTypeAttribute.Adjustment)
                 {
                     if (commission.AmountToPay < 0)
                         ADRs.Add(commission);
@@ -340,13 +340,13 @@ namespace AdvancedCommission.CW.Graphs
         #region Process Commisions
         private void PerformCommissionCalculation(TALMETIACommissionPostDraws grPostDraw, TALMETIACommission commission)
         {
-            if (commission.Status == "R")
+            if (commission.Status == TALMETIACommissionCalculationStatusAttribute.ReadyForPayment)
             {
                 commission.PayDate = DateTime.Now;  //Set Pay date = processing date
-                commission.Status = "P";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Paid;
                 Commissions.Update(commission);
 
-                if (commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                     grPostDraw.Clear();
                     grPostDraw.PostDraw(commission);

@@ -3,6 +3,7 @@
 using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.Common.Utils;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.PR.CacheExtensions;
 using PX.Data;
 using PX.Data.BQL;
@@ -28,31 +29,31 @@ namespace AdvancedCommission.CW.Graphs
       if (!TALMETIAUtils.IsTheLicenseValid(this))
         throw new PXException("No valid Advance Comission license key was found, please correct.");
 
-      this.FilterByThisCommissionStatus = new List<string>() { "A", "F", "R" };
+      this.FilterByThisCommissionStatus = new List<string>() { TALMETIACommissionCalculationStatusAttribute.Approved, TALMETIACommissionCalculationStatusAttribute.Accrued, TALMETIACommissionCalculationStatusAttribute.ReadyForPayment };
 
       this.Commissions.SetProcessDelegate(delegate (List<TALMETIACommission> commissions)
       {
-        if (((PXSelectBase<TALMETIACalculateCommissionFilter>)this.Filter).Current?.ProcessAction == "N")
+        if (this.Filter.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
         {
-          if (((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayGroupID == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollType == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.EarningTypeCD == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayPeriodID == null
-            || ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.CommissionDate == null)
+          if (this.Filter.Current?.PayGroupID == null
+            || this.Filter.Current?.PayrollType == null
+            || this.Filter.Current?.EarningTypeCD == null
+            || this.Filter.Current?.PayPeriodID == null
+            || this.Filter.Current?.CommissionDate == null)
             throw new PXException("Please provide all required payroll fields for processing.");
         }
-        else if(((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollBatchNbr == null)
+        else if(this.Filter.Current?.PayrollBatchNbr == null)
           throw new PXException("Please provide all required payroll fields for processing.");
 
         var graphPRPayBatchEntry = PXGraph.CreateInstance<PRPayBatchEntry>();
         var graphPostDraw = PXGraph.CreateInstance<TALMETIACommissionPostDraws>();
 
-        if (((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.ProcessAction == "N")
-          GeneratePRBatchDocument(graphPRPayBatchEntry, ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current);
+        if (this.Filter.Current?.ProcessAction == TALMETIAProcessActionAttribute.NewBatch)
+          GeneratePRBatchDocument(graphPRPayBatchEntry, this.Filter.Current);
         else
-          graphPRPayBatchEntry.Document.Current = PXSelectBase<PRBatch, PXViewOf<PRBatch>.BasedOn<SelectFromBase<PRBatch, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<PRBatch.batchNbr, IBqlString>.IsEqual<Current<TALMETIACalculateCommissionFilter.payrollBatchNbr>>>>.Config>.SelectSingleBound((PXGraph) this, new object[1]
+          graphPRPayBatchEntry.Document.Current = PXSelectBase<PRBatch, PXViewOf<PRBatch>.BasedOn<SelectFromBase<PRBatch, TypeArrayOf<IFbqlJoin>.Empty>.Where<BqlOperand<PRBatch.batchNbr, IBqlString>.IsEqual<Current<TALMETIACalculateCommissionFilter.payrollBatchNbr>>>>.Config>.SelectSingleBound(this, new object[1]
           {
-            (object) ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current?.PayrollBatchNbr
+            this.Filter.Current?.PayrollBatchNbr
           });
 
         this.UploadCommissionsToPRBatch(commissions, graphPRPayBatchEntry, graphPostDraw);
@@ -85,7 +86,7 @@ namespace AdvancedCommission.CW.Graphs
 
       args.Cache.RaiseExceptionHandling<TALMETIACalculateCommissionFilter.processAction>(args.Row, null, isPayrollEnabled ? null : new PXSetPropertyException(args.Row, "Payroll integration is not enabled on the Commissions Preferences, please enable it if you want to use this screen."));
 
-      var isProcessNew = args.Row.ProcessAction == "N";
+      var isProcessNew = args.Row.ProcessAction == TALMETIAProcessActionAttribute.NewBatch;
 
       PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.payrollType>(args.Cache, isProcessNew);
       PXUIFieldAttribute.SetRequired<TALMETIACalculateCommissionFilter.payGroupID>(args.Cache, isProcessNew);
@@ -161,22 +162,22 @@ namespace AdvancedCommission.CW.Graphs
 
       int? graphEmployeeId;
       decimal? sumAmountToPay;
-      foreach (var groups in commissions.GroupBy(x => new { x.SalesPersonId, x.ProjectId, x.TaskId }))
+      foreach (var group in commissions.GroupBy(x => new { x.SalesPersonId, x.ProjectId, x.TaskId }))
       {
-        sumAmountToPay = groups.Sum(x => x.AmountToPay);
+        sumAmountToPay = group.Sum(x => x.AmountToPay);
         if (sumAmountToPay < 0)
           continue;
 
-        graphEmployeeId = GetSPLinkedEmployee(groups.Key.SalesPersonId, relatedEmployeeList);
+        graphEmployeeId = GetSPLinkedEmployee(group.Key.SalesPersonId, relatedEmployeeList);
 
         var insertedEarningRow = new PREarningDetail
         {
           EmployeeID = graphEmployeeId,
-          TypeCD = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.EarningTypeCD,
-          Date = ((PXSelectBase<TALMETIACalculateCommissionFilter>) this.Filter).Current.CommissionDate,
+          TypeCD = this.Filter.Current.EarningTypeCD,
+          Date = this.Filter.Current.CommissionDate,
           Amount = sumAmountToPay,
-          ProjectID = groups.Key.ProjectId,
-          ProjectTaskID = groups.Key.TaskId,
+          ProjectID = group.Key.ProjectId,
+          ProjectTaskID = group.Key.TaskId,
         };
 
         AddPayrollBatchEmployeeIfNotExists(graphEmployeeId, graphPRPayBatchEntry);
@@ -185,7 +186,7 @@ namespace AdvancedCommission.CW.Graphs
 
         var insertedEarningExt = graphPRPayBatchEntry.EarningDetails.Cache.GetExtension<CWACPREarningDetailExt>(insertedEarningRow);
         if (insertedEarningExt is not null)
-          insertedEarningExt.UsrTALMETIACommissionID = groups.First().CommissionId;
+          insertedEarningExt.UsrTALMETIACommissionID = group.First().CommissionId;
 
         graphPRPayBatchEntry.EarningDetails.Update(insertedEarningRow);
       }
@@ -203,18 +204,18 @@ namespace AdvancedCommission.CW.Graphs
             var earningExt = graphPRPayBatchEntry.EarningDetails.Cache.GetExtension<CWACPREarningDetailExt>(earningRow);
             if (earningExt is not null && earningExt.UsrTALMETIACommissionID is int)
             {
-              insertedEarningList.Add(new EarningDetailCommission { CommissionId = earningExt.UsrTALMETIACommissionID, earningRecordID = earningRow.RecordID });
+              insertedEarningList.Add(new EarningDetailCommission { CommissionId = earningExt.UsrTALMETIACommissionID, EarningRecordID = earningRow.RecordID });
               var comm = commissions.FirstOrDefault(row => row.CommissionId == earningExt.UsrTALMETIACommissionID);
               foreach (var commission in commissions.Where(x => comm != null && x.SalesPersonId == comm.SalesPersonId && x.ProjectId == comm.ProjectId && x.TaskId == comm.TaskId && x.PayrollBatchNbr == null && x.PayrollEarningDetailID == null).ToList())
               {
-                insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, earningRecordID = earningRow.RecordID });
+                insertedEarningList.Add(new EarningDetailCommission { CommissionId = commission.CommissionId, EarningRecordID = earningRow.RecordID });
                 commission.PayrollEarningDetailID = earningRow.RecordID;
                 commission.PayrollBatchNbr = earningRow.BatchNbr;
-                commission.Status = "P";
+                commission.Status = TALMETIACommissionCalculationStatusAttribute.Paid;
                 commission.PayDate = DateTime.Now;
                 this.Commissions.Update(commission);
 
-                if (commission.CommissionType == "D")
+                if (commission.CommissionType == TALMETIACommissionTypeAttribute.Draw)
                 {
                   graphPostDraw.Clear(PXClearOption.PreserveTimeStamp);
                   graphPostDraw.PostDraw(commission);
@@ -244,7 +245,7 @@ namespace AdvancedCommission.CW.Graphs
 
         if (ex.Row is PREarningDetail earningDetailRow)
         {
-          var earningDetailCommission = insertedEarningList.FirstOrDefault(row => row.earningRecordID == earningDetailRow.RecordID);
+          var earningDetailCommission = insertedEarningList.FirstOrDefault(row => row.EarningRecordID == earningDetailRow.RecordID);
           if (earningDetailCommission is not null)
           {
             var commission = commissions.FirstOrDefault(row => row.CommissionId == earningDetailCommission.CommissionId);
@@ -325,7 +326,7 @@ namespace AdvancedCommission.CW.Graphs
     private PRBatch GeneratePRBatchDocument(PRPayBatchEntry graphPRPayBatchEntry, TALMETIACalculateCommissionFilter filter)
     {
       PRBatch newPrBatch = graphPRPayBatchEntry.Document.Insert();
-      newPrBatch = (PRBatch)graphPRPayBatchEntry.Document.Cache.CreateCopy((object)newPrBatch);
+      newPrBatch = (PRBatch)graphPRPayBatchEntry.Document.Cache.CreateCopy(newPrBatch);
 
       newPrBatch.PayrollType = filter.PayrollType;
       newPrBatch.PayGroupID = filter.PayGroupID;
@@ -345,7 +346,7 @@ namespace AdvancedCommission.CW.Graphs
     private class EarningDetailCommission
     {
       public int? CommissionId { get; set; }
-      public int? earningRecordID { get; set; }
+      public int? EarningRecordID { get; set; }
     }
   }
 }
