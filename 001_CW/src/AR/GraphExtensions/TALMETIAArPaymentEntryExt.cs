@@ -30,13 +30,12 @@ namespace AdvancedCommission.AR.GraphExtensions
             {
                 if ((bool)doc.Hold == false)
                 {
-                    var list2 = list;
                     var reg = cache.Update(doc);
                     if (reg == null)
                     {
                         reg = doc;
                     }
-                    list2.Add(reg as ARRegister);
+                    list.Add(reg as ARRegister);
                 }
             }
 
