@@ -28,7 +28,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 					{
 						newList.Add(doc);
 					}
-					ARDocumentRelease.ReleaseDoc(newList, true, (List<Batch>)null, TALMETIAAfterDocRelease);
+					ARDocumentRelease.ReleaseDoc(newList, true, null, TALMETIAAfterDocRelease);
 
 				});
 		}
