@@ -58,9 +58,9 @@ namespace AdvancedCommission.AR.GraphExtensions
 				{
 					foreach (TALMETIACommission comm in comms.Where(x => x.InvoiceDocumentType == doc.DocType && x.InvoiceReferenceNumber == doc.RefNbr).ToList())
 					{
-						if (comm.CommissionType == "C" && comm.Status != "D")
+						if (comm.CommissionType == TALMETIACommissionTypeAttribute.Commission && comm.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 						{
-							comm.Status = "F";
+							comm.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
 							graph.Caches[typeof(TALMETIACommission)].PersistUpdated(comm);
 						}
 					}
@@ -69,9 +69,9 @@ namespace AdvancedCommission.AR.GraphExtensions
 
 					foreach (TALMETIACommission comm in comms1)
 					{
-						if (comm.CommissionType == "C" && comm.Status != "D")
+						if (comm.CommissionType == TALMETIACommissionTypeAttribute.Commission && comm.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 						{
-							comm.Status = "F";
+							comm.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
 							graph.Caches[typeof(TALMETIACommission)].PersistUpdated(comm);
 						}
 					}

@@ -1,6 +1,7 @@
 using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.CR.CacheExtensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Validators;
 using AdvancedCommission.CW.Validators.Interfaces;
 using PX.Data;
@@ -301,7 +302,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                             && com.InvoiceLineNumber == arTran.LineNbr)
                         .ToList();
 
-                    PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTran).UsrTALMETIAAreCommissionsProcessed = commissionDataList.Any(com => com.Status != "C");
+                    PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTran).UsrTALMETIAAreCommissionsProcessed = commissionDataList.Any(com => com.Status != TALMETIACommissionCalculationStatusAttribute.Calculated);
                 }
             }
         }

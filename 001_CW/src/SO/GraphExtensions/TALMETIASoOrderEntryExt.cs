@@ -6,6 +6,7 @@ using PX.Data.BQL;
 using PX.Data.BQL.Fluent;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Validators.Interfaces;
 using AdvancedCommission.SO.CacheExtensions;
 using AdvancedCommission.PM.CacheExtensions;
@@ -400,9 +401,9 @@ namespace AdvancedCommission.SO.GraphExtensions
 
                 var rowExt = row.GetExtension<CWACSOLineExt>();
 
-                rowExt.UsrTALMETIAAreCommissionsProcessed = commissions.Any(com => com.Status != "C");
+                rowExt.UsrTALMETIAAreCommissionsProcessed = commissions.Any(com => com.Status != TALMETIACommissionCalculationStatusAttribute.Calculated);
 
-                rowExt.UsrTALMETIAAreCommissionsCalculated = commissions.Any(com => com.Status == "C");
+                rowExt.UsrTALMETIAAreCommissionsCalculated = commissions.Any(com => com.Status == TALMETIACommissionCalculationStatusAttribute.Calculated);
             };
         }
 
@@ -621,7 +622,7 @@ namespace AdvancedCommission.SO.GraphExtensions
                                        .Where(com => com.SoOrderNbr == soLineRow.OrderNbr
                                        && com.LineOrderType == soLineRow.OrderType
                                        && com.LineNbr == soLineRow.LineNbr
-                                       && com.Status == "C")
+                                       && com.Status == TALMETIACommissionCalculationStatusAttribute.Calculated)
                                        .ToList();
                     
                     var commissionCache = new PXCache<TALMETIACommission>(Base);
