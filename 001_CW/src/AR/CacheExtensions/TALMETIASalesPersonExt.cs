@@ -26,7 +26,7 @@ namespace AdvancedCommission.AR.CacheExtensions
         #region UsrTALMETIARole
         [TALMETIASalesPersonRole]
         [PXDBString(1, IsUnicode = true)]
-        [PXDefault("S", PersistingCheck = PXPersistingCheck.Nothing)]
+        [PXDefault(TALMETIASalesPersonRoleAttribute.SalesPerson, PersistingCheck = PXPersistingCheck.Nothing)]
         [PXUIField(DisplayName = "Role", Visibility = PXUIVisibility.SelectorVisible)]
         public string UsrTALMETIARole { get; set; }
         public abstract class usrTALMETIARole : BqlString.Field<usrTALMETIARole> { }

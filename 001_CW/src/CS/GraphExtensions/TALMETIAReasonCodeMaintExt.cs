@@ -1,3 +1,4 @@
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using AdvancedCommission.CS.CacheExtensions;
 using AdvancedCommission.CS.Descriptor.Attributes;
 using AdvancedCommission.CW.DAC;
@@ -35,7 +36,7 @@ namespace AdvancedCommission.CS.GraphExtensions
 				return;
 			}
 
-			if (reasonCode.Usage.IsIn("M", "J"))
+			if (reasonCode.Usage.IsIn(ReasonCodeConstants.CommissionUsage, ReasonCodeConstants.CommissionAdjustmentUsage))
 			{
 				HideNotCommissionsFields(reasonCode);
 				EnableDeleteButton(reasonCode);
@@ -67,7 +68,7 @@ namespace AdvancedCommission.CS.GraphExtensions
 			var row = args.Row as ReasonCode;
 
 			if (row != null 
-				&& row.Usage.IsIn("M", "J"))
+				&& row.Usage.IsIn(ReasonCodeConstants.CommissionUsage, ReasonCodeConstants.CommissionAdjustmentUsage))
 			{
 				PXDefaultAttribute.SetPersistingCheck<ReasonCode.accountID>(cache, row, PXPersistingCheck.Nothing);
 				PXDefaultAttribute.SetPersistingCheck<ReasonCode.subID>(cache, row, PXPersistingCheck.Nothing);
@@ -110,7 +111,7 @@ namespace AdvancedCommission.CS.GraphExtensions
 
 		private bool IsDefaultReasonCode(string reasonCodeId)
 		{
-			return reasonCodeId.IsIn("COMM", "COMMADJ");
+			return reasonCodeId.IsIn(ReasonCodeConstants.Commission, ReasonCodeConstants.CommissionAdjustment);
 		}
 
 		private IEnumerable<TALMETIACommission> GetCommissionsByReasonCodeId(string reasonCodeId)

@@ -1,3 +1,4 @@
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using PX.Objects.CS;
 using System;
 
@@ -8,8 +9,8 @@ namespace AdvancedCommission.CS.Descriptor.Attributes
 		public TALMETIAReasonCodeUsagesAttribute()
 		{
 			Array.Resize(ref _AllowedValues, _AllowedValues.Length + 2);
-			_AllowedValues[_AllowedValues.Length - 1] = "J";
-			_AllowedValues[_AllowedValues.Length - 2] = "M";
+			_AllowedValues[_AllowedValues.Length - 1] = ReasonCodeConstants.CommissionAdjustmentUsage;
+			_AllowedValues[_AllowedValues.Length - 2] = ReasonCodeConstants.CommissionUsage;
 
 			Array.Resize(ref _AllowedLabels, _AllowedLabels.Length + 2);
 			_AllowedLabels[_AllowedLabels.Length - 1] = "Commission Adjustment";
