@@ -30,9 +30,9 @@ namespace AdvancedCommission.PM.GraphExtensions {
             TALMETIAArTranExt artranExt = artran?.GetExtension<TALMETIAArTranExt>();
             if(artranExt != null)
             {
-                CWACPMRecurringItemExt recuringItemExt = GetRecurringItem(artran.ProjectID, artran.TaskID, artran.InventoryID)?.GetExtension<CWACPMRecurringItemExt>();
+                CWACPMRecurringItemExt recurringItemExt = GetRecurringItem(artran.ProjectID, artran.TaskID, artran.InventoryID)?.GetExtension<CWACPMRecurringItemExt>();
 
-                artranExt.UsrTALMETIAActualCost = recuringItemExt?.UsrTALMETIAActualCost ?? 0;
+                artranExt.UsrTALMETIAActualCost = recurringItemExt?.UsrTALMETIAActualCost ?? 0;
                 Base.InvoiceEntry.Transactions.Update(artran);
             }
 
@@ -48,8 +48,8 @@ namespace AdvancedCommission.PM.GraphExtensions {
 
             if (pmProformaLineExt != null)
             {
-                CWACPMRecurringItemExt recuringItemExt = GetRecurringItem(pmProformaLine.ProjectID, pmProformaLine.TaskID, pmProformaLine.InventoryID)?.GetExtension<CWACPMRecurringItemExt>();
-                pmProformaLineExt.UsrTALMETIAActualCost = recuringItemExt?.UsrTALMETIAActualCost ?? 0;
+                CWACPMRecurringItemExt recurringItemExt = GetRecurringItem(pmProformaLine.ProjectID, pmProformaLine.TaskID, pmProformaLine.InventoryID)?.GetExtension<CWACPMRecurringItemExt>();
+                pmProformaLineExt.UsrTALMETIAActualCost = recurringItemExt?.UsrTALMETIAActualCost ?? 0;
 
                 if (tran.GetType() == typeof(PMProformaProgressLine))
                 {
