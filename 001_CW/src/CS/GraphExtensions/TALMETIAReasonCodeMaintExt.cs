@@ -93,20 +93,20 @@ namespace AdvancedCommission.CS.GraphExtensions
 		{
 			var reasonCodeExt = reasonCode.GetExtension<TALMETIAReasonCodeExt>();
 			var isDefaultReasonCode = IsDefaultReasonCode(reasonCode.ReasonCodeID);
-			bool commissionUseInCommission = reasonCodeExt.UsrTALMETIAUseInCommission.GetValueOrDefault();
-			bool needEnableDeletetion = !isDefaultReasonCode && !commissionUseInCommission;
+			bool usedInCommission = reasonCodeExt.UsrTALMETIAUseInCommission.GetValueOrDefault();
+			bool needEnableDeletion = !isDefaultReasonCode && !usedInCommission;
 
-			Base.Delete.SetEnabled(needEnableDeletetion);
+			Base.Delete.SetEnabled(needEnableDeletion);
 		}
 
 		private void EnableFields(ReasonCode reasonCode)
 		{
 			var reasonCodeExt = reasonCode.GetExtension<TALMETIAReasonCodeExt>();
 			var isDefaultReasonCode = IsDefaultReasonCode(reasonCode.ReasonCodeID);
-			bool commissionUseInCommission = reasonCodeExt.UsrTALMETIAUseInCommission.GetValueOrDefault();
-			bool needEnableDeletetion = !isDefaultReasonCode && !commissionUseInCommission;
+			bool usedInCommission = reasonCodeExt.UsrTALMETIAUseInCommission.GetValueOrDefault();
+			bool needEnableFields = !isDefaultReasonCode && !usedInCommission;
 
-			PXUIFieldAttribute.SetEnabled(Base.reasoncode.Cache, Base.reasoncode.Current, needEnableDeletetion);
+			PXUIFieldAttribute.SetEnabled(Base.reasoncode.Cache, Base.reasoncode.Current, needEnableFields);
 		}
 
 		private bool IsDefaultReasonCode(string reasonCodeId)
