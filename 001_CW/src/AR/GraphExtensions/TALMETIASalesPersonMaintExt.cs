@@ -98,12 +98,12 @@ namespace AdvancedCommission.AR.GraphExtensions
 
             if (this.TALMETIASetup.Current != null && !this.duplicated)
             {
-                TALMETIASalesPersonExt row = args.Cache.GetExtension<TALMETIASalesPersonExt>(args.Row);
+                TALMETIASalesPersonExt rowExt = args.Cache.GetExtension<TALMETIASalesPersonExt>(args.Row);
                 args.Cache.RaiseExceptionHandling<TALMETIASalesPersonExt.usrTALMETIAEmployeeID>(
                     args.Row,
-                    row?.UsrTALMETIAEmployeeID,
+                    rowExt?.UsrTALMETIAEmployeeID,
                     this.GetEmployeeException(this.TALMETIASetup.Current.EnablePayrollIntegration,
-                                              row?.UsrTALMETIAEmployeeID));
+                                              rowExt?.UsrTALMETIAEmployeeID));
             }
 
             PXUIFieldAttribute.SetVisible<TALMETIASalesPersonExt.usrTALMETIAEmployeeID>(args.Cache, args.Row, this.TALMETIASetup.Current != null && this.TALMETIASetup.Current.EnablePayrollIntegration == true);
@@ -129,8 +129,8 @@ namespace AdvancedCommission.AR.GraphExtensions
                 {
                     this.duplicated = true;
                     EPEmployee employee = salesPerson;
-                    SalesPerson salessalesPerson = salesPerson;
-                    var returnString = string.Format("Employee: {0} is already linked to Salesperson: {1}", employee.AcctName, salessalesPerson.Descr);
+                    SalesPerson linkedSalesPerson = salesPerson;
+                    var returnString = string.Format("Employee: {0} is already linked to Salesperson: {1}", employee.AcctName, linkedSalesPerson.Descr);
 
                     args.NewValue = employee.AcctCD;
                     throw new PXSetPropertyException(args.Row as SalesPerson, returnString, PXErrorLevel.Error);
