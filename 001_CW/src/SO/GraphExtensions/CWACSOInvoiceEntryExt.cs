@@ -45,12 +45,12 @@ namespace AdvancedCommission.SO.GraphExtensions
                 var existingSplits = Base.Views["TALMETIAInvoiceCommissionSplits"].SelectMulti().RowCast<TALMETIADefaultDocumentCommissionSplit>();
                 if (existingSplits.Where(x => x.SalesPersonId == split.SalesPersonId).Count() <= 0)
                 {
-                    var defaultSplit = existingSplits.Where(x => x.IsDefault == true);
+                    var defaultSplits = existingSplits.Where(x => x.IsDefault == true);
                     TALMETIADefaultDocumentCommissionSplit newSplit = new TALMETIADefaultDocumentCommissionSplit
                     {
                         SalesPersonId = split.SalesPersonId,
                         SplitPercentage = split.SplitPercentage,
-                        IsDefault = defaultSplit.Count() == 0 ? split.IsDefault : false,
+                        IsDefault = defaultSplits.Count() == 0 ? split.IsDefault : false,
                         DollarAmt = split.DollarAmt,
                         RefNoteId = invoice.NoteID
                     };

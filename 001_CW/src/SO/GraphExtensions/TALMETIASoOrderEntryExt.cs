@@ -430,9 +430,9 @@ namespace AdvancedCommission.SO.GraphExtensions
                 return;
             }
 
-            var customerSplitExtension = Base.Document.Cache.GetExtension<CWACSOOrderExt>(Base.Document.Current);
+            var orderExt = Base.Document.Cache.GetExtension<CWACSOOrderExt>(Base.Document.Current);
 
-            if (customerSplitExtension != null && customerSplitExtension.UsrTALMETIAInsertDefaultSplits == false)
+            if (orderExt != null && orderExt.UsrTALMETIAInsertDefaultSplits == false)
             {
                 return;
             }
@@ -508,14 +508,14 @@ namespace AdvancedCommission.SO.GraphExtensions
                         detailTotal = Base.Document.Current?.CuryLineTotal
                     }));
 
-            CWACSOLineExt cwXRow = row.GetExtension<CWACSOLineExt>();
+            CWACSOLineExt soLineExt = row.GetExtension<CWACSOLineExt>();
 
             args.Cache.RaiseExceptionHandling<CWACSOLineExt.usrTALMETIASplitPercentageTotal>(row,
-                cwXRow?.UsrTALMETIASplitPercentageTotal,
+                soLineExt?.UsrTALMETIASplitPercentageTotal,
                 TALMETIASetup.Current.RequireSplitTotal100.GetValueOrDefault()
                     ? TALMETIACommissionSplitHelper.GetTotalSplitPCTExceptionForTransaction(
                         row,
-                        cwXRow?.UsrTALMETIASplitPercentageTotal)
+                        soLineExt?.UsrTALMETIASplitPercentageTotal)
                     : null);
         }
 
@@ -806,7 +806,7 @@ namespace AdvancedCommission.SO.GraphExtensions
             baseMethod(sourceOrder, copyFilter);
 
             //Copy Default commission splits
-            foreach (SOOrder sOOrder in Base.Document.Cache.Inserted)
+            foreach (SOOrder soOrder in Base.Document.Cache.Inserted)
             {
                 foreach (PXResult<TALMETIADefaultDocumentCommissionSplit> results
                             in PXSelect<TALMETIADefaultDocumentCommissionSplit,
@@ -818,7 +818,7 @@ namespace AdvancedCommission.SO.GraphExtensions
                     TALMETIADefaultDocumentCommissionSplit newCopySplit = new TALMETIADefaultDocumentCommissionSplit
                     {
                         SalesPersonId = origSplit.SalesPersonId,
-                        RefNoteId = sOOrder.NoteID,
+                        RefNoteId = soOrder.NoteID,
                         Type = origSplit.Type,
                         SplitPercentage = origSplit.SplitPercentage,
                         IsDefault = origSplit.IsDefault,
@@ -831,7 +831,7 @@ namespace AdvancedCommission.SO.GraphExtensions
             }
 
             //Copy split details (if any)
-            foreach (SOLine sOLine in Base.Transactions.Cache.Inserted)
+            foreach (SOLine soLine in Base.Transactions.Cache.Inserted)
             {
                 foreach (PXResult<TALMETIACommissionSplit> results
                             in PXSelectJoin<TALMETIACommissionSplit,
@@ -840,14 +840,14 @@ namespace AdvancedCommission.SO.GraphExtensions
                                 Where<SOLine.orderType, Equal<Required<SOLine.orderType>>,
                                     And<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>,
                                     And<SOLine.lineNbr, Equal<Required<SOLine.lineNbr>>>>>>
-                        .Select(Base, sOLine.OrigOrderType, sOLine.OrigOrderNbr, sOLine.OrigLineNbr))
+                        .Select(Base, soLine.OrigOrderType, soLine.OrigOrderNbr, soLine.OrigLineNbr))
                 {
                     TALMETIACommissionSplit origSplit = (TALMETIACommissionSplit)results;
 
                     TALMETIACommissionSplit newCopySplit = new TALMETIACommissionSplit
                     {
                         SalesPersonId = origSplit.SalesPersonId,
-                        RefNoteId = sOLine.NoteID,
+                        RefNoteId = soLine.NoteID,
                         RefNoteIDConfigured = true,
                         Type = origSplit.Type,
                         SplitPercentage = origSplit.SplitPercentage,
