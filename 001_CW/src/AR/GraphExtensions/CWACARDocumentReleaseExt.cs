@@ -65,9 +65,9 @@ namespace AdvancedCommission.AR.GraphExtensions
 						}
 					}
 
-					List<TALMETIACommission> comms1 = comms.Where(x => x.InvoiceReferenceNumber == null).ToList();
+					List<TALMETIACommission> commsWithoutInvoice = comms.Where(x => x.InvoiceReferenceNumber == null).ToList();
 
-					foreach (TALMETIACommission comm in comms1)
+					foreach (TALMETIACommission comm in commsWithoutInvoice)
 					{
 						if (comm.CommissionType == TALMETIACommissionTypeAttribute.Commission && comm.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 						{
@@ -75,7 +75,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 							graph.Caches[typeof(TALMETIACommission)].PersistUpdated(comm);
 						}
 					}
-					graph.Caches[typeof(TALMETIACommission)].UpdateAll(comms1);
+					graph.Caches[typeof(TALMETIACommission)].UpdateAll(commsWithoutInvoice);
 				}
 			}
 		}

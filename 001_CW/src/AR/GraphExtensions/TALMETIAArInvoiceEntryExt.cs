@@ -316,8 +316,8 @@ namespace AdvancedCommission.AR.GraphExtensions
             var row = args.Row;
             if (row != null && ShouldProcessByProjectTask(row))
             {
-                PMTask isTaskCommissionable = GetTask(row);
-                row.GetExtension<TALMETIAArTranExt>().UsrTALMETIAIsCommissionable = isTaskCommissionable != null ? true : false;
+                PMTask commissionableTask = GetTask(row);
+                row.GetExtension<TALMETIAArTranExt>().UsrTALMETIAIsCommissionable = commissionableTask != null ? true : false;
             }
 
             var arTranRow = args.Row;
