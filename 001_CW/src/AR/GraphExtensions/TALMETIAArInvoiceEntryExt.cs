@@ -455,7 +455,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             decimal pctMax = totalCommissionSplitPct;
             decimal? pctSum = TALMETIACommissionSplits.SelectMain().Sum(s => s.SplitPercentage);
 
-            var value = pctSum != null ? (decimal?)(pctMax - pctSum) : null;
+            var value = pctSum != null ? pctMax - pctSum : null;
 
             if ((pctSum ?? 0m) > pctMax)
             {
@@ -481,7 +481,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             decimal pctMax = totalCommissionSplitPct;
             decimal? pctSum = TALMETIAInvoiceCommissionSplits.SelectMain().Sum(s => s.SplitPercentage);
 
-            var value = pctSum != null ? (decimal?)(pctMax - pctSum) : null;
+            var value = pctSum != null ? pctMax - pctSum : null;
 
             if ((pctSum ?? 0m) > pctMax)
             {
