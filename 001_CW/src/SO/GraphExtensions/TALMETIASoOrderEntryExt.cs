@@ -808,12 +808,12 @@ namespace AdvancedCommission.SO.GraphExtensions
             //Copy Default commission splits
             foreach (SOOrder soOrder in Base.Document.Cache.Inserted)
             {
-                foreach (PXResult<TALMETIADefaultDocumentCommissionSplit> results
+                foreach (PXResult<TALMETIADefaultDocumentCommissionSplit> result
                             in PXSelect<TALMETIADefaultDocumentCommissionSplit,
                                 Where<TALMETIADefaultDocumentCommissionSplit.refNoteId,
                                 Equal<Required<TALMETIADefaultDocumentCommissionSplit.refNoteId>>>>.Select(Base, sourceOrder.NoteID))
                 {
-                    TALMETIADefaultDocumentCommissionSplit origSplit = (TALMETIADefaultDocumentCommissionSplit)results;
+                    TALMETIADefaultDocumentCommissionSplit origSplit = result;
 
                     TALMETIADefaultDocumentCommissionSplit newCopySplit = new TALMETIADefaultDocumentCommissionSplit
                     {
@@ -833,7 +833,7 @@ namespace AdvancedCommission.SO.GraphExtensions
             //Copy split details (if any)
             foreach (SOLine soLine in Base.Transactions.Cache.Inserted)
             {
-                foreach (PXResult<TALMETIACommissionSplit> results
+                foreach (PXResult<TALMETIACommissionSplit> result
                             in PXSelectJoin<TALMETIACommissionSplit,
                                 InnerJoin<SOLine,
                                     On<SOLine.noteID,Equal<TALMETIACommissionSplit.refNoteId>>>,
@@ -842,7 +842,7 @@ namespace AdvancedCommission.SO.GraphExtensions
                                     And<SOLine.lineNbr, Equal<Required<SOLine.lineNbr>>>>>>
                         .Select(Base, soLine.OrigOrderType, soLine.OrigOrderNbr, soLine.OrigLineNbr))
                 {
-                    TALMETIACommissionSplit origSplit = (TALMETIACommissionSplit)results;
+                    TALMETIACommissionSplit origSplit = result;
 
                     TALMETIACommissionSplit newCopySplit = new TALMETIACommissionSplit
                     {
