@@ -324,11 +324,10 @@ namespace AdvancedCommission.AR.GraphExtensions
             if (arTranRow != null)
             {
                 var arTranRowExt = arTranRow.GetExtension<TALMETIAArTranExt>();
-                var arTranColumnExt = PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTranRow);
 
                 //disable editing on processed sales commissions
                 PXUIFieldAttribute.SetEnabled(args.Cache, arTranRow,
-                    arTranColumnExt.UsrTALMETIAAreCommissionsProcessed != true);
+                    arTranRowExt.UsrTALMETIAAreCommissionsProcessed != true);
                 PXUIFieldAttribute
                     .SetEnabled<TALMETIAArTranExt.usrTALMETIAAreCommissionsProcessed>(args.Cache, null, false);
 
