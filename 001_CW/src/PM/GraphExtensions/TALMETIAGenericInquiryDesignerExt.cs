@@ -70,8 +70,7 @@ namespace AdvancedCommission.PM.GraphExtensions
 			}
 
 
-			var graph = this.Base;
-			var tables = graph.Tables.Select().FirstTableItems;
+			var tables = this.Base.Tables.Select().FirstTableItems;
 			if (!tables.Any(x => x.Name == typeof(TALMETIASalesPersonCommissionPlan).FullName) ||
 			   !tables.Any(x => x.Name == typeof(TALMETIACommissionSplit).FullName) ||
 				(!tables.Any(x => x.Name == typeof(ARTran).FullName) &&
