@@ -28,7 +28,7 @@ namespace AdvancedCommission.AR.GraphExtensions
 					{
 						newList.Add(doc);
 					}
-					ARDocumentRelease.ReleaseDoc(newList, true, (List<Batch>)null, TALMETIAAfterDocRelease);
+					ARDocumentRelease.ReleaseDoc(newList, true, null, TALMETIAAfterDocRelease);
 
 				});
 		}
@@ -58,24 +58,24 @@ namespace AdvancedCommission.AR.GraphExtensions
 				{
 					foreach (TALMETIACommission comm in comms.Where(x => x.InvoiceDocumentType == doc.DocType && x.InvoiceReferenceNumber == doc.RefNbr).ToList())
 					{
-						if (comm.CommissionType == "C" && comm.Status != "D")
+						if (comm.CommissionType == TALMETIACommissionTypeAttribute.Commission && comm.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 						{
-							comm.Status = "F";
+							comm.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
 							graph.Caches[typeof(TALMETIACommission)].PersistUpdated(comm);
 						}
 					}
 
-					List<TALMETIACommission> comms1 = comms.Where(x => x.InvoiceReferenceNumber == null).ToList();
+					List<TALMETIACommission> commsWithoutInvoice = comms.Where(x => x.InvoiceReferenceNumber == null).ToList();
 
-					foreach (TALMETIACommission comm in comms1)
+					foreach (TALMETIACommission comm in commsWithoutInvoice)
 					{
-						if (comm.CommissionType == "C" && comm.Status != "D")
+						if (comm.CommissionType == TALMETIACommissionTypeAttribute.Commission && comm.Status != TALMETIACommissionCalculationStatusAttribute.Draft)
 						{
-							comm.Status = "F";
+							comm.Status = TALMETIACommissionCalculationStatusAttribute.Accrued;
 							graph.Caches[typeof(TALMETIACommission)].PersistUpdated(comm);
 						}
 					}
-					graph.Caches[typeof(TALMETIACommission)].UpdateAll(comms1);
+					graph.Caches[typeof(TALMETIACommission)].UpdateAll(commsWithoutInvoice);
 				}
 			}
 		}

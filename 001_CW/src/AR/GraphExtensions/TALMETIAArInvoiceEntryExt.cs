@@ -1,6 +1,7 @@
 using AdvancedCommission.AR.CacheExtensions;
 using AdvancedCommission.CR.CacheExtensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Validators;
 using AdvancedCommission.CW.Validators.Interfaces;
 using PX.Data;
@@ -301,7 +302,7 @@ namespace AdvancedCommission.AR.GraphExtensions
                             && com.InvoiceLineNumber == arTran.LineNbr)
                         .ToList();
 
-                    PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTran).UsrTALMETIAAreCommissionsProcessed = commissionDataList.Any(com => com.Status != "C");
+                    PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTran).UsrTALMETIAAreCommissionsProcessed = commissionDataList.Any(com => com.Status != TALMETIACommissionCalculationStatusAttribute.Calculated);
                 }
             }
         }
@@ -315,19 +316,18 @@ namespace AdvancedCommission.AR.GraphExtensions
             var row = args.Row;
             if (row != null && ShouldProcessByProjectTask(row))
             {
-                PMTask isTaskCommissionable = GetTask(row);
-                row.GetExtension<TALMETIAArTranExt>().UsrTALMETIAIsCommissionable = isTaskCommissionable != null ? true : false;
+                PMTask commissionableTask = GetTask(row);
+                row.GetExtension<TALMETIAArTranExt>().UsrTALMETIAIsCommissionable = commissionableTask != null ? true : false;
             }
 
             var arTranRow = args.Row;
             if (arTranRow != null)
             {
                 var arTranRowExt = arTranRow.GetExtension<TALMETIAArTranExt>();
-                var arTranColumnExt = PXCache<ARTran>.GetExtension<TALMETIAArTranExt>(arTranRow);
 
                 //disable editing on processed sales commissions
                 PXUIFieldAttribute.SetEnabled(args.Cache, arTranRow,
-                    arTranColumnExt.UsrTALMETIAAreCommissionsProcessed != true);
+                    arTranRowExt.UsrTALMETIAAreCommissionsProcessed != true);
                 PXUIFieldAttribute
                     .SetEnabled<TALMETIAArTranExt.usrTALMETIAAreCommissionsProcessed>(args.Cache, null, false);
 
@@ -454,7 +454,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             decimal pctMax = totalCommissionSplitPct;
             decimal? pctSum = TALMETIACommissionSplits.SelectMain().Sum(s => s.SplitPercentage);
 
-            var value = pctSum != null ? (decimal?)(pctMax - pctSum) : null;
+            var value = pctSum != null ? pctMax - pctSum : null;
 
             if ((pctSum ?? 0m) > pctMax)
             {
@@ -480,7 +480,7 @@ namespace AdvancedCommission.AR.GraphExtensions
             decimal pctMax = totalCommissionSplitPct;
             decimal? pctSum = TALMETIAInvoiceCommissionSplits.SelectMain().Sum(s => s.SplitPercentage);
 
-            var value = pctSum != null ? (decimal?)(pctMax - pctSum) : null;
+            var value = pctSum != null ? pctMax - pctSum : null;
 
             if ((pctSum ?? 0m) > pctMax)
             {

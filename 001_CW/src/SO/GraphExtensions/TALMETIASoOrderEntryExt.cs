@@ -6,6 +6,7 @@ using PX.Data.BQL;
 using PX.Data.BQL.Fluent;
 using AdvancedCommission.Common.Extensions;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Validators.Interfaces;
 using AdvancedCommission.SO.CacheExtensions;
 using AdvancedCommission.PM.CacheExtensions;
@@ -400,9 +401,9 @@ namespace AdvancedCommission.SO.GraphExtensions
 
                 var rowExt = row.GetExtension<CWACSOLineExt>();
 
-                rowExt.UsrTALMETIAAreCommissionsProcessed = commissions.Any(com => com.Status != "C");
+                rowExt.UsrTALMETIAAreCommissionsProcessed = commissions.Any(com => com.Status != TALMETIACommissionCalculationStatusAttribute.Calculated);
 
-                rowExt.UsrTALMETIAAreCommissionsCalculated = commissions.Any(com => com.Status == "C");
+                rowExt.UsrTALMETIAAreCommissionsCalculated = commissions.Any(com => com.Status == TALMETIACommissionCalculationStatusAttribute.Calculated);
             };
         }
 
@@ -429,9 +430,9 @@ namespace AdvancedCommission.SO.GraphExtensions
                 return;
             }
 
-            var customerSplitExtension = Base.Document.Cache.GetExtension<CWACSOOrderExt>(Base.Document.Current);
+            var orderExt = Base.Document.Cache.GetExtension<CWACSOOrderExt>(Base.Document.Current);
 
-            if (customerSplitExtension != null && customerSplitExtension.UsrTALMETIAInsertDefaultSplits == false)
+            if (orderExt != null && orderExt.UsrTALMETIAInsertDefaultSplits == false)
             {
                 return;
             }
@@ -507,14 +508,14 @@ namespace AdvancedCommission.SO.GraphExtensions
                         detailTotal = Base.Document.Current?.CuryLineTotal
                     }));
 
-            CWACSOLineExt cwXRow = row.GetExtension<CWACSOLineExt>();
+            CWACSOLineExt soLineExt = row.GetExtension<CWACSOLineExt>();
 
             args.Cache.RaiseExceptionHandling<CWACSOLineExt.usrTALMETIASplitPercentageTotal>(row,
-                cwXRow?.UsrTALMETIASplitPercentageTotal,
+                soLineExt?.UsrTALMETIASplitPercentageTotal,
                 TALMETIASetup.Current.RequireSplitTotal100.GetValueOrDefault()
                     ? TALMETIACommissionSplitHelper.GetTotalSplitPCTExceptionForTransaction(
                         row,
-                        cwXRow?.UsrTALMETIASplitPercentageTotal)
+                        soLineExt?.UsrTALMETIASplitPercentageTotal)
                     : null);
         }
 
@@ -621,7 +622,7 @@ namespace AdvancedCommission.SO.GraphExtensions
                                        .Where(com => com.SoOrderNbr == soLineRow.OrderNbr
                                        && com.LineOrderType == soLineRow.OrderType
                                        && com.LineNbr == soLineRow.LineNbr
-                                       && com.Status == "C")
+                                       && com.Status == TALMETIACommissionCalculationStatusAttribute.Calculated)
                                        .ToList();
                     
                     var commissionCache = new PXCache<TALMETIACommission>(Base);
@@ -805,19 +806,19 @@ namespace AdvancedCommission.SO.GraphExtensions
             baseMethod(sourceOrder, copyFilter);
 
             //Copy Default commission splits
-            foreach (SOOrder sOOrder in Base.Document.Cache.Inserted)
+            foreach (SOOrder soOrder in Base.Document.Cache.Inserted)
             {
-                foreach (PXResult<TALMETIADefaultDocumentCommissionSplit> results
+                foreach (PXResult<TALMETIADefaultDocumentCommissionSplit> result
                             in PXSelect<TALMETIADefaultDocumentCommissionSplit,
                                 Where<TALMETIADefaultDocumentCommissionSplit.refNoteId,
                                 Equal<Required<TALMETIADefaultDocumentCommissionSplit.refNoteId>>>>.Select(Base, sourceOrder.NoteID))
                 {
-                    TALMETIADefaultDocumentCommissionSplit origSplit = (TALMETIADefaultDocumentCommissionSplit)results;
+                    TALMETIADefaultDocumentCommissionSplit origSplit = result;
 
                     TALMETIADefaultDocumentCommissionSplit newCopySplit = new TALMETIADefaultDocumentCommissionSplit
                     {
                         SalesPersonId = origSplit.SalesPersonId,
-                        RefNoteId = sOOrder.NoteID,
+                        RefNoteId = soOrder.NoteID,
                         Type = origSplit.Type,
                         SplitPercentage = origSplit.SplitPercentage,
                         IsDefault = origSplit.IsDefault,
@@ -830,23 +831,23 @@ namespace AdvancedCommission.SO.GraphExtensions
             }
 
             //Copy split details (if any)
-            foreach (SOLine sOLine in Base.Transactions.Cache.Inserted)
+            foreach (SOLine soLine in Base.Transactions.Cache.Inserted)
             {
-                foreach (PXResult<TALMETIACommissionSplit> results
+                foreach (PXResult<TALMETIACommissionSplit> result
                             in PXSelectJoin<TALMETIACommissionSplit,
                                 InnerJoin<SOLine,
                                     On<SOLine.noteID,Equal<TALMETIACommissionSplit.refNoteId>>>,
                                 Where<SOLine.orderType, Equal<Required<SOLine.orderType>>,
                                     And<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>,
                                     And<SOLine.lineNbr, Equal<Required<SOLine.lineNbr>>>>>>
-                        .Select(Base, sOLine.OrigOrderType, sOLine.OrigOrderNbr, sOLine.OrigLineNbr))
+                        .Select(Base, soLine.OrigOrderType, soLine.OrigOrderNbr, soLine.OrigLineNbr))
                 {
-                    TALMETIACommissionSplit origSplit = (TALMETIACommissionSplit)results;
+                    TALMETIACommissionSplit origSplit = result;
 
                     TALMETIACommissionSplit newCopySplit = new TALMETIACommissionSplit
                     {
                         SalesPersonId = origSplit.SalesPersonId,
-                        RefNoteId = sOLine.NoteID,
+                        RefNoteId = soLine.NoteID,
                         RefNoteIDConfigured = true,
                         Type = origSplit.Type,
                         SplitPercentage = origSplit.SplitPercentage,
