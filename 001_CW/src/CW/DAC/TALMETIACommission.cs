@@ -121,7 +121,7 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
 
     [TALMETIACommissionCalculationStatus]
     [PXDefault(
-        "C",
+        TALMETIACommissionCalculationStatusAttribute.Calculated,
         PersistingCheck = PXPersistingCheck.Null)]
     [PXDBString(1, IsFixed = true)]
     [PXUIField(DisplayName = "Commission Status", Visibility = PXUIVisibility.SelectorVisible)]
@@ -148,7 +148,7 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
     public bool? Selected { get; set; }
 
     [TALMETIACommissionType]
-    [PXDefault("C", PersistingCheck = PXPersistingCheck.Null)]
+    [PXDefault(TALMETIACommissionTypeAttribute.Commission, PersistingCheck = PXPersistingCheck.Null)]
     [PXDBString(1, IsFixed = true)]
     [PXUIField(DisplayName = "Commission Type", Visibility = PXUIVisibility.SelectorVisible)]
     public virtual string CommissionType { get; set; }
