@@ -4,6 +4,7 @@ namespace AdvancedCommission.CW.DAC;
 using System;
 using System.Collections.Generic;
 using AdvancedCommission.AR.CacheExtensions;
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Graphs;
 using PX.Common;
@@ -158,14 +159,14 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
     public virtual decimal? Threshold { get; set; }
 
     [PXDBString(20, IsUnicode = true)]
-    [PXDefault("COMMADJ")]
+    [PXDefault(ReasonCodeConstants.CommissionAdjustment)]
     [PXUIField(DisplayName = "Reason Code", Visibility = PXUIVisibility.SelectorVisible)]
     [TALMETIACommissionReasonCodeType]
     public virtual string ReasonCode { get; set; }
 
     [PXDBString(60, IsUnicode = true)]
     [PXDefault(
-        "Commission Adjustment",
+        ReasonCodeConstants.CommissionAdjustmentDescription,
         PersistingCheck = PXPersistingCheck.Nothing)]
     [PXUIField(DisplayName = "Reason Code Description")]
     public virtual string Description { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using PX.Data;
 using PX.Data.BQL;
 using PX.Data.BQL.Fluent;
@@ -50,7 +51,7 @@ namespace AdvancedCommission.CW.DAC
 		#region CommissionNumberingSequence
 		#region CommissionPlanNumberingId
 		[PXDBString(10, IsUnicode = true)]
-		[PXDefault("COMMISSPLN")]
+		[PXDefault(NumberingSequenceConstants.CommissionPlanNumberingId)]
 		[PXUIField(DisplayName = "Commission Plan Numbering Sequence", Visibility = PXUIVisibility.Visible)]
 		[PXSelector(typeof(Numbering.numberingID), DescriptionField = typeof(Numbering.descr))]
 		public virtual string CommissionPlanNumberingId { get; set; }
@@ -58,7 +59,7 @@ namespace AdvancedCommission.CW.DAC
 		#endregion
 		#region CommissionRuleNumberingId
 		[PXDBString(10, IsUnicode = true)]
-		[PXDefault("COMMISSRUL")]
+		[PXDefault(NumberingSequenceConstants.CommissionRuleNumberingId)]
 		[PXUIField(DisplayName = "Rules Numbering Sequence", Visibility = PXUIVisibility.Visible)]
 		[PXSelector(typeof(Numbering.numberingID), DescriptionField = typeof(Numbering.descr))]
 		public virtual string CommissionRuleNumberingId { get; set; }
@@ -66,7 +67,7 @@ namespace AdvancedCommission.CW.DAC
 		#endregion
 		#region CommissionNumberingId
 		[PXDBString(10, IsUnicode = true)]
-		[PXDefault("COMM")]
+		[PXDefault(NumberingSequenceConstants.CommissionNumberingId)]
 		[PXUIField(DisplayName = "Commission Numbering Sequence", Visibility = PXUIVisibility.Visible)]
 		[PXSelector(typeof(Numbering.numberingID), DescriptionField = typeof(Numbering.descr))]
 		public virtual string CommissionNumberingId { get; set; }
