@@ -85,7 +85,7 @@ namespace AdvancedCommission.CW.DAC
 
         // Is Advance
         [PXDBBool]
-        [PXDefault((object)false, PersistingCheck = PXPersistingCheck.Nothing)]
+        [PXDefault(false, PersistingCheck = PXPersistingCheck.Nothing)]
         [PXUIField(DisplayName = "Is Advance", Enabled = false)]
         public bool? IsAdvance { get; set; }
         public abstract class isAdvance : PX.Data.BQL.BqlBool.Field<isAdvance> { }
