@@ -105,7 +105,7 @@ namespace AdvancedCommission.CW.DAC
 		public void RowInserting(PXCache cache, PXRowInsertingEventArgs e)
 		{
 			Type parentType = cache.Graph.Views.Values.Where(v => v.GetItemType() == typeof(TALMETIACommissionSplit))
-				.SelectMany(v => Args(v.BqlSelect.GetType()))
+				.SelectMany(v => TypeAndGenericArguments(v.BqlSelect.GetType()))
 				.Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Current<>))
 				.Select(t => t.GetGenericArguments()[0])
 				.FirstOrDefault(f => string.Equals(f.Name, "noteID", StringComparison.OrdinalIgnoreCase))?.DeclaringType;
@@ -117,6 +117,6 @@ namespace AdvancedCommission.CW.DAC
 			split.RefNoteIDConfigured = true;
 		}
 
-		private static IEnumerable<Type> Args(Type t) => new[] { t }.Concat(t.IsGenericType ? t.GetGenericArguments().SelectMany(Args) : Enumerable.Empty<Type>());
+		private static IEnumerable<Type> TypeAndGenericArguments(Type t) => new[] { t }.Concat(t.IsGenericType ? t.GetGenericArguments().SelectMany(TypeAndGenericArguments) : Enumerable.Empty<Type>());
 	}
 }
