@@ -4,6 +4,7 @@ namespace AdvancedCommission.CW.DAC;
 using System;
 using System.Collections.Generic;
 using AdvancedCommission.AR.CacheExtensions;
+using AdvancedCommission.Common.Constants.InitializableConstants;
 using AdvancedCommission.CW.Descriptor.Attributes;
 using AdvancedCommission.CW.Graphs;
 using PX.Common;
@@ -121,7 +122,7 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
 
     [TALMETIACommissionCalculationStatus]
     [PXDefault(
-        "C",
+        TALMETIACommissionCalculationStatusAttribute.Calculated,
         PersistingCheck = PXPersistingCheck.Null)]
     [PXDBString(1, IsFixed = true)]
     [PXUIField(DisplayName = "Commission Status", Visibility = PXUIVisibility.SelectorVisible)]
@@ -148,7 +149,7 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
     public bool? Selected { get; set; }
 
     [TALMETIACommissionType]
-    [PXDefault("C", PersistingCheck = PXPersistingCheck.Null)]
+    [PXDefault(TALMETIACommissionTypeAttribute.Commission, PersistingCheck = PXPersistingCheck.Null)]
     [PXDBString(1, IsFixed = true)]
     [PXUIField(DisplayName = "Commission Type", Visibility = PXUIVisibility.SelectorVisible)]
     public virtual string CommissionType { get; set; }
@@ -158,14 +159,14 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
     public virtual decimal? Threshold { get; set; }
 
     [PXDBString(20, IsUnicode = true)]
-    [PXDefault("COMMADJ")]
+    [PXDefault(ReasonCodeConstants.CommissionAdjustment)]
     [PXUIField(DisplayName = "Reason Code", Visibility = PXUIVisibility.SelectorVisible)]
     [TALMETIACommissionReasonCodeType]
     public virtual string ReasonCode { get; set; }
 
     [PXDBString(60, IsUnicode = true)]
     [PXDefault(
-        "Commission Adjustment",
+        ReasonCodeConstants.CommissionAdjustmentDescription,
         PersistingCheck = PXPersistingCheck.Nothing)]
     [PXUIField(DisplayName = "Reason Code Description")]
     public virtual string Description { get; set; }
