@@ -288,7 +288,7 @@ namespace AdvancedCommission.CW.Graphs
 
                 if(salesPersonPlans != null)
                 {
-                    plans = plans.Where(plan => isTheSalesPersonInPlan(plan.CommissionPlanId, salesPersonPlans));
+                    plans = plans.Where(plan => IsTheSalesPersonInPlan(plan.CommissionPlanId, salesPersonPlans));
 
                     //Set the filter salesperson to active salesperson in plan.
                     foreach (var plan in plans)
@@ -308,7 +308,7 @@ namespace AdvancedCommission.CW.Graphs
             return plans;
         }
 
-        private static bool isTheSalesPersonInPlan(int? commissionPlanId, PXResultset<TALMETIASalesPersonCommissionPlan> salesPersonPlans)
+        private static bool IsTheSalesPersonInPlan(int? commissionPlanId, PXResultset<TALMETIASalesPersonCommissionPlan> salesPersonPlans)
         {
             foreach (PXResult<TALMETIASalesPersonCommissionPlan> salesPersonPlan in salesPersonPlans)
             {

@@ -25,7 +25,7 @@ namespace AdvancedCommission.SO.GraphExtensions
     {
         #region Delegates
 
-        public delegate void Delegate(SOOrder sourceOrder, CopyParamFilter copyFilter);
+        public delegate void CopyOrderProcDelegate(SOOrder sourceOrder, CopyParamFilter copyFilter);
 
         public delegate void PersistDelegate();
 
@@ -801,7 +801,7 @@ namespace AdvancedCommission.SO.GraphExtensions
         /// <param name="sourceOrder"></param>
         /// <param name="copyFilter"></param>
         [PXOverride]
-        public virtual void CopyOrderProc(SOOrder sourceOrder, CopyParamFilter copyFilter, Delegate baseMethod)
+        public virtual void CopyOrderProc(SOOrder sourceOrder, CopyParamFilter copyFilter, CopyOrderProcDelegate baseMethod)
         {
             baseMethod(sourceOrder, copyFilter);
 
