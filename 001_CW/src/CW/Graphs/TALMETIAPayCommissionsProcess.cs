@@ -117,13 +117,13 @@ namespace AdvancedCommission.CW.Graphs
         /// </summary>
         /// <param name="graph"></param>
         /// <param name="commissions"></param>
-        private static TALMETIACommissionProccesLog CreateAPBillForExternalVendors(PXGraph graph, APSetup apSetup, List<TALMETIACommission> billingCommissions, List<TALMETIACommission> commissions)
+        private static TALMETIACommissionProcessLog CreateAPBillForExternalVendors(PXGraph graph, APSetup apSetup, List<TALMETIACommission> billingCommissions, List<TALMETIACommission> commissions)
         {
             if (billingCommissions.Count == 0) return null;
 
             var commissionPerSalesPersonGroup = billingCommissions.GroupBy(commission => commission.SalesPersonId);
 
-            var errorLog = new TALMETIACommissionProccesLog();
+            var errorLog = new TALMETIACommissionProcessLog();
             foreach (var group in commissionPerSalesPersonGroup)
             {
                 using (var ts = new PXTransactionScope())

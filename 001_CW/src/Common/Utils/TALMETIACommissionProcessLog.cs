@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace AdvancedCommission.Common.Utils
 {
-	internal class TALMETIACommissionProccesLog
+	internal class TALMETIACommissionProcessLog
 	{
 		public Dictionary<int?, List<TALMETIACommission>> FailedCommissions { get; set; }
 		public Dictionary<int?, string> ErrorLog { get; set; }
-		public TALMETIACommissionProccesLog()
+		public TALMETIACommissionProcessLog()
 		{
 			FailedCommissions = new Dictionary<int?, List<TALMETIACommission>>();
 			ErrorLog = new Dictionary<int?, string>();
