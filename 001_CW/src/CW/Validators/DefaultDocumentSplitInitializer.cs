@@ -27,25 +27,25 @@ namespace AdvancedCommission.CW.Validators
         public void InitCustomerLocationFieldUpdatedHandler()
         {
             // This updates the LocationID for CommissionSplits when the LocationID field changes at the Document header level
-            Graph.FieldUpdated.AddHandler(PrimaryViewName, CustomerLocationFieldName, CustomerIdFieldUpdatedHandler);
+            Graph.FieldUpdated.AddHandler(PrimaryViewName, CustomerLocationFieldName, CustomerLocationFieldUpdatedHandler);
         }
 
         public void InitSplitTypeFieldDefaultingdHandler()
         {
-            Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "type", SplitTypeFieldDefaultingdHandler);
+            Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "type", SplitTypeFieldDefaultingHandler);
         }
 
         public void InitSplitLocationIDFieldDefaultingdHandler()
         {
-            Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "locationID", SplitLocationIDFieldDefaultingdHandler);
+            Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "locationID", SplitLocationIDFieldDefaultingHandler);
         }
 
         public void InitSplitRowPersistingdHandler()
         {
-            Graph.RowPersisting.AddHandler(DefaultDocumentSplitViewName, SplitRowPersistingdHandler);
+            Graph.RowPersisting.AddHandler(DefaultDocumentSplitViewName, SplitRowPersistingHandler);
         }
 
-        private void SplitRowPersistingdHandler(PXCache sender, PXRowPersistingEventArgs e)
+        private void SplitRowPersistingHandler(PXCache sender, PXRowPersistingEventArgs e)
         {
             if (e.Row == null)
             {
@@ -64,17 +64,17 @@ namespace AdvancedCommission.CW.Validators
             }
         }
 
-        private void SplitLocationIDFieldDefaultingdHandler(PXCache sender, PXFieldDefaultingEventArgs args)
+        private void SplitLocationIDFieldDefaultingHandler(PXCache sender, PXFieldDefaultingEventArgs args)
         {
             args.NewValue = Graph.Views[PrimaryViewName]?.Cache?.Current?.GetPropertyValue<int?>(CustomerLocationFieldName);
         }
 
-        private void SplitTypeFieldDefaultingdHandler(PXCache sender, PXFieldDefaultingEventArgs args)
+        private void SplitTypeFieldDefaultingHandler(PXCache sender, PXFieldDefaultingEventArgs args)
         {
             args.NewValue = PrimaryViewType.FullName;
         }
 
-        private void CustomerIdFieldUpdatedHandler(PXCache sender, PXFieldUpdatedEventArgs args)
+        private void CustomerLocationFieldUpdatedHandler(PXCache sender, PXFieldUpdatedEventArgs args)
         {
             if (args.Row == null)
             {
