@@ -88,28 +88,28 @@ namespace AdvancedCommission.CW.Validators
 
         public void InitCommissionSplits(int customerId, int locationID, Guid? refNoteId, List<TALMETIACommissionSplit> customerSplits = null)
         {
-            List<TALMETIACommissionSplit> customer;
+            List<TALMETIACommissionSplit> splits;
             if (customerSplits == null)
             {
                 var customerNoteId = GetCustomer(customerId)?.NoteID;
-                customer = GetCommissionSplits(customerNoteId).ToList();
+                splits = GetCommissionSplits(customerNoteId).ToList();
             }
             else
             {
 
-                customer = customerSplits;
+                splits = customerSplits;
             }
 
             if (locationID > 0)
             {
-                customer = customer.Where(x => x.LocationID == locationID).ToList();
+                splits = splits.Where(x => x.LocationID == locationID).ToList();
             }
 
-            if (customer.Any())
+            if (splits.Any())
             {
                 DeleteExistingCommissionSplits(refNoteId);
 
-                foreach (var split in customer)
+                foreach (var split in splits)
                 {
                     var copy = (TALMETIACommissionSplit)Graph.Caches[typeof(TALMETIACommissionSplit)].CreateCopy(split);
                     copy.Tstamp = null;

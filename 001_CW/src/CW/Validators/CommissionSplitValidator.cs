@@ -65,7 +65,7 @@ namespace AdvancedCommission.CW.Validators
 
                 if (commissionSplits.Any())
                 {
-                    if (commissionSplits.GroupBy(x => x.LocationID).Any(grouped => grouped.Sum(salesPerson => salesPerson.SplitPercentage) != splittingCheck))
+                    if (commissionSplits.GroupBy(x => x.LocationID).Any(grouped => grouped.Sum(split => split.SplitPercentage) != splittingCheck))
                     {
                         validSplits = false;
                         RaiseDetailLineException(line);
@@ -78,7 +78,7 @@ namespace AdvancedCommission.CW.Validators
 
         protected IEnumerable<TALMETIACommissionSplit> GetCommissionSplits(Guid? refNoteId)
         {
-            return Graph.Select<TALMETIACommissionSplit>().Where(salesPerson => salesPerson.RefNoteId == refNoteId);
+            return Graph.Select<TALMETIACommissionSplit>().Where(split => split.RefNoteId == refNoteId);
         }
 
         private void RaiseDetailLineException(object line)
@@ -86,18 +86,18 @@ namespace AdvancedCommission.CW.Validators
             Graph.Caches[PrimaryCache].RaiseException("LineNbr", line, "Commission Split total for each location must be equal to 100%", null, PXErrorLevel.RowError);
         }
 
-        private static void RaiseTotalMustBe100Exception(TALMETIACommissionSplit splits, PXCache cache)
+        private static void RaiseTotalMustBe100Exception(TALMETIACommissionSplit split, PXCache cache)
         {
             cache.RaiseException<TALMETIACommissionSplit.splitPercentage>(
-                splits, "The total for each location must be equal to 100%",
-                splits.SplitPercentage, PXErrorLevel.Error);
+                split, "The total for each location must be equal to 100%",
+                split.SplitPercentage, PXErrorLevel.Error);
         }
 
-        private static void RaiseNoItemSelectedException(TALMETIACommissionSplit salesPerson, PXCache cache)
+        private static void RaiseNoItemSelectedException(TALMETIACommissionSplit split, PXCache cache)
         {
             cache.RaiseException<TALMETIACommissionSplit.isDefault>(
-                    salesPerson, "One Primary Salesperson must be selected for each location",
-                    salesPerson.IsDefault, PXErrorLevel.Error);
+                    split, "One Primary Salesperson must be selected for each location",
+                    split.IsDefault, PXErrorLevel.Error);
         }
     }
 }

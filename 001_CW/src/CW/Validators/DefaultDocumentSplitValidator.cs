@@ -22,7 +22,7 @@ namespace AdvancedCommission.CW.Validators
             DefaultDocumentSplitViewName = defaultDocumentSplitsViewName;
             CommissionSetup = commissionSetup;
         }
-        public void CheckDefaultCommissionSplits(bool throwExeptionForMultiplePrimary = false)
+        public void CheckDefaultCommissionSplits(bool throwExceptionForMultiplePrimary = false)
         {
             var defaultSplits = Graph.Views[DefaultDocumentSplitViewName].SelectMulti().ToList();
 
@@ -36,7 +36,7 @@ namespace AdvancedCommission.CW.Validators
                     throw new PXException("Please select a Primary Sales Person for the Default Commissions Splits.");
                 }
 
-                if (defaultPrimarySplits.Count() > 1 & throwExeptionForMultiplePrimary)
+                if (defaultPrimarySplits.Count() > 1 & throwExceptionForMultiplePrimary)
                 {
                     //Raise exception to highlight wrong rows
                     foreach (var defaultPrimarySplit in defaultPrimarySplits)
@@ -76,11 +76,11 @@ namespace AdvancedCommission.CW.Validators
             return Graph.Views[DefaultDocumentSplitViewName].SelectMulti().Count() > 0;
         }
 
-        private static void RaiseTotalMustBe100Exception(TALMETIADefaultDocumentCommissionSplit splits, PXCache cache)
+        private static void RaiseTotalMustBe100Exception(TALMETIADefaultDocumentCommissionSplit split, PXCache cache)
         {
             cache.RaiseException<TALMETIADefaultDocumentCommissionSplit.splitPercentage>(
-                splits, "The total for each location must be equal to 100%",
-                splits.SplitPercentage, PXErrorLevel.Error);
+                split, "The total for each location must be equal to 100%",
+                split.SplitPercentage, PXErrorLevel.Error);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace AdvancedCommission.CW.Validators.Interfaces
 	{
 		void InitDefaultDocumentSplitValidator(PXGraph graph, Type primaryViewType, string defaultDocumentSplitsViewName, TALMETIACommissionSetup commissionSetup);
 
-		void CheckDefaultCommissionSplits(bool throwExeptionForMultiplePrimary = false);
+		void CheckDefaultCommissionSplits(bool throwExceptionForMultiplePrimary = false);
 
 		bool ValidateDefaultCommissionSplits(TALMETIADefaultDocumentCommissionSplit[] splits, PXCache cache);
 
