@@ -32,12 +32,12 @@ namespace AdvancedCommission.CW.Processors
 		public IEnumerable<TALMETIACommission> Calculate(TALMETIACommissionPlan plan, IEnumerable<TALMETIASalesPersonCommissionPlan> salesPersons)
 		{
 			return salesPersons
-					.SelectMany(sales => CalculateCommissionsForSalePerson(plan, sales))
+					.SelectMany(sales => CalculateCommissionsForSalesPerson(plan, sales))
 					.Where(commission => commission != null)
 					.ToList();
 		}
 
-		private IEnumerable<TALMETIACommission> CalculateCommissionsForSalePerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
+		private IEnumerable<TALMETIACommission> CalculateCommissionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
 		{
 			List<ARTran> transactions = GetTransactionsForSalesPerson(plan, sales).ToList();
 			List<TALMETIACommissionRule> rules = commissionRuleRepository.GetCommissionRulesByPlan(Graph, plan);

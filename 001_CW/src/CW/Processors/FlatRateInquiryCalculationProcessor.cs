@@ -23,10 +23,10 @@ namespace AdvancedCommission.CW.Processors
 
         public IEnumerable<TALMETIACommission> Calculate(TALMETIACommissionPlan plan, IEnumerable<TALMETIASalesPersonCommissionPlan> salesPersons)
         {
-            return salesPersons.SelectMany(sales => CalculateCommissionsForSalePerson(plan, sales)).Where(commission => commission != null).ToList();
+            return salesPersons.SelectMany(sales => CalculateCommissionsForSalesPerson(plan, sales)).Where(commission => commission != null).ToList();
         }
 
-        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalePerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
+        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
         {
             return commissionRuleRepository.GetCommissionRulesByPlan(this.Graph, plan).SelectMany(rule => CalculateCommissions(plan, sales, rule));
         }

@@ -61,7 +61,7 @@ namespace AdvancedCommission.CW.Processors
         protected decimal? CalculateDynamicValue(GenericResult genericResult, GIResult commissionGiResult, TALMETIACommissionRule rule = null)
         {
             object valueResult = null;
-            var isQta = false;
+            var valueLookupFailed = false;
             if (!commissionGiResult.Field.IsNullOrEmpty() && !commissionGiResult.AggregateFunction.IsNullOrEmpty())
             {
                 valueResult = genericResult.Values[commissionGiResult.ObjectName]
@@ -77,11 +77,11 @@ namespace AdvancedCommission.CW.Processors
                 }
                 catch (InvalidOperationException)
                 {
-                    isQta = true;
+                    valueLookupFailed = true;
                 }
             }
 
-            if (valueResult == null || isQta)
+            if (valueResult == null || valueLookupFailed)
                 throw new PXException("There is an issue with the calculated value of the commission/quota. If you are using a formula for the calculated field please remove any aggregate function in the respective GI of the commission plan.If you are using a standar field for the calculated field please add an aggregate function in the respective GI of the commission plan.");
 
             return rule != null ? GetRuleValue(rule, valueResult) : GetDynamicValue(valueResult);
@@ -169,9 +169,9 @@ namespace AdvancedCommission.CW.Processors
         protected static T ExtractEntityFromInquiryResult<T>(GenericResult genericResult, GIDescription giDescription)
             where T : class
         {
-            var tranTableAlias = giDescription.Tables.SingleOrDefault(x => x.Name == typeof(T).FullName)?.Alias;
+            var tableAlias = giDescription.Tables.SingleOrDefault(x => x.Name == typeof(T).FullName)?.Alias;
 
-            if (!genericResult.Values.TryGetValue(tranTableAlias ?? string.Empty, out var entity))
+            if (!genericResult.Values.TryGetValue(tableAlias ?? string.Empty, out var entity))
                 return null;
 
             return entity as T;

@@ -101,10 +101,10 @@ namespace AdvancedCommission.CW.Processors
                 .Select(fieldName => $"[{entity.Name}.{fieldName}]");
         }
         
-        private static object GetFieldValue(PXCache cache, string field, object result)
+        private static object GetFieldValue(PXCache cache, string field, object row)
         {
             var split = field.Replace("[", string.Empty).Replace("]", string.Empty).Split('.');
-            return cache.GetValueExt(result, split[1]);
+            return cache.GetValueExt(row, split[1]);
         }
     }
 }

@@ -31,11 +31,11 @@ namespace AdvancedCommission.CW.Processors
         public IEnumerable<TALMETIACommission> Calculate(TALMETIACommissionPlan plan, IEnumerable<TALMETIASalesPersonCommissionPlan> salesPersons)
         {
             
-            return salesPersons.SelectMany(sales => CalculateCommissionsForSalePerson(plan, sales))
+            return salesPersons.SelectMany(sales => CalculateCommissionsForSalesPerson(plan, sales))
                 .Where(commission => commission != null).ToList();
         }
 
-        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalePerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
+        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
         {
             var commissionRules = commissionRuleRepository.GetCommissionRulesByPlan(Graph, plan);
             var giDescription = GetInquiryDescription(plan.TargetGi);
@@ -66,13 +66,13 @@ namespace AdvancedCommission.CW.Processors
         {
             var mapResult = GetInquiryResultTable(giDescription, lineNbr);
             var tran = ExtractEntityFromInquiryResult<ARTran>(genericResult, giDescription);
-            var sl = ExtractEntityFromInquiryResult<SOLine>(genericResult, giDescription);
+            var soLine = ExtractEntityFromInquiryResult<SOLine>(genericResult, giDescription);
             var invoice = ExtractEntityFromInquiryResult<ARInvoice>(genericResult, giDescription);
             var order = ExtractEntityFromInquiryResult<SOOrder>(genericResult, giDescription);
             var value = !mapResult.FieldName.IsNullOrEmpty()
                 ? CalculateValue(genericResult, mapResult)
                 : CalculateDynamicValue(genericResult, mapResult);
-            return CreateBucketDetail(value, tran, invoice, sl, order);
+            return CreateBucketDetail(value, tran, invoice, soLine, order);
         }
 
         private TALMETIACommissionPlanBucket InsertCommissionPlanBucket(TALMETIACommissionPlanBucket bucket)
