@@ -1,5 +1,6 @@
 using System;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using System.Collections.Generic;
 using System.Linq;
 using AdvancedCommission.AR.DAC;
@@ -97,7 +98,7 @@ namespace AdvancedCommission.CW.Processors
                 return Array.Empty<TALMETIACommission>();
             }
             
-            return plan.CommissionType == "Q"
+            return plan.CommissionType == TALMETIACommissionPlanCommissionTypeAttribute.Quota
                 ? GetFlatCommission(sales, rule)
                 : GetAccumulationCommissions(plan, sales, rule);
         }
