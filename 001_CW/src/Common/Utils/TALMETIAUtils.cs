@@ -7,6 +7,7 @@ using PX.Objects.AR;
 using AlvinixLicensing;
 
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 
 namespace AdvancedCommission.Common.Utils
 {
@@ -25,8 +26,8 @@ namespace AdvancedCommission.Common.Utils
 			{
 				commissionStatusList = new List<string>(2)
 				{
-					"F",
-					"A"
+					TALMETIACommissionCalculationStatusAttribute.Accrued,
+					TALMETIACommissionCalculationStatusAttribute.Approved
 				};
 			}
 
