@@ -200,7 +200,7 @@ namespace AdvancedCommission.CW.Processors
 			SOLine salesOrderLine = GetSalesOrderLine(tran);
 			TALMETIAArTranExt arExtension = tran?.GetExtension<TALMETIAArTranExt>();
 
-			TALMETIACommission commission = new TALMETIACommission
+			return new TALMETIACommission
 			{
 				SalesPersonId = split.SalesPersonId,
 				CommissionSplitId = split.CommissionSplitId,
@@ -262,8 +262,6 @@ namespace AdvancedCommission.CW.Processors
 				LineInventoryId = salesOrderLine?.InventoryID,
 				LineOrderDate = salesOrderLine?.OrderDate,
 			};
-
-			return commission;
 		}
 
 		private ARInvoice GetInvoice(ARTran tran)

@@ -39,9 +39,8 @@ namespace AdvancedCommission.CW.Processors
 
         private static GIDescription GetInquiryDescription(Guid? targetId)
         {
-            var giDescription = PXGenericInqGrph.Def.FirstOrDefault(x => x.DesignID == targetId) ??
+            return PXGenericInqGrph.Def.FirstOrDefault(x => x.DesignID == targetId) ??
                 throw new PXException("Inquiry could not be found in the System.");
-            return giDescription;
         }
     }
 }

@@ -295,12 +295,11 @@ namespace AdvancedCommission.CW.Processors
 
         private static Dictionary<string, object> GetFilters(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
         {
-            var filters = new Dictionary<string, object>()
+            return new Dictionary<string, object>()
             {
                 {nameof(TALMETIACommissionPlan.CommissionPlanId), plan.CommissionPlanId},
                 {nameof(TALMETIASalesPersonCommissionPlan.SalesPersonId), sales.SalesPersonId}
             };
-            return filters;
         }
 
         private ARAdjust GetAdjust(ARTran tran, ARInvoice invoice)
@@ -344,7 +343,7 @@ namespace AdvancedCommission.CW.Processors
                 taskId = tran?.TaskID;
             }
 
-            var commission = new TALMETIACommission
+            return new TALMETIACommission
             {
                 SalesPersonId = salesPersonId,
                 CommissionSplitId = split?.CommissionSplitId,
@@ -407,16 +406,13 @@ namespace AdvancedCommission.CW.Processors
                 LineInventoryId = salesOrderLine?.InventoryID,
                 LineOrderDate = salesOrderLine?.OrderDate
             };
-
-            return commission;
         }
 
         private decimal? GetFullCommissionAmount(string tranType, decimal? value, decimal? splitPercentage)
         {
             const int negativeValue = -1;
 
-            var multiplyBy100 = value * 100;
-            var fullCommissionAmount = multiplyBy100 / splitPercentage;
+            var fullCommissionAmount = value * 100 / splitPercentage;
 
             return tranType != ARDocType.CreditMemo ? fullCommissionAmount : fullCommissionAmount * negativeValue;
         }
@@ -427,7 +423,7 @@ namespace AdvancedCommission.CW.Processors
             const int negativeValue = -1;
             var actualCost = salesOrderLine?.GetExtension<CWACSOLineExt>().UsrTALMETIAActualCost;
 
-            var commission = new TALMETIACommission
+            return new TALMETIACommission
             {
                 SalesPersonId = salesPersonId,
                 CommissionSplitId = split?.CommissionSplitId,
@@ -473,8 +469,6 @@ namespace AdvancedCommission.CW.Processors
                 LineInventoryId = salesOrderLine?.InventoryID,
                 LineOrderDate = salesOrderLine?.OrderDate
             };
-
-            return commission;
         }
     }
 }

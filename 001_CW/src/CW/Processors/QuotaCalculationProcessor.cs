@@ -86,8 +86,7 @@ namespace AdvancedCommission.CW.Processors
         private TALMETIACommissionPlanBucket UpdateCommissionPlanBucket(TALMETIACommissionPlanBucket bucket, TALMETIACommissionPlanBucket existingPlanBucket)
         {
             existingPlanBucket.Accumulation = bucket.Accumulation;
-            bucket = Graph.CommissionPlanBuckets.Update(existingPlanBucket);
-            return bucket;
+            return Graph.CommissionPlanBuckets.Update(existingPlanBucket);
         }
 
         private IEnumerable<TALMETIACommission> CreateCommissionsForRule(TALMETIACommissionPlan plan, 
@@ -172,7 +171,7 @@ namespace AdvancedCommission.CW.Processors
         private static TALMETIACommissionPlanBucketDetail CreateBucketDetail(decimal? value, ARTran tran, ARInvoice invoice, SOLine soLine, SOOrder soOrder)
         {
             const int crmDebitCreditModifier = -1;
-            var detail = new TALMETIACommissionPlanBucketDetail
+            return new TALMETIACommissionPlanBucketDetail
             {
                 Accumulation = tran?.TranType == ARDocType.CreditMemo ? value * crmDebitCreditModifier : value,
                 InvoiceLineNumber = tran?.LineNbr,
@@ -181,7 +180,6 @@ namespace AdvancedCommission.CW.Processors
                 SoLineNbr = soLine?.LineNbr,
                 SoOrderType = soLine?.OrderType ?? soOrder?.OrderType,
             };
-            return detail;
         }
     }
 }

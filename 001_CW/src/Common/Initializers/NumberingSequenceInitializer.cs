@@ -64,8 +64,7 @@ namespace AdvancedCommission.Common.Initializers
 
 		private bool NeedToInsertNumberingSequence(PXGraph graph, string numberingId)
 		{
-			Numbering numbering = GetNumbering(graph, numberingId);
-			return numbering == null;
+			return GetNumbering(graph, numberingId) == null;
 		}
 
 		public virtual NumberingSequence CreateNumberingSequence(string numberingId, string prefix)

@@ -90,8 +90,7 @@ namespace AdvancedCommission.Common.Modules
 								return -1;
 							}
 
-							int num = string.Compare(a.FullName, b.FullName, StringComparison.InvariantCulture);
-							return num;
+							return string.Compare(a.FullName, b.FullName, StringComparison.InvariantCulture);
 						});
 					};
 				}
