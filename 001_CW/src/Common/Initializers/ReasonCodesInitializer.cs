@@ -9,34 +9,34 @@ namespace AdvancedCommission.Common.Initializers
 {
     public class ReasonCodesInitializer : IReasonCodesInitializer
     {
-        public void InsertReasonCodesIfRequired(string reasonCode, string description, string commissionType) 
+        public void InsertReasonCodesIfRequired(string reasonCode, string description, string usage) 
         {
             var reasonCodeMaint = PXGraph.CreateInstance<ReasonCodeMaint>();
 
-            if (NeedToInsertNumberingSequence(reasonCodeMaint, reasonCode))
+            if (NeedToInsertReasonCode(reasonCodeMaint, reasonCode))
             {
-                this.InsertReasonCode(reasonCodeMaint, reasonCode, description, commissionType);
+                this.InsertReasonCode(reasonCodeMaint, reasonCode, description, usage);
             }
         }
 
-        private void InsertReasonCode(ReasonCodeMaint reasonCodeMaintExt, string reasonCode, string description, string commissionType)
+        private void InsertReasonCode(ReasonCodeMaint reasonCodeMaint, string reasonCode, string description, string usage)
         {
-            var reasonCodes = CreateReasonCode(reasonCode, description, commissionType);
-            reasonCodeMaintExt.reasoncode.Cache.Insert(reasonCodes);
-            reasonCodeMaintExt.Actions.PressSave();
+            var reasonCodeRow = CreateReasonCode(reasonCode, description, usage);
+            reasonCodeMaint.reasoncode.Cache.Insert(reasonCodeRow);
+            reasonCodeMaint.Actions.PressSave();
         }
 
-        private static ReasonCode CreateReasonCode(string reasonCode, string description, string commissionType)
+        private static ReasonCode CreateReasonCode(string reasonCode, string description, string usage)
         {
             return new ReasonCode
             {
                 ReasonCodeID = reasonCode,
                 Descr = description,
-                Usage = commissionType
+                Usage = usage
             };
         }
 
-        private bool NeedToInsertNumberingSequence(PXGraph graph, string reasonCode)
+        private bool NeedToInsertReasonCode(PXGraph graph, string reasonCode)
         {
             return GetReasonCodes(graph, reasonCode) == null;
         }

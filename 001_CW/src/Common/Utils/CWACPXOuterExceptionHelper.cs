@@ -4,13 +4,13 @@ namespace AdvancedCommission.Common.Utils
 {
 	public class CWACPXOuterExceptionHelper
 	{
-		public static string GetFieldsErrorMsg(PXOuterException pxOuterExeception)
+		public static string GetFieldsErrorMsg(PXOuterException pxOuterException)
 		{
 			string msg = string.Empty;
 			int index = 0;
-			foreach (string field in pxOuterExeception.InnerFields)
+			foreach (string field in pxOuterException.InnerFields)
 			{
-				msg = msg + " " + field + ": " + pxOuterExeception.InnerMessages[index];
+				msg = msg + " " + field + ": " + pxOuterException.InnerMessages[index];
 				index++;
 			}
 

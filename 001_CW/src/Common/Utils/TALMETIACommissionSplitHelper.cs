@@ -21,7 +21,7 @@ namespace AdvancedCommission.Common.Utils
 					PXErrorLevel.Error,
 					parameter.tranAmt);
 			}
-			else if (IsTheTranSplitsDollarAmtGraterThanTranAmt(parameter))
+			else if (IsTheTranSplitsDollarAmtGreaterThanTranAmt(parameter))
 			{
 				exception = new PXSetPropertyException(parameter.split,
 					"Commission Split Dollar Amount is greater than the Transaction Amount",
@@ -46,7 +46,7 @@ namespace AdvancedCommission.Common.Utils
 			return exception;
 		}
 
-		private static bool IsTheTranSplitsDollarAmtGraterThanTranAmt(TALMETIACommissionSplitParameter parameter)
+		private static bool IsTheTranSplitsDollarAmtGreaterThanTranAmt(TALMETIACommissionSplitParameter parameter)
 		{
 			var results = parameter.graph.Select<TALMETIACommissionSplit>().ToList()
 				.Where(c => c.RefNoteId == parameter.tranNoteID

@@ -2,6 +2,6 @@ namespace AdvancedCommission.Common.Initializers.Interfaces
 {
 	public interface IReasonCodesInitializer
 	{
-		void InsertReasonCodesIfRequired(string reasonCode, string description, string commissionType);
+		void InsertReasonCodesIfRequired(string reasonCode, string description, string usage);
 	}
 }
