@@ -28,7 +28,7 @@ namespace AdvancedCommission.Expressions.Retrievals
 
             var documents = GetTransactions(row, graph)
                 .Select(
-                    invoice => GetValue(fieldName, attribute, graph, invoice, EntityType))
+                    tran => GetValue(fieldName, attribute, graph, tran, EntityType))
                 .ToList();
 
             return documents.Any()

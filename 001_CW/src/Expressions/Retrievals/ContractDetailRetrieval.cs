@@ -23,7 +23,7 @@ namespace AdvancedCommission.Expressions.Retrievals
 
             var detail = graph
                 .Select<ContractDetail>()
-                .SingleOrDefault(_ => _.ContractDetailID == tranExt.UsrTALMETIAContractDetailId);
+                .SingleOrDefault(contractDetail => contractDetail.ContractDetailID == tranExt.UsrTALMETIAContractDetailId);
 
             if (detail == null) return null;
 

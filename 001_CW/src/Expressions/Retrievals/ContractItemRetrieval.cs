@@ -26,7 +26,7 @@ namespace AdvancedCommission.Expressions.Retrievals
             var details = GetContractDetails(row, graph);
 
             var detailsItems = GetContractItems(graph, details)
-                .Select(detail => GetValue(fieldName, attribute, graph, detail, EntityType))
+                .Select(item => GetValue(fieldName, attribute, graph, item, EntityType))
                 .ToList();
 
             return detailsItems.Any() ? detailsItems : null;

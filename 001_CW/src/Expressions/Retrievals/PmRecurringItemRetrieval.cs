@@ -29,11 +29,11 @@ namespace AdvancedCommission.Expressions.Retrievals
         {
             var graph = PXGraph.CreateInstance<PXGraph>();
             var tasks = GetProjectTasks(row, graph);
-            var recurringItemsItems = GetRecurringItems(graph, tasks)
-                .Select(task => GetValue(fieldName, attribute, graph, task, EntityType))
+            var recurringItems = GetRecurringItems(graph, tasks)
+                .Select(item => GetValue(fieldName, attribute, graph, item, EntityType))
                 .ToList();
 
-            return recurringItemsItems.Any() ? recurringItemsItems : null;
+            return recurringItems.Any() ? recurringItems : null;
         }
         
         private static IEnumerable<PMRecurringItem> GetRecurringItems(PXGraph graph, IEnumerable<PMTask> tasks)
@@ -41,7 +41,7 @@ namespace AdvancedCommission.Expressions.Retrievals
             return new PXSelect<
                 PMRecurringItem,
                 Where<PMRecurringItem.taskID, In<Required<PMRecurringItem.taskID>>>>(graph)
-                .Select(tasks.Select(detail => detail.TaskID).ToArray())
+                .Select(tasks.Select(task => task.TaskID).ToArray())
                 .FirstTableItems;
         }
 
