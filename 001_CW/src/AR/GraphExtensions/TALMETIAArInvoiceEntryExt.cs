@@ -99,9 +99,9 @@ namespace AdvancedCommission.AR.GraphExtensions
             //specific
             DefaultDocumentSplitInitializer.InitDefaultDocumentSplitInitializer(Base, typeof(ARInvoice), nameof(ARInvoiceEntry.Document), nameof(TALMETIAInvoiceCommissionSplits), nameof(ARInvoice.CustomerLocationID));
             DefaultDocumentSplitInitializer.InitCustomerLocationFieldUpdatedHandler();
-            DefaultDocumentSplitInitializer.InitSplitTypeFieldDefaultingdHandler();
-            DefaultDocumentSplitInitializer.InitSplitLocationIDFieldDefaultingdHandler();
-            DefaultDocumentSplitInitializer.InitSplitRowPersistingdHandler();
+            DefaultDocumentSplitInitializer.InitSplitTypeFieldDefaultingHandler();
+            DefaultDocumentSplitInitializer.InitSplitLocationIDFieldDefaultingHandler();
+            DefaultDocumentSplitInitializer.InitSplitRowPersistingHandler();
 
             DefaultDocumentSplitValidator.InitDefaultDocumentSplitValidator(
                 Base, typeof(ARInvoice), nameof(TALMETIAInvoiceCommissionSplits), TALMETIASetup.Current);

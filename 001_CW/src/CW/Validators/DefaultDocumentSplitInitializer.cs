@@ -30,17 +30,17 @@ namespace AdvancedCommission.CW.Validators
             Graph.FieldUpdated.AddHandler(PrimaryViewName, CustomerLocationFieldName, CustomerLocationFieldUpdatedHandler);
         }
 
-        public void InitSplitTypeFieldDefaultingdHandler()
+        public void InitSplitTypeFieldDefaultingHandler()
         {
             Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "type", SplitTypeFieldDefaultingHandler);
         }
 
-        public void InitSplitLocationIDFieldDefaultingdHandler()
+        public void InitSplitLocationIDFieldDefaultingHandler()
         {
             Graph.FieldDefaulting.AddHandler(DefaultDocumentSplitViewName, "locationID", SplitLocationIDFieldDefaultingHandler);
         }
 
-        public void InitSplitRowPersistingdHandler()
+        public void InitSplitRowPersistingHandler()
         {
             Graph.RowPersisting.AddHandler(DefaultDocumentSplitViewName, SplitRowPersistingHandler);
         }

@@ -183,9 +183,9 @@ namespace AdvancedCommission.SO.GraphExtensions
             DefaultDocumentSplitInitializer.InitDefaultDocumentSplitInitializer(Base, typeof(SOOrder), nameof(Base.Document),
                 nameof(TALMETIASalesOrderCommissionSplits), nameof(SOOrder.CustomerLocationID));
             DefaultDocumentSplitInitializer.InitCustomerLocationFieldUpdatedHandler();
-            DefaultDocumentSplitInitializer.InitSplitTypeFieldDefaultingdHandler();
-            DefaultDocumentSplitInitializer.InitSplitLocationIDFieldDefaultingdHandler();
-            DefaultDocumentSplitInitializer.InitSplitRowPersistingdHandler();
+            DefaultDocumentSplitInitializer.InitSplitTypeFieldDefaultingHandler();
+            DefaultDocumentSplitInitializer.InitSplitLocationIDFieldDefaultingHandler();
+            DefaultDocumentSplitInitializer.InitSplitRowPersistingHandler();
 
             DefaultDocumentSplitValidator.InitDefaultDocumentSplitValidator(Base, typeof(SOOrder),
                 nameof(TALMETIASalesOrderCommissionSplits), TALMETIASetup.Current);

@@ -9,10 +9,10 @@ namespace AdvancedCommission.CW.Validators.Interfaces
 
 		void InitCustomerLocationFieldUpdatedHandler();
 
-		void InitSplitTypeFieldDefaultingdHandler();
+		void InitSplitTypeFieldDefaultingHandler();
 
-		void InitSplitLocationIDFieldDefaultingdHandler();
+		void InitSplitLocationIDFieldDefaultingHandler();
 
-		void InitSplitRowPersistingdHandler();
+		void InitSplitRowPersistingHandler();
 	}
 }
