@@ -35,7 +35,7 @@ namespace AdvancedCommission.Common.Utils
 		/// Determines whether the extension can be activated based on project integration settings.
 		/// </summary>
 		/// <returns>True if the extension is enabled and the project module is installed; otherwise, false.</returns>
-		public static bool CanActivExtension()
+		public static bool CanActivateExtension()
 		{
 			if (PXAccess.FeatureInstalled<projectModule>())
 			{

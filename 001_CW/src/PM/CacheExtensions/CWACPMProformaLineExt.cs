@@ -11,7 +11,7 @@ namespace AdvancedCommission.PM.CacheExtensions
 	{
 		public static bool IsActive()
 		{
-			return TALMETIAProjectModuleHelper.CanActivExtension();
+			return TALMETIAProjectModuleHelper.CanActivateExtension();
 		}
 
 		#region UsrTALMETIAActualCost

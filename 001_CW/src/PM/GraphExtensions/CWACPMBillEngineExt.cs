@@ -12,7 +12,7 @@ using PX.Objects.PM;
 namespace AdvancedCommission.PM.GraphExtensions {
     public class CWACPMBillEngineExt : PXGraphExtension<PMBillEngine> {
         public static bool IsActive() {
-            return TALMETIAProjectModuleHelper.CanActivExtension();
+            return TALMETIAProjectModuleHelper.CanActivateExtension();
         }
 
         public delegate ARTran InsertTransactionDelegate(ARTran tran, string subCD, string note, Guid[] files);

@@ -8,7 +8,7 @@ using PX.Objects.PM;
 namespace AdvancedCommission.PM.GraphExtensions {
     public class TALMETIAProformaEntryExt : PXGraphExtension<ProformaEntry> {
         public static bool IsActive() {
-            return TALMETIAProjectModuleHelper.CanActivExtension();
+            return TALMETIAProjectModuleHelper.CanActivateExtension();
         }
 
         public delegate ARTran InsertTransactionDelegate(ARInvoiceEntry invoiceEntry, PMProformaLine line, int mult);

@@ -23,7 +23,7 @@ namespace AdvancedCommission.PM.GraphExtensions
         #region IsActive
         public static bool IsActive()
         {
-            return TALMETIAProjectModuleHelper.CanActivExtension();
+            return TALMETIAProjectModuleHelper.CanActivateExtension();
         }
         #endregion IsActive
 
