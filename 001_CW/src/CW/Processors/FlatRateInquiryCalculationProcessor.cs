@@ -23,10 +23,10 @@ namespace AdvancedCommission.CW.Processors
 
         public IEnumerable<TALMETIACommission> Calculate(TALMETIACommissionPlan plan, IEnumerable<TALMETIASalesPersonCommissionPlan> salesPersons)
         {
-            return salesPersons.SelectMany(sales => CalculateCommissionsForSalePerson(plan, sales)).Where(commission => commission != null).ToList();
+            return salesPersons.SelectMany(sales => CalculateCommissionsForSalesPerson(plan, sales)).Where(commission => commission != null).ToList();
         }
 
-        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalePerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
+        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
         {
             return commissionRuleRepository.GetCommissionRulesByPlan(this.Graph, plan).SelectMany(rule => CalculateCommissions(plan, sales, rule));
         }
@@ -39,9 +39,8 @@ namespace AdvancedCommission.CW.Processors
 
         private static GIDescription GetInquiryDescription(Guid? targetId)
         {
-            var giDescription = PXGenericInqGrph.Def.FirstOrDefault(x => x.DesignID == targetId) ??
+            return PXGenericInqGrph.Def.FirstOrDefault(x => x.DesignID == targetId) ??
                 throw new PXException("Inquiry could not be found in the System.");
-            return giDescription;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using AdvancedCommission.CW.DAC;
+using AdvancedCommission.CW.Descriptor.Attributes;
 using System.Collections.Generic;
 using System.Linq;
 using AdvancedCommission.AR.DAC;
@@ -31,11 +32,11 @@ namespace AdvancedCommission.CW.Processors
         public IEnumerable<TALMETIACommission> Calculate(TALMETIACommissionPlan plan, IEnumerable<TALMETIASalesPersonCommissionPlan> salesPersons)
         {
             
-            return salesPersons.SelectMany(sales => CalculateCommissionsForSalePerson(plan, sales))
+            return salesPersons.SelectMany(sales => CalculateCommissionsForSalesPerson(plan, sales))
                 .Where(commission => commission != null).ToList();
         }
 
-        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalePerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
+        private IEnumerable<TALMETIACommission> CalculateCommissionsForSalesPerson(TALMETIACommissionPlan plan, TALMETIASalesPersonCommissionPlan sales)
         {
             var commissionRules = commissionRuleRepository.GetCommissionRulesByPlan(Graph, plan);
             var giDescription = GetInquiryDescription(plan.TargetGi);
@@ -66,13 +67,13 @@ namespace AdvancedCommission.CW.Processors
         {
             var mapResult = GetInquiryResultTable(giDescription, lineNbr);
             var tran = ExtractEntityFromInquiryResult<ARTran>(genericResult, giDescription);
-            var sl = ExtractEntityFromInquiryResult<SOLine>(genericResult, giDescription);
+            var soLine = ExtractEntityFromInquiryResult<SOLine>(genericResult, giDescription);
             var invoice = ExtractEntityFromInquiryResult<ARInvoice>(genericResult, giDescription);
             var order = ExtractEntityFromInquiryResult<SOOrder>(genericResult, giDescription);
             var value = !mapResult.FieldName.IsNullOrEmpty()
                 ? CalculateValue(genericResult, mapResult)
                 : CalculateDynamicValue(genericResult, mapResult);
-            return CreateBucketDetail(value, tran, invoice, sl, order);
+            return CreateBucketDetail(value, tran, invoice, soLine, order);
         }
 
         private TALMETIACommissionPlanBucket InsertCommissionPlanBucket(TALMETIACommissionPlanBucket bucket)
@@ -85,8 +86,7 @@ namespace AdvancedCommission.CW.Processors
         private TALMETIACommissionPlanBucket UpdateCommissionPlanBucket(TALMETIACommissionPlanBucket bucket, TALMETIACommissionPlanBucket existingPlanBucket)
         {
             existingPlanBucket.Accumulation = bucket.Accumulation;
-            bucket = Graph.CommissionPlanBuckets.Update(existingPlanBucket);
-            return bucket;
+            return Graph.CommissionPlanBuckets.Update(existingPlanBucket);
         }
 
         private IEnumerable<TALMETIACommission> CreateCommissionsForRule(TALMETIACommissionPlan plan, 
@@ -97,7 +97,7 @@ namespace AdvancedCommission.CW.Processors
                 return Array.Empty<TALMETIACommission>();
             }
             
-            return plan.CommissionType == "Q"
+            return plan.CommissionType == TALMETIACommissionPlanCommissionTypeAttribute.Quota
                 ? GetFlatCommission(sales, rule)
                 : GetAccumulationCommissions(plan, sales, rule);
         }
@@ -171,7 +171,7 @@ namespace AdvancedCommission.CW.Processors
         private static TALMETIACommissionPlanBucketDetail CreateBucketDetail(decimal? value, ARTran tran, ARInvoice invoice, SOLine soLine, SOOrder soOrder)
         {
             const int crmDebitCreditModifier = -1;
-            var detail = new TALMETIACommissionPlanBucketDetail
+            return new TALMETIACommissionPlanBucketDetail
             {
                 Accumulation = tran?.TranType == ARDocType.CreditMemo ? value * crmDebitCreditModifier : value,
                 InvoiceLineNumber = tran?.LineNbr,
@@ -180,7 +180,6 @@ namespace AdvancedCommission.CW.Processors
                 SoLineNbr = soLine?.LineNbr,
                 SoOrderType = soLine?.OrderType ?? soOrder?.OrderType,
             };
-            return detail;
         }
     }
 }
