@@ -24,7 +24,7 @@ using PX.Objects.IN;
 using PX.Objects.PM;
 using PX.Objects.PR;
 using PX.Objects.SO;
-using AR_ARDocType = PX.Objects.AR.ARInvoiceType;
+using AR_ARInvoiceType = PX.Objects.AR.ARInvoiceType;
 using AR_ARDocStatus = PX.Objects.AR.ARDocStatus;
 using AR_Customer = PX.Objects.AR.CustomerAttribute;
 
@@ -70,7 +70,7 @@ public class TALMETIACommission : PXBqlTable, IBqlTable, IBqlTableSystemDataStor
     public virtual int? CommissionPlanId { get; set; }
 
     [PXDBString(3, IsUnicode = true)]
-    [AR_ARDocType.List()]
+    [AR_ARInvoiceType.List()]
     [PXUIField(DisplayName = "Invoice Document Type", Visibility = PXUIVisibility.SelectorVisible)]
     public virtual string InvoiceDocumentType { get; set; }
 

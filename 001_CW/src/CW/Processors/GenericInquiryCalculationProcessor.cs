@@ -67,7 +67,7 @@ namespace AdvancedCommission.CW.Processors
             if (!commissionGiResult.Field.IsNullOrEmpty() && !commissionGiResult.AggregateFunction.IsNullOrEmpty())
             {
                 valueResult = genericResult.Values[commissionGiResult.ObjectName]
-                                .GetPropertyValue(commissionGiResult.Field.ToCamelCase());
+                                .GetPropertyValue(commissionGiResult.Field.ToPascalCase());
             }
             else
             {
@@ -91,7 +91,7 @@ namespace AdvancedCommission.CW.Processors
         protected decimal? CalculateValue(GenericResult genericResult, GIResult commissionGiResult, TALMETIACommissionRule rule = null)
         {
             var valueResult = genericResult.Values[commissionGiResult.ObjectName]
-                .GetPropertyValue(!String.IsNullOrEmpty(commissionGiResult.FieldName)? commissionGiResult.FieldName : commissionGiResult.Field.ToCamelCase());
+                .GetPropertyValue(!String.IsNullOrEmpty(commissionGiResult.FieldName)? commissionGiResult.FieldName : commissionGiResult.Field.ToPascalCase());
 
             return rule != null ? GetRuleValue(rule, valueResult) : GetDynamicValue(valueResult);
         }

@@ -44,7 +44,7 @@ namespace AdvancedCommission.Common.Extensions
 		/// <summary>
 		/// Converts the first character of the string to upper case.
 		/// </summary>
-		public static string ToCamelCase(this string str)
+		public static string ToPascalCase(this string str)
 			=> !string.IsNullOrEmpty(str) && str.Length > 1 ? char.ToUpperInvariant(str[0]) + str.Substring(1) : str;
     }
 }
