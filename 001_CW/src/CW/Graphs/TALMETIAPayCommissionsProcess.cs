@@ -264,7 +264,7 @@ namespace AdvancedCommission.CW.Graphs
                 newLine.TranDesc = $"{newApBill.InvoiceNbr} {salesPersonCD}";
                 newLine.Qty = lineQty;
                 newLine.ProjectID = 0;
-                var total = docType == "ADR" ? apBillCommission.AmountToPay * (decimal)billQty : apBillCommission.AmountToPay;
+                var total = docType == "ADR" ? apBillCommission.AmountToPay * billQty : apBillCommission.AmountToPay;
                 newLine.CuryUnitCost = total;  //INV -> PayAmount; ADR -> PayAmount * -1
                 newLine.CuryLineAmt = total; //Qty * UnitCost
                 var tranRowExt = apInvoiceGraph.Transactions.Cache.GetExtension<TALMETIAApTranExt>(newLine);
