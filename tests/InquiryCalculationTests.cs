@@ -11,7 +11,7 @@ namespace AdvancedCommission.Tests
 	public class InquiryCalculationTests
 	{
 		private static TALMETIACommission[] Commissions(TALMETIACommissionPlan plan) => PXDatabase.SelectAll<TALMETIACommission>()
-			.Where(c => c.CommissionPlanId == plan.CommissionPlanId).OrderBy(c => c.InvoiceReferenceNumber).ThenBy(c => c.InvoiceLineNumber).ToArray();
+			.Where(c => c.CommissionPlanId == plan.CommissionPlanId).OrderBy(c => c.InvoiceReferenceNumber).ThenBy(c => c.InvoiceLineNumber).ThenBy(c => c.InvoiceDocumentType).ToArray();
 
 		[Fact]
 		public void InquiryPlanPaysTheInquiryValueOfEachUnprocessedLine()
@@ -20,15 +20,19 @@ namespace AdvancedCommission.Tests
 			Invoice(ARDocType.Invoice, "INV001", new DateTime(2026, 3, 10), false, 200m, 50m);
 			Invoice(ARDocType.CreditMemo, "CRM001", new DateTime(2026, 3, 10), false, 30m);
 			Invoice(ARDocType.Invoice, "INV002", new DateTime(2026, 3, 10), true, 999m);
+			// an invoice and a credit memo sharing a number: each line's commission is of its own document
+			Invoice(ARDocType.Invoice, "AR2005", new DateTime(2026, 3, 10), false, 200m);
+			Invoice(ARDocType.CreditMemo, "AR2005", new DateTime(2026, 3, 10), false, 20m);
 			Guid gi = Inquiry("Lines");
 			TALMETIACommissionPlan plan = InquiryPlan("F", "I", "A", gi, 1);
 
 			Assert.Equal(PXErrorLevel.Undefined, Calculate()[plan.CommissionPlanId].ErrorLevel);
 			TALMETIACommission[] commissions = Commissions(plan);
-			Assert.Equal(new decimal?[] { -3m, 20m, 5m }, commissions.Select(c => c.AmountToPay));
-			Assert.Equal(new decimal?[] { 60m, 60m, 60m }, commissions.Select(c => c.CommissionSplit));
+			Assert.Equal(new[] { "CRM", "INV", "CRM", "INV", "INV" }, commissions.Select(c => c.InvoiceDocumentType));
+			Assert.Equal(new decimal?[] { -2m, 20m, -3m, 20m, 5m }, commissions.Select(c => c.AmountToPay));
+			Assert.Equal(new decimal?[] { 60m, 60m, 60m, 60m, 60m }, commissions.Select(c => c.CommissionSplit));
 			Assert.All(commissions, c => Assert.Equal("C", c.Status));
-			Assert.Equal(new[] { "000001", "000002", "000003" }, commissions.Select(c => c.CommissionCd).OrderBy(c => c));
+			Assert.Equal(new[] { "000001", "000002", "000003", "000004", "000005" }, commissions.Select(c => c.CommissionCd).OrderBy(c => c));
 		}
 
 		[Fact]

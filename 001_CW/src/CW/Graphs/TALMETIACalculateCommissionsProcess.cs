@@ -30,7 +30,7 @@ namespace AdvancedCommission.CW.Graphs
         public PXSelect<TALMETIACommissionPlanBucket> CommissionPlanBuckets;
         public PXSelect<TALMETIACommissionPlanBucketDetail> CommissionPlanBucketsDetails;
         public PXSelect<ARInvoice, Where<ARInvoice.refNbr, Equal<Required<ARInvoice.refNbr>>, And<ARInvoice.docType, Equal<Required<ARInvoice.docType>>>>> ArInvoicesByDocType;
-        public PXSelect<ARTran, Where<ARTran.refNbr, Equal<Required<ARTran.refNbr>>, And<ARTran.lineNbr, Equal<Required<ARTran.lineNbr>>>>> ArTransactionByDocType;
+        public PXSelect<ARTran, Where<ARTran.refNbr, Equal<Required<ARTran.refNbr>>, And<ARTran.lineNbr, Equal<Required<ARTran.lineNbr>>, And<ARTran.tranType, Equal<Required<ARTran.tranType>>>>>> ArTransactionByDocType;
         public PXSelect<ARTran, Where<ARTran.sOOrderNbr, Equal<Required<ARTran.sOOrderNbr>>, And<ARTran.sOOrderType, Equal<Required<ARTran.sOOrderType>>, And<ARTran.sOOrderLineNbr, Equal<Required<ARTran.sOOrderLineNbr>>>>>> ArTransaction;
         public PXSelect<ARAdjust, Where<ARAdjust.adjdDocType, Equal<Required<ARAdjust.adjdDocType>>, And<ARAdjust.adjdRefNbr, Equal<Required<ARAdjust.adjdRefNbr>>>>> CWAdvancedComissionAdjust;
         public PXSelect<PX.Objects.PM.PMTask, Where<PX.Objects.PM.PMTask.taskID, Equal<Required<PX.Objects.PM.PMTask.taskID>>>> CWAdvancedComissionTasks;

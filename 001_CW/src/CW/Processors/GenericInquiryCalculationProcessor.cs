@@ -274,7 +274,7 @@ namespace AdvancedCommission.CW.Processors
 
         private ARTran GetTransaction(IDocumentTran row)
         {
-            return Graph.ArTransactionByDocType.Select(row?.RefNbr, row?.LineNbr);
+            return Graph.ArTransactionByDocType.Select(row?.RefNbr, row?.LineNbr, row?.TranType);
         }
 
         private GIResult SelectInquiryResultTable(GIDescription giDescription, int? lineNbr)
