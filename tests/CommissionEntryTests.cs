@@ -30,17 +30,20 @@ namespace AdvancedCommission.Tests
 			Commission(3, "C", Bob);
 			Commission(4, "P", Alice, invoice: "CM01", docType: "CRM", amount: 5m);
 			Commission(5, "F", Alice, invoice: "CM01", docType: "CRM", amount: 5m);
+			Commission(6, "A", Alice, invoice: "CM01", docType: "CRM", type: "A", amount: 20m);
 
 			var graph = PXGraph.CreateInstance<TALMETIACommissionEntry>();
 			var rows = graph.Commissions.Select().RowCast<TALMETIACommission>().ToList();
-			Assert.Equal(new int?[] { 1, 2, 3, 4, 5 }, rows.Select(c => c.CommissionId).OrderBy(i => i));
+			Assert.Equal(new int?[] { 1, 2, 3, 4, 5, 6 }, rows.Select(c => c.CommissionId).OrderBy(i => i));
 			Assert.Equal((-5m, -50m), (rows.Single(c => c.CommissionId == 4).AmountToPay, rows.Single(c => c.CommissionId == 4).FullCommissionAmount));
+			graph.Commissions.Cache.SetValueExt<TALMETIACommission.selected>(rows.Single(c => c.CommissionId == 6), true); // ticked as first shown
 
 			foreach (int id in new[] { 1, 2, 3, 5 })
 				Select(graph, id);
 			graph.ReadyForPayment.Press();
-			Assert.Equal(new[] { "R", "R", "C", "P", "R" }, new[] { 1, 2, 3, 4, 5 }.Select(StatusOf));
+			Assert.Equal(new[] { "R", "R", "C", "P", "R", "R" }, new[] { 1, 2, 3, 4, 5, 6 }.Select(StatusOf));
 			Assert.Equal((5m, 50m), (Find(5).AmountToPay, Find(5).FullCommissionAmount)); // the stored amounts, not the negated ones shown
+			Assert.Equal(20m, Find(6).AmountToPay);
 			var refused = graph.Commissions.Cache.Cached.Cast<TALMETIACommission>().Single(c => c.CommissionId == 3);
 			Assert.Equal("Cannot mark Commission with Calculated status as Ready for Payment", graph.Commissions.Cache.GetError<TALMETIACommission.status>(refused));
 

@@ -179,6 +179,11 @@ namespace PX.Data
 			_status[row] = PXEntryStatus.Notchanged;
 			_last[row] = PXRowExtensions.Snapshot(row);
 			_original[row] = PXRowExtensions.Snapshot(row);
+			// a row read from a table keeps the row as stored as its original, though a view delegate changed it in place
+			PXDbRow stored = PXDatabase.OriginOf(row);
+			if (stored != null)
+				foreach (KeyValuePair<string, object> kv in PXRowExtensions.Snapshot(PXDatabase.Materialize(typeof(TNode), stored), true))
+					_original[row][kv.Key] = kv.Value;
 			return row;
 		}
 
